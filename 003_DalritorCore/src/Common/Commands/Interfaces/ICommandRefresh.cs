@@ -1,0 +1,33 @@
+using System;
+
+namespace Dalritor.Core.Common.Commands.Interfaces
+{
+    /// <summary>
+    /// Contains refreshing state of the control.
+    /// </summary>
+    [Flags]
+    public enum CommandRefreshEnum
+    {
+        /// <summary>
+        /// No refresh
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Refresh commands state.
+        /// </summary>
+        Commands = 1,
+
+        /// <summary>
+        /// Refresh control state.
+        /// </summary>
+        Control = 2,
+    }
+
+    /// <summary>
+    /// Represents a method that handles Refresh event of Command.
+    /// </summary>
+    /// <param name="command">The command which is refreshed.</param>
+    /// <param name="refreshEnum">The refresh enum.</param>
+    public delegate void CommandRefreshHandler(ICommand command, CommandRefreshEnum refreshEnum);
+}

@@ -1,0 +1,139 @@
+using System;
+
+// ReSharper disable once CheckNamespace
+
+namespace Dalritor.Core.Common
+{
+    /// <summary>
+    /// Класс вспомогательных методов при взаимодействии с базой данных.
+    /// </summary>
+    public static class DbHelper
+    {
+        /// <summary>
+        /// Получение идентификатора записи базы данных.
+        /// </summary>
+        /// <param name="source">Поле из базы данных.</param>
+        /// <returns>Идентификатор записи.</returns>
+        public static Guid? GetGuidFromSql(object source)
+        {
+            if (source == DBNull.Value)
+            {
+                return null;
+            }
+
+            var result = (Guid) source;
+            return result;
+        }
+
+        /// <summary>
+        /// Получение целочисленного значения из базы данных.
+        /// </summary>
+        /// <param name="source">Значение поля из базы данных.</param>
+        /// <returns>Целочисленное значение.</returns>
+        public static int? GetInt32FromSql(object source)
+        {
+            if (source == DBNull.Value)
+            {
+                return null;
+            }
+
+            var result = (int) source;
+            return result;
+        }
+
+        /// <summary>
+        /// Получение длинного целочисленного значения из базы данных.
+        /// </summary>
+        /// <param name="source">Значение поля из базы данных.</param>
+        /// <returns>Длинное целочисленное значение.</returns>
+        public static long? GetInt64FromSql(object source)
+        {
+            if (source == DBNull.Value)
+            {
+                return null;
+            }
+
+            var result = (long) source;
+            return result;
+        }
+
+        /// <summary>
+        /// Получение бинарного значения из базы данных.
+        /// </summary>
+        /// <param name="source">Значение поля из базы данных.</param>
+        /// <returns>Значение файла.</returns>
+        public static byte[] GetBytesFromSql(object source)
+        {
+            if (source == DBNull.Value)
+            {
+                return null;
+            }
+
+            var result = (byte[]) source;
+            return result;
+        }
+
+        /// <summary>
+        /// Получение дробного числового значения из базы данных.
+        /// </summary>
+        /// <param name="source">Значение поля из базы данных.</param>
+        /// <returns>Десятичное число.</returns>
+        public static decimal? GetDecimalFromSql(object source)
+        {
+            if (source == DBNull.Value)
+            {
+                return null;
+            }
+
+            var result = (decimal) source;
+            return result;
+        }
+
+        /// <summary>
+        /// Получение значения даты и времени из базы данных.
+        /// </summary>
+        /// <param name="source">Значение поля из базы данных.</param>
+        /// <returns>Дата и время.</returns>
+        public static DateTime? GetDateFromSql(object source)
+        {
+            if (source == DBNull.Value)
+            {
+                return null;
+            }
+
+            var result = (DateTime) source;
+            return result;
+        }
+
+        /// <summary>
+        /// Получение строкового значения из базы данных.
+        /// </summary>
+        /// <param name="source">Значение поля из базы данных.</param>
+        /// <returns>Строка.</returns>
+        public static string GetStringFromSql(object source)
+        {
+            if (source == DBNull.Value)
+            {
+                return null;
+            }
+
+            var result = (string) source;
+            return result;
+        }
+
+        /// <summary>
+        /// Получение логического значения из базы данных.
+        /// </summary>
+        /// <param name="source">Поле из базы данных.</param>
+        /// <returns>Соответствующее значение типа Boolean.</returns>
+        public static bool? GetBooleanFromSql(object source)
+        {
+            if (source == DBNull.Value)
+            {
+                return null;
+            }
+
+            return (bool) source;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Dalritor.Core.DataStruct.Activities
+{
+    /// <summary>
+    /// Kinds of activity recorded against the report manager, covering template upkeep and report
+    /// output.
+    /// </summary>
+    public enum ReportManagerActivityType
+    {
+        AddTemplate,
+        EditTemplate,
+        RemoveTemplate,
+        GenerateReport,
+        SaveReport
+    }
+}

@@ -1,0 +1,135 @@
+using System.Linq.Expressions;
+
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.DateTimeExpressions;
+using Dalritor.Core.DataStruct.EntityFilter.Utilities;
+using Dalritor.Core.QueryBuilder.Data;
+using Dalritor.Core.QueryBuilder.Interfaces;
+
+namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTimeExpressions
+{
+    /// <summary>
+    /// Adds a text duration to a date. The first character is a sign, where a space means positive
+    /// and anything else negative. The rest is ';'-separated years;months;days, so " 1;2;3" adds
+    /// one year, two months and three days, and "-1;2;3" subtracts them.
+    /// </summary>
+    [EntityFilterExpression(typeof(DateTimeAddYearsDurationExpression))]
+    class DateTimeAddYearsDurationFormatter : ISqlCalculationFormatter
+    {
+        public SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out System.Type resultType, bool convertToString = false)
+        {
+            DateTimeAddYearsDurationExpression sqlExpr = expression as DateTimeAddYearsDurationExpression;
+            resultType = typeof(System.DateTime);
+            System.Type itemType;
+            var SqlDt = calculationToSql.ExpressionToSql(sqlExpr.FromDate, context, out isCorrect, out itemType);
+            if (!isCorrect)
+                return null;
+            var sqlText = calculationToSql.ExpressionToSql(sqlExpr.Duration, context, out isCorrect, out itemType);
+            if (!isCorrect)
+                return null;
+            var parseFunc = new SqlFunctionCall()
+            {
+                Name = "fn_ParseText2Table",
+                Scheme = "dbo",
+                Parameters = new ExtendableList<SqlStatement>()
+                {
+                    new SqlSubstringFunction()
+                    {
+                        // SUBSTRING from position 2 drops the sign character; the length of 1000
+                        // only bounds how much of the text is read.
+                        SqlObject = sqlText,
+                        Start = new SqlConstant(2),
+                        Length = new SqlConstant(1000)
+                    },
+                    new SqlConstant(";")
+                }
+            };
+            var sign = new SqlLeftFunction()
+            {
+                SqlObject = sqlText,
+                Length = new SqlConstant(1)
+            };
+
+            // Each part is picked from the split table by Position, 1 to 3, in its own bracketed
+            // subquery.
+            var SqlOpt1 = new SqlSelectQuery()
+            {
+                SurroundWithBrackets = true,
+                From = new SqlFromClause(new SqlAliasableObject(parseFunc)),
+                Columns = {new SqlAliasableObject("txt_value") },
+                Condition = new SqlCondition(
+                    new SqlAliasableObject("Position"),
+                    SqlRelationOperators.Equal,
+                    new SqlConstant(1))
+            };
+            var SqlOpt2 = new SqlSelectQuery()
+            {
+                SurroundWithBrackets = true,
+                From = new SqlFromClause(new SqlAliasableObject(parseFunc)),
+                Columns = {new SqlAliasableObject("txt_value") },
+                Condition = new SqlCondition(
+                    new SqlAliasableObject("Position"),
+                    SqlRelationOperators.Equal,
+                    new SqlConstant(2))
+            };
+            var SqlOpt3 = new SqlSelectQuery()
+            {
+                SurroundWithBrackets = true,
+                From = new SqlFromClause(new SqlAliasableObject(parseFunc)),
+                Columns = {new SqlAliasableObject("txt_value") },
+                Condition = new SqlCondition(
+                    new SqlAliasableObject("Position"),
+                    SqlRelationOperators.Equal,
+                    new SqlConstant(3))
+            };
+
+
+            // With no leading space the part is negated, so the sign applies to all three parts.
+            var SqlOpt1_1 = new SqlIfFunction(
+                new SqlCondition(sign, SqlRelationOperators.Equal, new SqlConstant(" ")), SqlOpt1)
+            {
+                Else = SqlOpt1.Multiply(new SqlConstant(-1))
+            };
+            var SqlOpt2_2 = new SqlIfFunction(
+                new SqlCondition(sign, SqlRelationOperators.Equal, new SqlConstant(" ")), SqlOpt2)
+            {
+                Else = SqlOpt2.Multiply(new SqlConstant(-1))
+            };
+            var SqlOpt3_3 = new SqlIfFunction(
+                new SqlCondition(sign, SqlRelationOperators.Equal, new SqlConstant(" ")), SqlOpt3)
+            {
+                Else = SqlOpt3.Multiply(new SqlConstant(-1))
+            };
+
+            // The year is applied first, then the month, then the day. DATEADD clamps month ends,
+            // so changing this order can shift the result, for example on 29 February.
+            var SqlDtWork = GetAddStatementWithParameter(SqlDt, SqlDateParts.Year, SqlOpt1_1);
+            SqlDtWork = GetAddStatementWithParameter(SqlDtWork, SqlDateParts.Month, SqlOpt2_2);
+            SqlDtWork = GetAddStatementWithParameter(SqlDtWork, SqlDateParts.Day, SqlOpt3_3);
+
+            // A NULL text returns the start date unchanged instead of a NULL date.
+            var res = new SqlIfFunction(
+                new SqlNotNullFunction()
+                {
+                    InnerSql = sqlText
+                }, SqlDtWork)
+            {
+                Else = SqlDt
+            };
+            return res;
+        }
+
+        /// <summary>
+        /// Wraps one DATEADD step; a NULL part adds 0, so a missing position leaves the date as it
+        /// is.
+        /// </summary>
+        private SqlDateAddFunction GetAddStatementWithParameter(SqlStatement prevStatement, SqlDateParts type, SqlStatement param)
+        {
+            return new SqlDateAddFunction
+            {
+                SqlObject = prevStatement,
+                Duration = new SqlIsNullFunction(param.SurroundWithBracket(), new SqlConstant(0)),
+                DatePart = type
+            };
+        }
+    }
+}

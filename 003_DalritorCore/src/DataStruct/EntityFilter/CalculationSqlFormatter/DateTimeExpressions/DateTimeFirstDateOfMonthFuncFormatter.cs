@@ -1,0 +1,47 @@
+using System;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions;
+using Dalritor.Core.DataStruct.EntityFilter.Utilities;
+using Dalritor.Core.QueryBuilder.Data;
+using Dalritor.Core.QueryBuilder.Schema;
+using Dalritor.Core.QueryBuilder.Interfaces;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.DateTimeExpressions;
+using Dalritor.Core.Resource;
+
+namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTimeExpressions
+{
+    /// <summary>
+    /// Registered against DateTimeFirstDateOfMonthFunction. It emits the first date of the month
+    /// that holds the given date.
+    /// </summary>
+    [EntityFilterExpression(typeof(DateTimeFirstDateOfMonthFunction))]
+    internal class DateTimeFirstDateOfMonthFuncFormatter: ISqlCalculationFormatter
+    {
+        /// <summary>
+        /// Returns null with isCorrect false for another expression type, or when the date fails to
+        /// translate.
+        /// </summary>
+        public SqlStatement Format(Expression expression, CalculationFormatterContext retriever, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType,bool convertToString=false)
+        {
+            var dateTimeFirstDateOfMonthFuncExpr = expression as DateTimeFirstDateOfMonthFunction;
+            resultType = typeof(DateTime);
+            if (dateTimeFirstDateOfMonthFuncExpr == null)
+            {
+                isCorrect = false; return null;
+            }
+            Type dateTimeResultType;
+            var dateTimeSql = calculationToSql.ExpressionToSql(dateTimeFirstDateOfMonthFuncExpr.DateTime, retriever, out isCorrect, out dateTimeResultType);
+            if (!isCorrect) { return null; }
+            // IsFirst true together with the Month part selects the start of the month. The
+            // last-date formatter differs only in IsFirst.
+            var sqlDateFirstLastFunction = new SqlDateFirstLastFunction
+            {
+                SqlObject = dateTimeSql,
+                IsFirst = true,
+                DatePart = SqlDateParts.Month
+            };
+            return sqlDateFirstLastFunction;
+
+        }
+    }
+
+}

@@ -1,0 +1,45 @@
+using System;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions;
+using Dalritor.Core.DataStruct.EntityFilter.Utilities;
+using Dalritor.Core.QueryBuilder.Data;
+using Dalritor.Core.QueryBuilder.Schema;
+using Dalritor.Core.QueryBuilder.Interfaces;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.DateTimeExpressions;
+using Dalritor.Core.Resource;
+
+namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTimeExpressions
+{
+    /// <summary>
+    /// Registered against DateTimeLastDateOfMonthFunction. It emits the last date of the month that
+    /// holds the given date.
+    /// </summary>
+    [EntityFilterExpression(typeof(DateTimeLastDateOfMonthFunction))]
+    internal class DateTimeLastDateOfMonthFuncFormatter: ISqlCalculationFormatter
+    {
+        /// <summary>
+        /// Returns null with isCorrect false for another expression type, or when the date fails to
+        /// translate.
+        /// </summary>
+        public SqlStatement Format(Expression expression, CalculationFormatterContext retriever, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType,bool convertToString=false)
+        {
+            var dateTimeLastDateOfMonthFuncExpr = expression as DateTimeLastDateOfMonthFunction;
+            resultType = typeof(DateTime);
+            if (dateTimeLastDateOfMonthFuncExpr == null)
+            {
+                isCorrect = false; return null;
+            }
+            Type dateTimeResultType;
+            var dateTimeSql = calculationToSql.ExpressionToSql(dateTimeLastDateOfMonthFuncExpr.DateTime, retriever, out isCorrect, out dateTimeResultType);
+            if (!isCorrect) { return null; }
+            // IsFirst false together with the Month part selects the end of the month.
+            var sqlDateFirstLastFunction = new SqlDateFirstLastFunction
+            {
+                SqlObject = dateTimeSql,
+                IsFirst = false,
+                DatePart = SqlDateParts.Month
+            };
+            return sqlDateFirstLastFunction;
+
+        }
+    }
+}

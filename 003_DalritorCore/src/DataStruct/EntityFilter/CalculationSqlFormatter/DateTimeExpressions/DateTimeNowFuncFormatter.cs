@@ -1,0 +1,27 @@
+using System;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions;
+using Dalritor.Core.DataStruct.EntityFilter.Utilities;
+using Dalritor.Core.QueryBuilder.Data;
+using Dalritor.Core.QueryBuilder.Schema;
+using Dalritor.Core.QueryBuilder.Interfaces;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.DateTimeExpressions;
+using Dalritor.Core.Resource;
+
+namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTimeExpressions
+{
+    /// <summary>
+    /// Registered against DateTimeNowFunction. It takes no operands and always reports success.
+    /// </summary>
+    [EntityFilterExpression(typeof(DateTimeNowFunction))]
+    internal class DateTimeNowFuncFormatter: ISqlCalculationFormatter
+    {
+        public SqlStatement Format(Expression expression, CalculationFormatterContext retriever, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType,bool convertToString=false)
+        {
+            isCorrect = true;
+            resultType = typeof(DateTime);
+            // The current date and time is returned unconverted, so the time of day is kept,
+            // unlike the now-date formatter.
+            return new SqlGetDateFunction(); ;
+        }
+    }
+}

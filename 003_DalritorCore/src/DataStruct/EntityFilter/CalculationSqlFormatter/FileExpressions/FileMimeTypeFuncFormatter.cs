@@ -1,0 +1,47 @@
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.FileExpressions;
+using Dalritor.Core.DataStruct.EntityFilter.Utilities;
+using Dalritor.Core.QueryBuilder.Data;
+using Dalritor.Core.QueryBuilder.Interfaces;
+using System;
+using System.Collections.Generic;
+
+namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.FileExpressions
+{
+    /// <summary>
+    /// Returns the MimeType value of the file as a scalar subquery on dbo.File, matched by Id.
+    /// </summary>
+    [EntityFilterExpression(typeof(FileMimeTypeExpression))]
+    class FileMimeTypeFuncFormatter : ISqlCalculationFormatter
+    {
+        public SqlStatement Format(Expression expression, CalculationFormatterContext retriever, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
+        {
+            FileMimeTypeExpression func = expression as FileMimeTypeExpression;
+            resultType = typeof(string);
+            
+            // Only a FileMimeTypeExpression is handled; any other input yields isCorrect false and
+            // null.
+            if (func == null)
+            {
+                isCorrect = false;
+                return null;
+            }
+
+            Type fieldType;
+            // The file operand is expected to give the file Id that the subquery compares with.
+            var fileExp = calculationToSql.ExpressionToSql(func.File,retriever, out isCorrect, out fieldType,false);
+            if (!isCorrect)
+                return null;
+
+            string fileTableAlias = "fileTable";
+            SqlStatement statement = new SqlSelectQuery
+            {
+                From = new SqlFromClause(new SqlFromTable("File" , fileTableAlias , "dbo")),
+                Columns = new List<SqlStatement>() { new SqlAliasableObject("MimeType") },
+                Condition = new SqlCondition(new SqlAliasableObject(new string[] { fileTableAlias , "Id" }) , SqlRelationOperators.Equal , fileExp),
+                SurroundWithBrackets = true
+            };
+
+            return statement;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Linq.Expressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.LogicalExpressions;
+using Dalritor.Core.DataStruct.EntityFilter.Utilities;
+using Dalritor.Core.QueryBuilder.Data;
+
+namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.LogicalExpressions
+{
+    /// <summary>
+    /// Formats a logical AND through the shared binary formatter, using the And operator instead of
+    /// a relation operator.
+    /// </summary>
+    [EntityFilterExpression(typeof (AndOpExpression))]
+    internal class AndOpFormatter : BinaryOpFormatter
+    {
+        protected virtual string GetOperationString()
+        {
+            return "and";
+        }
+
+        protected override SqlRelationOperators GetOperation()
+        {
+            return SqlRelationOperators.NotRelationOperator;
+        }
+
+        protected override SqlOperator GetOperator()
+        {
+            return SqlOperator.And;
+        }
+
+        protected override bool IsInvertMeaning()
+        {
+            return false;
+        }
+
+        protected override Type GetResultType(Type parameterType)
+        {
+            return typeof (bool);
+        }
+    }
+}

@@ -1,0 +1,134 @@
+using Dalritor.Core.Common.Attributes;
+using Dalritor.Core.DataStruct.Editors.Expressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.DateTimeExpressions;
+using System;
+
+using RS = Dalritor.Common.Resource.Properties.Resources;
+
+namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.DateTimeExpressions
+{
+    /// <summary>
+    /// количество рабочих дней за указанный промежуток времени
+    /// </summary>
+    [LocalizedDisplayName("ExpressionName_DateWorkDayCountSpan")]
+    [LocalizedDescription("ExpressionDescription_DateWorkDayCountSpan", true)]
+    [LocalizedDescriptionList("ExpressionArg_DateWorkDayCount_1", "ExpressionArg_DateWorkDayCount_2")]
+    public class DateTimeWorkdayCountSpanFunction : DateTimeTwoParamsFunction
+    {
+        /// <summary>
+        /// создаёт новый объект <see cref="DateTimeWorkdayCountSpanFunction"/>
+        /// </summary>
+        /// <param name="argument1">аргумент 1</param>
+        /// <param name="argument2">аргумент 2</param>
+        public DateTimeWorkdayCountSpanFunction(Expression argument1, Expression argument2) : this(new Expression[] { argument1, argument2 }) { }
+
+
+        /// <summary>
+        /// создаёт новый объект <see cref="DateTimeWorkdayCountSpanFunction"/>
+        /// </summary>
+        public DateTimeWorkdayCountSpanFunction(params Expression[] arguments) : base(arguments) { }
+
+        public override ExpressionType GetExpressionType(EntityTypeContext typeContext, IEntityManager entityManager)
+        {
+            // The result is a time span, not an integer, so it can be combined with other
+            // durations; this is what sets it apart from "workDayCount".
+            return ExpressionType.GetTimeSpanType(typeContext.Model);
+        }
+
+        /// <summary>
+        /// вернуть тип выражения для переданного параметра
+        /// </summary>
+        /// <param name="i">номер параметра</param>
+        /// <returns>тип выражения</returns>
+        public override ExpressionType GetParameterExpressionType(int i, EntityTypeContext typeContext)
+        {
+            if (i == 0)
+            {
+                // The start date is the first parameter.
+                return ExpressionType.GetDateType(typeContext.Model);
+            }
+            else if (i == 1)
+            {
+                // The end date is the second parameter.
+                return ExpressionType.GetDateType(typeContext.Model);
+            }
+
+            return base.GetParameterExpressionType(i, typeContext);
+        }
+
+        /// <summary>
+        /// первый аргумент операции
+        /// </summary>
+        public Expression FromDate
+        {
+            get
+            {
+                // This is the start of the period, taken from argument index 0.
+                return Arguments[0];
+            }
+        }
+
+        /// <summary>
+        /// второй аргумент операции
+        /// </summary>
+        public Expression ToDate
+        {
+            get
+            {
+                // This is the end of the period, taken from argument index 1.
+                return Arguments[1];
+            }
+        }
+
+        /// <summary>
+        /// код операции
+        /// </summary>
+        public static String OperationCode
+        {
+            get
+            {
+                // This is the key in stored expressions, distinct from "workDayCount".
+                return "workDayCountSpan";
+            }
+        }
+
+        /// <summary>
+        /// отображаемое имя бинарной операции
+        /// </summary>
+        public static String DisplayOperationCode
+        {
+            get
+            {
+                return RS.Expressions_WorkDayCountSpan;
+            }
+        }
+
+        /// <summary>
+        /// создаёт копию объекта <see cref="DateTimeWorkdayCountSpanFunction"/>
+        /// </summary>
+        /// <returns>копия объекта</returns>
+        public override object Clone()
+        {
+            // The arguments are cloned so the copy does not share argument nodes with the
+            // original.
+            return new DateTimeWorkdayCountSpanFunction(CloneArguments());
+        }
+
+        /// <summary>
+        /// посетитель операции
+        /// </summary>
+        /// <typeparam name="T">тип возвращаемого из операции-посетителя значения</typeparam>
+        /// <param name="visitor">операция-посетитель</param>
+        /// <returns>результат действия операции-посетителя</returns>
+        public override T Accept<T>(Dalritor.Core.Expressions.IVisitor<T> visitor)
+        {
+            return visitor.Visit(this);
+        }
+
+        public override Expression Copy(params Expression[] args)
+        {
+            // Copy wraps the given arguments without cloning them.
+            return new DateTimeWorkdayCountSpanFunction(args);
+        }
+    }
+}

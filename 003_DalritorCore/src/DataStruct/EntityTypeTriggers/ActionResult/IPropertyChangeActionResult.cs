@@ -1,0 +1,10 @@
+namespace Dalritor.Core.DataStruct.EntityTypeTriggers.ActionResult
+{
+    /// <summary>
+    /// Action result naming the property the action changed.
+    /// </summary>
+    public interface IPropertyChangeActionResult : IRuntimeTriggerActionResult
+    {
+        string PropertyName { get; set; }
+    }
+}

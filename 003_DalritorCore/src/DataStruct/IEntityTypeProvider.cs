@@ -1,0 +1,10 @@
+namespace Dalritor.Core.DataStruct
+{
+    /// <summary>
+    /// Returns the entity type of this object.
+    /// </summary>
+    public interface IEntityTypeProvider
+    {
+        EntityType GetEntityType();
+    }
+}

@@ -1,0 +1,65 @@
+using Dalritor.Core.Common;
+using Dalritor.Core.DataStruct.CustomModel;
+using System;
+
+namespace Dalritor.Core.DataStruct.ModelEntityManager
+{
+	public class ModelEntityUniqueIdentifierGuid : UniqueIdentifierGuid
+	{
+		public ModelEntityUniqueIdentifierGuid(Guid guid)
+			: base(guid)
+		{
+		}
+
+		public EntityType EntityType { get; private set; }
+
+		public string EntityTypeName { get; private set; }
+
+		/// <summary>
+		/// Accepts a plain GUID string first; otherwise expects "{guid/typeName}" with the type
+		/// resolved through the model. Returns null on any mismatch or unknown type.
+		/// </summary>
+		public static UniqueIdentifierGuid FromStringUsingModel(string value, IModel model)
+		{
+			UniqueIdentifierGuid identifierGuid = UniqueIdentifierGuid.FromString(value);
+			if (identifierGuid != null)
+				return identifierGuid;
+			// The braces are trimmed before the split. A value with more than one '/' gives more
+			// than two parts and is rejected.
+			string[] strArray = value.Trim('{', '}').Split('/');
+			if (strArray.Length != 2)
+				return (UniqueIdentifierGuid) null;
+			Guid result;
+			if (!Guid.TryParse(strArray[0], out result))
+				return (UniqueIdentifierGuid) null;
+			EntityType entityType = model.GetEntityType(strArray[1]);
+			if ((object) entityType == null)
+				return (UniqueIdentifierGuid) null;
+			return (UniqueIdentifierGuid) new ModelEntityUniqueIdentifierGuid(result)
+			{
+				EntityType = entityType
+			};
+		}
+
+		/// <summary>
+		/// Like FromStringUsingModel but keeps the type only as its name, unresolved, so no model
+		/// is needed.
+		/// </summary>
+		public static UniqueIdentifierGuid FromStringWithType(string value)
+		{
+			UniqueIdentifierGuid identifierGuid = UniqueIdentifierGuid.FromString(value);
+			if (identifierGuid != null)
+				return identifierGuid;
+			string[] strArray = value.Trim('{', '}').Split('/');
+			if (strArray.Length != 2)
+				return (UniqueIdentifierGuid) null;
+			Guid result;
+			if (!Guid.TryParse(strArray[0], out result))
+				return (UniqueIdentifierGuid) null;
+			return (UniqueIdentifierGuid) new ModelEntityUniqueIdentifierGuid(result)
+			{
+				EntityTypeName = strArray[1]
+			};
+		}
+	}
+}

@@ -1,0 +1,32 @@
+using Dalritor.Core.DataStruct.CustomModel;
+
+namespace Dalritor.Core.DataStruct
+{
+    /// <summary>
+    /// Представляет информацию о простом объекте.
+    /// 
+    /// Объект (например, класс или объект, расчет и пр.),
+    /// т.е. экземпляр объекта указанного типа или множество экземпляров объекта указанного типа
+    /// 
+    /// в зависимости от типа отношения
+    /// </summary>
+    public class PropertyQueryStructureElement : BaseQueryStructureElement
+    {
+        #region constructors
+        public PropertyQueryStructureElement(IRuntimePropertyInfo property)
+        {
+            Property = property;
+        }
+        #endregion constructors
+
+        #region properties
+        public IRuntimePropertyInfo Property { get; }
+
+        /// <summary>
+        /// Reports the declaring type, so an inherited property gives its base type rather than the
+        /// type it was read through.
+        /// </summary>
+        public override EntityType Type => Property.DeclaringType;
+        #endregion properties
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using Dalritor.Core.EntityStorage;
+
+namespace Dalritor.Core.DataStruct.Services
+{
+    /// <summary>
+    /// ClickOnceVersion is the only settable member; the storage version is fetched by a method
+    /// instead.
+    /// </summary>
+    public interface IDalritorVersionService
+    {
+        Version ApplicationVersion { get; }
+        DateTime ModulesOldestBuildDate { get; }
+        Version ClickOnceVersion { get; set; }
+        Version GetStorageVersion();
+    }
+}

@@ -1,0 +1,5 @@
+namespace Dalritor.Core.DataStruct.StandardEntities.UserProfiles {
+    public interface IUserProfileBranchProvider {
+        IUserProfileBranch GetBranch();
+    }
+}

@@ -1,0 +1,31 @@
+using System.CodeDom.Compiler;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Builders;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Data.Entity.Migrations.Model;
+using System.Linq.Expressions;
+using System.Resources;
+
+namespace Dalritor.Core.Migrations
+{
+    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
+    public sealed partial class RequiredAddressForNotificationRule : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(RequiredAddressForNotificationRule));
+
+        string IMigrationMetadata.Id
+        {
+            get { return "201704141423216_RequiredAddressForNotificationRule"; }
+        }
+
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Dalritor.Core.QueryBuilder.Interfaces;
+
+namespace Dalritor.Core.QueryBuilder.Data
+{
+    /// <summary>
+    /// A call to a user function, optionally qualified by Scheme.
+    /// </summary>
+    public class SqlFunctionCall : SqlStatement
+    {
+        public string Name { get; set; }
+
+        public string Scheme { get; set; }
+
+        /// <summary>
+        /// Parameters is not initialised here and may be null.
+        /// </summary>
+        public ExtendableList<SqlStatement> Parameters { get; set; }
+
+        public override string Write(ISqlWriter sqlWriter) => SurroundWithBrackets
+            ? ("(" + sqlWriter.Write(this) + ")")
+            : sqlWriter.Write(this);
+    }
+}

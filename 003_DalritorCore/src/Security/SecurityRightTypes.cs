@@ -1,0 +1,46 @@
+using System;
+
+namespace Dalritor.Core.Security
+{
+	/// <summary>
+	/// Тип прав доступа
+	/// </summary>
+	[Flags]
+	public enum SecurityRightTypes
+	{
+		/// <summary>
+		/// Нет доступа
+		/// </summary>
+		None = 0,
+
+		/// <summary>
+		/// Чтение
+		/// </summary>
+		Read = 1,
+
+		/// <summary>
+		/// Запись
+		/// </summary>
+		Write = 2,
+
+		/// <summary>
+		/// Чтение и запись
+		/// </summary>
+		ReadWrite = 3,
+
+		/// <summary>
+		/// Выполнение
+		/// </summary>
+		Execute = 4,
+
+		/// <summary>
+		/// Чтение и выполнение
+		/// </summary>
+		ReadExecute = 5,
+
+		/// <summary>
+		/// Чтение, запись и выполнение
+		/// </summary>
+		All = 7
+	} // enum SecurityRightTypes
+} // namespace Dalritor.Core.Security

@@ -1,0 +1,9 @@
+namespace Dalritor.Toir.Entities.Commands
+{
+	public interface IInteractivePlanCommands
+	{
+		void ShowInteractivePlanOfTechnicalInspections();
+
+		void ShowInteractivePlanOfRepairs();
+	}
+}

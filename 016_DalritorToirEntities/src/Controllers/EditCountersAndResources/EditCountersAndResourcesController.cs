@@ -1,0 +1,68 @@
+using System.Linq;
+using Dalritor.Toir.Entities.FlexibleResource;
+using Dalritor.Toir.Entities.ToirObjectStructure;
+using Dalritor.Toir.Interfaces.Entity;
+
+namespace Dalritor.Toir.Entities.Controllers.EditCountersAndResources
+{
+	/// <summary>
+	/// Контроллер окна "Редактировать счетчики и ресурсы"
+	/// </summary>
+	public class EditCountersAndResourcesController : IEditCountersAndResourcesController
+	{
+		/// <summary>
+		/// Получить наследуемость счетчиков ресурсов СТО для ТЭУ
+		/// </summary>
+		/// <param name="standardToirObject">Записи СТО ТЭУ</param>
+		/// <returns>Наследуемость счетчиков ресурсов</returns>
+		public CountersInheritance GetCountersInheritance(BaseStandardToirObject standardToirObject)
+		{
+			// A null object is treated as having no counters rather than throwing, so the caption
+			// falls back to an empty string.
+			if (standardToirObject == null)
+			{
+				return CountersInheritance.NoCounters;
+			}
+
+			// The list is materialised once because it is scanned up to three times below.
+			var counters = standardToirObject.GetCounters(false).ToList();
+			if (!counters.Any())
+				return CountersInheritance.NoCounters;
+
+			var hasOwnCounters = counters.Any(c => c.Inheritance == CounterInheritance.Own);
+			var hasUsedCounters = counters.Any(c => c.Inheritance == CounterInheritance.Used);
+
+			// Own together with Used gives Mixed; Own alone gives Own.
+			if (hasOwnCounters)
+			{
+				return hasUsedCounters ? CountersInheritance.Mixed : CountersInheritance.Own;
+			}
+			// Reached when counters exist but none is Own, so any counter that is not Own counts
+			// as inherited here.
+			return CountersInheritance.Used;
+		}
+
+		/// <summary>
+		/// Получить надпись наследуемости счетчиков ресурсов СТО КД
+		/// </summary>
+		/// <param name="standardToirObject">Записи СТО ТЭУ</param>
+		/// <returns>Надпись наследуемости счетчиков ресурсов наработки</returns>
+		public string GetCountersInheritanceCaption(BaseStandardToirObject standardToirObject)
+		{
+			// Any result outside the three named values, including NoCounters, shows an empty
+			// caption.
+			var inheritance = GetCountersInheritance(standardToirObject);
+			switch (inheritance)
+			{
+				case CountersInheritance.Own:
+					return @"Индивидуальные";
+				case CountersInheritance.Used:
+					return @"Наследуемые";
+				case CountersInheritance.Mixed:
+					return @"Смешанные";
+				default:
+					return string.Empty;
+			}
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using Dalritor.Toir.Entities.Models.EditDetailStructure.AddDetails;
+using Dalritor.Toir.Entities.ToirObjectStructure;
+using Provider = Dalritor.Toir.Entities.Store.IDalritorDataProvider;
+
+namespace Dalritor.Toir.Entities.Controllers.EditDetailStructure
+{
+	/// <summary>
+	/// Model for adding details below rootObject; placedDetails are the ones already placed.
+	/// </summary>
+	public interface IAddDetailsController
+	{
+		AddDetailsModel GetModel(BaseRealToirObject rootObject, IEnumerable<BaseRealToirObject> placedDetails);
+	}
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+
+namespace Dalritor.Wpf.Controls.Grid
+{
+    /// <summary>
+    /// Конвертер позволяющий использовать OR между несколькими bool
+    /// </summary>
+    public class MultyOrValuesConverter : IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+        {
+            // At least two values are required.
+            if (values == null || values.GetLength(0) < 2)
+                throw new ArgumentException("Число параметров должно быть больше одного.", "values");
+
+            bool returnValue = false;
+            // Every value must be a bool; any other object throws InvalidCastException.
+            foreach (bool value in values)
+            {
+                returnValue |= value;
+            }
+
+            // The result is inverted: any true value collapses the target.
+            return returnValue ? Visibility.Collapsed : Visibility.Visible;
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }}

@@ -1,0 +1,124 @@
+using Dalritor.Core.Common.Interfaces;
+using Dalritor.Core.Common.Log;
+using Dalritor.Core.Common.Menu;
+using Dalritor.Core.DataStruct.Copy;
+using Dalritor.Core.DataStruct.EntityReference;
+using Dalritor.Core.DataStruct.LookUpTable;
+using Dalritor.Core.DataStruct.Services;
+using Dalritor.Core.DataStruct.StandardEntities.UserProfiles;
+using Dalritor.Core.DataStruct.StandardEntities.UserWorkSessions;
+using Dalritor.Core.DataTree.TreeLoaders;
+using Dalritor.Core.Expressions;
+using Dalritor.Core.FileEditor;
+using Dalritor.Core.FileEditor.EditableFileExtensions;
+using Dalritor.Core.Security;
+using Dalritor.Core.Security.Roles;
+using Dalritor.Core.Services.Documentation.Appointment;
+using Dalritor.Wpf.Controls.About;
+using Dalritor.Wpf.Controls.AdminConsole;
+using Dalritor.Wpf.Controls.AppCommands;
+using Dalritor.Wpf.Controls.BaseWindows;
+using Dalritor.Wpf.Controls.Commands;
+using Dalritor.Wpf.Controls.Commands.EntityAppCommandProviders;
+using Dalritor.Wpf.Controls.Controls;
+using Dalritor.Wpf.Controls.DataStruct;
+using Dalritor.Wpf.Controls.DataStruct.Copy;
+using Dalritor.Wpf.Controls.Documents;
+using Dalritor.Wpf.Controls.EditorForm;
+using Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls;
+using Dalritor.Wpf.Controls.EditorForm.ItemCreators;
+using Dalritor.Wpf.Controls.ExpressionEditor;
+using Dalritor.Wpf.Controls.FilterEditor;
+using Dalritor.Wpf.Controls.Module;
+using Dalritor.Wpf.Controls.Print;
+using Dalritor.Wpf.Controls.PropertyGridControl;
+using Dalritor.Wpf.Controls.ReleaseNotes;
+using Dalritor.Wpf.Controls.Search;
+using Dalritor.Wpf.Controls.Security;
+using Dalritor.Wpf.Controls.DalritorControls;
+using Dalritor.Wpf.Controls.DalritorControls.TextEditorIntellisense;
+using Dalritor.Wpf.Controls.StatusBar;
+using Dalritor.Wpf.Controls.Tree;
+using Dalritor.Wpf.Controls.ViewDialogs;
+
+namespace Dalritor.Wpf.Controls
+{
+    /// <summary>
+    /// StructureMap registry that wires the shared WPF UI services. Registrations without
+    /// Singleton() get a new instance per resolution; those marked Singleton() share one instance
+    /// for the container's lifetime.
+    /// </summary>
+    public class WpfControlsRegistry : StructureMap.Registry
+    {
+        public WpfControlsRegistry()
+        {
+            // Copy, entity manager, search, status bar expander and user editing each keep one
+            // shared instance, so any state they hold is seen by every consumer.
+            this.For<IEntityCopyService>().Use<EntityCopyService>().Singleton();
+            this.For<IUIEntityManager>().Use<UIEntityManager>().Singleton();
+            this.For<IFileEditService>().Use<FileEditService>();
+            this.For<ISearchEntityService>().Use<SearchEntityService>().Singleton();
+            this.For<IStatusBarFactory>().Use<StatusBarFactory>();
+            this.For<IStatusBarExpanderProvider>().Use<StatusBarExpanderProvider>().Singleton();
+            this.For<IReleaseNotesService>().Use<ReleaseNotesService>();
+            this.For<IEditUserService>().Use<EditUserService>().Singleton();
+            // Add rather than Use, so every creator is kept and resolving all
+            // ISingletonViewCreator<ISingletonView> instances returns each of them.
+            this.For<ISingletonViewCreator<ISingletonView>>().Add<WpfTreeControl2Creator>().Singleton();
+            this.For<ISingletonViewCreator<ISingletonView>>().Add<EntityPropertyGridCreator>().Singleton();
+            this.For<ISingletonViewCreator<ISingletonView>>().Add<DocumentListControlNewCreator>().Singleton();
+            // Each provider is added to the same plugin type, so consumers that resolve all
+            // IAppCommandProvider instances get the commands of every provider listed here.
+            this.For<IAppCommandProvider>().Add<AboutAppCommandProvider>();
+            this.For<IAppCommandProvider>().Add<WpfControlsAppCommandProvider>();
+            this.For<IAppCommandProvider>().Add<ControlsAppCommandProvider>();
+            this.For<IAppCommandProvider>().Add<EntityAppCommandProvider>();
+            this.For<IAppCommandProvider>().Add<DataStructControlsAppCommandProvider>();
+            this.For<IAppCommandProvider>().Add<SecurityControlsAppCommandProvider>();
+            this.For<IAppCommandProvider>().Add<WpfTreeControlAppCommandProvider>();
+            // Item creators and control creators are plain Add registrations; resolving all of
+            // them yields every creator in this list.
+            this.For<EditorFormItemCreator>().Add<EntityHyperlinkCreator>();
+            this.For<EditorFormItemCreator>().Add<ExpressionLabelCreator>();
+            this.For<EditorFormItemCreator>().Add<GridCatalogCreator>();
+            this.For<EditorFormControlCreator>().Add<RecurrenceEditCreator>();
+            this.For<EditorFormControlCreator>().Add<YearsDurationEditCreator>();
+            this.For<EditorFormControlCreator>().Add<HoursDurationEditCreator>();
+            this.For<EditorFormControlCreator>().Add<PasswordWithConfirmEditCreator>();
+            this.For<EditorFormControlCreator>().Add<PasswordBoxEditCreator>();
+            this.For<EditorFormControlCreator>().Add<MaskTextEditCreator>();
+            this.For<EditorFormControlCreator>().Add<StringEditCreator>();
+            this.For<EditorFormControlCreator>().Add<TextEditCreator>();
+            this.For<EditorFormControlCreator>().Add<RichTextBoxEditCreator>();
+            this.For<EditorFormControlCreator>().Add<MemoEditCreator>();
+            this.For<EditorFormControlCreator>().Add<SpinEditCreator>();
+            this.For<EditorFormControlCreator>().Add<PopupCalcEditCreator>();
+            this.For<EditorFormControlCreator>().Add<CheckEditCreator>();
+            this.For<EditorFormControlCreator>().Add<RadioButtonBoolCreator>();
+            this.For<EditorFormControlCreator>().Add<DateEditCreator>();
+            this.For<EditorFormControlCreator>().Add<PopupColorEditCreator>();
+            this.For<EditorFormControlCreator>().Add<ColorEditCreator>();
+            this.For<EditorFormControlCreator>().Add<FileEditCreator>();
+            this.For<EditorFormControlCreator>().Add<HtmlFileViewerEditCreator>();
+            this.For<EditorFormControlCreator>().Add<IconEditCreator>();
+            this.For<EditorFormControlCreator>().Add<ImageEditCreator>();
+            this.For<EditorFormControlCreator>().Add<PopupImageEditCreator>();
+            // Named registrations can also be resolved on their own by this name, so renaming the
+            // class changes the key callers must ask for.
+            this.For<EditorFormControlCreator>().Add<ArrayGridEditCreator>().Named(nameof(ArrayGridEditCreator));
+            this.For<EditorFormControlCreator>().Add<ArrayListBoxEditCreator>().Named(nameof(ArrayListBoxEditCreator));
+            this.For<EditorFormControlCreator>().Add<ComboBoxEditCreator>();
+            this.For<EditorFormControlCreator>().Add<ReferenceLookUpEditCreator>().Named(nameof(ReferenceLookUpEditCreator));
+            this.For<EditorFormControlCreator>().Add<UrlEditCreator>();
+            // Expression info is a singleton, while the lexer, suggester and tooltip services
+            // below are created anew on each resolution.
+            this.For<IExpressionsInfoService>().Use<ExpressionsInfoService>().Singleton();
+            this.For<ITokensLexerService>().Use<TokensLexerService>();
+            this.For<IAutoCompletionSuggester>().Use<AutoCompletionSuggester>();
+            this.For<IExpressionEntityTypeContextService>().Use<ExpressionEntityTypeContextService>();
+            this.For<ICompletionDataService>().Use<CompletionDataService>();
+            this.For<ITextMarkerContextFactory>().Use<TextMarkerContextFactory>();
+            this.For<IExpressionToolTipService>().Use<ExpressionToolTipService>();
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using Dalritor.Core.Common.Interfaces;
+using Dalritor.Core.Common.Interfaces.Csv;
+using Dalritor.Core.DataStruct;
+using Dalritor.Core.DataStruct.EntityFilter;
+using Dalritor.Core.DataStruct.EntityValues;
+using Dalritor.Core.DataStruct.Misc;
+using Dalritor.Core.DataStruct.Services;
+using Dalritor.Core.DataStruct.Setup.Import;
+using Dalritor.Core.DataStruct.Setup.Validation;
+using Dalritor.Core.DataStruct.StandardEntities;
+using Dalritor.Core.DataStruct.StandardEntities.Setup.Import;
+using Dalritor.Core.DataStruct.Validation;
+using Dalritor.Core.Logic.Interfaces.Actions.Individual;
+using Dalritor.Util.Common;
+using DevExpress.Entity;
+using Microsoft.Win32;
+using Dalritor.Wpf.Controls.Controls;
+using Dalritor.Wpf.Controls.Controls.Dictionaries;
+using Dalritor.Wpf.Controls.Controls.Dictionaries.TreeView;
+using Dalritor.Wpf.Controls.Controls.Objects.Property;
+using Dalritor.Wpf.Controls.Controls.Objects.Property.BluePlayer;
+using Dalritor.Wpf.Controls.Controls.UserProfiles;
+using Dalritor.Wpf.Controls.Core;
+using Dalritor.Wpf.Controls.DataStruct.Misc;
+using Dalritor.Wpf.Controls.Expressions;
+using Dalritor.Wpf.Controls.ImportExport.Import;
+using Dalritor.Wpf.Controls.Tree;
+using ObjectProperty=Dalritor.Wpf.Controls.Controls.Objects.Property.ObjectProperty;
+
+namespace Dalritor.Wpf.Controls.ImportExport.Import
+{
+    [Flags]
+    internal enum ColumnType
+    {
+        /// <summary>
+        /// The base kinds must stay distinct powers of two so that the combined To* values can be
+        /// tested bit by bit.
+        /// </summary>
+        String = 1,
+        Integer = 2,
+        Double = 4,
+        Boolean = 8,
+        Date = 16,
+        ToString = String + Integer + Double + Boolean + Date,
+        ToInteger = Integer,
+        ToDouble = Integer + Double,
+        ToBoolean = Boolean,
+        ToDate = Date,
+        /// <summary>
+        /// An entity target accepts every column kind, the same as ToString.
+        /// </summary>
+        ToEntity = String + Integer + Double + Boolean + Date,
+    }
+
+    /// <summary>
+    /// What the import does when a row matches a record that already exists.
+    /// </summary>
+    internal enum DuplicateActionType
+    {
+        Warning,
+        Add,
+        Ignore,
+        Update,
+        UpdateExistingEntitiesOnly,
+    }
+
+    /// <summary>
+    /// How imported values are applied to an array property: added after the existing items, or
+    /// added after the existing items are cleared.
+    /// </summary>
+    internal enum FuzzyArrayImportActionType
+    {
+        Append,
+        ClearAndAppend,
+    }
+}
