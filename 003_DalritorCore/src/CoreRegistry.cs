@@ -51,7 +51,7 @@ namespace Dalritor.Core
                 .Ctor<ConnectionStringSettingsCollection>().Is(ConfigurationManager.ConnectionStrings);
 
             For<IStructureProvider>().Use<SqlStructureProvider>().Singleton();
-            For<IQueryBuilder>().Use<QueryBuilder>().Singleton();
+            For<IQueryBuilder>().Use<DataStruct.QueryBuilder>().Singleton();
             For<IDbContextFactory<DboContext>>().Use<DboContextFactory>().Singleton();
 
             For<IEditorFormContextFactory>().Use<EditorFormContextFactory>().Singleton();

@@ -1,6 +1,5 @@
 using Dalritor.Core.Dependency;
 using Dalritor.Core.DataStruct.Editors;
-using Dalritor.Core.DataStruct.Inplace;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Services.ListViewSettings;
 using Dalritor.Core.Common.Interfaces;

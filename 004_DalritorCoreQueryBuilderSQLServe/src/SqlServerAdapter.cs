@@ -586,22 +586,19 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
             // become LIKE, so the pattern itself must carry the wildcards.
             switch( op )
             {
-                case SqlRelationOperators.EqualTo:
+                case SqlRelationOperators.Equal:
                     return "=";
                 case SqlRelationOperators.GreaterThan:
-                case SqlRelationOperators.Greater:
                     return ">";
-                case SqlRelationOperators.GreaterThanOrEqualTo:
+                case SqlRelationOperators.GreaterThanOrEqual:
                     return ">=";
                 case SqlRelationOperators.LessThan:
-                case SqlRelationOperators.Less:
                     return "<";
-                case SqlRelationOperators.LessThanOrEqualTo:
+                case SqlRelationOperators.LessThanOrEqual:
                     return "<=";
                 case SqlRelationOperators.Contains:
-                case SqlRelationOperators.ContainsWith:
+                case SqlRelationOperators.StartsWith:
                 case SqlRelationOperators.EndsWith:
-                case SqlRelationOperators.EndsWithWith:
                 case SqlRelationOperators.Like:
                     return "LIKE";
                 case SqlRelationOperators.In:
@@ -1140,7 +1137,7 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                 {
                     // The separator after query i uses that query's union kind; the last query's
                     // kind is never used.
-                    rc.Append( "UNION" ).AppendLine( unionQuery.Queries[i].Item1 == SqlUnionQuery.UnionKind.Distinct ? "" : " ALL" );
+                    rc.Append( "UNION" ).AppendLine( unionQuery.Queries[i].Item1 == SqlUnionQuery.UnionKind.Simple ? "" : " ALL" );
                 }
             }
 
@@ -1661,21 +1658,21 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
         {
             switch( datePart )
             {
-                case SqlDateParts.Day:
+                case SqlDateParts.D:
                     return "d";
-                case SqlDateParts.DayOfYear:
+                case SqlDateParts.Dd:
                     return "dd";
-                case SqlDateParts.Weekday:
+                case SqlDateParts.Day:
                     return "day";
-                case SqlDateParts.Hour:
+                case SqlDateParts.Hh:
                     return "hh";
-                case SqlDateParts.Minute:
+                case SqlDateParts.Hour:
                     return "hour";
-                case SqlDateParts.Second:
+                case SqlDateParts.Minute:
                     return "minute";
                 case SqlDateParts.Month:
                     return "month";
-                case SqlDateParts.Millisecond:
+                case SqlDateParts.Second:
                     return "second";
                 case SqlDateParts.Year:
                     return "year";
@@ -1731,9 +1728,9 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                     return " + ";
                 case SqlOperator.Minus:
                     return " - ";
-                case SqlOperator.Mult:
+                case SqlOperator.Mutiply:
                     return " * ";
-                case SqlOperator.Divide:
+                case SqlOperator.Div:
                     return " / ";
                 case SqlOperator.Mod:
                     return " % ";
@@ -1818,13 +1815,13 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                             Join = new SqlJoin( "KEY_COLUMN_USAGE", "tuse", "INFORMATION_SCHEMA" )
                                 {
                                     JoinType = SqlJoinTypes.Left,
-                                    Predicate = new SqlCondition( "tuse.COLUMN_NAME", SqlRelationOperators.EqualTo, "cols.COLUMN_NAME", false )
-                                        .And( "tuse.TABLE_NAME", SqlRelationOperators.EqualTo, "cols.TABLE_NAME" ),
+                                    Predicate = new SqlCondition( "tuse.COLUMN_NAME", SqlRelationOperators.Equal, "cols.COLUMN_NAME", false )
+                                        .And( "tuse.TABLE_NAME", SqlRelationOperators.Equal, "cols.TABLE_NAME" ),
                                     Join = new SqlJoin( "TABLE_CONSTRAINTS", "tcons", "INFORMATION_SCHEMA" )
                                     {
                                         JoinType = SqlJoinTypes.Left,
-                                        Predicate = new SqlCondition( "tcons.CONSTRAINT_NAME", SqlRelationOperators.EqualTo, "tuse.CONSTRAINT_NAME", false )
-                                            .And( "tcons.TABLE_NAME", SqlRelationOperators.EqualTo, "cols.TABLE_NAME" )
+                                        Predicate = new SqlCondition( "tcons.CONSTRAINT_NAME", SqlRelationOperators.Equal, "tuse.CONSTRAINT_NAME", false )
+                                            .And( "tcons.TABLE_NAME", SqlRelationOperators.Equal, "cols.TABLE_NAME" )
                                     }
                                 }
                         },
@@ -1856,10 +1853,10 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                     },
                     Condition = new SqlCondition(
                         new SqlAliasableObject( new[] { "tabs", "Table_Type" } ),
-                        SqlRelationOperators.EqualTo,
+                        SqlRelationOperators.Equal,
                         new SqlConstant( tableType ), false )
                         .And( new SqlCondition( new SqlAliasableObject( new[] { "tabs", "Table_NAME" } ),
-                              SqlRelationOperators.EqualTo,
+                              SqlRelationOperators.Equal,
                               new SqlAliasableObject( new[] { "cols", "TABLE_NAME" } ),
                               false ) ),
                     SortColumns =
@@ -2085,7 +2082,7 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                         index.Items.Add( new SqlIndexItem
                                          {
                                              Column = index.Table.GetColumnByName( reader.GetString( 4 ) ),
-                                             Order = !reader.IsDBNull( 6) && reader.GetBoolean( 6) ? IndexOrders.Desc : IndexOrders.Asc
+                                             Order = !reader.IsDBNull( 6) && reader.GetBoolean( 6) ? IndexOrders.DESC : IndexOrders.ASC
                                          } );
                     }
                 }
@@ -2394,10 +2391,10 @@ order by o.name, tt.name, i.key_ordinal";
                         // Included columns go to a separate list because they are written in
                         // INCLUDE, not in the key.
                         if ( !include) {
-                            constraint.Columns.Add( new SqlIndexItem{ Column = constraint.Table.GetColumnByName( colName ), Order = desk ? IndexOrders.Desc : IndexOrders.Asc} );
+                            constraint.Columns.Add( new SqlIndexItem{ Column = constraint.Table.GetColumnByName( colName ), Order = desk ? IndexOrders.DESC : IndexOrders.ASC} );
                         }
                         else {
-                            constraint.IncludeColumns.Add( new SqlIndexItem{ Column = constraint.Table.GetColumnByName( colName), Order = desk ? IndexOrders.Desc : IndexOrders.Asc} );
+                            constraint.IncludeColumns.Add( new SqlIndexItem{ Column = constraint.Table.GetColumnByName( colName), Order = desk ? IndexOrders.DESC : IndexOrders.ASC} );
                         }
 
                         
@@ -2996,15 +2993,15 @@ ALTER TABLE {GetQuotedObjectName( col.Table.Scheme )}.{GetQuotedObjectName( col.
             // so the stated length is in characters.
             switch (type)
             {
-                case SqlDataTypes.Bit:
+                case SqlDataTypes.Boolean:
                     return "BIT";
-                case SqlDataTypes.Byte:
+                case SqlDataTypes.Bytes:
                     // Binary lengths below 1 or above 8000 become MAX, the same rule as for
                     // strings.
                     return String.Format("VARBINARY({0})", length < 1 || length > MAX_STRING_LENGTH ? "MAX" : length.ToString(CultureInfo.InvariantCulture));
                 case SqlDataTypes.Date:
                     return "DATE";
-                case SqlDataTypes.Datetime:
+                case SqlDataTypes.DateTime:
                     // Example: precision 3 gives DATETIME2(3); the default 7 is the full
                     // precision.
                     return $"DATETIME2({datetimePrecision})";
@@ -3016,16 +3013,16 @@ ALTER TABLE {GetQuotedObjectName( col.Table.Scheme )}.{GetQuotedObjectName( col.
                     return "INT";
                 case SqlDataTypes.Int64:
                     return "BIGINT";
-                case SqlDataTypes.Double:
+                case SqlDataTypes.Float:
                     return "FLOAT";
                 case SqlDataTypes.String:
                     return String.Format("NVARCHAR({0})",
                         length >= 1 && length <= MAX_STRING_LENGTH ? length.ToString( CultureInfo.InvariantCulture ) : "MAX");
-                case SqlDataTypes.Guid:
+                case SqlDataTypes.Uniqueidentifier:
                     return "uniqueidentifier";
                 case SqlDataTypes.Table:
                     return " TABLE ";
-                case SqlDataTypes.Xml:
+                case SqlDataTypes.Variant:
                     return "XML";
                 case SqlDataTypes.Time:
                     return "TIME";
@@ -3057,7 +3054,7 @@ ALTER TABLE {GetQuotedObjectName( col.Table.Scheme )}.{GetQuotedObjectName( col.
                 case "MONEY":
                     return SqlDataTypes.Decimal;
                 case "FLOAT":
-                    return SqlDataTypes.Double;
+                    return SqlDataTypes.Float;
                 case "VARCHAR":
                 case "NVARCHAR":
                 case "TEXT":
@@ -3069,23 +3066,23 @@ ALTER TABLE {GetQuotedObjectName( col.Table.Scheme )}.{GetQuotedObjectName( col.
                 case "IMAGE":
                 case "HIERARCHYID":
                 case "VARBINARY":
-                    return SqlDataTypes.Byte;
+                    return SqlDataTypes.Bytes;
                 case "DATE":
                     return SqlDataTypes.Date;
                 case "DATETIME":
                 case "DATETIMEOFFSET":
                 case "DATETIME2":
-                    return SqlDataTypes.Datetime;
+                    return SqlDataTypes.DateTime;
                 case "BIT":
-                    return SqlDataTypes.Bit;
+                    return SqlDataTypes.Boolean;
                 case "UNIQUEIDENTIFIER":
-                    return SqlDataTypes.Guid;
+                    return SqlDataTypes.Uniqueidentifier;
                 case "TABLE":
                 case "TABLE TYPE":
                     return SqlDataTypes.Table;
                 case "SQL_VARIANT":
                 case "XML":
-                    return SqlDataTypes.Xml;
+                    return SqlDataTypes.Variant;
                 case "TIME":
                     return SqlDataTypes.Time;
                 default:
@@ -3103,7 +3100,7 @@ ALTER TABLE {GetQuotedObjectName( col.Table.Scheme )}.{GetQuotedObjectName( col.
 
                     if ( typeName.ToUpper().StartsWith( "DATETIME2" ) )
                     {
-                        return SqlDataTypes.Datetime;
+                        return SqlDataTypes.DateTime;
                     }
                     // Any other type name stops schema loading with an exception.
                     throw new StorageException( "Unmappped SQL Type: " + typeName );

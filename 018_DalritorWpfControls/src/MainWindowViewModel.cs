@@ -61,7 +61,7 @@ namespace Dalritor.Wpf.Controls
         private readonly IModelEntityFactory _modelEntityFactory;
         private readonly ITimerEventService _timerEventService;
         private readonly IDataStructService _dataStructService;
-        private readonly IStarVersionService _starVersionService;
+        private readonly IDalritorVersionService _starVersionService;
         private readonly IDbConnectionManager _dbConnectionManager;
         private readonly ISysUserRepository _sysUserRepository;
         private readonly IProductInfoService _productInfoService;
@@ -96,7 +96,7 @@ namespace Dalritor.Wpf.Controls
         private void Reconnect()
         {            
                 //отображение окна выхода                
-            if (ShowMessageDialog(Common.Resource.Properties.Resources.DisconnectMessage, Common.Resource.Properties.Resources.DisconnectCaption, ButtonsType.YesNo, IconType.Question) != StarDialogResult.Yes)
+            if (ShowMessageDialog(Common.Resource.Properties.Resources.DisconnectMessage, Common.Resource.Properties.Resources.DisconnectCaption, ButtonsType.YesNo, IconType.Question) != DalritorDialogResult.Yes)
                 {
                     return;
                 }
@@ -132,7 +132,7 @@ namespace Dalritor.Wpf.Controls
                 // The changed controls are listed by display name, joined with ", ". Aggregate is
                 // safe here because the list was just checked to be non-empty.
                 var res = ShowMessageDialog($"{Dalritor.Common.Resource.Properties.Resources.Messages_HasChangesRequest}{Environment.NewLine}{changeables.Select(control => control.ChangebleObjectDisplayName).Aggregate((x, y) => $"{x}, {y}")}", Star.Common.Resource.Properties.Resources.Warning,ButtonsType.YesNoCancel, IconType.Warning);
-                if (res == StarDialogResult.Yes)
+                if (res == DalritorDialogResult.Yes)
                 {
                     // Saving stops at the first control that fails. Controls already saved stay
                     // saved, and false tells the caller not to proceed.
@@ -146,7 +146,7 @@ namespace Dalritor.Wpf.Controls
                    
                     return true;
                 }
-                if (res == StarDialogResult.No)
+                if (res == DalritorDialogResult.No)
                 {
                     //откат обратно
                     changeables.ForEach(control => control.RejectChanges());
@@ -164,7 +164,7 @@ namespace Dalritor.Wpf.Controls
         /// <returns>Согласен ли пользователь на выход из приложения.</returns>
         public bool GetExitConfirmation()
         {
-            return ShowMessageDialog(Dalritor.Common.Resource.Properties.Resources.Messages_ExitConfirmation, Dalritor.Common.Resource.Properties.Resources.Warning, ButtonsType.YesNo, IconType.Question) == StarDialogResult.Yes;
+            return ShowMessageDialog(Dalritor.Common.Resource.Properties.Resources.Messages_ExitConfirmation, Dalritor.Common.Resource.Properties.Resources.Warning, ButtonsType.YesNo, IconType.Question) == DalritorDialogResult.Yes;
         }
 
         /// <summary>    Команда подключения к БД. </summary>
@@ -467,7 +467,7 @@ namespace Dalritor.Wpf.Controls
           IModelEntityFactory modelEntityFactory,
           ITimerEventService timerEventService,
           IDataStructService dataStructService,
-          IStarVersionService starVersionService,
+          IDalritorVersionService starVersionService,
           IDbConnectionManager dbConnectionManager,
           ISysUserRepository sysUserRepository,
           IRecentActionsService recentActionsService,
@@ -495,7 +495,7 @@ namespace Dalritor.Wpf.Controls
             RibbonContext = new RibbonViewModel(recentActionsService);
             Controls = new ObservableList<MainWindowItemViewModel>();
             ClosePanelCommand = new RelayCommand(DoPanelClose);
-            StarStatusBarViewModel = statusBarFactory.GetStarStatusBarViewModel(this);
+            DalritorStatusBarViewModel = statusBarFactory.GetDalritorStatusBarViewModel(this);
 
             InitCommands();
 
@@ -682,12 +682,12 @@ namespace Dalritor.Wpf.Controls
 
         public bool ShowRemovalConfirmation(string message, string optionText, bool optionState, out bool optionChecked)
         {
-            return ShowMessageDialog(message, Dalritor.Wpf.Controls.Properties.Resources.RemovalConfirmation_Caption, ButtonsType.YesNo, optionText, optionState, out optionChecked) == StarDialogResult.Yes;
+            return ShowMessageDialog(message, Dalritor.Wpf.Controls.Properties.Resources.RemovalConfirmation_Caption, ButtonsType.YesNo, optionText, optionState, out optionChecked) == DalritorDialogResult.Yes;
         }
 
         public bool ShowRemovalConfirmation(string message)
         {
-            return ShowMessageDialog(message, Dalritor.Wpf.Controls.Properties.Resources.RemovalConfirmation_Caption, ButtonsType.YesNo) == StarDialogResult.Yes;
+            return ShowMessageDialog(message, Dalritor.Wpf.Controls.Properties.Resources.RemovalConfirmation_Caption, ButtonsType.YesNo) == DalritorDialogResult.Yes;
         }
 
         public bool IsMainFormActive()
@@ -695,17 +695,17 @@ namespace Dalritor.Wpf.Controls
             return Application.Current.MainWindow == Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive);
         }
 
-        public StarDialogResult ShowMessageDialog(string message, string caption, ButtonsType buttonsType, string optionText, bool optionState, out bool optionChecked, IconType icon = IconType.None)
+        public DalritorDialogResult ShowMessageDialog(string message, string caption, ButtonsType buttonsType, string optionText, bool optionState, out bool optionChecked, IconType icon = IconType.None)
         {
             return ShowMessageDialogInternal(message, caption, buttonsType, icon, optionText, optionState, out optionChecked);
         }
 
-        public StarDialogResult ShowMessageDialog(string message, string caption, ButtonsType button)
+        public DalritorDialogResult ShowMessageDialog(string message, string caption, ButtonsType button)
         {
             return ShowMessageDialogInternal(message, caption, button, IconType.None, null);
         }
 
-        public StarDialogResult ShowMessageDialog(string message, string caption, ButtonsType button, IconType icon)
+        public DalritorDialogResult ShowMessageDialog(string message, string caption, ButtonsType button, IconType icon)
         {
             return ShowMessageDialogInternal(message, caption, button, icon, null);
         }
@@ -775,19 +775,19 @@ namespace Dalritor.Wpf.Controls
             ShowMessageDialogInternal(message, Dalritor.Common.Resource.Properties.Resources.Warning, ButtonsType.Ok, IconType.Warning, null);
         }
 
-        private StarDialogResult ShowMessageDialogInternal(
+        private DalritorDialogResult ShowMessageDialogInternal(
             string message, string caption, ButtonsType button, IconType icon, string extraInfo)
         {
             bool temp;
             return ShowMessageDialogInternal(message, caption, button, icon, string.Empty, false, out temp, false, extraInfo);
         }
 
-        private StarDialogResult ShowMessageDialogInternal(string message, string caption, ButtonsType button, IconType icon, string optionText, bool optionState, out bool optionChecked)
+        private DalritorDialogResult ShowMessageDialogInternal(string message, string caption, ButtonsType button, IconType icon, string optionText, bool optionState, out bool optionChecked)
         {
             return ShowMessageDialogInternal(message, caption, button, icon, optionText, optionState, out optionChecked, true, null);
         }
 
-        private StarDialogResult ShowMessageDialogInternal(
+        private DalritorDialogResult ShowMessageDialogInternal(
             string message, string caption, ButtonsType button, IconType icon, string optionText, bool optionState, out bool optionChecked, bool useOption, string extraInfo)
         {
             message = message ?? string.Empty;
@@ -833,10 +833,10 @@ namespace Dalritor.Wpf.Controls
             // always false.
             optionChecked = useOption && model.OptionChecked;
 
-            return vm.StarDialogResult;
+            return vm.DalritorDialogResult;
         }
 
-        public StarDialogResult ShowDialog(
+        public DalritorDialogResult ShowDialog(
             UIElement control, string title, ButtonsType buttonsType = ButtonsType.Ok, bool sizable = true, bool askOnCancel = false,
             bool topmost = false, string cancelMessage = null, Dictionary<string, Tuple<string, Dalritor.Core.Common.Commands.Interfaces.ICommand>> extendedButtons = null,
             ImageSource icon = null, IAppCommandProvider appCommandService = null, WindowState windowState = WindowState.Normal, bool sizeToContent = false,
@@ -882,7 +882,7 @@ namespace Dalritor.Wpf.Controls
             
             ShowWpfDialog(dialog);
 
-            return modalDialogViewModel.StarDialogResult;
+            return modalDialogViewModel.DalritorDialogResult;
         }
 
         #endregion
@@ -946,7 +946,7 @@ namespace Dalritor.Wpf.Controls
         /// <param name="activate">Нужно ли показывать сразу после открытия.</param>
         /// <param name="icon">Иконка.</param>
         /// <param name="allowDialog">Разрешено ли открывать во вкладке для разрешения возможности ошибки</param>
-        public StarDialogResult? ShowControlOnTab(string controlId, UIElement control, string title, bool activate = true, ImageSource icon = null, bool allowDialog = true)
+        public DalritorDialogResult? ShowControlOnTab(string controlId, UIElement control, string title, bool activate = true, ImageSource icon = null, bool allowDialog = true)
         {
             var active = GetCurrentDialog();
 
@@ -1049,8 +1049,8 @@ namespace Dalritor.Wpf.Controls
             // stay marked as active.
             if (GetMainActiveControl() != null && control.IsParentOfOrEqual(GetMainActiveControl()))
             {
-                System.Windows.Application.Current.MainWindow.SetStarActiveControl(null);
-                SetStarActiveControl(null);
+                System.Windows.Application.Current.MainWindow.SetDalritorActiveControl(null);
+                SetDalritorActiveControl(null);
             }
         }
 
@@ -1134,11 +1134,11 @@ namespace Dalritor.Wpf.Controls
         /// </summary>
         public event Action<string> ActiveControlChanges;
 
-        public event Action<IUIApplicationService> StarActiveControlChanged;
+        public event Action<IUIApplicationService> DalritorActiveControlChanged;
 
-        private void OnStarActiveControlChanged()
+        private void OnDalritorActiveControlChanged()
         {
-            StarActiveControlChanged?.Invoke(this);
+            DalritorActiveControlChanged?.Invoke(this);
         }
 
         #endregion
@@ -1171,13 +1171,13 @@ namespace Dalritor.Wpf.Controls
         /// Возвращает текущий активный контрол.
         /// </summary>        
         /// <returns> Контрол. </returns>
-        public DependencyObject GetCurrentActiveControl() => System.Windows.Application.Current.MainWindow.GetStarActiveControl();
+        public DependencyObject GetCurrentActiveControl() => System.Windows.Application.Current.MainWindow.GetDalritorActiveControl();
 
         /// <summary>
         /// Устанавливает свойство WindowStarActiveControl
         /// </summary>
         /// <param name="element">Контрол</param>
-        public void SetStarActiveControl(DependencyObject element)
+        public void SetDalritorActiveControl(DependencyObject element)
         {
             // The change event fires even when the element is the same one as before.
             if (_starActiveControl != element)
@@ -1185,7 +1185,7 @@ namespace Dalritor.Wpf.Controls
                 _starActiveControl = element;
             }
 
-            OnStarActiveControlChanged();
+            OnDalritorActiveControlChanged();
         }
 
         /// <summary>
@@ -1288,14 +1288,14 @@ namespace Dalritor.Wpf.Controls
                 if (changeable.IsChanged)
                 {
                     var res = ShowMessageDialog($"У вас есть не сохраненные изменения {changeable.ChangebleObjectDisplayName}. Вы хотите сохранить изменения?", "Предупреждение", ButtonsType.YesNoCancel, IconType.Warning);
-                    if (res == StarDialogResult.Yes)
+                    if (res == DalritorDialogResult.Yes)
                     {
                         if (!changeable.SaveChanges())
                         {
                             return;
                         }   
                     }                        
-                    else if (res == StarDialogResult.No)
+                    else if (res == DalritorDialogResult.No)
                     {
                         changeable.RejectChanges();
                     }
@@ -1356,7 +1356,7 @@ namespace Dalritor.Wpf.Controls
 
             RibbonContext.RefreshRecentActions();
 
-            StarStatusBarViewModel.Refresh();
+            DalritorStatusBarViewModel.Refresh();
 
             RefreshControlsOnLogOff();
         }
@@ -1711,6 +1711,6 @@ namespace Dalritor.Wpf.Controls
         }
         #endregion presenters and commands init
 
-        public StarStatusBarViewModel StarStatusBarViewModel { get; }
+        public DalritorStatusBarViewModel DalritorStatusBarViewModel { get; }
     }
 }

@@ -161,7 +161,7 @@ namespace Dalritor.Core.Configuration
 
 			if (IsAuthenticated())
 			{
-				_settingsInDb.Reload(onlySettingsInDb ? InteractionLevel.Full : InteractionLevel.Interactive);
+				_settingsInDb.Reload(onlySettingsInDb ? InteractionLevel.Full : InteractionLevel.Limited);
 			}
 
 			OnConfigurationChanged();
@@ -546,7 +546,7 @@ namespace Dalritor.Core.Configuration
 					var attributesList = new List<Attribute>
 					{
 						new LocalizedDisplayNameAttribute(settingPair.Value.DisplayName),
-						new LocalizedDescriptionAttribute(settingPair.Value.Description, forceTransliteration: true),
+						new LocalizedDescriptionAttribute(settingPair.Value.Description, useResourcePrefix: true),
 						new LocalizedCategoryAttribute(settingPair.Value.Category)
 					};
 

@@ -12,6 +12,8 @@ using Dalritor.Core.Extensions;
 using Dalritor.Core.Properties;
 using System.Data.SqlClient;
 using EntityFramework.Extensions;
+using Dalritor.Core.Common;
+using Resources = Dalritor.Common.Resource.Properties.Resources;
 
 namespace Dalritor.Core.Configuration
 {

@@ -60,7 +60,7 @@ namespace Dalritor.Core.DI
 
                 // Transient services get a new instance on each resolve; singletons share one for
                 // the container's lifetime.
-                c.For<IQueryBuilder>().Use<QueryBuilder>().Transient();
+                c.For<IQueryBuilder>().Use<DataStruct.QueryBuilder>().Transient();
                 c.For<IEntityManager>().Use<DalritorModelEntityManager>().Transient();
 
                 //Сервис для управления версиями

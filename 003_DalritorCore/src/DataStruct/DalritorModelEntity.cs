@@ -1,8 +1,6 @@
-using Dalritor.Core.DataAccess;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.Security;
 using Dalritor.Core.DataStruct.Security;
-using Dalritor.Core.Security.ACS;
 using EntityPropertyInfo = Dalritor.Core.DataStruct.CustomModel.IModelPropertyInfo;
 
 namespace Dalritor.Core.DataStruct

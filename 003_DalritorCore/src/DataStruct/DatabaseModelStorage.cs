@@ -5,7 +5,6 @@ using System.Linq;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EF;
-using Dalritor.Core.DataStruct.EF.ExecOnInsert;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Services;

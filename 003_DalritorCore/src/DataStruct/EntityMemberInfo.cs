@@ -1,15 +1,11 @@
 using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.Common.Attributes;
-using Dalritor.Core.Core;
 using Dalritor.Core.DataStruct.Activities.Validation;
-using Dalritor.Core.DataStruct.ActivitiesCollections;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.Expando;
 using Dalritor.Core.Expressions;
-using Dalritor.System;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

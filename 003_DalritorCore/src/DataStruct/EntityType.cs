@@ -13,13 +13,11 @@ using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Events;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
-using Dalritor.Core.DataStruct.Meta.DisplayFormat;
 using Dalritor.Core.DataStruct.ModelEntityManager;
 using Dalritor.Core.DataStruct.Reflection;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.Dependency;
 using Dalritor.Core.Extensions;
-using Dalritor.Core.Resources;
 using Dalritor.Core.Security;
 
 namespace Dalritor.Core.DataStruct

@@ -1,4 +1,3 @@
-using Dalritor.Core.Common.Data;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.QueryBuilder.Data;
 

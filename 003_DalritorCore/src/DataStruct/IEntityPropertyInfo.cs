@@ -1,8 +1,6 @@
-using Dalritor.Core.Common.Data;
 using Dalritor.Core.DataStruct.Activities.Validation;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Meta;
-using Dalritor.Core.DataStruct.Serialization;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;
 using System.Collections.Generic;

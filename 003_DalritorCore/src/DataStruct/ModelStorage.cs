@@ -1,4 +1,3 @@
-using Dalritor.Core.Common.Meta;
 using Dalritor.Core.DataStruct.CustomModel;
 using System.Collections.Generic;
 

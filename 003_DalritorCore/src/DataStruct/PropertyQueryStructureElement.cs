@@ -1,4 +1,5 @@
 using Dalritor.Core.DataStruct.CustomModel;
+using Dalritor.Core.QueryBuilder.Data;
 
 namespace Dalritor.Core.DataStruct
 {

@@ -10,7 +10,6 @@ using Dalritor.Core.Common.Extensions;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.Activities;
 using Dalritor.Core.DataStruct.Arrays;
-using Dalritor.Core.DataStruct.Catalogs;
 using Dalritor.Core.DataStruct.Collections;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;

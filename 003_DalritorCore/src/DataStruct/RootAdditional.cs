@@ -1,7 +1,6 @@
 using System;
 using EntityPropertyInfo = Dalritor.Core.DataStruct.CustomModel.IModelPropertyInfo;
 using Dalritor.Common.Resource;
-using Dalritor.Core.DataStruct.Utils;
 
 namespace Dalritor.Core.DataStruct
 {

@@ -1,5 +1,5 @@
 using System;
-using Dalritor.SqlCompiler;
+using Dalritor.Core.QueryBuilder.Data;
 
 namespace Dalritor.Core.DataStruct
 {

@@ -366,24 +366,23 @@ namespace Dalritor.Core.Expressions
                 return Visit(context._exprs[0]);
             }
 
-            // res stays null only on the first pass (i = last operator), so exprs[i + 1], the last
-            // operand, is visited exactly once. Every later pass uses the accumulated res as its
-            // right side.
+            // res stays null only on the first pass (i = 0), so exprs[0], the first operand, is
+            // visited exactly once. Every later pass uses the accumulated res as its left side.
             Expression res = null;
-            // Operators are applied from the right: for a - b + c the tree is Sub(a, Add(b, c)).
+            // Operators are applied from the left: for a - b + c the tree is Add(Sub(a, b), c).
             // Every node in the chain gets the position of the whole rule.
-            for (var i = context._op.Count - 1; i >= 0; --i)
+            for (var i = 0; i < context._op.Count; ++i)
             {
                 switch (context._op[i].Type)
                 {
                     case DalritorExpression.CH_ADD:
-                        res = new AddOpExpression(Visit(context._exprs[i]), res ?? Visit(context._exprs[i + 1]))
+                        res = new AddOpExpression(res ?? Visit(context._exprs[i]), Visit(context._exprs[i + 1]))
                         {
                             Position = SetPosition(context)
                         };
                         break;
                     case DalritorExpression.CH_SUB:
-                        res = new SubOpExpression(Visit(context._exprs[i]), res ?? Visit(context._exprs[i + 1]))
+                        res = new SubOpExpression(res ?? Visit(context._exprs[i]), Visit(context._exprs[i + 1]))
                         {
                             Position = SetPosition(context)
                         };
@@ -409,15 +408,15 @@ namespace Dalritor.Core.Expressions
                 return Visit(context._exprs[0]);
             }
 
-            // Same right-to-left folding as the additive rule: for a * b / c the tree is Mul(a,
-            // Div(b, c)).
+            // Same left-to-right folding as the additive rule: for a * b / c the tree is
+            // Div(Mul(a, b), c).
             Expression res = null;
-            for (var i = context._op.Count - 1; i >= 0; --i)
+            for (var i = 0; i < context._op.Count; ++i)
             {
                 switch (context._op[i].Type)
                 {
                     case DalritorExpression.CH_MUL:
-                        res = new MulOpExpression(Visit(context._exprs[i]), res ?? Visit(context._exprs[i + 1]))
+                        res = new MulOpExpression(res ?? Visit(context._exprs[i]), Visit(context._exprs[i + 1]))
                         {
                             Position = SetPosition(context)
                         };
@@ -436,12 +435,12 @@ namespace Dalritor.Core.Expressions
                                 ValidationResultLevel.Error));
 
                             // The whole multiplicative expression is discarded, including any
-                            // nodes already built for operators to its right, and the empty marker
+                            // nodes already built for operators to its left, and the empty marker
                             // is returned after the error is reported.
                             return DefaultResult;
                         }
 
-                        res = new DivOpExpression(Visit(context._exprs[i]), res ?? Visit(context._exprs[i + 1]))
+                        res = new DivOpExpression(res ?? Visit(context._exprs[i]), Visit(context._exprs[i + 1]))
                         {
                             Position = SetPosition(context)
                         };
@@ -449,7 +448,7 @@ namespace Dalritor.Core.Expressions
                     // "%" builds the same node as the Mod function form, so both spellings
                     // evaluate identically.
                     case DalritorExpression.CH_MOD:
-                        res = new MathModFunction(Visit(context._exprs[i]), res ?? Visit(context._exprs[i + 1]))
+                        res = new MathModFunction(res ?? Visit(context._exprs[i]), Visit(context._exprs[i + 1]))
                         {
                             Position = SetPosition(context)
                         };
@@ -1217,8 +1216,8 @@ namespace Dalritor.Core.Expressions
             // If neither a container nor an entity property was written, the function receives the
             // Empty marker.
             Expression entityProperty = Expression.Empty;
-            if (context.container() != null)
-                entityProperty = Visit(context.container());
+            if (context.function_container() != null)
+                entityProperty = Visit(context.function_container());
             else if (context.entityProperty() != null)
                 entityProperty = Visit(context.entityProperty());
 
@@ -1496,7 +1495,7 @@ namespace Dalritor.Core.Expressions
         {
             var parent = context.Parent.Parent as DalritorExpression.Aggregate_functionContext;
 
-            return new ListToDescriptionFunction(Visit(parent.aggregate_new()), Visit(context.entitySeparator), Visit(context.propertySeparator), VisitMultiListExpression(context.propertyList))
+            return new ListToDescriptionFunction(Visit(parent.aggregate_new()), Visit(context.entitySeparator), Visit(context.propertySeparator), Visit(context.propertyList))
             {
                 Position = SetPosition(context)
             };
@@ -1585,7 +1584,7 @@ namespace Dalritor.Core.Expressions
         {
             // An explicit null() in place of the sorting text is turned into a NullFunction
             // without a position.
-            if (context.nullFunction() != null)
+            if (context.function_container() != null)
                 return new NullFunction();
 
             // The whole rule text is taken as one quoted string and trimmed by one character at
@@ -1599,7 +1598,7 @@ namespace Dalritor.Core.Expressions
 
         public override Expression VisitChildTypesExpression(DalritorExpression.ChildTypesExpressionContext context)
         {
-            if (context.nullFunction() != null)
+            if (context.function_container() != null)
                 return new NullFunction();
 
             var raw = context.GetText();
@@ -1781,7 +1780,7 @@ namespace Dalritor.Core.Expressions
 
         public override Expression VisitListToDescriptionFunction(DalritorExpression.ListToDescriptionFunctionContext context)
         {
-            return new ListToDescriptionFunction(Visit(context.list), Visit(context.entitySeparator), Visit(context.propertySeparator), VisitMultiListExpression(context.propertyList))
+            return new ListToDescriptionFunction(Visit(context.list), Visit(context.entitySeparator), Visit(context.propertySeparator), Visit(context.propertyList))
             {
                 Position = SetPosition(context)
             };
@@ -2092,8 +2091,8 @@ namespace Dalritor.Core.Expressions
                     Position = SetPosition(context)
                 };
 
-            if (context.getObjectType() != null)
-                return new FromModelFunction(Visit(context.getObjectType()))
+            if (context.function_container() != null)
+                return new FromModelFunction(Visit(context.function_container()))
                 {
                     Position = SetPosition(context)
                 };
@@ -2118,7 +2117,7 @@ namespace Dalritor.Core.Expressions
         /// <param name="context">Информация об объявлении функции проверки вхождения значения в список</param>
         public override Expression VisitInList(DalritorExpression.InListContext context)
         {
-            return new InListFunction(Visit(context.expression()), VisitMultiListExpression(context.multiListExpression()))
+            return new InListFunction(Visit(context.expression()), Visit(context.multiExpression()))
             { Position = SetPosition(context) };
         }
 
@@ -2486,7 +2485,7 @@ namespace Dalritor.Core.Expressions
         {
             // The old form lists its options as a multi-list expression; the new form below builds
             // the same list from the individual cases, so both produce an identical CaseFunction.
-            return new CaseFunction(VisitMultiListExpression(context.option), Visit(context.result))
+            return new CaseFunction(Visit(context.option), Visit(context.result))
             {
                 Position = SetPosition(context)
             };

@@ -1,7 +1,5 @@
 using Dalritor.Core.Common.Attributes;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.EntityFilter.Sql;
-using Dalritor.Core.Expressions.Nodes;
 using System;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 

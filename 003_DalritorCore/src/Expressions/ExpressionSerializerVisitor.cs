@@ -449,8 +449,8 @@ namespace Dalritor.Core.Expressions
 		}
 
 		/// <summary>
-		/// The bracketing rules are the same as for Add: a +/- operand on the left is bracketed,
-		/// one on the right is not.
+		/// The bracketing rules are the same as for Add, and a +/- operand on the right is bracketed
+		/// too, so Sub(a,Sub(b,c)) prints " a - ( b - c ) ".
 		/// </summary>
 		public override string Visit(SubOpExpression node)
 		{
@@ -466,7 +466,8 @@ namespace Dalritor.Core.Expressions
 						  node.Value2 is OrOpExpression || node.Value2 is AndOpExpression ||
 						  node.Value2 is EqualOpExpression || node.Value2 is NotEqualOpExpression ||
 						  node.Value2 is LessOpExpression || node.Value2 is LessOrEqualOpExpression ||
-						  node.Value2 is MoreOpExpression || node.Value2 is MoreOrEqualOpExpression)
+						  node.Value2 is MoreOpExpression || node.Value2 is MoreOrEqualOpExpression ||
+						  node.Value2 is AddOpExpression || node.Value2 is SubOpExpression)
 				? " ( " + node.Value2.Accept(this) + " ) "
 				: node.Value2.Accept(this);
 
@@ -501,8 +502,8 @@ namespace Dalritor.Core.Expressions
 		}
 
 		/// <summary>
-		/// The bracketing rules are the same as for Mul. A * / or % on the right side is not
-		/// bracketed.
+		/// The bracketing rules are the same as for Mul, and a * / or % on the right side is
+		/// bracketed too.
 		/// </summary>
 		public override string Visit(DivOpExpression node)
 		{
@@ -520,7 +521,8 @@ namespace Dalritor.Core.Expressions
 						  node.Value2 is EqualOpExpression || node.Value2 is NotEqualOpExpression ||
 						  node.Value2 is LessOpExpression || node.Value2 is LessOrEqualOpExpression ||
 						  node.Value2 is MoreOpExpression || node.Value2 is MoreOrEqualOpExpression ||
-						  node.Value2 is AddOpExpression || node.Value2 is SubOpExpression)
+						  node.Value2 is AddOpExpression || node.Value2 is SubOpExpression ||
+						  node.Value2 is MulOpExpression || node.Value2 is DivOpExpression || node.Value2 is MathModFunction)
 				? " ( " + node.Value2.Accept(this) + " ) "
 				: node.Value2.Accept(this);
 
@@ -528,7 +530,7 @@ namespace Dalritor.Core.Expressions
 		}
 
 		/// <summary>
-		/// The bracketing rules are the same as for Mul.
+		/// The bracketing rules are the same as for Div.
 		/// </summary>
 		public override string Visit(MathModFunction node)
 		{
@@ -546,7 +548,8 @@ namespace Dalritor.Core.Expressions
 						  node.Value2 is EqualOpExpression || node.Value2 is NotEqualOpExpression ||
 						  node.Value2 is LessOpExpression || node.Value2 is LessOrEqualOpExpression ||
 						  node.Value2 is MoreOpExpression || node.Value2 is MoreOrEqualOpExpression ||
-						  node.Value2 is AddOpExpression || node.Value2 is SubOpExpression)
+						  node.Value2 is AddOpExpression || node.Value2 is SubOpExpression ||
+						  node.Value2 is MulOpExpression || node.Value2 is DivOpExpression || node.Value2 is MathModFunction)
 				? " ( " + node.Value2.Accept(this) + " ) "
 				: node.Value2.Accept(this);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dalritor.Common.Resource.Localization;
 using Dalritor.Core.Common;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dalritor.Core.Abstraction;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Editors;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.Expressions.ExpressionsInfo;
 using Dalritor.Core.Expressions.ParserStack;
 using Dalritor.Core.Extensions;
 

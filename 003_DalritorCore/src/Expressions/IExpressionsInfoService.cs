@@ -3,9 +3,7 @@ using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.Expressions.ParserStack;
 using PareserTreeElement = Dalritor.Core.Expressions.ParserStack.RulePareserTreeElement;
-using SemanticElement = Dalritor.Core.Expressions.ExpressionInfoItemSyntaxStat.SematicElement;
 using System;
-using Dalritor.Core.Expressions.Nodes;
 
 
 namespace Dalritor.Core.Expressions

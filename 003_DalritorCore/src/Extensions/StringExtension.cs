@@ -345,7 +345,7 @@ namespace Dalritor.Core.Extensions
             return string.Join(" ", s.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
         }
         
-        public static string[] SplitAndTrim(this string str, string[] separators)
+        public static string[] SplitAndTrim(this string str, params string[] separators)
         {
             // Empty entries are removed before trimming, so a part made only of spaces ends up as
             // "".

@@ -82,7 +82,7 @@ namespace Dalritor.Core.Services
             Clipboard.SetDataObject(dataObject);
         }
 
-        public void SetData(IEnumerable<IEntity> entities, ListViewSettings listViewSettings)
+        public void SetData(IEnumerable<IEntity> entities, DataStruct.ListViews.ListViewSettings listViewSettings)
         {
             List<string> result = new List<string>();
             // Columns must exist on the common type of all selected entities, so a property
@@ -123,7 +123,7 @@ namespace Dalritor.Core.Services
         private string PrepareTable(IEntity entity)
         {
             List<string> rows = new List<string>();
-            foreach (IRuntimePropertyInfo propertyInfo in entity.EntityType.GetSortedProperties(includeHidden: true))
+            foreach (IRuntimePropertyInfo propertyInfo in entity.EntityType.GetSortedProperties(allowObjectProperties: true))
             {
                 if (propertyInfo.IsEmbeddedProperty())
                 {
@@ -142,7 +142,7 @@ namespace Dalritor.Core.Services
         private void PrepareSubProperties(string propertyCaptionPrefix, string propertyNamePrefix, IRuntimePropertyInfo propertyInfo, List<string> rows, IEntity entity)
         {
             // Unlike the top level, hidden properties of embedded types are skipped.
-            foreach (IRuntimePropertyInfo pi in propertyInfo.PropertyType.GetSortedProperties(includeHidden: false))
+            foreach (IRuntimePropertyInfo pi in propertyInfo.PropertyType.GetSortedProperties(allowObjectProperties: false))
             {
                 if (pi.IsEmbeddedProperty())
                 {

@@ -206,7 +206,7 @@ namespace Dalritor.Core.Services
                 if (entities.OnlyOne())
                 {
                     var entity = entities.First();
-                    if (!entity.EntityType.GetIsSystemOnly())
+                    if (!entity.EntityType.IsSystemOnly())
                     {
                         description = LogMessage.GetMessage(entity, activityType);
                         if (!string.IsNullOrEmpty(description))

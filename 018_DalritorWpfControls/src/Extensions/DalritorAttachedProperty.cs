@@ -129,12 +129,12 @@ namespace Dalritor.Wpf.Controls.Extensions
         {
         }
 
-        public static DependencyObject GetDalritorActiveControl(DependencyObject obj)
+        public static DependencyObject GetDalritorActiveControl(this DependencyObject obj)
         {
             return (DependencyObject)obj?.GetValue(DalritorActiveControlProperty);
         }
 
-        public static void SetDalritorActiveControl(DependencyObject obj, DependencyObject value)
+        public static void SetDalritorActiveControl(this DependencyObject obj, DependencyObject value)
         {
             obj.SetValue(DalritorActiveControlProperty, value);
         }

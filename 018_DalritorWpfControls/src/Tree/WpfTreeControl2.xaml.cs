@@ -361,7 +361,7 @@ namespace Dalritor.Wpf.Controls.Tree
             return GetViewModel()?.GetRefreshableEntities();
         }
 
-        public Controls.Core.RelayCommand RefreshCommand => GetViewModel()?.RefreshCommand;
+        public Wpf.Controls.Core.RelayCommand RefreshCommand => GetViewModel()?.RefreshCommand;
 
         public Action<bool, RefreshFormDb> GetRefreshAction()
         {

@@ -107,7 +107,7 @@ namespace Dalritor.Core.Common.Interfaces
         /// <summary>
         /// Gets reference to application history.
         /// </summary>
-        History History { get; }
+        History.History History { get; }
 
         /// <summary>
         /// Gets or sets URL to the Sphinx search engine

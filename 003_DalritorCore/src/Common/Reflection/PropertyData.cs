@@ -8,8 +8,8 @@ namespace Dalritor.Core.Common.Reflection
     /// </summary>
     public class PropertyData
     {
-        public PropertyData(bool isHidden, bool isSecurity, string displayName, string description,
-                            string category, EditorAttribute editor, TypeConverterAttribute typeConverter, bool isReadOnly = false)
+        public PropertyData(bool isHidden = false, bool isSecurity = false, string displayName = null, string description = null,
+                            string category = null, EditorAttribute editor = null, TypeConverterAttribute typeConverter = null, bool isReadOnly = false)
         {
             IsHidden = isHidden;
             IsSecurity = isSecurity;

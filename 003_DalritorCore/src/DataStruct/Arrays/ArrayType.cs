@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.Extensions;
-using Dalritor.Core.Reflection;
 
 namespace Dalritor.Core.DataStruct.Arrays
 {

@@ -4,12 +4,8 @@ namespace Dalritor.Core.DataStruct.CustomModel
     using System.Linq;
     using Dalritor.Core.DataStruct.Helpers;
     using Dalritor.Core.DataStruct.Meta;
-    using Dalritor.Core.DataStruct.Meta.Tools;
     using Dalritor.Core.DataStruct.ModelEntityManager;
-    using Dalritor.Core.DataStruct.Tools.Helpers;
     using Dalritor.Core.Common.UI;
-    using Dalritor.Core.DataAccess.Tools.Helper;
-    using Dalritor.Core.Resources;
 
     [UIObjectInfoProvider(typeof(ModelUIObjectInfoProvider))]
     public class ModelPropertyInfo : EntityPropertyInfo, IModelPropertyInfo

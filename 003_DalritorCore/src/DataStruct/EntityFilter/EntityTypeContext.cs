@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.EntityFilter.Graph.Filter;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.Extensions;

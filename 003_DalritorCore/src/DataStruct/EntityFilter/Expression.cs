@@ -1067,10 +1067,10 @@ namespace Dalritor.Core.DataStruct.EntityFilter
 					var uidPivot = exist.Value1 as ConstantExpression ?? exist.Value2 as ConstantExpression;
 					if (property != null && property.FieldName == "UID" && uidPivot != null && uidPivot.IsEntityOrGuid)
 					{
-						// A Guid constant is resolved through the entity manager, deleted and
-						// changed records included. If no entity is found, nothing is recorded.
+						// A Guid constant is resolved through the entity manager. If no entity
+						// is found, nothing is recorded.
 						var entity = uidPivot.Value as IEntity ??
-							entityManager.GetEntity(UniqueIdentifierGuid.FromObject(uidPivot.Value), null, getDeletedAndChangedStatus: true);
+							entityManager.GetEntity(UniqueIdentifierGuid.FromObject(uidPivot.Value), null);
 						if (entity != null)
 						{
 							AddDefinintion(definitions, new EntityPropertyExpression(arr.ArrayPropertyName), new ConstantExpression(entity));
@@ -1089,7 +1089,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter
 				if (arrFun.Property is EntityPropertyExpression p && arrFun.Value is ConstantExpression cv)
 				{
 					var entity = cv.Value as IEntity ??
-						entityManager.GetEntity(UniqueIdentifierGuid.FromObject(cv.Value), null, getDeletedAndChangedStatus: true);
+						entityManager.GetEntity(UniqueIdentifierGuid.FromObject(cv.Value), null);
 					if (entity != null)
 					{
 						AddDefinintion(definitions, p, new ConstantExpression(entity));

@@ -388,6 +388,14 @@ namespace Dalritor.Core.DataStruct.Helpers
             return property.IsArrayTypeProperty() ? property.PropertyType : property.GetDataType();
         }
 
+        /// <summary>
+        /// Whether a date property is shown with its time; false when unset.
+        /// </summary>
+        public static bool GetShowDateTime(this IRuntimePropertyInfo property)
+        {
+            return DateFormatMetaProperty.GetShowDateTime(property);
+        }
+
         public static bool IsArrayTypeProperty(this IRuntimePropertyInfo property)
         {
             // Matches only the open generic definition IArrayType<>, the system type that

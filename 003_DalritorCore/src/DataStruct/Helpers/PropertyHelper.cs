@@ -1,7 +1,5 @@
 using System.Linq;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.EntityFilter.Helpers;
-using Dalritor.Core.DataStruct.Meta.Helpers;
 
 namespace Dalritor.Core.DataStruct.Helpers
 {

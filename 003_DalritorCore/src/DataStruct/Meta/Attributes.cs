@@ -1,9 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using Dalritor.Core.Common.Attributes;
-using Dalritor.Core.DataStruct.Editors.Groups;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.StandardEntities;
-using Dalritor.Core.LanguageManager;
 using Dalritor.Core.DataStruct.Editors;
 
 namespace Dalritor.Core.DataStruct.Meta {

@@ -1,4 +1,3 @@
-using Dalritor.Common.Attributes;
 using Dalritor.Core.Common.Attributes;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;

@@ -1,4 +1,3 @@
-using Dalritor.Common.Attributes;
 
 namespace Dalritor.Core.DataStruct.Meta
 {

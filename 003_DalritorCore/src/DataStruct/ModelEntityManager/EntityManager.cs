@@ -9,7 +9,6 @@ using Dalritor.Core.DataStruct.Arrays;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.Models;
 using Dalritor.Core.DataStruct.Security;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.QueryBuilder;

@@ -4,24 +4,16 @@ using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.Storage;
 using Dalritor.Core.DataStruct.Viewers;
-using Dalritor.Core.LanguageManager;
 using Dalritor.Core.Module;
-using Dalritor.Core.ContainerManager;
 using Dalritor.Core.DataStruct.Editors;
 using Dalritor.Core.DataStruct.Security;
 using Dalritor.Core.DataStruct.ListViews.DxEnums;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities;
-using Dalritor.Core.DataStruct.StandardEntities.CustomUserActions;
-using Dalritor.Core.DataStruct.StandardEntities.SystemSupport;
 using Dalritor.Core.DataStruct.StandardEntities.UserProfiles;
 using Dalritor.Core.DataStruct.StandardEntities.Repository;
-using Dalritor.Core.DataStruct.Templates;
 using Dalritor.Core.DataTree.TreeLoaders;
-using Dalritor.Core.Expressions.Nodes;
-using Dalritor.Core.ModelServices.Commands;
-using Dalritor.Core.QueryBuilder.Parsers.Expressions;
 
 namespace Dalritor.Core.DataStruct.Modules {
     /// <summary>

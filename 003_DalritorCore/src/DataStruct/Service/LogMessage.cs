@@ -11,7 +11,6 @@ using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Extensions;
 using Dalritor.Core.Security;
-using Dalritor.Core.Security.Utils;
 
 using Dalritor.ModelServices;
 

@@ -1,5 +1,4 @@
 using System;
-using Dalritor.Core.EntityStorage;
 
 namespace Dalritor.Core.DataStruct.Services
 {

@@ -2,9 +2,7 @@ using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.DataStruct.Storage;
 using Dalritor.Core.ModelServices;
-using Dalritor.Core.ModelServices.Commands;
 using Dalritor.Core.ModelServices.Interfaces;
-using Dalritor.Core.ModelServices.Interfaces.Logger;
 using Dalritor.ModelServices;
 using System.Collections.Generic;
 

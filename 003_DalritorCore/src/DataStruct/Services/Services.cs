@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Dalritor.Core.Common.Attributes;
-using Dalritor.Core.DataProvider;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.CustomModel.Parameters;
 using Dalritor.Core.DataStruct.Editors;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.EntityFilter.Join;
-using Dalritor.Core.DataStruct.FileStorage;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Modules;
@@ -16,19 +12,10 @@ using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.Storage;
 using Dalritor.Core.DataStruct.StructureProvider;
 using Dalritor.Core.DataStruct.Viewers;
-using Dalritor.Core.FileWorker;
-using Dalritor.Core.LanguageManager;
 using Dalritor.Core.LongOperation;
 using Dalritor.Core.ModelServices;
-using Dalritor.Core.ModelServices.ApplicationServices;
-using Dalritor.Core.ModelServices.TableProviders;
-using Dalritor.Core.PeriodSetting;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;
-using Dalritor.Core.QueryBuilder.Data.SystemView;
-using Dalritor.Core.QueryBuilder.StatementHelpers;
-using Dalritor.Core.QueryBuilder.StatementHelpers.Statements;
-using Dalritor.Core.ViewStorageDependency.Services;
 
 namespace Dalritor.Core.DataStruct.Services
 {

@@ -1,12 +1,10 @@
 using System;
 using System.ComponentModel;
-using Dalritor.Common.Metadata;
 using Dalritor.Core.Common.Converters;
 using Dalritor.Core.DataStruct.Attributes;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
-using Dalritor.Core.DataStruct.Models;
 using Dalritor.Core.DataStruct.Security;
 using Dalritor.Core.Security;
 using Dalritor.ModelServices;

@@ -14,8 +14,6 @@ using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Helpers;
 using Dalritor.Core.QueryBuilder.Interfaces;
 using Dalritor.Core.QueryBuilder.Schema;
-using Dalritor.Core.Structure.Log;
-using Dalritor.Core.Structure.Services.StructureSynchronization;
 using NLog;
 
 namespace Dalritor.Core.DataStruct.StructureProvider

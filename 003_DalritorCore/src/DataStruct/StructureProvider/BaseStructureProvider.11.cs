@@ -3,16 +3,15 @@ namespace Dalritor.Core.DataStruct.StructureProvider
     using System.Collections.Generic;
     using System.Data.SqlClient;
     using System.Linq;
-    using Common.Resource.Properties;
+    using Dalritor.Common.Resource.Properties;
     using CustomModel;
-    using Data;
     using Extensions;
     using Helpers;
     using NLog;
-    using QueryBuilder;
-    using QueryBuilder.Data;
-    using QueryBuilder.Interfaces;
-    using QueryBuilder.Schema;
+    using Core.QueryBuilder;
+    using Core.QueryBuilder.Data;
+    using Core.QueryBuilder.Interfaces;
+    using Core.QueryBuilder.Schema;
     /// <summary>
     /// Базовый класс реализации <see cref="IStructureProvider"/>
     /// </summary>

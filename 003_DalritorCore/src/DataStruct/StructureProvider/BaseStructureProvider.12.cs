@@ -5,9 +5,6 @@ using System.Linq;
 using System.Reflection;
 using Antlr4.Runtime;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.CustomModel.VirtualEntities;
-using Dalritor.Core.DataStruct.CustomModel.VirtualEntities.Custom;
-using Dalritor.Core.DataStruct.DataStruct;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Antlr4;
@@ -20,7 +17,6 @@ using static Dalritor.Core.QueryBuilder.Interfaces.SqlKeywords;
 using static Dalritor.Core.QueryBuilder.Interfaces.SqlWriterHelper;
 using PropertyHelper = Dalritor.Core.DataStruct.Helpers.PropertyHelper;
 using SqlRelationOperators = Dalritor.Core.QueryBuilder.Data.SqlRelationOperators;
-using Dalritor.Core.Merrol;
 
 namespace Dalritor.Core.DataStruct.StructureProvider
 {

@@ -3,17 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using NLog;
 using Dalritor.Common.Resource.Properties;
-using Dalritor.Core.DataStruct.Facto;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.Extensions;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;
-using Dalritor.Core.QueryBuilder.Factory;
 using Dalritor.Core.QueryBuilder.Interfaces;
 using Dalritor.Core.QueryBuilder.Schema;
 using StructureMap;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.Extensions.EntityFramework;
 
 namespace Dalritor.Core.DataStruct.StructureProvider
 {

@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Dalritor.Common.Resource.LocalizationManager;
-using Dalritor.Core.CodeCompiler;
-using Dalritor.Core.DataStruct.Contracts;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Diagnostics;
 using Dalritor.Core.Extensions;
-using Dalritor.Core.Extensions.EF;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Schema;
 

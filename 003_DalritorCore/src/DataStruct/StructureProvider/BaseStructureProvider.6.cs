@@ -2,23 +2,16 @@ namespace Dalritor.Core.DataStruct.StructureProvider {
 	using System;
 	using System.Linq;
 	using System.Collections.Generic;
-	using Common.Resource;
-	using Common.Resource.Properties;
-	using Common.Helper;
+	using Dalritor.Common.Resource.Properties;
 	using CustomModel;
 	using EntityFilter;
-	using EntityFilter.Lexer;
-	using EntityFilter.Nodes;
-	using EntityFilter.Calculations;
 	using Helpers;
 	using Meta;
 	using NLog;
-	using QueryBuilder;
-	using QueryBuilder.Data;
-	using QueryBuilder.ExtensionMethods;
-	using QueryBuilder.Functions;
-	using QueryBuilder.Interfaces;
-	using QueryBuilder.Schema;
+	using Core.QueryBuilder;
+	using Core.QueryBuilder.Data;
+	using Core.QueryBuilder.Interfaces;
+	using Core.QueryBuilder.Schema;
 
 	public abstract partial class BaseStructureProvider : IStructureProvider {
 		#region Methods

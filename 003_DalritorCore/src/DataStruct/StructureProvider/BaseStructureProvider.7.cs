@@ -14,7 +14,6 @@ using Dalritor.Core.DataStruct.EntityFilter.Utilities;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Services;
-using Dalritor.Core.DomainModel.Entities;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Interfaces;

@@ -9,16 +9,10 @@ using System.Security.Principal;
 using NLog;
 using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.DataSet;
-using Dalritor.Core.DataStruct.Definitions;
-using Dalritor.Core.DataStruct.Dto;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Services;
-using Dalritor.Core.DataStruct.Store.Database;
-using Dalritor.Core.DataStruct.Store.Dto;
 using Dalritor.Core.QueryBuilder;
-using Dalritor.Core.QueryBuilder.QueryAdapter.TSql;
 using Dalritor.Core.QueryBuilder.Schema;
 
 namespace Dalritor.Core.DataStruct.StructureProvider

@@ -11,11 +11,10 @@ namespace Dalritor.Core.DataStruct.StructureProvider
     using CustomModel;
     using Helpers;
     using Meta;
-    using QueryBuilder;
-    using QueryBuilder.Data;
-    using QueryBuilder.Interfaces;
-    using GeneratedObjects;
-    using QueryBuilder.Schema;
+    using Core.QueryBuilder;
+    using Core.QueryBuilder.Data;
+    using Core.QueryBuilder.Interfaces;
+    using Core.QueryBuilder.Schema;
 
     public abstract partial class BaseStructureProvider : IStructureProvider
     {

@@ -2,19 +2,14 @@ using System.Collections.Generic;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.ListViews;
-using Dalritor.Core.Data;
 using Dalritor.Core.Expressions;
 using Dalritor.Core.LongOperation;
 using Dalritor.Core.ModelServices;
 using Dalritor.Core.ModelServices.Interfaces;
-using Dalritor.Core.ModelServices.TableProviders;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Interfaces;
-using Dalritor.Core.QueryBuilder.StatementHelpers;
-using Dalritor.Core.QueryBuilder.StatementHelpers.Statements;
 using System.Linq;
-using Dalritor.Core.QueryBuilder.Data.SystemView;
 
 namespace Dalritor.Core.DataStruct.StructureProvider {
     /// <summary>

@@ -7,7 +7,6 @@ using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities.UserProfiles;
 using Dalritor.Core.DataTree.TreeLoaders.CatalogTreeLoader;
-using Dalritor.Core.DataTree.TreeLoaders.CatalogTreeLoader.Builders;
 using System.Collections.Generic;
 using System.Linq;
 

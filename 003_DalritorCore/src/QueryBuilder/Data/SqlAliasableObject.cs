@@ -33,7 +33,7 @@ namespace Dalritor.Core.QueryBuilder.Data
 			Alias = alias;
 		}
 
-		public SqlAliasableObject(string[] actualObject)
+		public SqlAliasableObject(params string[] actualObject)
 			: this()
 		{
 			Actual = new SqlMultipartIdentificatorSql(actualObject);

@@ -33,6 +33,8 @@ namespace Dalritor.Core.QueryBuilder.Data
         /// <summary>
         ///     Пересечение типа OUTER APPLY
         /// </summary>
-        OuterApply
+        OuterApply,
+
+        Unknown
     }
 }

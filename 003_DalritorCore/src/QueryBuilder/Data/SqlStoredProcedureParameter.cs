@@ -8,6 +8,12 @@ namespace Dalritor.Core.QueryBuilder.Data
         {
         }
 
+        public SqlStoredProcedureParameter(string name)
+            : this()
+        {
+            Name = name;
+        }
+
         public SqlStoredProcedureParameter(string name, SqlStatement value)
             : this()
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using Dalritor.Core.DataStruct.ListViews.DxEnums;
-using Dalritor.Core.DataStruct.ListViews.ListView;
 
 namespace Dalritor.Core.Services.ListViewSettings
 {

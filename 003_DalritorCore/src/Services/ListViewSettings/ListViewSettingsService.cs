@@ -27,6 +27,7 @@ using System.Windows.Media.Imaging;
 using Dalritor.Core.DataStruct.ListViews.DxEnums;
 using Dalritor.Core.DataStruct.ListViews.FormatCondition;
 using System.Windows;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 
 namespace Dalritor.Core.Services.ListViewSettings
 {

@@ -1,5 +1,4 @@
 using System;
-using Dalritor.Core.Common.Enums;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.ListViews.DxEnums;
 

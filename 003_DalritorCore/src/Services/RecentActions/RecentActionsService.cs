@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Media;
 using Dalritor.Core.Common;
 using Dalritor.Core.Common.Interfaces;
-using Dalritor.Core.DataStruct.BusinessLogic.Repository;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.DataStruct.StandardEntities.Repository;
 using Dalritor.Core.Extensions;

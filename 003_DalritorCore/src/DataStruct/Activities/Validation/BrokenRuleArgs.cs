@@ -6,7 +6,6 @@ using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.Extensions;
-using Dalritor.Core.Localization;
 
 namespace Dalritor.Core.DataStruct.Activities.Validation
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.Editors.UserControls;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Extensions;
 using Dalritor.Core.DataStruct.Helpers;

@@ -27,7 +27,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter
         /// needed. Any other kind of part fails the whole pattern, with isCorrect false and a null
         /// result.
         /// </summary>
-        public QueryBuilder.Interfaces.SqlStatement Format(Expression expression,CalculationFormatterContext retriever,ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
+        public Dalritor.Core.QueryBuilder.Interfaces.SqlStatement Format(Expression expression,CalculationFormatterContext retriever,ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
         {
             // The result is always typed as string, whatever the parts are.
             resultType = typeof(string);
@@ -89,7 +89,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter
 
                     //если тип колонки не строка и не дата - приводим к строке (например undone равное 0, не будет приводить к false при конкатенации оператором +)
                     if (retriever.MainType.GetProperty(fieldName).PropertyType.Name != "String" && 
-                       !retriever.MainType.GetProperty(fieldName).PropertyType.IsArrayTypeProperty())
+                       !retriever.MainType.GetProperty(fieldName).PropertyType.IsArrayType())
                     {
                         // Non-string, non-array columns are converted to string so that "+" joins
                         // text instead of adding numbers. For example, a value of 0 stays the text

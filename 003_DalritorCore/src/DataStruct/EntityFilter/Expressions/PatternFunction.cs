@@ -1,17 +1,14 @@
-using Aspose.Words;
 using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.Common.Attributes;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.Constants;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Reflection;
 using Dalritor.Core.Expressions;
 using Dalritor.Core.Extensions;
 using Dalritor.Core.Helpers;
-using Dalritor.Core.ReferenceTools;
 using System;
 using System.Collections.Generic;
 using System.DirectoryServices;

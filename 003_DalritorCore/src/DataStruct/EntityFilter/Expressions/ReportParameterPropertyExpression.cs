@@ -5,13 +5,11 @@ using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.Constants;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Reflection;
 using Dalritor.Core.Expressions;
 using Dalritor.Core.Extensions;
 using Dalritor.Core.Helpers;
-using Dalritor.Core.ReferenceTools;
 using System;
 using System.Collections.Generic;
 using System.DirectoryServices;
@@ -123,7 +121,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions
                 // System property names along the dotted path are translated to display names on
                 // the Parameters type, then prefixed with the caption and a dot.
                 return string.Format("{0}.{1}", ReportParameterCaption,
-                    entityTypes.Parameters.ConsecutivePropNamesSystemToDisplay(FieldName));
+                    NamesConversionUtils.ConsecutivePropNamesSystemToDisplay(entityTypes.Parameters, FieldName));
             }
             /// <summary>
             /// Собирает используемые типы

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Dalritor.Core.Common;
-using Dalritor.Core.Common.MetaProperty;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Interfaces;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;

@@ -1,7 +1,5 @@
 using Dalritor.Core.DataStruct.EntityTypeTriggers.Actions;
-using Dalritor.Core.DataStruct.EntityTypeTriggers.References;
 using Dalritor.Core.Security;
-using Dalritor.Core.Security.FullObjectAccess;
 
 namespace Dalritor.Core.DataStruct.EntityTypeTriggers.ActionResult
 {

@@ -5,7 +5,6 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityTypeTriggers.ActionResult;
-using Dalritor.Core.DataStruct.EntityTypeTriggers.ActionResult.Base;
 using Dalritor.Core.Extensions;
 
 namespace Dalritor.Core.DataStruct.EntityTypeTriggers.Actions

@@ -1,4 +1,3 @@
-using Dalritor.Common.Exceptions;
 using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct.EntityFilter;
@@ -7,7 +6,6 @@ using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Extensions;
 using Dalritor.Core.Security;
 using Dalritor.Core.Security.Data;
-using Dalritor.Core.Security.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,4 @@
 using System;
-using Dalritor.Core.Current;
-using Dalritor.Core.Current.Security;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.StandardEntities.UserProfiles;

@@ -1,13 +1,10 @@
 using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.CustomModel.Callbacks;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.AggregateExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Utilities;
 using Dalritor.Core.DataStruct.Helpers;
-using Dalritor.Core.DataStructEntities;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Interfaces;
-using Dalritor.Core.Workflow;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
@@ -27,7 +24,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.Aggregat
         /// <param name="resultType">Тип результата.</param>
         /// <param name="convertToString">Конвертировать в строку.</param>
         /// <returns>SQL выражение.</returns>
-        public QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
+        public Dalritor.Core.QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
         {
             isCorrect = true;
             var selector = expression as AggregatePropertyArgumentExpression;
@@ -61,7 +58,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.Aggregat
             // That type names the SQL function.
             var propertyContainerType = DataStructConstants.RootTypeNames.Contains(property.DeclaringType.Name)
                 ? property.ReflectedType
-                    .GetBaseTypesAndSelf(includeBaseType: true)
+                    .GetBaseTypesAndSelf(includeSystemRootType: true)
                     .Last(cP => !DataStructConstants.RootTypeNames.Contains(cP.Name))
                 : property.DeclaringType;
 
@@ -79,24 +76,24 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.Aggregat
                     // fails.
                     if (!context.StructureProvider.ProvideCalculatedPropertyInfo(
                         property: propertyContainerType.GetProperty(property.Name),
-                        createMethodList: context.CreateMethods,
-                        entityTypeName: propertyContainerType.Name,
-                        entityTypes: null,
-                        isMandatory: false,
-                        enableForSerializeProperty: null,
-                        generatedFromType: propertyContainerType))
+                        createMethods: context.CreateMethods,
+                        tableName: propertyContainerType.Name,
+                        columnPrefix: null,
+                        overwrite: false,
+                        providingProperties: null,
+                        type: propertyContainerType))
                     {
                         isCorrect = false;
                         return null;
                     }
 
                     var sqlFunction = context.Adapter.Functions[$"model.{functionName}"];
-                    var functionParams = new QueryBuilder.ExtendableList<SqlStatement>();
+                    var functionParams = new Dalritor.Core.QueryBuilder.ExtendableList<SqlStatement>();
                     foreach (var param in sqlFunction.Parameters)
                     {
                         // UID and the entity type parameters are passed through as generated
                         // stored procedure parameters.
-                        if (param.Name == SdmConstants.UIDFieldName || param.Name == SdmConstants.EntityTypeName || param.Name == SdmConstants.EntityTypeId)
+                        if (param.Name == Dalritor.Core.QueryBuilder.CoreConstants.UID_PROPERTY_NAME || param.Name == Dalritor.Core.QueryBuilder.CoreConstants.ENTITY_TYPE_NAME_PROPERTY_NAME || param.Name == Dalritor.Core.QueryBuilder.CoreConstants.ENTITY_TYPE_ID_PROPERTY_NAME)
                         {
                             var sqlParameter = new SqlStoredProcedureParameter { Name = param.Name };
                             context.AllGeneratedParameters.Add(sqlParameter);
@@ -119,14 +116,14 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.Aggregat
                     // model.v<MainType>_Persistent apq WHERE apq.UID = @UID)".
                     if (functionParams.Any(p => p is SqlAliasableObject))
                     {
-                        var uidParam = new SqlStoredProcedureParameter(SdmConstants.UIDFieldName);
+                        var uidParam = new SqlStoredProcedureParameter(Dalritor.Core.QueryBuilder.CoreConstants.UID_PROPERTY_NAME);
                         context.AllGeneratedParameters.Add(uidParam);
 
                         var subSelect = new SqlSelectQuery
                         {
                             From = new SqlFromClause(new[] { new SqlFromTable(new SqlAliasableObject(new[] { "model", $"v{context.MainType.Name}_Persistent" }, "apq")) }),
                             Columns = new System.Collections.Generic.List<SqlStatement> { new SqlFunctionCall { Name = functionName, Scheme = "model", Parameters = functionParams } },
-                            Condition = new SqlCondition(new SqlAliasableObject("apq", SdmConstants.UIDFieldName), SqlRelationOperators.Equal, uidParam)
+                            Condition = new SqlCondition(new SqlAliasableObject("apq", Dalritor.Core.QueryBuilder.CoreConstants.UID_PROPERTY_NAME), SqlRelationOperators.Equal, uidParam)
                         };
 
                         return subSelect.SurroundWithBracket();

@@ -4,7 +4,6 @@ using Dalritor.Core.DataStruct.EntityFilter.Expressions.AggregateExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Utilities;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Interfaces;
-using Dalritor.Core.Workflow;
 using System;
 using System.Linq.Expressions;
 
@@ -22,7 +21,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.Aggregat
         /// <param name="resultType">Тип результата.</param>
         /// <param name="convertToString">Конвертировать в строку.</param>
         /// <returns>SQL выражение.</returns>
-        public QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
+        public Dalritor.Core.QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
         {
             isCorrect = true;
             var selector = expression as AggregateTypeArgumentExpression;

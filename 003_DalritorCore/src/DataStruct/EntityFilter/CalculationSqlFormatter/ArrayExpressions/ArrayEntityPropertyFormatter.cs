@@ -6,30 +6,16 @@ using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter;
-using Dalritor.Core.DataStruct.EntityFilter.DataStruct.Querying.Structs;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.AggregateFunctions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.AttributeAccessors;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions.Wrappers;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.MultyExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Extensions;
-using Dalritor.Core.DataStruct.EntityFilter.Providers;
-using Dalritor.Core.DataStruct.EntityFilter.Query;
 using Dalritor.Core.DataStruct.EntityFilter.Utilities;
 using Dalritor.Core.DataStruct.Helpers;
-using Dalritor.Core.Expressions.Logical;
-using Dalritor.Core.Expressions.MathCalculations;
-using Dalritor.Core.Expressions.SqlGenerating;
 using Dalritor.Core.Extensions;
-using Dalritor.Core.MetaInfo;
-using Dalritor.Core.MetaInfo.EntityFilterInfo;
 using Dalritor.Core.QueryBuilder.Data;
-using Dalritor.Core.QueryBuilder.EntityQuery;
 using Dalritor.Core.QueryBuilder.Interfaces;
-using Dalritor.Core.Tenants;
-using SortDirection = Dalritor.Core.MetaInfo.SortDirection;
 
 namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExpressions
 {

@@ -3,7 +3,6 @@ using Dalritor.Core.DataStruct.EntityFilter.Utilities;
 using Dalritor.Core.QueryBuilder.Data;
 using System;
 using System.Linq.Expressions;
-using SortingDirectionEnum = Dalritor.Core.DataStruct.EntityFilter.Expressions.SortingDirection;
 
 namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExpressions
 {
@@ -19,7 +18,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
         /// <param name="resultType">Тип результата.</param>
         /// <param name="convertToString">Конвертировать в строку.</param>
         /// <returns>SQL выражение.</returns>
-        public QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
+        public Dalritor.Core.QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
         {
             // The result is a boolean condition: whether the two arrays share at least one element
             // by UID.
@@ -52,26 +51,26 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
             // Counts the matching rows; only whether the count is zero matters to the final
             // condition.
             selectQuery.Columns.Add(new SqlAggregateColumn { AggregatesFunction = SqlAggregates.COUNT, ColumnDefinition = new SqlAliasableObject("*") });
-            selectQuery.From = new SqlFromClause(new [] { new SqlFromTable(new SqlAliasableObject(QueryBuilder.Interfaces.SqlWriterHelper.SurroundWithBracket(arr1), "ain1")) { WithNoLock = false } });
+            selectQuery.From = new SqlFromClause(new [] { new SqlFromTable(new SqlAliasableObject(Dalritor.Core.QueryBuilder.Interfaces.SqlWriterHelper.SurroundWithBracket(arr1), "ain1")) { WithNoLock = false } });
 
             // A constant second array is matched with IN against ain1's UID; any other array is
             // inner-joined to ain1 on UID.
             if (arrayExpression.Array2 is Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions.ConstantExpression)
-                selectQuery.Condition = new SqlCondition(new SqlAliasableObject("ain1", SdmConstants.UIDFieldName), SqlRelationOperators.In, arr2);
+                selectQuery.Condition = new SqlCondition(new SqlAliasableObject("ain1", Dalritor.Core.QueryBuilder.CoreConstants.UID_PROPERTY_NAME), SqlRelationOperators.In, arr2);
             else
             {
                 var fromTable = selectQuery.From.Tables[0];
                 fromTable.Join = new SqlJoin
                 {
-                    Table = new SqlAliasableObject(QueryBuilder.Interfaces.SqlWriterHelper.SurroundWithBracket(arr2), "ain2"),
-                    Predicate = SqlCondition.Equals(new SqlAliasableObject("ain1", SdmConstants.UIDFieldName),
-                        new SqlAliasableObject("ain2", SdmConstants.UIDFieldName)),
+                    Table = new SqlAliasableObject(Dalritor.Core.QueryBuilder.Interfaces.SqlWriterHelper.SurroundWithBracket(arr2), "ain2"),
+                    Predicate = SqlCondition.Equals(new SqlAliasableObject("ain1", Dalritor.Core.QueryBuilder.CoreConstants.UID_PROPERTY_NAME),
+                        new SqlAliasableObject("ain2", Dalritor.Core.QueryBuilder.CoreConstants.UID_PROPERTY_NAME)),
                     WithNoLock = false
                 };
             }
 
             // Wraps the count as "(count) > 0", so an empty array on either side yields false.
-            var innerSqlStatement = new SqlCondition(QueryBuilder.Interfaces.SqlWriterHelper.SurroundWithBracket(selectQuery), SqlRelationOperators.GreaterThan, new SqlConstant(0));
+            var innerSqlStatement = new SqlCondition(Dalritor.Core.QueryBuilder.Interfaces.SqlWriterHelper.SurroundWithBracket(selectQuery), SqlRelationOperators.GreaterThan, new SqlConstant(0));
 
             return innerSqlStatement;
         }

@@ -3,7 +3,6 @@ using Dalritor.Core.DataStruct.EntityFilter.Utilities;
 using Dalritor.Core.QueryBuilder.Data;
 using System;
 using System.Linq.Expressions;
-using SortingDirectionEnum = Dalritor.Core.DataStruct.EntityFilter.Expressions.SortingDirection;
 
 namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExpressions
 {
@@ -19,7 +18,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
         /// <param name="resultType">Тип результата.</param>
         /// <param name="convertToString">Конвертировать в строку.</param>
         /// <returns>SQL выражение.</returns>
-        public QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
+        public Dalritor.Core.QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
         {
             // The result is the count of rows produced by joining the two arrays on UID.
             resultType = typeof(bool);
@@ -39,13 +38,13 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
             // that UID adds 6.
             var selectQuery = new SqlSelectQuery();
             selectQuery.Columns.Add(new SqlAggregateColumn { AggregatesFunction = SqlAggregates.COUNT, ColumnDefinition = new SqlAliasableObject("*") });
-            selectQuery.From = new SqlFromClause(new[] { new SqlFromTable(new SqlAliasableObject(QueryBuilder.Interfaces.SqlWriterHelper.SurroundWithBracket(arr1), "ain1")) });
+            selectQuery.From = new SqlFromClause(new[] { new SqlFromTable(new SqlAliasableObject(Dalritor.Core.QueryBuilder.Interfaces.SqlWriterHelper.SurroundWithBracket(arr1), "ain1")) });
             var fromTable = selectQuery.From.Tables[0];
             fromTable.Join = new SqlJoin
             {
-                Table = new SqlAliasableObject(QueryBuilder.Interfaces.SqlWriterHelper.SurroundWithBracket(arr2), "ain2"),
-                Predicate = SqlCondition.Equals(new SqlAliasableObject("ain1", SdmConstants.UIDFieldName),
-                    new SqlAliasableObject("ain2", SdmConstants.UIDFieldName))
+                Table = new SqlAliasableObject(Dalritor.Core.QueryBuilder.Interfaces.SqlWriterHelper.SurroundWithBracket(arr2), "ain2"),
+                Predicate = SqlCondition.Equals(new SqlAliasableObject("ain1", Dalritor.Core.QueryBuilder.CoreConstants.UID_PROPERTY_NAME),
+                    new SqlAliasableObject("ain2", Dalritor.Core.QueryBuilder.CoreConstants.UID_PROPERTY_NAME))
             };
 
             // Returns the SELECT itself rather than a comparison, so the caller uses it as a

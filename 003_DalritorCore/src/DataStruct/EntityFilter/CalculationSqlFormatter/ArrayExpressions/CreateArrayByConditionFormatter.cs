@@ -2,7 +2,6 @@ using Dalritor.Core.DataStruct.Arrays;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Utilities;
-using Dalritor.Core.Localization;
 using Dalritor.Core.QueryBuilder.Data;
 using System;
 using System.Linq.Expressions;
@@ -21,7 +20,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
         /// <param name="resultType">Тип результата.</param>
         /// <param name="convertToString">Конвертировать в строку.</param>
         /// <returns>SQL выражение.</returns>
-        public QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
+        public Dalritor.Core.QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
         {
             // The result is a SELECT of the UIDs of elements of the container type that satisfy
             // the condition.
@@ -39,7 +38,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
             string mainAlias = mainAliasPref + Guid.NewGuid().ToString().Replace("-", "_");
 
             SqlSelectQuery selectQuery = new SqlSelectQuery();
-            selectQuery.Columns.Add(new SqlAliasableObject(mainAlias, SdmConstants.UIDFieldName));
+            selectQuery.Columns.Add(new SqlAliasableObject(mainAlias, Dalritor.Core.QueryBuilder.CoreConstants.UID_PROPERTY_NAME));
             selectQuery.From = new SqlFromClause
             {
                 Tables = new SqlFromTableList

@@ -1,7 +1,6 @@
 using Dalritor.Core.DataStruct.Arrays;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Utilities;
-using Dalritor.Core.Localization;
 using Dalritor.Core.QueryBuilder.Data;
 using System;
 using System.Collections.Generic;
@@ -21,7 +20,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
         /// <param name="resultType">Тип результата.</param>
         /// <param name="convertToString">Конвертировать в строку.</param>
         /// <returns>SQL выражение.</returns>
-        public QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
+        public Dalritor.Core.QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
         {
             resultType = typeof(IArrayType<>);
             var arrExpr = expression as CreateArrayListFunction;

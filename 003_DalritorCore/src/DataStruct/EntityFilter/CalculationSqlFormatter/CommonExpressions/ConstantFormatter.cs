@@ -14,7 +14,6 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
     using System.Drawing;
     using System.Linq;
 
-    using Expression = Expressions.Expression;
 
     using Utilities;
 
@@ -93,7 +92,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
                     val = decimalValue;
                     break;
 
-                case Core.DataStruct.EntityFilter.EntityType objEntityType:
+                case Core.DataStruct.EntityType objEntityType:
                     val = $"{objEntityType.Name}";
                     break;
 

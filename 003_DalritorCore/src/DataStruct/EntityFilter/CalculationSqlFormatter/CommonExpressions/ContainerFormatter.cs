@@ -6,7 +6,6 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
 {
     using System;
 
-    using Expression = Expressions.Expression;
 
     using Utilities;
 

@@ -5,7 +5,6 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
 {
     using System;
 
-    using Expression = Expressions.Expression;
 
     using Utilities;
 

@@ -8,7 +8,6 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
 
     using Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
 
-    using Expression = Expressions.Expression;
 
     using Utilities;
 

@@ -8,7 +8,6 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
 {
     using System;
     using Core.QueryBuilder.Interfaces;
-    using Expression = Expressions.Expression;
     using Utilities;
 
             /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using Dalritor;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.EntitySetExpressions;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Interfaces;
 using Dalritor.Core.QueryBuilder.Schema;

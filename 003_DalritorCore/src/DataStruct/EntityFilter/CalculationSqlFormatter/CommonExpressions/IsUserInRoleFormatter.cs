@@ -61,11 +61,11 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
                     Condition = new SqlCondition(userStatement,
                                                  SqlRelationOperators.Equal,
                                                  new SqlAliasableObject("sr", "SysUser_Id1"),
-                                                 generateParameter: false)
+                                                 invertLogic: false)
                         .And(new SqlCondition(roleStatement,
                                                  SqlRelationOperators.Equal,
                                                  new SqlAliasableObject("sr", "SecurityRole_Id2"),
-                                                 generateParameter: false)
+                                                 invertLogic: false)
                                                  ),
                     SurroundWithBrackets = true,
                 }

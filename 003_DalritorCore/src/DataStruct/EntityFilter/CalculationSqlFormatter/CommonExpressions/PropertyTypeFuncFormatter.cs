@@ -1,25 +1,20 @@
 using Dalritor.Core.DataStruct.EntityFilter.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.EntityPointyExpressions;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Reflection;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Interfaces;
 using System;
 using System.Linq;
-using Dalritor.Core.DataStruct.EntityFilter.Peg;
-using Expression = Dalritor.Core.DataStruct.EntityFilter.Expressions.Expression;
 
 namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonExpressions
 {
     using System;
     
 
-    using Model.Domain;
 
-    using Model.Domain.MetaData.Runtime;
 
-    using QueryBuilder.Interfaces;
+    using Dalritor.Core.QueryBuilder.Interfaces;
 
     using IRuntimePropertyInfo = Dalritor.Core.DataStruct.CustomModel.IRuntimePropertyInfo;
 

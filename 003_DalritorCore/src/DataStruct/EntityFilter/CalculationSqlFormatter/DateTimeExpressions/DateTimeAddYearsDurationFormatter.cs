@@ -2,6 +2,7 @@ using System.Linq.Expressions;
 
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.DateTimeExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Utilities;
+using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Interfaces;
 

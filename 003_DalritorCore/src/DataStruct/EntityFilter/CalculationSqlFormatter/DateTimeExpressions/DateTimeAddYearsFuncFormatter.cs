@@ -5,7 +5,6 @@ using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Schema;
 using Dalritor.Core.QueryBuilder.Interfaces;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.DateTimeExpressions;
-using Dalritor.Core.Resource;
 
 namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTimeExpressions
 {

@@ -7,7 +7,6 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
 
     using Core.QueryBuilder.Interfaces;
 
-    using Expression = Expressions.Expression;
 
     using Utilities;
 

@@ -2,8 +2,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
 {
     using DataStruct.EntityFilter.Expressions.ListExpressions;
     using DataStruct.EntityFilter.Utilities;
-    using QueryBuilder.Data;
-    using QueryBuilder.Interfaces;
+    using Dalritor.Core.QueryBuilder.Data;
+    using Dalritor.Core.QueryBuilder.Interfaces;
 
     /// <summary>
     /// Builds a list of every record of the type named by the argument, with no link back to the

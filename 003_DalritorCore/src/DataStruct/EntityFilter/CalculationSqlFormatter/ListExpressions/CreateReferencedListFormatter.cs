@@ -8,8 +8,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
     using DataStruct.EntityFilter.Expressions.ListExpressions;
     using DataStruct.EntityFilter.Utilities;
     using DataStruct.Helpers;
-    using QueryBuilder.Data;
-    using QueryBuilder.Interfaces;
+    using Dalritor.Core.QueryBuilder.Data;
+    using Dalritor.Core.QueryBuilder.Interfaces;
 
     /// <summary>
     /// Builds a list of records that refer to the current record, either through a plain reference

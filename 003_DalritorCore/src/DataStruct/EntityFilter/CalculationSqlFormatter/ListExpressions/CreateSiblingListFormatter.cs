@@ -4,8 +4,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
     using DataStruct.EntityFilter.Expressions.CommonExpressions;
     using DataStruct.EntityFilter.Expressions.ListExpressions;
     using DataStruct.EntityFilter.Utilities;
-    using QueryBuilder.Data;
-    using QueryBuilder.Interfaces;
+    using Dalritor.Core.QueryBuilder.Data;
+    using Dalritor.Core.QueryBuilder.Interfaces;
 
     /// <summary>
     /// Builds a list of records of the same type that share the value of the reference property

@@ -1,7 +1,7 @@
 namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpressions
 {
-    using QueryBuilder.Data;
-    using QueryBuilder.Interfaces;
+    using Dalritor.Core.QueryBuilder.Data;
+    using Dalritor.Core.QueryBuilder.Interfaces;
     using DataStruct.EntityFilter.Expressions.ListExpressions;
     using DataStruct.EntityFilter.Expressions.RelationExpressions;
     using DataStruct.EntityFilter.Utilities;

@@ -22,12 +22,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.MathExpr
         /// <summary>
         /// Not a comparison, so no relation operator is used.
         /// </summary>
-        protected override QueryBuilder.Data.SqlRelationOperators GetOperation()
+        protected override Dalritor.Core.QueryBuilder.Data.SqlRelationOperators GetOperation()
         {
             return SqlRelationOperators.NotRelationOperator;
         }
 
-        protected override QueryBuilder.Data.SqlOperator GetOperator()
+        protected override Dalritor.Core.QueryBuilder.Data.SqlOperator GetOperator()
         {
             return SqlOperator.Plus;
         }

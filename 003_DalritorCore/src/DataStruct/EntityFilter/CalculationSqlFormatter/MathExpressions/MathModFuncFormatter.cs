@@ -18,12 +18,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.MathExpr
             return "%";
         }
 
-        protected override QueryBuilder.Data.SqlRelationOperators GetOperation()
+        protected override Dalritor.Core.QueryBuilder.Data.SqlRelationOperators GetOperation()
         {
             return SqlRelationOperators.NotRelationOperator;
         }
 
-        protected override QueryBuilder.Data.SqlOperator GetOperator()
+        protected override Dalritor.Core.QueryBuilder.Data.SqlOperator GetOperator()
         {
             return SqlOperator.Mod;
         }

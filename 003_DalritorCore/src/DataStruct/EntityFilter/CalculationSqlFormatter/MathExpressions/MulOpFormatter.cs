@@ -4,7 +4,6 @@ using Dalritor.Core.DataStruct.EntityFilter.Utilities;
 using Dalritor.Core.Common;
 using Dalritor.Core.QueryBuilder.Interfaces;
 using Dalritor.Core.QueryBuilder.Data;
-using Dalritor.Core.QueryBuilder.Extensions;
 using Dalritor.Core.QueryBuilder.Schema;
 
 namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.MathExpressions
@@ -21,12 +20,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.MathExpr
             return "*";
         }
 
-        protected override QueryBuilder.Data.SqlRelationOperators GetOperation()
+        protected override Dalritor.Core.QueryBuilder.Data.SqlRelationOperators GetOperation()
         {
             return SqlRelationOperators.NotRelationOperator;
         }
 
-        protected override QueryBuilder.Data.SqlOperator GetOperator()
+        protected override Dalritor.Core.QueryBuilder.Data.SqlOperator GetOperator()
         {
             return SqlOperator.Mutiply;
         }

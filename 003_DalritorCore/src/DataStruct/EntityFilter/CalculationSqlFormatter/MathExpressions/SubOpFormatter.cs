@@ -3,8 +3,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.MathExpr
     using System;
     using DataStruct.EntityFilter.Expressions.MathExpressions;
     using DataStruct.EntityFilter.Utilities;
-    using QueryBuilder.Data;
-    using QueryBuilder.Interfaces;
+    using Dalritor.Core.QueryBuilder.Data;
+    using Dalritor.Core.QueryBuilder.Interfaces;
 
     /// <summary>
     /// Formats a subtraction of two operands; each operand is wrapped in brackets so that an

@@ -2,10 +2,8 @@ using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Utilities;
-using Dalritor.Core.DataStruct.Masks;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Interfaces;
-using Dalritor.Core.Resources.Localization;
 using System;
 using System.Linq.Expressions;
 
@@ -23,7 +21,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.StringEx
         /// <param name="resultType">Тип результата.</param>
         /// <param name="convertToString">Конвертировать в строку.</param>
         /// <returns>SQL выражение.</returns>
-        public QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
+        public Dalritor.Core.QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
         {
             var selector = expression as StringLengthFunction;
             resultType = typeof(int);

@@ -27,6 +27,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.StringEx
             return SqlRelationOperators.Like;
         }
 
+        protected override SqlOperator GetOperator()
+        {
+            // A LIKE comparison is described through GetOperation; this member throws if called.
+            throw new NotImplementedException();
+        }
+
         protected override bool IsInvertMeaning()
         {
             return false;

@@ -3,7 +3,6 @@ using System.Linq;
 using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.Common;
 using Dalritor.Core.Common.Attributes;
-using Dalritor.Core.Common.Improvements;
 using Dalritor.Core.DataStruct.Arrays;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Editors;

@@ -189,7 +189,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions
     /// Функция, которая возвращает bool, является ли данный пользователь участником данной роли.
     /// </summary>
     [LocalizedDisplayName("ExpressionName_IsUserInRole")]
-    [LocalizedDescription("ExpressionDescription_IsUserInRole", allowMultiline: true)]
+    [LocalizedDescription("ExpressionDescription_IsUserInRole", useResourcePrefix: true)]
     [LocalizedDescriptionList("ExpressionArg_IsUserInRole_1", "ExpressionArg_IsUserInRole_2")]
     public class IsUserInRoleFunction : FunctionExpression
     {
@@ -255,7 +255,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions
     /// other functions.
     /// </summary>
     [LocalizedDisplayName("ExpressionName_Null")]
-    [LocalizedDescription("ExpressionDescription_Null", allowMultiline: true)]
+    [LocalizedDescription("ExpressionDescription_Null", useResourcePrefix: true)]
     public class NullFunction : FunctionExpression, IListDefinitionExpression
     {
         public NullFunction() : this(new Expression[0])
@@ -294,7 +294,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions
     }
 
     [LocalizedDisplayName("ExpressionName_ObjectType")]
-    [LocalizedDescription("ExpressionDescription_ObjectType", allowMultiline: true)]
+    [LocalizedDescription("ExpressionDescription_ObjectType", useResourcePrefix: true)]
     public class ObjectTypeFunction : FunctionExpression
     {
         public ObjectTypeFunction(params Expression[] arguments)

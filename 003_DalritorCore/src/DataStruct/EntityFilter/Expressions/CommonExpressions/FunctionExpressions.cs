@@ -317,12 +317,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions
             }
             if (_value is IEntity e)
             {
-                var uid = e.UID;
+                var entityUid = e.UID;
                 // An entity without a UID serializes as {NULL} rather than an identifier and type
                 // pair.
-                if (uid != null)
+                if (entityUid != null)
                 {
-                    return "{" + uid + "/" + e.EntityType.Name + "}";
+                    return "{" + entityUid + "/" + e.EntityType.Name + "}";
                 }
                 return "{NULL}";
             }

@@ -6,7 +6,7 @@ using Dalritor.Core.Expressions;
 namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions
 {
     [LocalizedDisplayName("ExpressionName_PropertyType")]
-    [LocalizedDescription("ExpressionDescription_PropertyType", allowMultiline: true)]
+    [LocalizedDescription("ExpressionDescription_PropertyType", useResourcePrefix: true)]
     [LocalizedDescriptionList("ExpressionArg_PropertyType_1")]
     public class PropertyTypeFunction : FunctionExpression
     {

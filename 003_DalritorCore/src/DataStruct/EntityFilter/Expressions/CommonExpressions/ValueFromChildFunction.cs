@@ -10,7 +10,7 @@ using Dalritor.Core.Expressions;
 namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions
 {
     [LocalizedDisplayName("ExpressionName_ValueFromChild")]
-    [LocalizedDescription("ExpressionDescription_ValueFromChild", allowMultiline: true)]
+    [LocalizedDescription("ExpressionDescription_ValueFromChild", useResourcePrefix: true)]
     [LocalizedDescriptionList("ExpressionArg_ValueFromChild_1", "ExpressionArg_ValueFromChild_2", "ExpressionArg_ValueFromChild_3")]
     public class ValueFromChildFunction : FunctionExpression
     {

@@ -4,8 +4,6 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.Expressions;
-using Dalritor.Core.DataStruct.Runtime.Default.Model;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.ValueExpressions;
 using CommonResource = Dalritor.Common.Resource;
 
 namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions

@@ -5,8 +5,6 @@ using Dalritor.Core.Helpers;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.Common.Attributes;
 using Dalritor.Core.Common.Interfaces;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.ValueExpressions;
-using Dalritor.Core.DataStruct.Runtime.Default.Model;
 using CommonResource = Dalritor.Common.Resource;
 
 namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions

@@ -2,8 +2,6 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions
 {
     using Dalritor.Core.DataStruct.CustomModel;
     using Dalritor.Core.Expressions;
-    using Dalritor.Core.DataStruct.Runtime.Default.Model;
-    using Dalritor.Core.DataStruct.EntityFilter.Expressions.ValueExpressions;
     using CommonResource = Dalritor.Common.Resource;
     using Dalritor.Core.DataStruct.Editors.Expressions;
     using Dalritor.Core.Common.Attributes;

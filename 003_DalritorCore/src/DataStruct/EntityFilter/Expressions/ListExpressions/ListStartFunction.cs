@@ -4,8 +4,6 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
 using Dalritor.Core.Expressions;
 using Dalritor.Core.DataStruct.Editors.Expressions;
-using Dalritor.Core.DataStruct.Runtime.Default.Model;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.ValueExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions;
 using CommonResource = Dalritor.Common.Resource;
 

@@ -4,8 +4,6 @@ using Dalritor.Core.Expressions;
 using Dalritor.Core.Helpers;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.Extensions;
-using Dalritor.Core.DataStruct.Runtime.Default.Model;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.ValueExpressions;
 using CommonResource = Dalritor.Common.Resource;
 using Dalritor.Core.Common.Attributes;
 using Dalritor.Core.Common.Interfaces;

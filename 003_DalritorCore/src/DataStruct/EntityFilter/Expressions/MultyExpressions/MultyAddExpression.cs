@@ -12,7 +12,6 @@ using System.Data.Entity.Core.EntityClient;
 using System.Linq;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.Extensions;
-using Dalritor.Core.ReferenceTools;
 
 
 namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.MultyExpressions

@@ -2,7 +2,6 @@ using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.Common.Attributes;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.Constants;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.MultyExpressions;
 using Dalritor.Core.DataStruct.Helpers;

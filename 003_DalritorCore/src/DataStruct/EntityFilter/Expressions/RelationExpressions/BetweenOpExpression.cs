@@ -117,7 +117,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.RelationExpressions
     public override ExpressionType GetExpressionType(EntityTypeContext typeContext, IEntityManager entityManager)
     {
       // A range check always yields a Boolean.
-      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CommonEntityType.Boolean));
+      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.BOOLEAN_TYPE));
     }
 
     /// <inheritdoc />

@@ -30,7 +30,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.RelationExpressions
 
         public override ExpressionType GetExpressionType(EntityTypeContext typeContext, IEntityManager entityManager)
         {
-            return ExpressionType.EntityType(typeContext.Model.GetEntityType(PrimitiveTypeHelper.BOOLEAN_TYPE_NAME));
+            return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.BOOLEAN_TYPE));
         }
 
         public static string OperationCode
@@ -61,7 +61,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.RelationExpressions
             {
                 // When EqualsIfEntities gives no answer (null), the result falls back to
                 // ConstantExpression.Equals on the two expressions.
-                var case5 = constantExpression1.Value.EqualsIfEntities(constantExpression2.Value);
+                var case5 = EntityHelper.EqualsIfEntities(constantExpression1.Value, constantExpression2.Value);
                 if (case5 == null) return new ConstantExpression(constantExpression1.Equals(constantExpression2));
                 else return new ConstantExpression(case5.Value);
             }

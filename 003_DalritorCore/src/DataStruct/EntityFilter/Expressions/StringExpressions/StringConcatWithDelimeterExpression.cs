@@ -35,7 +35,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions
     public override ExpressionType GetExpressionType(EntityTypeContext typeContext, IEntityManager entityManager)
     {
       // The result is always a string, whatever the three argument types are.
-      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CommonEntityType.String));
+      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.STRING_TYPE));
     }
     
     /// <inheritdoc />

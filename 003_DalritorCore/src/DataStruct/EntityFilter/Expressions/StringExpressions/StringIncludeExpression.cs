@@ -29,12 +29,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions
 
         public override ExpressionType GetExpressionType(EntityTypeContext typeContext, IEntityManager entityManager)
         {
-            return ExpressionType.EntityType(typeContext.Model.GetEntityType(PrimitiveTypeHelper.BOOLEAN_TYPE_NAME));
+            return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.BOOLEAN_TYPE));
         }
 
         public override ExpressionType GetParameterExpressionType(int i, EntityTypeContext typeContext)
         {
-            return ExpressionType.EntityType(typeContext.Model.GetEntityType(PrimitiveTypeHelper.STRING_TYPE_NAME));
+            return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.STRING_TYPE));
         }
 
         public static string OperationCode

@@ -28,7 +28,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions
     public override ExpressionType GetParameterExpressionType(int i, EntityTypeContext typeContext)
     {
       // Every position of these functions takes a string.
-      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CommonEntityType.String));
+      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.STRING_TYPE));
     }
 
     /// <summary>

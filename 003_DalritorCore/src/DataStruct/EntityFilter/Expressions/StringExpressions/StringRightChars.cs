@@ -30,7 +30,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions
     /// <inheritdoc />
     public override ExpressionType GetExpressionType(EntityTypeContext typeContext, IEntityManager entityManager)
     {
-      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CommonEntityType.String));
+      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.STRING_TYPE));
     }
 
     /// <inheritdoc />
@@ -39,12 +39,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions
       // Position 0 must be a string.
       if (i == 0)
       {
-        return ExpressionType.EntityType(typeContext.Model.GetEntityType(CommonEntityType.String));
+        return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.STRING_TYPE));
       }
       // Position 1 is the count and must be Int32; other positions use the base rule.
       if (i == 1)
       {
-        return ExpressionType.EntityType(typeContext.Model.GetEntityType(CommonEntityType.Int32));
+        return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.INT_TYPE));
       }
       return base.GetParameterExpressionType(i, typeContext);
     }

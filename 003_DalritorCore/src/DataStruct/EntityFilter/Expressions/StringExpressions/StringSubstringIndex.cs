@@ -32,14 +32,14 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions
     public override ExpressionType GetExpressionType(EntityTypeContext typeContext, IEntityManager entityManager)
     {
       // The result is an Int32 position, not a string.
-      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CommonEntityType.Int32));
+      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.INT_TYPE));
     }
 
     /// <inheritdoc />
     public override ExpressionType GetParameterExpressionType(int i, EntityTypeContext typeContext)
     {
       // Both the source string and the searched substring are typed as strings.
-      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CommonEntityType.String));
+      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.STRING_TYPE));
     }
 
     /// <summary>Код операции.</summary>

@@ -27,7 +27,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions
     /// <inheritdoc />
     public override ExpressionType GetExpressionType(EntityTypeContext typeContext, IEntityManager entityManager)
     {
-      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CommonEntityType.String));
+      return ExpressionType.EntityType(typeContext.Model.GetEntityType(CustomModel.ValueEntityType.STRING_TYPE));
     }
 
     /// <summary>Код операции.</summary>

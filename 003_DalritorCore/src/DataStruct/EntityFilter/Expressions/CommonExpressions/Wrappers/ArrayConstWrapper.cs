@@ -7,7 +7,6 @@ using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.Arrays;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Editors.Expressions;
-using Dalritor.Core.DataStruct.EntityFilter.Path;
 using Dalritor.Core.Expressions;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Interfaces;

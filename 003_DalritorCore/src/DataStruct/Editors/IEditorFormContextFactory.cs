@@ -1,0 +1,7 @@
+namespace Dalritor.Core.DataStruct.Editors
+{
+    public interface IEditorFormContextFactory
+    {
+        IEditorFormContext CreateContext();
+    }
+}

@@ -1,0 +1,17 @@
+using NLog;
+
+namespace Dalritor.Core.Logging
+{
+    /// <summary>
+    /// NLog logger named after the consuming type.
+    /// </summary>
+    public class TypedLogger<T> : ITypedLogger<T>
+    {
+        public TypedLogger()
+        {
+            Instance = LogManager.GetLogger(typeof(T).FullName);
+        }
+
+        public ILogger Instance { get; }
+    }
+}

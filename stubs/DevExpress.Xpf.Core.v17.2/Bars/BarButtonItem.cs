@@ -1,0 +1,15 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Core.v17.2): DevExpress.Xpf.Bars.BarButtonItem. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using System.Windows;
+
+namespace DevExpress.Xpf.Bars
+{
+    public class BarButtonItem : BarItem
+    {
+        public override BarItemLink CreateLink()
+        {
+            return new BarButtonItemLink { Item = this };
+        }
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Core.v17.2): DevExpress.Xpf.Bars.BarEditItem. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using System.Windows;
+using DevExpress.Xpf.Editors.Settings;
+
+namespace DevExpress.Xpf.Bars
+{
+    /// <summary>An item that holds an editor: its value and the settings of the editor.</summary>
+    public class BarEditItem : BarItem
+    {
+        public static readonly DependencyProperty EditValueProperty =
+            DependencyProperty.Register(nameof(EditValue), typeof(object), typeof(BarEditItem),
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public static readonly DependencyProperty EditSettingsProperty =
+            DependencyProperty.Register(nameof(EditSettings), typeof(BaseEditSettings), typeof(BarEditItem));
+
+        public static readonly DependencyProperty EditWidthProperty =
+            DependencyProperty.Register(nameof(EditWidth), typeof(double), typeof(BarEditItem), new PropertyMetadata(double.NaN));
+
+        public object EditValue
+        {
+            get { return GetValue(EditValueProperty); }
+            set { SetValue(EditValueProperty, value); }
+        }
+
+        public BaseEditSettings EditSettings
+        {
+            get { return (BaseEditSettings)GetValue(EditSettingsProperty); }
+            set { SetValue(EditSettingsProperty, value); }
+        }
+
+        public double EditWidth
+        {
+            get { return (double)GetValue(EditWidthProperty); }
+            set { SetValue(EditWidthProperty, value); }
+        }
+
+        public override BarItemLink CreateLink()
+        {
+            return new BarEditItemLink { Item = this };
+        }
+    }
+}

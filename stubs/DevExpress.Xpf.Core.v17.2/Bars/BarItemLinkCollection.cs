@@ -1,0 +1,12 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Core.v17.2): DevExpress.Xpf.Bars.BarItemLinkCollection. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using System.Collections.ObjectModel;
+
+namespace DevExpress.Xpf.Bars
+{
+    /// <summary>The links of a link container.</summary>
+    public class BarItemLinkCollection : ObservableCollection<BarItemLinkBase>
+    {
+    }
+}

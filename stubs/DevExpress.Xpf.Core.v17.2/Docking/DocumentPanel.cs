@@ -1,0 +1,12 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Core.v17.2): DevExpress.Xpf.Docking.DocumentPanel. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using System.Windows;
+
+namespace DevExpress.Xpf.Docking
+{
+    /// <summary>A document of a document group.</summary>
+    public class DocumentPanel : LayoutPanel
+    {
+    }
+}

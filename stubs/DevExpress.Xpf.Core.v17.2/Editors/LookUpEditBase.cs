@@ -1,0 +1,261 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Core.v17.2): DevExpress.Xpf.Editors.LookUpEditBase. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using DevExpress.Xpf.Editors.Settings;
+
+namespace DevExpress.Xpf.Editors
+{
+    /// <summary>
+    /// An editor that picks from ItemsSource. The edit value is the ValueMember of the picked item (the
+    /// item itself without ValueMember); the display text is its DisplayMember. With checked style
+    /// settings the edit value is a List&lt;object&gt; of the checked values.
+    /// </summary>
+    public abstract class LookUpEditBase : PopupBaseEdit
+    {
+        public static readonly DependencyProperty ItemsSourceProperty =
+            DependencyProperty.Register(nameof(ItemsSource), typeof(object), typeof(LookUpEditBase), new PropertyMetadata(null, OnLookUpPropertyChanged));
+
+        public static readonly DependencyProperty DisplayMemberProperty =
+            DependencyProperty.Register(nameof(DisplayMember), typeof(string), typeof(LookUpEditBase), new PropertyMetadata(string.Empty, OnLookUpPropertyChanged));
+
+        public static readonly DependencyProperty ValueMemberProperty =
+            DependencyProperty.Register(nameof(ValueMember), typeof(string), typeof(LookUpEditBase), new PropertyMetadata(string.Empty, OnLookUpPropertyChanged));
+
+        public static readonly DependencyProperty SelectedItemProperty =
+            DependencyProperty.Register(nameof(SelectedItem), typeof(object), typeof(LookUpEditBase),
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSelectedItemChanged));
+
+        public static readonly DependencyProperty SelectedIndexProperty =
+            DependencyProperty.Register(nameof(SelectedIndex), typeof(int), typeof(LookUpEditBase),
+                new FrameworkPropertyMetadata(-1, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSelectedIndexChanged));
+
+        public static readonly DependencyProperty StyleSettingsProperty =
+            DependencyProperty.Register(nameof(StyleSettings), typeof(BaseEditStyleSettings), typeof(LookUpEditBase));
+
+        public static readonly DependencyProperty AutoCompleteProperty =
+            DependencyProperty.Register(nameof(AutoComplete), typeof(bool), typeof(LookUpEditBase));
+
+        public static readonly DependencyProperty ImmediatePopupProperty =
+            DependencyProperty.Register(nameof(ImmediatePopup), typeof(bool), typeof(LookUpEditBase));
+
+        public static readonly DependencyProperty IncrementalFilteringProperty =
+            DependencyProperty.Register(nameof(IncrementalFiltering), typeof(bool?), typeof(LookUpEditBase));
+
+        public static readonly DependencyProperty ClearSelectionOnBackspaceProperty =
+            DependencyProperty.Register(nameof(ClearSelectionOnBackspace), typeof(bool), typeof(LookUpEditBase));
+
+        public static readonly DependencyProperty AllowRejectUnknownValuesProperty =
+            DependencyProperty.Register(nameof(AllowRejectUnknownValues), typeof(bool), typeof(LookUpEditBase), new PropertyMetadata(true));
+
+        private bool _syncing;
+
+        public object ItemsSource
+        {
+            get { return GetValue(ItemsSourceProperty); }
+            set { SetValue(ItemsSourceProperty, value); }
+        }
+
+        public string DisplayMember
+        {
+            get { return (string)GetValue(DisplayMemberProperty); }
+            set { SetValue(DisplayMemberProperty, value); }
+        }
+
+        public string ValueMember
+        {
+            get { return (string)GetValue(ValueMemberProperty); }
+            set { SetValue(ValueMemberProperty, value); }
+        }
+
+        public object SelectedItem
+        {
+            get { return GetValue(SelectedItemProperty); }
+            set { SetValue(SelectedItemProperty, value); }
+        }
+
+        public int SelectedIndex
+        {
+            get { return (int)GetValue(SelectedIndexProperty); }
+            set { SetValue(SelectedIndexProperty, value); }
+        }
+
+        /// <summary>The checked items, when the style settings allow several.</summary>
+        public IList<object> SelectedItems
+        {
+            get
+            {
+                var values = EditValue as IEnumerable;
+
+                if (values == null || values is string)
+                {
+                    return new List<object>();
+                }
+
+                var wanted = values.Cast<object>().ToList();
+                return Items.Where(item => wanted.Any(value => Equals(value, GetItemValue(item)))).ToList();
+            }
+        }
+
+        public BaseEditStyleSettings StyleSettings
+        {
+            get { return (BaseEditStyleSettings)GetValue(StyleSettingsProperty); }
+            set { SetValue(StyleSettingsProperty, value); }
+        }
+
+        public bool AutoComplete
+        {
+            get { return (bool)GetValue(AutoCompleteProperty); }
+            set { SetValue(AutoCompleteProperty, value); }
+        }
+
+        public bool ImmediatePopup
+        {
+            get { return (bool)GetValue(ImmediatePopupProperty); }
+            set { SetValue(ImmediatePopupProperty, value); }
+        }
+
+        public bool? IncrementalFiltering
+        {
+            get { return (bool?)GetValue(IncrementalFilteringProperty); }
+            set { SetValue(IncrementalFilteringProperty, value); }
+        }
+
+        public bool ClearSelectionOnBackspace
+        {
+            get { return (bool)GetValue(ClearSelectionOnBackspaceProperty); }
+            set { SetValue(ClearSelectionOnBackspaceProperty, value); }
+        }
+
+        public bool AllowRejectUnknownValues
+        {
+            get { return (bool)GetValue(AllowRejectUnknownValuesProperty); }
+            set { SetValue(AllowRejectUnknownValuesProperty, value); }
+        }
+
+        /// <summary>The items of ItemsSource, in order.</summary>
+        protected IList<object> Items
+        {
+            get
+            {
+                var source = ItemsSource as IEnumerable;
+                return source == null ? new List<object>() : source.Cast<object>().ToList();
+            }
+        }
+
+        /// <summary>Gives the value of an item: its ValueMember, or the item itself.</summary>
+        protected object GetItemValue(object item)
+        {
+            return GetMember(item, ValueMember);
+        }
+
+        /// <summary>Gives the shown value of an item: its DisplayMember, or the item itself.</summary>
+        protected object GetItemDisplayValue(object item)
+        {
+            return GetMember(item, DisplayMember);
+        }
+
+        protected override void OnEditValueChanged(object oldValue, object newValue)
+        {
+            SyncSelection();
+            base.OnEditValueChanged(oldValue, newValue);
+        }
+
+        protected override string GetDisplayText(object editValue)
+        {
+            if (editValue != null && !Equals(editValue, NullValue))
+            {
+                var values = editValue as IEnumerable;
+
+                if (values != null && !(editValue is string))
+                {
+                    return string.Join(", ", SelectedItems.Select(item => Convert.ToString(GetItemDisplayValue(item))));
+                }
+
+                var item = FindItemByValue(editValue);
+
+                if (item != null && DisplayTextConverter == null)
+                {
+                    return Convert.ToString(GetItemDisplayValue(item));
+                }
+            }
+
+            return base.GetDisplayText(editValue);
+        }
+
+        private object FindItemByValue(object value)
+        {
+            return Items.FirstOrDefault(item => Equals(GetItemValue(item), value));
+        }
+
+        private static object GetMember(object item, string member)
+        {
+            if (item == null || string.IsNullOrEmpty(member))
+            {
+                return item;
+            }
+
+            var property = TypeDescriptor.GetProperties(item)[member];
+            return property == null ? item : property.GetValue(item);
+        }
+
+        private void SyncSelection()
+        {
+            if (_syncing)
+            {
+                return;
+            }
+
+            _syncing = true;
+
+            try
+            {
+                var item = FindItemByValue(EditValue);
+                SelectedItem = item;
+                SelectedIndex = item == null ? -1 : Items.IndexOf(item);
+            }
+            finally
+            {
+                _syncing = false;
+            }
+        }
+
+        private static void OnLookUpPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var edit = (LookUpEditBase)d;
+            edit.SyncSelection();
+            edit.UpdateDisplayText();
+        }
+
+        private static void OnSelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var edit = (LookUpEditBase)d;
+
+            if (edit._syncing)
+            {
+                return;
+            }
+
+            edit.EditValue = e.NewValue == null ? null : edit.GetItemValue(e.NewValue);
+        }
+
+        private static void OnSelectedIndexChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var edit = (LookUpEditBase)d;
+
+            if (edit._syncing)
+            {
+                return;
+            }
+
+            var items = edit.Items;
+            var index = (int)e.NewValue;
+            edit.SelectedItem = index >= 0 && index < items.Count ? items[index] : null;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Core.v17.2): DevExpress.Xpf.Editors.OpenPopupEventHandler. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using System.Windows;
+
+namespace DevExpress.Xpf.Editors
+{
+    public delegate void OpenPopupEventHandler(object sender, OpenPopupEventArgs e);
+}

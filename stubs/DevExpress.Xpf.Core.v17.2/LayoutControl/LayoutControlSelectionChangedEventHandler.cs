@@ -1,0 +1,11 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Core.v17.2): DevExpress.Xpf.LayoutControl.LayoutControlSelectionChangedEventHandler. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using System;
+using System.Collections.Generic;
+using System.Windows;
+
+namespace DevExpress.Xpf.LayoutControl
+{
+    public delegate void LayoutControlSelectionChangedEventHandler(object sender, LayoutControlSelectionChangedEventArgs e);
+}

@@ -1,0 +1,13 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Core.v17.2): DevExpress.Xpf.Ribbon.RibbonQuickAccessToolbarShowMode. It draws nothing of its own;
+// only the members that the parts call are here.
+
+namespace DevExpress.Xpf.Ribbon
+{
+    public enum RibbonQuickAccessToolbarShowMode
+    {
+        Default,
+        ShowAbove,
+        ShowBelow,
+        Hide
+    }
+}

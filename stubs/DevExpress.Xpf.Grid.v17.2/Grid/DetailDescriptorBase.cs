@@ -1,0 +1,12 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Grid.v17.2): DevExpress.Xpf.Grid.DetailDescriptorBase. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using System.Windows;
+
+namespace DevExpress.Xpf.Grid
+{
+    /// <summary>Describes the detail (child) grid of a master row.</summary>
+    public abstract class DetailDescriptorBase : FrameworkContentElement
+    {
+    }
+}

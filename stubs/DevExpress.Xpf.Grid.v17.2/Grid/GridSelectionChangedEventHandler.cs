@@ -1,0 +1,10 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Grid.v17.2): DevExpress.Xpf.Grid.GridSelectionChangedEventHandler. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using System.ComponentModel;
+using System.Windows;
+
+namespace DevExpress.Xpf.Grid
+{
+    public delegate void GridSelectionChangedEventHandler(object sender, GridSelectionChangedEventArgs e);
+}

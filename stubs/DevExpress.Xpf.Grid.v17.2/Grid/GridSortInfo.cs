@@ -1,0 +1,25 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Grid.v17.2): DevExpress.Xpf.Grid.GridSortInfo. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using DevExpress.Data;
+
+namespace DevExpress.Xpf.Grid
+{
+    /// <summary>A sort on a field: the field name and the direction.</summary>
+    public class GridSortInfo
+    {
+        public GridSortInfo()
+        {
+        }
+
+        public GridSortInfo(string fieldName, ColumnSortOrder sortOrder)
+        {
+            FieldName = fieldName;
+            SortOrder = sortOrder;
+        }
+
+        public string FieldName { get; set; }
+
+        public ColumnSortOrder SortOrder { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Grid.v17.2): DevExpress.Xpf.Grid.TreeListColumnCollection. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using DevExpress.Xpf.Core;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class TreeListColumnCollection : ObservableCollectionCore<TreeListColumn>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Grid.v17.2): DevExpress.Xpf.PropertyGrid.PropertyDefinitionCollection. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using System.Collections.ObjectModel;
+
+namespace DevExpress.Xpf.PropertyGrid
+{
+    public class PropertyDefinitionCollection : ObservableCollection<PropertyDefinitionBase>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.RichEdit.v17.2): DevExpress.Xpf.RichEdit.UI.GalleryStyleItem. It draws nothing of its own;
+// only the members that the parts call are here.
+
+using DevExpress.Xpf.Bars;
+
+namespace DevExpress.Xpf.RichEdit.UI
+{
+    /// <summary>A bar item showing the paragraph styles.</summary>
+    public class GalleryStyleItem : BarItem
+    {
+    }
+}

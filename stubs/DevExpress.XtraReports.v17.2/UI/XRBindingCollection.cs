@@ -1,0 +1,9 @@
+// Stand-in for DevExpress.XtraReports.UI.XRBindingCollection (DevExpress 17.2, not served here).
+using System.Collections.ObjectModel;
+
+namespace DevExpress.XtraReports.UI
+{
+    public class XRBindingCollection : Collection<XRBinding>
+    {
+    }
+}

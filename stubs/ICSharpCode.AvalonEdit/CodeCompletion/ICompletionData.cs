@@ -1,0 +1,24 @@
+// Stand-in for ICSharpCode.AvalonEdit.CodeCompletion.ICompletionData (AvalonEdit, not served here):
+// an entry of a completion list, which completes the text when chosen.
+using System;
+using System.Windows.Media;
+using ICSharpCode.AvalonEdit.Document;
+using ICSharpCode.AvalonEdit.Editing;
+
+namespace ICSharpCode.AvalonEdit.CodeCompletion
+{
+    public interface ICompletionData
+    {
+        ImageSource Image { get; }
+
+        string Text { get; }
+
+        object Content { get; }
+
+        object Description { get; }
+
+        double Priority { get; }
+
+        void Complete(TextArea textArea, ISegment completionSegment, EventArgs insertionRequestEventArgs);
+    }
+}
