@@ -3,6 +3,6 @@ namespace Aspose.Cells
 {
     public class Cell
     {
-        public object Value { get; set; }
+        public object Value { get; internal set; }
     }
 }

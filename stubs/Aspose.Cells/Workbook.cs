@@ -7,16 +7,11 @@ namespace Aspose.Cells
 {
     public class Workbook
     {
-        public Workbook()
-        {
-            Worksheets = new WorksheetCollection();
-        }
-
         public Workbook(Stream stream)
         {
             throw new NotSupportedException("Spreadsheet files cannot be read: Aspose.Cells is replaced by a stand-in.");
         }
 
-        public WorksheetCollection Worksheets { get; }
+        public WorksheetCollection Worksheets { get; } = new WorksheetCollection();
     }
 }

@@ -3,17 +3,15 @@ namespace Aspose.Cells
 {
     public class Worksheet
     {
-        public Worksheet(string name)
+        internal Worksheet(string name)
         {
             Name = name;
-            IsVisible = true;
-            Cells = new Cells();
         }
 
-        public string Name { get; set; }
+        public string Name { get; }
 
-        public bool IsVisible { get; set; }
+        public bool IsVisible { get; internal set; } = true;
 
-        public Cells Cells { get; }
+        public Cells Cells { get; } = new Cells();
     }
 }

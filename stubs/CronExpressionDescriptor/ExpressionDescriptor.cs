@@ -57,7 +57,7 @@ namespace CronExpressionDescriptor
             var parts = new List<string>
             {
                 DescribeUnit(seconds, 0, 59, "second", "past the minute", skipZero: true),
-                seconds == "*" && minutes == "*" ? string.Empty : DescribeUnit(minutes, 0, 59, "minute", "past the hour", skipZero: false),
+                !singleSecond && minutes == "*" ? string.Empty : DescribeUnit(minutes, 0, 59, "minute", "past the hour", skipZero: false),
                 DescribeHours(hours, options)
             };
             return string.Join(", ", parts.Where(part => part.Length > 0));
