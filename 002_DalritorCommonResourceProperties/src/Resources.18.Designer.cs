@@ -648,5 +648,161 @@ namespace Dalritor.Common.Resource.Properties {
                 return ResourceManager.GetString("ZadaniePlanovoyNarabotkiEdit_Start", resourceCulture);
             }
         }
+        
+        public static string Sort_DirectionAscending {
+            get {
+                return ResourceManager.GetString("Sort_DirectionAscending", resourceCulture);
+            }
+        }
+        
+        public static string Sort_DirectionDescending {
+            get {
+                return ResourceManager.GetString("Sort_DirectionDescending", resourceCulture);
+            }
+        }
+        
+        public static string UsageDisplay {
+            get {
+                return ResourceManager.GetString("UsageDisplay", resourceCulture);
+            }
+        }
+        
+        public static string UsageReference {
+            get {
+                return ResourceManager.GetString("UsageReference", resourceCulture);
+            }
+        }
+        
+        public static string UsageArray {
+            get {
+                return ResourceManager.GetString("UsageArray", resourceCulture);
+            }
+        }
+        
+        public static string UsageExpression {
+            get {
+                return ResourceManager.GetString("UsageExpression", resourceCulture);
+            }
+        }
+        
+        public static string UsagePattern {
+            get {
+                return ResourceManager.GetString("UsagePattern", resourceCulture);
+            }
+        }
+        
+        public static string UsageFilter {
+            get {
+                return ResourceManager.GetString("UsageFilter", resourceCulture);
+            }
+        }
+        
+        public static string TimeSpan_Empty {
+            get {
+                return ResourceManager.GetString("TimeSpan_Empty", resourceCulture);
+            }
+        }
+        
+        public static string TimeSpan_Sec {
+            get {
+                return ResourceManager.GetString("TimeSpan_Sec", resourceCulture);
+            }
+        }
+        
+        public static string TimeSpan_Min {
+            get {
+                return ResourceManager.GetString("TimeSpan_Min", resourceCulture);
+            }
+        }
+        
+        public static string TimeSpan_Hour {
+            get {
+                return ResourceManager.GetString("TimeSpan_Hour", resourceCulture);
+            }
+        }
+        
+        public static string TimeSpan_Day {
+            get {
+                return ResourceManager.GetString("TimeSpan_Day", resourceCulture);
+            }
+        }
+        
+        public static string TimeSpan_MinSec {
+            get {
+                return ResourceManager.GetString("TimeSpan_MinSec", resourceCulture);
+            }
+        }
+        
+        public static string TimeSpan_HourMin {
+            get {
+                return ResourceManager.GetString("TimeSpan_HourMin", resourceCulture);
+            }
+        }
+        
+        public static string TimeSpan_HourMinSec {
+            get {
+                return ResourceManager.GetString("TimeSpan_HourMinSec", resourceCulture);
+            }
+        }
+        
+        public static string TimeSpan_DayHour {
+            get {
+                return ResourceManager.GetString("TimeSpan_DayHour", resourceCulture);
+            }
+        }
+        
+        public static string TimeSpan_DayHourMin {
+            get {
+                return ResourceManager.GetString("TimeSpan_DayHourMin", resourceCulture);
+            }
+        }
+        
+        public static string TimeSpan_DayHourMinSec {
+            get {
+                return ResourceManager.GetString("TimeSpan_DayHourMinSec", resourceCulture);
+            }
+        }
+        
+        public static string SimpleTypes {
+            get {
+                return ResourceManager.GetString("SimpleTypes", resourceCulture);
+            }
+        }
+        
+        public static string UnknownGroup {
+            get {
+                return ResourceManager.GetString("UnknownGroup", resourceCulture);
+            }
+        }
+        
+        public static string NewCatalogTree_Wpf {
+            get {
+                return ResourceManager.GetString("NewCatalogTree_Wpf", resourceCulture);
+            }
+        }
+        
+        public static string TreeControl_ProfileNotFound {
+            get {
+                return ResourceManager.GetString("TreeControl_ProfileNotFound", resourceCulture);
+            }
+        }
+        
+        public static string TreeControl_ProfileChangedWarning {
+            get {
+                return ResourceManager.GetString("TreeControl_ProfileChangedWarning", resourceCulture);
+            }
+        }
+        
+        public static string Validation_ContinueSaving {
+            get {
+                return ResourceManager.GetString("Validation_ContinueSaving", resourceCulture);
+            }
+        }
+        
+        public static string update_all_calculated {
+            get {
+                return ResourceManager.GetString("update_all_calculated", resourceCulture);
+            }
+        }
     }
 }

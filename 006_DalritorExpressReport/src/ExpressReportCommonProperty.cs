@@ -34,7 +34,7 @@ namespace Dalritor.ExpressReport
         {
             get
             {
-                IEntityPropertyInfo propertyInfo;
+                CombinedEntityPropertyInfo propertyInfo;
                 try
                 {
                     // The caption comes from the entity metadata on every read; if the key is not

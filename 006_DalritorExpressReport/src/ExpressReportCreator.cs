@@ -22,6 +22,7 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions;
 using Dalritor.Core.DataStruct.Helpers;
+using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.Editors.Expressions;

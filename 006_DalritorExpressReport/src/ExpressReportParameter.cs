@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using Dalritor.Core.Common.Attributes;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.DataStruct.Constants;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.ExpressReport.Properties;

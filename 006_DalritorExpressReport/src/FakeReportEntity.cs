@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Linq;
 using System.Windows.Media;
 using JetBrains.Annotations;
-using Dalritor.Common.Languages;
 using Dalritor.Core.Common;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;

@@ -4,7 +4,6 @@ using System.Linq;
 using Dalritor.Core.Common;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.DataStruct.Constraints;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
@@ -21,7 +20,7 @@ namespace Dalritor.ExpressReport
     /// Property descriptor for one report parameter inside a FakeReportEntityType; metadata comes
     /// from the wrapped ExpressReportParameter instead of stored meta values.
     /// </summary>
-    public class FakeReportEntityPropertyInfo : EntityPropertyInfo
+    public class FakeReportEntityPropertyInfo : EntityPropertyInfo, IRuntimePropertyInfo, IModelPropertyInfo
     {
         public FakeReportEntityPropertyInfo(FakeReportEntityType declaringType, ExpressReportParameter expressParameter)
         {

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.Constraints;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.ModelEntityManager;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.Enums;
 using Dalritor.Core.Extensions;
 using Dalritor.ExpressReport.Properties;
 

@@ -11,7 +11,6 @@ using Dalritor.Core.Common;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.EntityCollections;
-using Dalritor.Core.Enums;
 using Dalritor.Core.Helpers;
 using Dalritor.Core.Security;
 
@@ -338,7 +337,7 @@ namespace Dalritor.ExpressReport
             // cannot be translated to SQL; every matching row is loaded before files whose
             // template the user may not select are dropped.
             var result = reportFiles.AsEnumerable()
-                .Where(it => _securityService.IsSecurityAllowed(CustomSecurityObject.GetSecurityObjectBySoid(it.TemplateID.ToString()), SecurityRightTypes.Select, false))
+                .Where(it => _securityService.IsSecurityAllowed(CustomSecurityObject.GetSecurityObjectBySoid(it.TemplateID.ToString()), SecurityRightTypes.Read, false))
                 .Select(p => new ReportFileData
                 {
                     CreatedByUser = p.CreatedBy,

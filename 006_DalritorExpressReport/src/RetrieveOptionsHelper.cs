@@ -1,4 +1,5 @@
 using Dalritor.Core.DataStruct;
+using Dalritor.Core.QueryBuilder.Data;
 
 namespace Dalritor.ExpressReport
 {

@@ -1,5 +1,4 @@
 using Dalritor.Core.DataStruct.EF;
-using Dalritor.Core.DataStruct.Storage;
 using System;
 using System.Collections.Generic;
 

@@ -19,7 +19,7 @@ using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.Extensions;
 using Dalritor.Core.Logging;
 using Dalritor.ExpressReport;
-using Dalritor.ExpressReport.DataModel;
+using SysUser = Dalritor.Core.DataStruct.StandardEntities.SysUser;
 
 namespace Dalritor.Notifications
 {
@@ -156,7 +156,7 @@ namespace Dalritor.Notifications
                                                     RuleId = rule.UID,
                                                     Subject = subject?.ToString(),
                                                     Users = string.Join(";", userNames),
-                                                    Kind = NotificationKind.Default
+                                                    Kind = NotificationKind.Common
                                                 });
             // Saves after every element, so elements already queued stay queued if a later entity
             // fails.

@@ -1,13 +1,9 @@
 using Dalritor.Core.Common;
-using Dalritor.Core.Common.Events;
-using Dalritor.Core.Common.Extensions;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Arrays;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.StandardEntities;
-using Dalritor.Core.Global;
-using Dalritor.Core.Localization;
 using Dalritor.Core.Security;
 using System;
 using System.Linq;

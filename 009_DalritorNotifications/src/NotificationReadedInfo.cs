@@ -1,10 +1,7 @@
 using System;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.DataStruct.Attribute;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.Tools;
-using Dalritor.Core.Components.Command;
 
 namespace Dalritor.Notifications
 {

@@ -413,7 +413,7 @@ namespace Dalritor.Notifications
                     foreach (var ruleInfo in _deletedRules)
                     {
                         ctx.RemoveRuleInfo(Convert(ruleInfo), tags, now);
-                        _modelLogService.AddLogAction(LogAction.Save, ruleInfo.DataType, $"Удалено правило {ruleInfo.UID}");
+                        _modelLogService.AddLogAction(LogAction.EditModel, ruleInfo.DataType, $"Удалено правило {ruleInfo.UID}");
                     }
                     foreach (var ruleInfo in _cache.Where(it => it.IsChanged() || it.UID==Guid.Empty))
                     {
@@ -422,11 +422,11 @@ namespace Dalritor.Notifications
                         // empty UID, which marks it as added rather than changed.
                         if (ruleInfo.UID == Guid.Empty)
                         {
-                            _modelLogService.AddLogAction(LogAction.Save, ruleInfo.DataType, $"Добавлено правило {ruleInfo.Name}");
+                            _modelLogService.AddLogAction(LogAction.EditModel, ruleInfo.DataType, $"Добавлено правило {ruleInfo.Name}");
                         }
                         else
                         {
-                            _modelLogService.AddLogAction(LogAction.Save, ruleInfo.DataType, $"Изменено правило {ruleInfo.Name}({ruleInfo.UID})");
+                            _modelLogService.AddLogAction(LogAction.EditModel, ruleInfo.DataType, $"Изменено правило {ruleInfo.Name}({ruleInfo.UID})");
                         }
                     }
                     ctx.SaveChanges();

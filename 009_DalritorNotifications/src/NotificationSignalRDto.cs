@@ -7,11 +7,11 @@ namespace Dalritor.Notifications
 	public class NotificationSignalRDto : INotificationDto
 	{
 		/// <summary>
-		/// Kind defaults to Information unless a sender overrides it.
+		/// Kind defaults to Common unless a sender overrides it.
 		/// </summary>
 		public NotificationSignalRDto()
 		{
-			Kind = NotificationKind.Information;
+			Kind = NotificationKind.Common;
 		}
 
 		public string UID

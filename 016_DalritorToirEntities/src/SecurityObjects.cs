@@ -69,7 +69,7 @@ namespace Dalritor.Toir.Entities
                 // This one is a View right, unlike the Execute rights above.
                 EditDetailStructureCountersAndResourcesSO = CustomSecurityObject.AddSecurityObject(
                     "Toir.EditDetailStructure.CnR", editDetailStructureSoid, "Счётчики и ресурсы",
-                    SecurityRightTypes.View);
+                    SecurityRightTypes.Read);
             }
             if (EditStandardDetailStructureCountersAndResourcesSO == null)
             {
@@ -78,7 +78,7 @@ namespace Dalritor.Toir.Entities
                 string editStandardDetailStructureSoid = BaseSecurableCommandWithoutUI.GetSoid<EditStandardDetailStructureCommand>();
                 EditStandardDetailStructureCountersAndResourcesSO = CustomSecurityObject.AddSecurityObject(
                     "Toir.EditStandardDetailStructure.CnR", editStandardDetailStructureSoid, "Счётчики и ресурсы",
-                    SecurityRightTypes.View);
+                    SecurityRightTypes.Read);
             }
             if (EditInitialDischargesSO == null)
             {

@@ -2,8 +2,6 @@ namespace Dalritor.Toir.Entities
 {
     using System.Collections.Generic;
     using Dalritor.Core.DataStruct;
-    using Dalritor.Core.DataStruct.Annotations;
-    using Dalritor.Core.DataStruct.Entities;
     using Dalritor.Core.DataStruct.Modules;
     using Dalritor.Core.DataStruct.Services;
     using Dalritor.Core.DataStruct.StandardEntities;

@@ -16,7 +16,7 @@ namespace Dalritor.Wpf.Controls
             // the next line. Only the Document dock style gets document tabs, every other style
             // gets a layout panel.
             var vm = (MainWindowItemViewModel) item;
-            if (vm.DefaultDockStyle == Core.Components.DockStyle.Document)
+            if (vm.DefaultDockStyle == Dalritor.Core.Components.DockStyle.Document)
                 return DocumentPanelTemplate;
 
             return LayoutPanelTemplate;

@@ -1,23 +1,12 @@
 using Dalritor.Core.Common.Interfaces;
-using Dalritor.Core.Common.Log;
-using Dalritor.Core.Common.Menu;
-using Dalritor.Core.DataStruct.Copy;
-using Dalritor.Core.DataStruct.EntityReference;
-using Dalritor.Core.DataStruct.LookUpTable;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities.UserProfiles;
-using Dalritor.Core.DataStruct.StandardEntities.UserWorkSessions;
 using Dalritor.Core.DataTree.TreeLoaders;
 using Dalritor.Core.Expressions;
-using Dalritor.Core.FileEditor;
-using Dalritor.Core.FileEditor.EditableFileExtensions;
 using Dalritor.Core.Security;
-using Dalritor.Core.Security.Roles;
-using Dalritor.Core.Services.Documentation.Appointment;
 using Dalritor.Wpf.Controls.About;
 using Dalritor.Wpf.Controls.AdminConsole;
 using Dalritor.Wpf.Controls.AppCommands;
-using Dalritor.Wpf.Controls.BaseWindows;
 using Dalritor.Wpf.Controls.Commands;
 using Dalritor.Wpf.Controls.Commands.EntityAppCommandProviders;
 using Dalritor.Wpf.Controls.Controls;
@@ -28,18 +17,13 @@ using Dalritor.Wpf.Controls.EditorForm;
 using Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls;
 using Dalritor.Wpf.Controls.EditorForm.ItemCreators;
 using Dalritor.Wpf.Controls.ExpressionEditor;
-using Dalritor.Wpf.Controls.FilterEditor;
 using Dalritor.Wpf.Controls.Module;
-using Dalritor.Wpf.Controls.Print;
 using Dalritor.Wpf.Controls.PropertyGridControl;
 using Dalritor.Wpf.Controls.ReleaseNotes;
 using Dalritor.Wpf.Controls.Search;
 using Dalritor.Wpf.Controls.Security;
-using Dalritor.Wpf.Controls.DalritorControls;
-using Dalritor.Wpf.Controls.DalritorControls.TextEditorIntellisense;
 using Dalritor.Wpf.Controls.StatusBar;
 using Dalritor.Wpf.Controls.Tree;
-using Dalritor.Wpf.Controls.ViewDialogs;
 
 namespace Dalritor.Wpf.Controls
 {

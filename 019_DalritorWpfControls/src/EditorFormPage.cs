@@ -41,6 +41,23 @@ namespace Dalritor.Wpf.Controls {
         public string DisplayName { get; set; }
         public ImageSource Image { get; set; }
 
+        public EditorFormPage(IDesignerFormService editorFormWpfFactory, IExpressionEditorFactory editorFactory, IUIApplicationService uiApplicationService,
+            IExpressionParsing expressionParsing, IEditorFormContextFactory formRepository, IDataStructService dataStructService,
+            IListViewSettingsService listViewSettingsService, Dalritor.Core.DataStruct.EntityFilter.IExpressionConverter expressionConverter,
+            IDesignerEntityFormService designerEntityFormService, ISecurityService securityService, IExpressionValidator expressionValidator) {
+            _editorFormWpfFactory = editorFormWpfFactory;
+            _editorFactory = editorFactory;
+            _uiApplicationService = uiApplicationService;
+            _expressionParsing = expressionParsing;
+            _formRepository = formRepository;
+            _dataStructService = dataStructService;
+            _listViewSettingsService = listViewSettingsService;
+            _expressionConverter = expressionConverter;
+            _designerEntityFormService = designerEntityFormService;
+            _securityService = securityService;
+            _expressionValidator = expressionValidator;
+        }
+
 
         public Tuple<BaseEntityTypeEditorPage, IEntityTypeEditorPageViewModel> GetEditorWithViewModel(EntityType type, EntityTypeEditorViewModel parentViewModel) {
             var viewModel = new EntityTypeFormEditorViewModel(type, _editorFactory, _editorFormWpfFactory,

@@ -10,7 +10,7 @@ namespace Dalritor.Core.Common
     /// </summary>
     public static class AssertHelper
     {
-        public static void AssertNotNull (object param, string paramName)
+        public static void AssertNotNull (this object param, string paramName)
         {
             Trace.Assert (param != null,
                            string.Format ("Ошибка! Параметр {0} имеет значение NULL.", paramName));

@@ -26,7 +26,7 @@ namespace Dalritor.Core.Common
         /// Throws InvalidCastException when the identifier is not a UniqueIdentifierGuid; a null is
         /// cast without error and then fails on .Guid.
         /// </summary>
-        public static Guid GetGuid(IUniqueIdentifier uniqueIdentifier)
+        public static Guid GetGuid(this IUniqueIdentifier uniqueIdentifier)
         {
             return ((UniqueIdentifierGuid)uniqueIdentifier).Guid;
         }
@@ -34,7 +34,7 @@ namespace Dalritor.Core.Common
         /// <summary>
         /// Null both for a null identifier and for any other identifier kind.
         /// </summary>
-        public static Guid? MaybeGetGuid(IUniqueIdentifier uniqueIdentifier)
+        public static Guid? MaybeGetGuid(this IUniqueIdentifier uniqueIdentifier)
         {
             var uidGuid = uniqueIdentifier as UniqueIdentifierGuid;
             return uidGuid != null ? uidGuid.Guid : (Guid?)null;

@@ -20,6 +20,20 @@ namespace Dalritor.Core.Components
         OKExit,
         YesNoCancel,
         SaveNotSaveCancel,
-        DeleteCancel
+        DeleteCancel,
+        /// <summary>
+        /// No set chosen by the caller; the dialog decides (Save and Cancel).
+        /// </summary>
+        None,
+        StartThree,
+        ContinueCancel,
+        // The names below are the ones the clients use for the sets above.
+        Ok = OK,
+        OneOk = OK,
+        OkCancel = OKCancel,
+        OkAndCancel = OKCancel,
+        AbortRetryIgnore = IgnoreRetryAbort,
+        OkExit = OKExit,
+        SaveCancelDontSave = SaveNotSaveCancel
     }
 }

@@ -10,6 +10,10 @@ namespace Dalritor.Core.Components
         Bottom,
         Left,
         Right,
-        Fill
+        Fill,
+        /// <summary>
+        /// As a document tab of the main window.
+        /// </summary>
+        Document
     }
 }

@@ -8,6 +8,14 @@ namespace Dalritor.Core.Components
         Information,
         Error,
         Warning,
-        Question
+        Question,
+        /// <summary>
+        /// No icon.
+        /// </summary>
+        None,
+        // The names below are the ones the clients use for the icons above.
+        Info = Information,
+        Warn = Warning,
+        Exclamation = Warning
     }
 }

@@ -324,8 +324,8 @@ namespace Dalritor.Core.DataStruct {
                     foreach (var entityPropertyDefinition in entityPropertyInfoGroup) {
                         var entityPropertyInfo = new ModelPropertyInfo(entityType, entityPropertyDefinition.Name,
                                                                        !entityPropertyDefinition.IsArray ? result.GetEntityType(entityPropertyDefinition.PropertyTypeId.Value) : result.GetEntityType("ArrayType"));
-                        entityPropertyInfo.SetId(entityPropertyDefinition.Id);
-                        entityType.AddProperty(entityPropertyInfo);
+                        ((IEntityMemberExpando)entityPropertyInfo).SetId(entityPropertyDefinition.Id);
+                        ((IEntityTypeExpando)entityType).AddProperty(entityPropertyInfo);
                     }
                 }
                 // Meta properties of deleted types are excluded before grouping. Groups are keyed

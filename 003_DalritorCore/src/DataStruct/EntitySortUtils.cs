@@ -7,6 +7,7 @@ using Dalritor.Core.Common.Comparers;
 using Dalritor.Core.Extensions;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Comparers;
+using Dalritor.Core.Common.Interfaces.GenericObjectLink;
 
 namespace Dalritor.Core.DataStruct
 {
@@ -18,7 +19,7 @@ namespace Dalritor.Core.DataStruct
 		/// </summary>
 		/// <param name="srcList"> Список для сортировки. </param>
 		/// <param name="sortCatalogs">Сортировать ли справочники по наименованию</param>
-		public static void Sort(List<object> srcList, bool sortCatalogs)
+		public static void Sort(this List<object> srcList, bool sortCatalogs)
 		{
 			if (srcList == null)
 			{
@@ -33,6 +34,29 @@ namespace Dalritor.Core.DataStruct
 			// clearing the source list before AddRange does not lose them.
 			srcList.Clear();
 			srcList.AddRange(sortedEntities);
+		}
+
+		/// <summary>
+		/// Сортирует список ссылок (например, узлов дерева) по объектам, на которые они ссылаются,
+		/// так же, как список самих объектов.
+		/// </summary>
+		/// <param name="srcList"> Список для сортировки. </param>
+		/// <param name="sortCatalogs">Сортировать ли справочники по наименованию</param>
+		public static void Sort<T>(this List<T> srcList, bool sortCatalogs) where T : class, IObjectLink<object>
+		{
+			if (srcList == null)
+			{
+				return;
+			}
+
+			// Each wrapper is mapped back to its own item by reference, so items that link to equal
+			// objects keep their own places.
+			var links = srcList.Select(item => new KeyValuePair<IObjectLink, T>(new ObjectLink(item.LinkedObject), item)).ToList();
+			var sortedItems = Sort(links.Select(pair => pair.Key), sortCatalogs)
+				.Select(link => links.First(pair => ReferenceEquals(pair.Key, link)).Value)
+				.ToList();
+			srcList.Clear();
+			srcList.AddRange(sortedItems);
 		}
 
 		/// <summary>
@@ -271,7 +295,7 @@ namespace Dalritor.Core.DataStruct
 		/// Возвращает правила сортировки для заданного типа
 		/// </summary>
 		/// <param name="type"> Тип данных.</param>
-		public static IOrderedDictionary<IProperty, SortDirection> GetSortRules(EntityType type)
+		public static IOrderedDictionary<IProperty, SortDirection> GetSortRules(this EntityType type)
 		{
 			return GetSortRules(type, null);
 		}

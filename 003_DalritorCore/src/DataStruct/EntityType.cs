@@ -545,9 +545,9 @@ namespace Dalritor.Core.DataStruct
 
         #region IEntityPropertyInfoProvider Members
 
-        public abstract IRuntimePropertyInfo GetProperty(int globalId, bool inherit);
+        public abstract IRuntimePropertyInfo GetProperty(int globalId, bool inherit = true);
 
-        public abstract IEnumerable<IRuntimePropertyInfo> GetProperties(bool inherit, Func<IRuntimePropertyInfo, bool> filter = null);
+        public abstract IEnumerable<IRuntimePropertyInfo> GetProperties(bool inherit = true, Func<IRuntimePropertyInfo, bool> filter = null);
 
         #endregion
 

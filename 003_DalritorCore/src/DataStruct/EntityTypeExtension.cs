@@ -48,7 +48,7 @@ namespace Dalritor.Core.DataStruct
         }
 
         public static IEnumerable<EntityType> GetChildAndParentTypesAndSelf(this EntityType entityType,
-                                                                            Boolean includeSystemRootType)
+                                                                            Boolean includeSystemRootType = true)
         {
             // The order runs from ancestors through the type itself to its descendants, so the
             // type stands between its bases and its children.
@@ -108,7 +108,7 @@ namespace Dalritor.Core.DataStruct
 
         public static IEnumerable<EntityType> GetReferencedTypes(this EntityType entityType, Boolean exactTypeMatch)
         {
-            var inheritanceRelationType = exactTypeMatch ? InheritanceRelationType.SelfExact : InheritanceRelationType.SelfAndChildrenExactly;
+            var inheritanceRelationType = exactTypeMatch ? InheritanceRelationType.ExactTypeMatch : InheritanceRelationType.IncludeChildrenOfTargetType;
             // The same declaring type can hold several referencing properties, so Distinct leaves
             // each type only once; the array is built now rather than deferred.
             return entityType.GetReferences(inheritanceRelationType, true).Select(property => property.ReflectedType).Distinct().ToArray();

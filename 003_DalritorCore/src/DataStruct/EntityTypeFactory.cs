@@ -36,7 +36,7 @@ namespace Dalritor.Core.DataStruct
 
         public EntityType CreateEntityType(EntityTypeDefinition entityTypeDefinition, IModel result,
                                            List<TypeMetaPropertyDefinition> typeMetaProperties,
-                                           EntityType parentType)
+                                           EntityType parentType = null)
         {
             EntityType type;
 

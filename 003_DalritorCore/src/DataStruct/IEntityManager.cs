@@ -11,6 +11,7 @@ using Dalritor.Core.Security;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using Dalritor.Core.QueryBuilder.Data;
 
 namespace Dalritor.Core.DataStruct
 {

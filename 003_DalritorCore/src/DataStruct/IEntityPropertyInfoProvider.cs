@@ -19,7 +19,7 @@ namespace Dalritor.Core.DataStruct
         /// The optional filter narrows the result further. Null means no filtering.
         /// </summary>
         IEnumerable<IRuntimePropertyInfo> GetProperties(
-            bool inherit,
+            bool inherit = true,
             Func<IRuntimePropertyInfo, bool> filter = null);
     }
 }

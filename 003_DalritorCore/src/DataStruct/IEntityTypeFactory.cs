@@ -19,7 +19,7 @@ namespace Dalritor.Core.DataStruct
         /// <summary>
         /// parentType sets the type this new type inherits from.
         /// </summary>
-        EntityType CreateEntityType(EntityTypeDefinition entityTypeDefinition, IModel result, List<TypeMetaPropertyDefinition> typeMetaProperties, EntityType parentType);
+        EntityType CreateEntityType(EntityTypeDefinition entityTypeDefinition, IModel result, List<TypeMetaPropertyDefinition> typeMetaProperties, EntityType parentType = null);
     }
 
 }

@@ -4,6 +4,8 @@ using Dalritor.Core.DataStruct.ModelEntityManager;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;
 using System.Collections.Generic;
+using Dalritor.Core.Common;
+using Dalritor.Core.DataStruct.Collections;
 
 namespace Dalritor.Core.DataStruct
 {

@@ -1,6 +1,10 @@
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Meta;
+using System.Collections.Generic;
 using System.Linq;
+using Dalritor.Core.DataStruct.Activities.Validation;
+using Dalritor.Core.DataStruct.CustomModel;
+using Dalritor.DataStruct.Meta;
 
 namespace Dalritor.Core.DataStruct
 {
@@ -28,6 +32,87 @@ namespace Dalritor.Core.DataStruct
         public static bool IsBrowsable(this EntityType entityType)
         {
             return UIMetaProperty.GetBrowsable(entityType);
+        }
+
+        public static string GetDescription(this EntityType entityType)
+        {
+            return UIMetaProperty.GetDescription(entityType);
+        }
+
+        public static bool GetVersionControl(this EntityType entityType)
+        {
+            return VersionControlMetaProperty.GetVersionControl(entityType);
+        }
+
+        public static IEnumerable<EntityCheckItem> GetCheckCollection(this EntityType entityType,
+            ValidationRuleImportance importance = ValidationRuleImportance.Medium)
+        {
+            return ValidationMetaProperty.GetCheckCollection(entityType, importance);
+        }
+
+        public static string GetDisplayName(this IRuntimePropertyInfo property)
+        {
+            return UIMetaProperty.GetDisplayName(property);
+        }
+
+        public static string GetCategory(this IRuntimePropertyInfo property)
+        {
+            return UIMetaProperty.GetCategory(property);
+        }
+
+        public static bool GetIsSystemOnly(this IRuntimePropertyInfo property)
+        {
+            return SystemOnlyMetaProperty.GetIsSystemOnly(property);
+        }
+
+        public static int GetMaxLength(this IRuntimePropertyInfo property)
+        {
+            return MaxLengthMetaProperty.GetMaxLength(property);
+        }
+
+        public static CustomEnum GetItemList(this IRuntimePropertyInfo property)
+        {
+            return ItemListMetaProperty.GetItemList(property);
+        }
+
+        public static EntityType[] GetChildTypes(this IRuntimePropertyInfo property)
+        {
+            return DataMetaProperty.GetChildTypes(property);
+        }
+
+        public static Expression GetFilterExpression(this IRuntimePropertyInfo property, IEntity containerEntity, IExpressionParsing expressionParsing)
+        {
+            return DataMetaProperty.GetFilterExpression(property, containerEntity, expressionParsing);
+        }
+
+        public static bool GetBrowsable(this EntityType entityType)
+        {
+            return UIMetaProperty.GetBrowsable(entityType);
+        }
+
+        public static string GetClusteredIndex(this EntityType entityType)
+        {
+            return SystemInfoMetaProperty.GetClusteredIndex(entityType);
+        }
+
+        public static bool GetClusteredIndexUnique(this EntityType entityType)
+        {
+            return SystemInfoMetaProperty.GetClusteredIndexUnique(entityType);
+        }
+
+        public static DeletePolicy GetDeletePolicy(this IRuntimePropertyInfo property)
+        {
+            return DeletePolicyMetaProperty.GetDeletePolicy(property);
+        }
+
+        public static int GetPrecision(this IRuntimePropertyInfo property)
+        {
+            return PrecisionMetaProperty.GetPrecision(property);
+        }
+
+        public static int GetScale(this IRuntimePropertyInfo property)
+        {
+            return PrecisionMetaProperty.GetScale(property);
         }
         #endregion
 

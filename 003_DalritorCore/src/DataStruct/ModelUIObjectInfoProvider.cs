@@ -41,7 +41,7 @@ namespace Dalritor.Core.DataStruct
 	    {
 	        // An entity's own icon wins; the type icon is used only for new entities, and the
 	        // tree-item image is the last fallback.
-	        var icon = ((IEntityIcon)entity["EntityIcon"])?.Bitmap;
+	        ImageSource icon = ((IEntityIcon)entity["EntityIcon"])?.Bitmap;
 	        if (icon == null && entity.IsNew)
             {
                 icon =  GetEntityTypeIcon(entity.EntityType);

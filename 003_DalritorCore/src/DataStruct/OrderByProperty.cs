@@ -12,13 +12,13 @@ namespace Dalritor.Core.DataStruct
     {
         private readonly CombinedEntityPropertyInfo _property;
 
-        public OrderByProperty(CombinedEntityPropertyInfo property, SortDirection direction)
+        public OrderByProperty(CombinedEntityPropertyInfo property, SortDirection direction = SortDirection.Ascending)
         {
             _property = property;
             Direction = direction;
         }
 
-        public OrderByProperty(IRuntimePropertyInfo property, SortDirection direction) : this(new CombinedEntityPropertyInfo(property), direction) { }
+        public OrderByProperty(IRuntimePropertyInfo property, SortDirection direction = SortDirection.Ascending) : this(new CombinedEntityPropertyInfo(property), direction) { }
 
         public CombinedEntityPropertyInfo Property => _property;
         public SortDirection Direction { get; }
@@ -29,7 +29,7 @@ namespace Dalritor.Core.DataStruct
         /// </summary>
         public static IEnumerable<OrderByProperty> ConvertFromPropertyNameAndDirectionPair(IEnumerable<KeyValuePair<string, bool>> propertyNameAndDirectionPairs, EntityType entityType)
         {
-            return propertyNameAndDirectionPairs.Select(p => new OrderByProperty(new CombinedEntityPropertyInfo(entityType, p.Key), p.Value ? SortDirection.Asc : SortDirection.Desc));
+            return propertyNameAndDirectionPairs.Select(p => new OrderByProperty(new CombinedEntityPropertyInfo(entityType, p.Key), p.Value ? SortDirection.Ascending : SortDirection.Descending));
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.Common;
-using Dalritor.Core.Common.Extensions;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.Activities;
 using Dalritor.Core.DataStruct.Arrays;
@@ -1856,11 +1855,11 @@ namespace Dalritor.Core.DataStruct
                     {
                         sqlOrderByColumn = new SqlAliasableObject(lastProperty);
                     }
-                    result.SortColumns.Add(new SqlSortColumn { Column = sqlOrderByColumn, Direction = orderByProperty.Direction == QueryOrderDirection.Asc ? SortOrder.Ascending : SortOrder.Descending });
+                    result.SortColumns.Add(new SqlSortColumn { Column = sqlOrderByColumn, Direction = orderByProperty.Direction == SortDirection.Ascending ? SortOrder.Ascending : SortOrder.Descending });
                 }
                 else
                 {
-                    result.SortColumns.Add(new SqlSortColumn { Column = new SqlAliasableObject(orderByProperty.Property.Name), Direction = orderByProperty.Direction == QueryOrderDirection.Asc ? SortOrder.Ascending : SortOrder.Descending });
+                    result.SortColumns.Add(new SqlSortColumn { Column = new SqlAliasableObject(orderByProperty.Property.Name), Direction = orderByProperty.Direction == SortDirection.Ascending ? SortOrder.Ascending : SortOrder.Descending });
                 }
             }
         }

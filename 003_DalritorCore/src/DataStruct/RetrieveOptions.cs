@@ -220,7 +220,11 @@ namespace Dalritor.Core.DataStruct
     public enum LinkType
     {
       ReferenceProperty,
-      Link
+      Link,
+      // The names the recursion path editors use: a step along a reference property, and a
+      // step back to the entities that refer (a catalog).
+      Reference = ReferenceProperty,
+      Catalog = Link
     }
   }
 }

@@ -126,7 +126,7 @@ namespace Dalritor.Core.DataStruct
 
     public IRuntimePropertyInfo Property { get; private set; }
 
-    public RetrieveProperty AddPropertyToLoad(CombinedEntityPropertyInfo property, bool? loadAllProperties)
+    public RetrieveProperty AddPropertyToLoad(CombinedEntityPropertyInfo property, bool? loadAllProperties = null)
     {
       var properties = property.GetProperties();
       var loadProperties = this.PropertiesToLoad;

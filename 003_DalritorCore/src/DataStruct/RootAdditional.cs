@@ -23,7 +23,7 @@ namespace Dalritor.Core.DataStruct
 		/// Получить свойство DisplayName родительской сущности.
 		/// </summary>		
 		/// <returns>параметр DisplayName.</returns>
-		public static EntityPropertyInfo DisplayNamePropertyInfo { get; internal set; }
+		public static CustomModel.IModelPropertyInfo DisplayNamePropertyInfo { get; internal set; }
 		/// <summary>
 		/// Both accessors use the static DisplayNamePropertyInfo, which every instance shares and
 		/// only this assembly can set.

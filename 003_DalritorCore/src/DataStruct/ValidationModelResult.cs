@@ -16,7 +16,7 @@ namespace Dalritor.Core.DataStruct
 		/// <param name="message">Сообщение</param>
 		/// <param name="groupChain">Цепочка групп</param>
 		/// <param name="objectInfo">Информация об объекте</param>
-		public ValidationModelResult(ValidationResultLevel validationResultLevel, string message, IEnumerable<string> groupChain, string objectInfo)
+		public ValidationModelResult(ValidationResultLevel validationResultLevel, string message, IEnumerable<string> groupChain, string objectInfo = null)
 		{
 			Message = message;
 			// Copies the chain so later changes to the source sequence do not alter the result. A

@@ -945,7 +945,7 @@ namespace Dalritor.Core.Expressions
 				return null;
 			}
 
-			return buffer.AddWorkdays(days);
+			return DateUtils.AddWorkdays(buffer, days);
 		}
 
 		/// <summary>

@@ -12,7 +12,7 @@ namespace Dalritor.Core.Helpers
             return (color.A << 24) | (color.R << 16) | (color.G << 8) | color.B;
         }
 
-        public static Color ConvertFromInt32(int value)
+        public static Color ConvertFromInt32(this int value)
         {
             return Color.FromArgb((byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value);
         }

@@ -7,6 +7,7 @@ namespace Dalritor.Core.ModelServices
     public enum ExcecutionLocation
     {
         Client = 0,
-        Service = 1
+        Service = 1,
+        Composite = 2
     }
 }

@@ -12,6 +12,7 @@ using Dalritor.Core.DataStruct.EntityTypeTriggers.ActionResult;
 using Dalritor.Core.DataStruct.EntityTypeTriggers.Actions;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Interfaces;
+using TriggerAction = Dalritor.Core.DataStruct.EntityTypeTriggers.Actions.TriggerAction;
 
 namespace Dalritor.Notifications.Triggers
 {

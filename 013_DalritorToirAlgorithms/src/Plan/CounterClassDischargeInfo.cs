@@ -57,15 +57,15 @@ namespace Dalritor.Toir.Algorithms.Plan
         /// <returns></returns>
         public IValue GetDischarge(ResourceKind vidResursa)
         {
-            // Repair-and-installation and before-repair norms both compare against usage since the
-            // last repair; the usage factor compares against total since commissioning.
+            // Between-repair and before-first-repair norms both compare against usage since the
+            // last repair; the assigned norm compares against total since commissioning.
             switch (vidResursa)
             {
-                case ResourceKind.RepairAndInstallation:
+                case ResourceKind.BetweenRepair:
                     return TotalPpr;
-                case ResourceKind.BeforeRepair:
+                case ResourceKind.BeforeFirstRepair:
                     return TotalPpr;
-                case ResourceKind.UsageFactor:
+                case ResourceKind.Assigned:
                     return TotalSne;
                 case ResourceKind.Guarantee:
                     return TotalGuarantee;

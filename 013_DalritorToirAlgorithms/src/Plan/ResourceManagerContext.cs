@@ -222,7 +222,7 @@ namespace Dalritor.Toir.Algorithms.Plan
         /// </summary>
         public void SetZeroAssignedResource(IDetail planProcessDetail, DateTime planProcessDate)
         {
-            // Throws KeyNotFoundException when the part has no assigned resources. A Set item with
+            // Throws KeyNotFoundException when the part has no assigned resources. An Apply item with
             // the counter type's zero is appended to every counter class, and it is added at the
             // end rather than at its sorted position, so the lookup sees it only if it falls after
             // the existing items.
@@ -232,7 +232,7 @@ namespace Dalritor.Toir.Algorithms.Plan
                 {
                     Value = cur.Key.ValueType.Zero,
                     From = planProcessDate,
-                    Action = ResourceAction.Set
+                    Action = ResourceAction.Apply
                 });
             }
         }

@@ -24,23 +24,23 @@ namespace Dalritor.Toir.Algorithms.Resource
 
                 switch (counter.CounterClass.CounterType)
                 {
-                    // A plain counter always adds one delta-value field.
-                    case CounterType.Plain:
+                    // An increment counter always adds one increment field.
+                    case CounterType.Increment:
                         var x1 = toirManager.CreateStandardCertificateField(certificate, counter.CounterClass,
-                            WorkCertificateFieldType.DeltaValue, standardDetailPlacement,
+                            WorkCertificateFieldType.Increment, standardDetailPlacement,
                             null,
                             true);
                         fields.Add(x1);
                         break;
 
-                    // A cumulative counter adds up to two fields, SNE and PPR SNE, each only when
+                    // A total counter adds up to two fields, total SNE and total PPR, each only when
                     // its flag is set. With neither flag set it adds nothing, and counter types
                     // not listed here add nothing either.
-                    case CounterType.Cumulative:
+                    case CounterType.Total:
                         if (counter.CountSne)
                         {
                             var x2 = toirManager.CreateStandardCertificateField(certificate, counter.CounterClass,
-                                WorkCertificateFieldType.Sne, standardDetailPlacement,
+                                WorkCertificateFieldType.TotalSne, standardDetailPlacement,
                                 null, true);
                             fields.Add(x2);
                         }
@@ -48,7 +48,7 @@ namespace Dalritor.Toir.Algorithms.Resource
                         if (counter.CountPpr)
                         {
                             var x3 = toirManager.CreateStandardCertificateField(certificate, counter.CounterClass,
-                                WorkCertificateFieldType.PprSne, standardDetailPlacement,
+                                WorkCertificateFieldType.TotalPpr, standardDetailPlacement,
                                 null,
                                 true);
                             fields.Add(x3);
@@ -61,7 +61,7 @@ namespace Dalritor.Toir.Algorithms.Resource
 
         /// <summary>
         /// The root's fields come first with no placement, then each sub-detail's fields in the
-        /// order GetAllSubDetails yields them. Only counters marked Disinherit produce fields.
+        /// order GetAllSubDetails yields them. Only counters marked Individual produce fields.
         /// </summary>
         public static IEnumerable<IStandardWorkCertificateField> GenerateFieldsFromStructure(IToirManager toirManager, 
             IStandardWorkCertificate certificate, IStandardDetailWithMethods root)
@@ -71,14 +71,14 @@ namespace Dalritor.Toir.Algorithms.Resource
             var allDetails = root.GetAllSubDetails().ToArray();
 
             var rootCounters =
-                root.GetCounters(false).Where(c => c.Inheritance == CounterInheritance.Disinherit);
+                root.GetCounters(false).Where(c => c.Inheritance == CounterInheritance.Individual);
             AddCounters(toirManager, certificate, null, fields, rootCounters);
 
             //Тут мы обходим все обьекты, которые входят в заданный агрегат
             foreach (var d in allDetails)
             {
                 var counters =
-                    d.StandardDetail.GetCounters(false).Where(c => c.Inheritance == CounterInheritance.Disinherit);
+                    d.StandardDetail.GetCounters(false).Where(c => c.Inheritance == CounterInheritance.Individual);
                 AddCounters(toirManager, certificate, d.StandardPlacement, fields, counters);
             }
 

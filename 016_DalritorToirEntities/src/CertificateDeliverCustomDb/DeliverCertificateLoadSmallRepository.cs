@@ -406,7 +406,7 @@ inner join model.vNabor_rabot p on p.Objekt_remonta = d.UID
 inner join model.vTipovoj_nabor_rabot t on p.Tipovoj_nabor_rabot =  t.UID
 inner join model.vKlassifikator_vidov_naborov_rabot k on t.Vid = k.UID
 inner join model.vKlassifikator_klassov_naborov_rabot kk on k.Klass = kk.UID
-where kk.Klass = '" + MagicStrings.ProcessFinished + @"' and p.Staliya = '" + MagicStrings.ProcessTypeRepair + @"' and p.Okonchanie_aktualjnoe <= @ProcessDate
+where kk.Klass = '" + MagicStrings.ProcessTypeRepair + @"' and p.Staliya = '" + MagicStrings.ProcessFinished + @"' and p.Okonchanie_aktualjnoe <= @ProcessDate
 ) t
 where t.rn = 1;
 ";
@@ -660,7 +660,7 @@ inner join model.vNabor_rabot p on p.Objekt_remonta = d.UID
 inner join model.vTipovoj_nabor_rabot t on p.Tipovoj_nabor_rabot =  t.UID
 inner join model.vKlassifikator_vidov_naborov_rabot k on t.Vid = k.UID
 inner join model.vKlassifikator_klassov_naborov_rabot kk on k.Klass = kk.UID
-where kk.Klass = '" + MagicStrings.ProcessFinished + @"' and p.Staliya = '" + MagicStrings.ProcessTypeRepair + @"' and p.Okonchanie_aktualjnoe <= @ProcessDate
+where kk.Klass = '" + MagicStrings.ProcessTypeRepair + @"' and p.Staliya = '" + MagicStrings.ProcessFinished + @"' and p.Okonchanie_aktualjnoe <= @ProcessDate
 ) t
 where t.rn = 1;
 ";
@@ -898,7 +898,7 @@ inner join model.vNabor_rabot p on p.Objekt_remonta = d.UID
 inner join model.vTipovoj_nabor_rabot t on p.Tipovoj_nabor_rabot =  t.UID
 inner join model.vKlassifikator_vidov_naborov_rabot k on t.Vid = k.UID
 inner join model.vKlassifikator_klassov_naborov_rabot kk on k.Klass = kk.UID
-where kk.Klass = '" + MagicStrings.ProcessFinished + @"' and p.Staliya = '" + MagicStrings.ProcessTypeRepair + @"' and p.Okonchanie_aktualjnoe <= @ProcessDate
+where kk.Klass = '" + MagicStrings.ProcessTypeRepair + @"' and p.Staliya = '" + MagicStrings.ProcessFinished + @"' and p.Okonchanie_aktualjnoe <= @ProcessDate
 ) t
 where t.rn = 1;
 ";

@@ -171,7 +171,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 			status.Title = "Актуализация ресурсного состояния";
 			status.Step = "Получение рейсов";
 
-			logService.AddLogAction(LogAction.Custom, "Получение рейсов");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Получение рейсов");
 
 			IFlight[] flights;
 			try
@@ -189,11 +189,11 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 				return errors;
 			}
 
-			logService.AddLogAction(LogAction.Custom, "Завершено получение рейсов");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Завершено получение рейсов");
 
 			status.Step = "Очистка исторических данных о наработках";
 
-			logService.AddLogAction(LogAction.Custom, "Очистка исторических данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Очистка исторических данных о наработках");
 
 			try
 			{
@@ -208,11 +208,11 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 				return errors;
 			}
 
-			logService.AddLogAction(LogAction.Custom, "Завершена очистка исторических данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Завершена очистка исторических данных о наработках");
 
 			status.Step = "Формирование исторических данных о наработках";
 
-			logService.AddLogAction(LogAction.Custom, "Формирование исторических данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Формирование исторических данных о наработках");
 
 			status.SetRange(0, flights.Length);
 			status.SetProgress(0);
@@ -250,12 +250,12 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 				status.SetProgress(++curFlight);
 			}
 
-			logService.AddLogAction(LogAction.Custom, "Завершено формирование исторических данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Завершено формирование исторических данных о наработках");
 
 			status.Indeterminate = true;
 			status.Step = "Очистка актуальных данных о наработках";
 
-			logService.AddLogAction(LogAction.Custom, "Очистка актуальных данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Очистка актуальных данных о наработках");
 
 			try
 			{
@@ -270,11 +270,11 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 				return errors;
 			}
 
-			logService.AddLogAction(LogAction.Custom, "Завершена очистка актуальных данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Завершена очистка актуальных данных о наработках");
 
 			status.Step = "Получение текущих составов объектов ТОиР";
 
-			logService.AddLogAction(LogAction.Custom, "Получение текущих составов объектов ТОиР");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Получение текущих составов объектов ТОиР");
 
 			var currentDate = DateTime.Now;
 			IDeliverCertificateData aircraftsData;
@@ -292,11 +292,11 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 				return errors;
 			}
 
-			logService.AddLogAction(LogAction.Custom, "Завершено получение текущих составов объектов ТОиР");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Завершено получение текущих составов объектов ТОиР");
 
 			status.Step = "Формирование актуальных данных о наработках";
 
-			logService.AddLogAction(LogAction.Custom, "Формирование актуальных данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Формирование актуальных данных о наработках");
 
 			var values1 = new List<Dalritor.Toir.Entities.Lite.CalculatedCounterTotalValue>();
 
@@ -325,12 +325,12 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 				}
 			}
 
-			logService.AddLogAction(LogAction.Custom, "Завершено формирование актуальных данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Завершено формирование актуальных данных о наработках");
 
 			status.Indeterminate = true;
 			status.Step = "Сохранение актуальных данных о наработках";
 
-			logService.AddLogAction(LogAction.Custom, "Сохранение актуальных данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Сохранение актуальных данных о наработках");
 
 			try
 			{
@@ -342,11 +342,11 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 				addError(msg);
 			}
 			
-			logService.AddLogAction(LogAction.Custom, "Завершено сохранение актуальных данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Завершено сохранение актуальных данных о наработках");
 
 			status.Step = "Вычисление рассчитываемых при сохранении полей актуальных данных о наработках";
 
-			logService.AddLogAction(LogAction.Custom, "Вычисление рассчитываемых при сохранении полей актуальных данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Вычисление рассчитываемых при сохранении полей актуальных данных о наработках");
 
 			try
 			{
@@ -360,7 +360,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 				addError(msg);
 			}
 
-			logService.AddLogAction(LogAction.Custom, "Завершено вычисление рассчитываемых при сохранении полей актуальных данных о наработках");
+			logService.AddLogAction(LogAction.ToirCustomMethod, "Завершено вычисление рассчитываемых при сохранении полей актуальных данных о наработках");
 
 			status.Step = "Завершено";
 			return errors;
@@ -410,7 +410,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 					// An increment save keeps only non-calendar time counters. Cycle and calendar
 					// values are left as they are in storage.
 					if (saveOperation == SaveOperation.IncrementActualDischarges && (counterKind.IsCalendar || counterKind.CounterType !=
-						    CounterType.Time)) continue;
+						    CounterType.Increment)) continue;
 
 					values.Add(new Dalritor.Toir.Entities.Lite.CalculatedCounterTotalValue
 					           {
@@ -480,13 +480,13 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 						DateTime? startDate;
 						switch (calendarCounterType)
 						{
-							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.ServiceStartDate:
+							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.FromServiceStartDate:
 								startDate = detail.ServiceStartDate;
 								break;
-							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.ProductionDate:
+							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.FromProductionDate:
 								startDate = detail.ProductionDate;
 								break;
-							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.InstallationDate:
+							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.FromInstallDate:
 								startDate = detailData.Placement.InstallDate;
 								break;
 							default:
@@ -548,7 +548,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 						{
 							// A resource marked NoResource or without a value leaves the remainder
 							// as it was, which is null unless it was set earlier.
-							if (valueInfo.ResourceSne?.Value != null && valueInfo.ResourceSne.Action != ResourceAction.NoResource)
+							if (valueInfo.ResourceSne?.Value != null && valueInfo.ResourceSne.Action != ResourceAction.Cancel)
 							{
 								valueInfo.RemainderSne = valueInfo.ResourceSne.Value.Subtract(valueInfo.TotalSne);
 							}
@@ -556,7 +556,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 
 						if (counter.CountPpr)
 						{
-							if (valueInfo.ResourcePpr?.Value != null && valueInfo.ResourcePpr.Action != ResourceAction.NoResource)
+							if (valueInfo.ResourcePpr?.Value != null && valueInfo.ResourcePpr.Action != ResourceAction.Cancel)
 							{
 								// PPR remainder is taken from the SNE total while no repair is
 								// known, so a part before its first repair uses up its resource
@@ -570,7 +570,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 
 						if (counter.CountGuarantee)
 						{
-							if (valueInfo.ResourceGuarantee?.Value != null && valueInfo.ResourceGuarantee.Action != ResourceAction.NoResource)
+							if (valueInfo.ResourceGuarantee?.Value != null && valueInfo.ResourceGuarantee.Action != ResourceAction.Cancel)
 							{
 								valueInfo.RemainderGuarantee = valueInfo.ResourceGuarantee.Value.Subtract(valueInfo.TotalGuarantee);
 							}
@@ -582,7 +582,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 
 		private void Log(string message)
 		{
-			_logService.AddLogAction(LogAction.Custom, message);
+			_logService.AddLogAction(LogAction.ToirCustomMethod, message);
 		}
 
 		private static YearsDuration GetOperatingPeriod(DateTime? startDate, DateTime currentDate)
@@ -603,7 +603,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 
 		private static YearsDuration GetRemainingOperationgPeriod(DateTime? startDate, DateTime currentDate, IResource resource)
 		{
-			if (!startDate.HasValue || resource?.Value == null || resource.Action == ResourceAction.NoResource) return null;
+			if (!startDate.HasValue || resource?.Value == null || resource.Action == ResourceAction.Cancel) return null;
 
 			try
 			{
@@ -664,11 +664,11 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 				var curResources = dictionary.ContainsKey(counterUid)
 					                   ? dictionary[counterUid]
 					                   : new List<IResource>();
-				var resourceSne = curResources.FirstOrDefault(r => r.ResourceKind == ResourceKind.AssignedResource);
+				var resourceSne = curResources.FirstOrDefault(r => r.ResourceKind == ResourceKind.Assigned);
 				valueInfo.ResourceSne = resourceSne;
 				var resourceBeforeFirstRepair = curResources.FirstOrDefault(r => r.ResourceKind == ResourceKind.BeforeFirstRepair);
 				valueInfo.ResourceBeforeFirstRepair = resourceBeforeFirstRepair;
-				var resourceBetweenRepairs = curResources.FirstOrDefault(r => r.ResourceKind == ResourceKind.BetweenRepairs);
+				var resourceBetweenRepairs = curResources.FirstOrDefault(r => r.ResourceKind == ResourceKind.BetweenRepair);
 				valueInfo.ResourceBetweenRepairs = resourceBetweenRepairs;
 
 				// A before-first-repair resource is used for PPR only when the part has had no
@@ -773,13 +773,13 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 						DateTime? startDate;
 						switch (counterKind.CalendarCounterType)
 						{
-							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.ServiceStartDate:
+							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.FromServiceStartDate:
 								startDate = detail.ServiceStartDate;
 								break;
-							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.ProductionDate:
+							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.FromProductionDate:
 								startDate = detail.ProductionDate;
 								break;
-							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.InstallationDate:
+							case Dalritor.Toir.Interfaces.Entity.CalendarCounterType.FromInstallDate:
 								startDate = detailPlacement.InstallDate;
 								break;
 							default:
@@ -818,7 +818,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 					}
 					switch (counterKind.CounterType)
 					{
-						case CounterType.Time:
+						case CounterType.Increment:
 							// The field is matched by both counter class and the standard
 							// placement of that ancestor, so two parts with the same class in
 							// different places read different fields.
@@ -866,7 +866,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 							}
 							break;
 
-						case CounterType.Cycle:
+						case CounterType.Total:
 							// Cycle fields are reported as totals, not increments, so reverting
 							// keeps the stored totals unchanged rather than subtracting anything.
 							if (revertData)

@@ -1,6 +1,5 @@
 using Dalritor.Core.Common;
 using Dalritor.Toir.Entities.FlexibleResource;
-using Dalritor.Toir.Interfaces.Data;
 using Dalritor.Toir.Interfaces.Entity;
 
 namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb

@@ -10,6 +10,7 @@ using Dalritor.Toir.Entities.Manager;
 using Dalritor.Toir.Entities.ToirObjectStructure;
 using Dalritor.Toir.Interfaces.Entity;
 using Dalritor.Toir.Interfaces.Manager;
+using EntityFilter = Dalritor.Core.DataStruct.EntityFilter;
 
 namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 {

@@ -4,8 +4,6 @@ using Dalritor.Toir.Entities.Dictionary;
 using Dalritor.Toir.Entities.Documents;
 using Dalritor.Toir.Entities.FlexibleResource;
 using Dalritor.Toir.Entities.History;
-using Dalritor.Toir.Entities.Querying.Criteria.EntityCollection.CertificateDeliver.DeliverAircraftCertificates;
-using Dalritor.Toir.Entities.Querying.Criteria.EntityCollection.CertificateDeliver.DeliverAllCertificates;
 using Dalritor.Toir.Entities.ToirObjectStructure;
 using System;
 using System.Collections.Generic;

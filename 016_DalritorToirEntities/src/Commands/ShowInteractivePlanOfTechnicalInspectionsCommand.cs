@@ -1,6 +1,5 @@
 using Dalritor.Core.Common.Commands.Interfaces;
 using Dalritor.Core.Security;
-using Dalritor.Toir.Entities.AircraftEngine;
 
 namespace Dalritor.Toir.Entities.Commands
 {

@@ -68,7 +68,7 @@ namespace Dalritor.Toir.Entities.ConsoleCommand
             }
 
             var result = _deliverCertificateAlgorithmFactory
-                .GetDeliverCertificatesAlgorithm(useUpdate ? DeliverCertificateRepositoryType.Update : DeliverCertificateRepositoryType.Classic)
+                .GetDeliverCertificatesAlgorithm(useUpdate ? DeliverCertificateRepositoryType.FullUpdate : DeliverCertificateRepositoryType.FullClear)
                 .DeliverCertificates(_logService, upToDate, new ConsoleLongOperationStatusUpdate());
 
             // The algorithm returns error messages; an empty collection means success.

@@ -21,6 +21,8 @@ using Dalritor.Toir.Entities.FlexibleResource;
 using Dalritor.Toir.Entities.Models;
 using Dalritor.Toir.Entities.ToirObjectStructure;
 using Dalritor.Toir.Interfaces.Entity;
+using EntityFilter = Dalritor.Core.DataStruct.EntityFilter;
+using ListExpressions = Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
 
 namespace Dalritor.Toir.Entities.Controllers
 {
@@ -326,7 +328,7 @@ namespace Dalritor.Toir.Entities.Controllers
         {
             //filter by modificationn  of VS [ArrayContains]
             var aircraftFilter = EntityFilter.Expression.ArrayContains(EntityFilter.Expression.Constant(standartCertificate.Modifikacii_VS),
-                EntityFilter.Expression.EntityProperty(nameof(Aircraft.Tipovoj_objekt_remonta)));
+                EntityFilter.Expression.EntityProperty(Aircraft.PropertyName.StandardToirObject));
             return aircraftFilter;
         }
 

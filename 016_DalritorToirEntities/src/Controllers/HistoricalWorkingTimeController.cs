@@ -3,7 +3,6 @@ using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Toir.Entities.FlexibleResource;
 using Dalritor.Toir.Entities.Models;
-using Dalritor.Toir.Interfaces.Controllers;
 using Dalritor.Toir.Interfaces.Entity;
 using System;
 using System.Collections.Generic;

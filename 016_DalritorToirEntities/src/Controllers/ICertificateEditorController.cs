@@ -6,7 +6,7 @@ using Dalritor.Toir.Entities.FlexibleResource;
 using Dalritor.Toir.Entities.Models;
 using Dalritor.Toir.Entities.ToirObjectStructure;
 using Dalritor.Toir.Interfaces.Entity;
-using Provider = Dalritor.Toir.Entities.Store.IDalritorDataProvider;
+using EntityFilter = Dalritor.Core.DataStruct.EntityFilter;
 
 namespace Dalritor.Toir.Entities.Controllers
 {

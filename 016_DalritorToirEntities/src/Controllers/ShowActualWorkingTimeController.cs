@@ -4,6 +4,7 @@ using Dalritor.Toir.Entities.ToirObjectStructure;
 using Dalritor.Toir.Interfaces.Entity;
 using System.Collections.Generic;
 using System.Linq;
+using System;
 
 namespace Dalritor.Toir.Entities.Controllers
 {
@@ -44,14 +45,14 @@ namespace Dalritor.Toir.Entities.Controllers
                   mainGridModel.TotalSne = totalValue.TotalSne != null ? totalValue.TotalSne.StringPresentation : string.Empty;
                }
 
-               var resourceToInstall = resourcesArray.FirstOrDefault(r => r.ResourceKind == ResourceKind.ToInstall && r.CounterClass == counter.CounterClass);
+               var resourceToInstall = resourcesArray.FirstOrDefault(r => r.ResourceKind == ResourceKind.Assigned && r.CounterClass == counter.CounterClass);
                if (resourceToInstall != null)
                {
                   // A resource set at repair shows the action text instead of a value; with
                   // neither, the cell stays unset.
-                  if (resourceToInstall.Action == ResourceAction.SetAtRepair)
+                  if (resourceToInstall.Action == ResourceAction.Cancel)
                   {
-                     mainGridModel.AssignedResource = Resurs.ConvertResourceActionToString(ResourceAction.SetAtRepair);
+                     mainGridModel.AssignedResource = Resurs.ConvertResourceActionToString(ResourceAction.Cancel);
                   }
                   else if (resourceToInstall.Value != null)
                   {
@@ -63,14 +64,14 @@ namespace Dalritor.Toir.Entities.Controllers
                // a value, the interval resource is used instead.
                var startParameter = aiki.LastRepairDate.HasValue
                   ? null
-                  : resourcesArray.FirstOrDefault(r => r.ResourceKind == ResourceKind.StartParameter && r.CounterClass == counter.CounterClass);
+                  : resourcesArray.FirstOrDefault(r => r.ResourceKind == ResourceKind.BeforeFirstRepair && r.CounterClass == counter.CounterClass);
 
-               var beforeFirstRepairOrBetweenRepairResource = startParameter ?? resourcesArray.FirstOrDefault(r => r.ResourceKind == ResourceKind.Interval && r.CounterClass == counter.CounterClass);
+               var beforeFirstRepairOrBetweenRepairResource = startParameter ?? resourcesArray.FirstOrDefault(r => r.ResourceKind == ResourceKind.BetweenRepair && r.CounterClass == counter.CounterClass);
                if (beforeFirstRepairOrBetweenRepairResource != null)
                {
-                  if (beforeFirstRepairOrBetweenRepairResource.Action == ResourceAction.SetAtRepair)
+                  if (beforeFirstRepairOrBetweenRepairResource.Action == ResourceAction.Cancel)
                   {
-                     mainGridModel.BeforeFirstRepairOrBetweenRepairResource = Resurs.ConvertResourceActionToString(ResourceAction.SetAtRepair);
+                     mainGridModel.BeforeFirstRepairOrBetweenRepairResource = Resurs.ConvertResourceActionToString(ResourceAction.Cancel);
                   }
                   else if (beforeFirstRepairOrBetweenRepairResource.Value != null)
                   {
@@ -82,7 +83,7 @@ namespace Dalritor.Toir.Entities.Controllers
 
                // A guarantee row is added when there is a guarantee resource or any guarantee
                // total or remainder.
-               var guaranteeResource = resourcesArray.FirstOrDefault(r => r.ResourceKind == ResourceKind.GuaranteeParameter && r.CounterClass == counter.CounterClass);
+               var guaranteeResource = resourcesArray.FirstOrDefault(r => r.ResourceKind == ResourceKind.Guarantee && r.CounterClass == counter.CounterClass);
                if (guaranteeResource != null || totalValue != null && (totalValue.TotalGuarantee != null || totalValue.RemainderGuarantee != null))
                {
                   var guaranteeGridModel = new ActualWorkingTimeModel
@@ -97,9 +98,9 @@ namespace Dalritor.Toir.Entities.Controllers
 
                   if (guaranteeResource != null)
                   {
-                     if (guaranteeResource.Action == ResourceAction.SetAtRepair)
+                     if (guaranteeResource.Action == ResourceAction.Cancel)
                      {
-                        guaranteeGridModel.GuaranteeResource = Resurs.ConvertResourceActionToString(ResourceAction.SetAtRepair);
+                        guaranteeGridModel.GuaranteeResource = Resurs.ConvertResourceActionToString(ResourceAction.Cancel);
                      }
                      else if (guaranteeResource.Value != null)
                      {

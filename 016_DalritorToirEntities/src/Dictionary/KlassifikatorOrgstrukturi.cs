@@ -4,7 +4,6 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.Helpers;
 using Dalritor.Toir.Interfaces.Entity;
-using Dalritor.Toir.Interfaces.OrgStructure;
 
 namespace Dalritor.Toir.Entities.Dictionary
 {

@@ -6,12 +6,10 @@ using System;
 
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityCollections;
-using Dalritor.Toir.Entities.Store;
 using Dalritor.Toir.Entities.Log;
 
 using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Toir.Entities.ApplicationState;
 using Dalritor.Toir.Entities.Commands;
 using Dalritor.Toir.Entities.Controllers;
 using Dalritor.Toir.Entities.Controllers.AutomaticNewPlanning;

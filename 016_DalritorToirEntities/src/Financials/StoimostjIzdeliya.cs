@@ -3,7 +3,6 @@ using System.Linq;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Toir.Entities.OrgStructure;
-using Dalritor.Toir.Interfaces.Financials;
 
 namespace Dalritor.Toir.Entities.Financials
 {

@@ -6,14 +6,9 @@ using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.Helpers;
-using Dalritor.Core.LoadOptions;
-using Dalritor.Core.Serialization;
 using Dalritor.Toir.Algorithms;
-using Dalritor.Toir.Common;
 using Dalritor.Toir.Entities.OrgStructure;
-using Dalritor.Toir.Entities.Service;
 using Dalritor.Toir.Entities.ToirObjectStructure;
-using Dalritor.Toir.Helpers;
 using Dalritor.Toir.Interfaces.Entity;
 using Dalritor.Toir.Interfaces.Helpers;
 namespace Dalritor.Toir.Entities.FlexibleResource

@@ -1,6 +1,5 @@
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.Logic;
 using Dalritor.Core.QueryBuilder;
 
 namespace Dalritor.Toir.Entities.FlexibleResource

@@ -1,7 +1,6 @@
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Toir.Entities.ToirObjectStructure;
-using Dalritor.Core.Logic;
 
 namespace Dalritor.Toir.Entities.FlexibleResource
 {

@@ -134,7 +134,7 @@ namespace Dalritor.Toir.Entities.FlexibleResource
             {
                 switch (value)
                 {
-                    case ResourceAction.Resource:
+                    case ResourceAction.Apply:
                         Otmena_Prodlenie_Process = ResourceActionValues.RESOURCE;
                         break;
                     case ResourceAction.Cancel:
@@ -156,13 +156,13 @@ namespace Dalritor.Toir.Entities.FlexibleResource
             switch (otmenaProdlenieProcess)
             {
                 case ResourceActionValues.RESOURCE:
-                    return ResourceAction.Resource;
+                    return ResourceAction.Apply;
                 case ResourceActionValues.CANCEL:
                     return ResourceAction.Cancel;
                 case ResourceActionValues.PROLONGATION:
                     return ResourceAction.Prolongation;
                 default:
-                    return ResourceAction.Resource;
+                    return ResourceAction.Apply;
             }
         }
 
@@ -173,7 +173,7 @@ namespace Dalritor.Toir.Entities.FlexibleResource
         {
             switch (resourceAction)
             {
-                case ResourceAction.Resource:
+                case ResourceAction.Apply:
                     return ResourceActionValues.RESOURCE;
                 case ResourceAction.Cancel:
                     return ResourceActionValues.CANCEL;

@@ -82,10 +82,10 @@ namespace Dalritor.Toir.Entities.FlexibleResource
             {
                 switch (value)
                 {
-                    case CounterInheritance.Ineheritance:
+                    case CounterInheritance.Inherited:
                         Individualjnij_Ot_roditelya = InheritanceValues.INHERITED;
                         break;
-                    case CounterInheritance.NotInheritance:
+                    case CounterInheritance.Individual:
                         Individualjnij_Ot_roditelya = InheritanceValues.INDIVIDUAL;
                         break;
                 }
@@ -93,19 +93,19 @@ namespace Dalritor.Toir.Entities.FlexibleResource
         }
 
         /// <summary>
-        /// Null or unknown text reads as Ineheritance. Only the exact INDIVIDUAL text yields
-        /// NotInheritance.
+        /// Null or unknown text reads as Inherited. Only the exact INDIVIDUAL text yields
+        /// Individual.
         /// </summary>
         public static CounterInheritance ConvertStringToCounterInheritance(string individualjnijOtRoditelya)
         {
             switch (individualjnijOtRoditelya)
             {
                 case InheritanceValues.INDIVIDUAL:
-                    return CounterInheritance.NotInheritance;
+                    return CounterInheritance.Individual;
                 case InheritanceValues.INHERITED:
-                    return CounterInheritance.Ineheritance;
+                    return CounterInheritance.Inherited;
                 default:
-                    return CounterInheritance.Ineheritance;
+                    return CounterInheritance.Inherited;
             }
         }
 

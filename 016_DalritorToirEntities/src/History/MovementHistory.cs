@@ -427,7 +427,7 @@ namespace Dalritor.Toir.Entities.History
 
             movement.Data_peremescheniya = dateTime;
             movement.Snyat_s_VS = aircraft;
-            movement.ActionTarget = aiki;
+            movement.ActionTarget = (BaseElementOfRealToirObjectStructure)aiki;
             // Snapshot of the object's inventory number at the time of the movement.
             movement.InventoryNumber = aiki.InventoryNumber;
             movement.InstalledOnAircraft = null;
@@ -459,7 +459,7 @@ namespace Dalritor.Toir.Entities.History
 
             movement.Data_peremescheniya = dateTime;
             movement.Snyat_s_VS = null;
-            movement.ActionTarget = aiki;
+            movement.ActionTarget = (BaseElementOfRealToirObjectStructure)aiki;
             movement.Action = ActionValue.INSTALL;
             movement.StorageSite = null;
             movement.InventoryNumber = aiki.InventoryNumber;

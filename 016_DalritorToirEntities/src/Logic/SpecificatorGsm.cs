@@ -219,7 +219,7 @@ namespace Dalritor.Toir.Entities.Logic
 			var standardStructure = StandardStructureInfo.GetStandardStructureInfo( aircraft.StandardToirObject, _entityManager );
 			// Only lubricant slots with a logical place are kept, because that place becomes the
 			// Structure of the slot and is read for Placement and Volume when saving.
-			foreach( var candidate in _specificator.GetPlaces( aircraft, standardStructure, (AircraftStatus)null ).Places
+			foreach( var candidate in _specificator.GetPlaces( aircraft, standardStructure, (BaseRealToirObject[])null ).Places
 			                                       .Where( place => place.StructureNode != null && place.StructureNode.IsGsm &&
 			                                                        place.StructureNode.LogicalPlaceInStructure != null ) )
 			{

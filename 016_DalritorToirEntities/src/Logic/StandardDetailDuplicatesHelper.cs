@@ -117,7 +117,7 @@ namespace Dalritor.Toir.Entities.Logic
             trans = sqlAdapter.OpenTransaction();
             try
             {
-                entityManager.DeleteEntities(removedChilds, trackerEntities: null, checkCircularLinks: true);
+                entityManager.DeleteEntities(removedChilds, refreshSaveCalculatedPropertiesEntities: null, runBeforeDelete: true);
                 trans.Commit();
             }
             catch (RestrictionDeletePolicyViolation ex)

@@ -8,6 +8,10 @@ using Dalritor.Core.DataStruct.EntityFilter.Expressions;
 using Dalritor.Core.Extensions;
 
 using Dalritor.Toir.Entities.ToirObjectStructure;
+using ListExpressions = Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
+using AggregateExpressions = Dalritor.Core.DataStruct.EntityFilter.Expressions.AggregateExpressions;
+using ArrayExpressions = Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
+using CommonExpressions = Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
 
 namespace Dalritor.Toir.Entities.Logic
 {
@@ -54,8 +58,8 @@ namespace Dalritor.Toir.Entities.Logic
             var allStandardToirObjectsWrapped = BaseStandardToirObject
                 .GetAllStandardToirObjects(entityManager, model, new string[]
                     {
-                        $"{StandardToirObject.Names.Klass}.{Dalritor.Toir.Entities.Dictionary.Classifier.Names.Kod_klassa}",
-                        $"{StandardToirObject.Names.Klass}.{Dictionary.Classifier.Names.Name}"
+                        $"{BaseStandardToirObject.PropertyName.ObjectClass}.{ToirObjectClass.PropertyName.ClassCode}",
+                        $"{BaseStandardToirObject.PropertyName.ObjectClass}.{nameof(ToirObjectClass.Name)}"
                     })
                 .Select(e => new StandardToirObjectWrapper(e)).ToArray();
 
@@ -78,15 +82,15 @@ namespace Dalritor.Toir.Entities.Logic
             {
                 Recursion = new RetrieveOptions.RecursionDefinition
                 {
-                    AnchorCondition = Expression.Equal(Expression.EntityProperty(IncludedInToirObjectStructure.Names.Izdelie_roditelj),
+                    AnchorCondition = Expression.Equal(Expression.EntityProperty(IncludedInToirObjectStructure.PropertyName.Parent),
                         standardToirObject),
                     RecursionExpression =
                         new ListExpressions.ListContainsFunction(
                             new ListExpressions.CreateByTypeListFunction(new AggregateExpressions.AggregateTypeArgumentExpression("Bazovij_tipovoj_objekt_TOiR"),
                                 Expression.Equal(Expression.EntityProperty("UID"),
-                                    new ArrayExpressions.ArrayContainerPropertyExpression(IncludedInToirObjectStructure.Names.Izdelie_roditelj, 1)) &
+                                    new ArrayExpressions.ArrayContainerPropertyExpression(IncludedInToirObjectStructure.PropertyName.Parent, 1)) &
                                 Expression.Equal(Expression.EntityProperty("UID"),
-                                    new ArrayExpressions.ArrayContainerPropertyExpression(IncludedInToirObjectStructure.Names.Izdelie, 2)),
+                                    new ArrayExpressions.ArrayContainerPropertyExpression(IncludedInToirObjectStructure.PropertyName.Child, 2)),
                                 new CommonExpressions.NullFunction(),
                                 null))
                 },
@@ -95,24 +99,24 @@ namespace Dalritor.Toir.Entities.Logic
 
             // Child types are limited to the structure-object type and its subtypes, so children
             // are loaded with their concrete entity types.
-            var izdelieProperty = retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Izdelie);
+            var izdelieProperty = retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Child);
             izdelieProperty.LoadReferencePropertyEntityTypes = true;
             izdelieProperty.PossibleChildTypes = standardToirObject.EntityType.Model.GetEntityType("Bazovij_tipovoj_sostav_objekta_TOiR").GetChildTypesAndSelf();
 
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Izdelie + ".Name");
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Izdelie + ".Identifikator");
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Izdelie + ".Fiktivnostj_objekta");
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Izdelie + ".Kod_PDO_nomer_v_papke");
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Izdelie + ".Kod_PDO_papka");
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Izdelie + ".Klass");
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Izdelie + ".Klass.Kod_klassa");
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Izdelie + ".Klass.Name");
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Edinica_izmereniya);
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Obyazateljnoe);
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Novoe_kolichestvo);
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Izdelie_roditelj);
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Osobennostj_ustanovki);
-            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.Names.Objem);
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Child + ".Name");
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Child + ".Identifikator");
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Child + ".Fiktivnostj_objekta");
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Child + ".Kod_PDO_nomer_v_papke");
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Child + ".Kod_PDO_papka");
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Child + ".Klass");
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Child + ".Klass.Kod_klassa");
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Child + ".Klass.Name");
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Edinitsa_izmereniya);
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.IsMandatory);
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Number);
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Parent);
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Placement);
+            retrieveOptions.AddPropertyToLoad(IncludedInToirObjectStructure.PropertyName.Volume);
 
             // Extra paths from the caller are loaded in addition to the fixed set above.
             foreach (var p in additionalPropertiesToLoad)
@@ -144,8 +148,8 @@ namespace Dalritor.Toir.Entities.Logic
             var allStandardToirObjectsWrapped = BaseStandardToirObjectStructure
                 .GetAllStandardToirObjectStructures(entityManager, model, new string[]
                     {
-                        $"{StandardToirObject.Names.Klass}.{Dalritor.Toir.Entities.Dictionary.Classifier.Names.Kod_klassa}",
-                        $"{StandardToirObject.Names.Klass}.{Dictionary.Classifier.Names.Name}"
+                        $"{BaseStandardToirObject.PropertyName.ObjectClass}.{ToirObjectClass.PropertyName.ClassCode}",
+                        $"{BaseStandardToirObject.PropertyName.ObjectClass}.{nameof(ToirObjectClass.Name)}"
                     })
                 .Select(e => new StandardToirObjectWrapper(e)).ToArray();
 

@@ -46,14 +46,14 @@ namespace Dalritor.Toir.Entities.Manager
                 case WorkCertificateFieldType.Increment:
                     result.Zadaem_znachenie = "Инкремент";
                     break;
-                case WorkCertificateFieldType.ActualWorkingTime:
+                case WorkCertificateFieldType.TotalSne:
                     result.Zadaem_znachenie = "Наработка СНЭ";
                     break;
-                case WorkCertificateFieldType.ActualPeriodicWorkingTime:
+                case WorkCertificateFieldType.TotalPpr:
                     result.Zadaem_znachenie = "Наработка ППР";
                     break;
                 // Flight counts have no stored text and are rejected just like unknown values.
-                case WorkCertificateFieldType.FlightsCount:
+                case WorkCertificateFieldType.TotalGuarantee:
                     throw new ArgumentOutOfRangeException(nameof(fieldType));
                 default:
                     throw new ArgumentOutOfRangeException(nameof(fieldType));

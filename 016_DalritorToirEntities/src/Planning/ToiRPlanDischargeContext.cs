@@ -9,7 +9,7 @@ namespace Dalritor.Toir.Entities.Planning {
 
         public ToiRPlanDischargeContext(Dalritor.Toir.Algorithms.Plan.IPlanningObject planningObject,
             System.Collections.Generic.List<Dalritor.Toir.Algorithms.Plan.ISingleProcessInformation> currentProcesses,
-            System.Collections.Generic.List<Dalritor.Toir.Entities.Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>
+            System.Collections.Generic.List<Dalritor.Toir.Entities.Planning.Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>
                 plannedDischargesVs, NLog.ILogger logger, System.DateTime startDate) {
             _startDate = startDate;
             PlanningObject = planningObject;
@@ -194,7 +194,7 @@ namespace Dalritor.Toir.Entities.Planning {
 
         private System.DateTime _startDate;
 
-        private System.Collections.Generic.List<Dalritor.Toir.Entities.Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>
+        private System.Collections.Generic.List<Dalritor.Toir.Entities.Planning.Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>
             _dischargesVsEntities;
         
         public void ApplyProcessesForDischarge(Dalritor.Toir.Algorithms.Plan.CounterClassDischargeInfo dischargeInfo) {

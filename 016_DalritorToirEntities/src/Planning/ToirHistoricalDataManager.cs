@@ -70,7 +70,7 @@ namespace Dalritor.Toir.Entities.Planning
             var historicalOptions = new RetrieveOptions<DannieIstoricheskie>(model)
             {
                 Filter = filterExpression,
-                OrderBy = new[] { new OrderByProperty(historicalEntityType.GetProperty("Data"), SortDirection.Asc) }
+                OrderBy = new[] { new OrderByProperty(historicalEntityType.GetProperty("Data"), SortDirection.Ascending) }
             };
             historicalOptions.AddPropertyToLoad(new CombinedEntityPropertyInfo(historicalEntityType, "Data"));
             historicalOptions.AddPropertyToLoad(new CombinedEntityPropertyInfo(historicalEntityType, "Narabotka_PPR"));
@@ -224,7 +224,7 @@ namespace Dalritor.Toir.Entities.Planning
             var historicalOptions = new RetrieveOptions<DannieIstoricheskie>(_model)
             {
                 Filter = filterExpression,
-                OrderBy = new[] { new OrderByProperty(historicalEntityType.GetProperty("Data"), SortDirection.Asc) }
+                OrderBy = new[] { new OrderByProperty(historicalEntityType.GetProperty("Data"), SortDirection.Ascending) }
             };
             historicalOptions.AddPropertyToLoad(new CombinedEntityPropertyInfo(historicalEntityType, "Data"));
             historicalOptions.AddPropertyToLoad(new CombinedEntityPropertyInfo(historicalEntityType, "Narabotka"));
@@ -250,6 +250,51 @@ namespace Dalritor.Toir.Entities.Planning
                 // LastOrDefault finds the latest record on or before the date only because the
                 // lists were sorted in the constructor. If the sort is removed, this returns
                 // whichever matching record was added last.
+                var item = values.LastOrDefault(x => x.To <= date);
+                if (item != null)
+                {
+                    dischargeEndDate = item.To;
+                    return item.Value;
+                }
+            }
+            return null;
+        }
+
+        public IValue GetGuaranteeDischargeValue(DateTime date, ICounterClass counterClass, IDetail detail, out DateTime dischargeEndDate)
+        {
+            dischargeEndDate = DateTime.MaxValue;
+            if (DischargesGuaranteeValues.TryGetValue(detail, out var counterDict) && counterDict.TryGetValue(counterClass, out var values))
+            {
+                var item = values.LastOrDefault(x => x.To <= date);
+                if (item != null)
+                {
+                    dischargeEndDate = item.To;
+                    return item.Value;
+                }
+            }
+            return null;
+        }
+
+        public IValue GetGuaranteeRemainValue(DateTime date, ICounterClass counterClass, IDetail detail, out DateTime dischargeEndDate)
+        {
+            dischargeEndDate = DateTime.MaxValue;
+            if (RemainGuaranteeValues.TryGetValue(detail, out var counterDict) && counterDict.TryGetValue(counterClass, out var values))
+            {
+                var item = values.LastOrDefault(x => x.To <= date);
+                if (item != null)
+                {
+                    dischargeEndDate = item.To;
+                    return item.Value;
+                }
+            }
+            return null;
+        }
+
+        public IValue GetAfterLastRepairRemainValue(DateTime date, ICounterClass counterClass, IDetail detail, out DateTime dischargeEndDate)
+        {
+            dischargeEndDate = DateTime.MaxValue;
+            if (RemainAfterLastRepairValues.TryGetValue(detail, out var counterDict) && counterDict.TryGetValue(counterClass, out var values))
+            {
                 var item = values.LastOrDefault(x => x.To <= date);
                 if (item != null)
                 {

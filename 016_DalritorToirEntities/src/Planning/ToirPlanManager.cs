@@ -20,6 +20,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using EntityFilter = Dalritor.Core.DataStruct.EntityFilter;
+using ModelEntityManager = Dalritor.Core.DataStruct.ModelEntityManager;
 
 
 namespace Dalritor.Toir.Entities.Planning
@@ -624,7 +626,7 @@ namespace Dalritor.Toir.Entities.Planning
       EntityFilter.Expression vozdushnieSuda = EntityFilter.Expression.EntityProperty("Vozdushnie_suda");
       EntityFilter.Expression left = EntityFilter.Expression.EntityProperty("Data_Po");
       EntityFilter.Expression right = EntityFilter.Expression.EntityProperty("Data_S");
-      EntityFilter.Expression expression = (EntityFilter.Expression) new ArrayContainsFunction(vozdushnieSuda, (EntityFilter.Expression) new ConstantExpression((object) planningObject.Root)) & EntityFilter.Expression.MoreOrEqual(left, (object) startDateTime) & EntityFilter.Expression.LessOrEqual(right, (object) endDateTime);
+      EntityFilter.Expression expression = (EntityFilter.Expression) new ArrayContainsFunction(vozdushnieSuda, (EntityFilter.Expression) new ConstantExpression((object) planningObject.Root)) & EntityFilter.Expression.MoreOrEqual(left, startDateTime) & EntityFilter.Expression.LessOrEqual(right, endDateTime);
       retrieveOptions.Filter = expression;
       return (IPlanDischargeContext) new ToiRPlanDischargeContext(planningObject, currentProcesses, this._entityManager.GetEntities<Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>(retrieveOptions).ToList<Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>(), this._logger, startDateTime);
     }

@@ -31,7 +31,7 @@ namespace Dalritor.Toir.Entities.Planning
             resourceBeforeFirstRepairForDetailForDate.Add(new ResourceItem
             {
                 From = resource.DateFrom,
-                Value = resource.Action == ResourceAction.Insert ? (int?) null : resource.Value,
+                Value = resource.Action == ResourceAction.Cancel ? (IValue) null : resource.Value,
                 To = resource.DateTo,
                 Action = resource.Action
             });
@@ -142,19 +142,19 @@ namespace Dalritor.Toir.Entities.Planning
                                 {
                                     switch (resourceItem.ResourceKind)
                                     {
-                                        case ResourceKind.TimeBeforeFirstRepair:
+                                        case ResourceKind.BeforeFirstRepair:
                                             // The list names are crossed with the dictionaries
-                                            // they were added to, so TimeBeforeFirstRepair items
+                                            // they were added to, so BeforeFirstRepair items
                                             // end up in StandardResourceBeforeFirstRepair and
-                                            // TimeBetweenRepair items in
+                                            // BetweenRepair items in
                                             // StandardResourceBetweenRepair. Keep the kind, list
                                             // and dictionary pairing together when editing.
                                             AddResourceItem(betweenRepairList, resourceItem);
                                             break;
-                                        case ResourceKind.TimeBetweenRepair:
+                                        case ResourceKind.BetweenRepair:
                                             AddResourceItem(beforRepairList, resourceItem);
                                             break;
-                                        case ResourceKind.Control:
+                                        case ResourceKind.Assigned:
                                             AddResourceItem(asssignedList, resourceItem);
                                             break;
                                         case ResourceKind.Guarantee:
@@ -215,17 +215,17 @@ namespace Dalritor.Toir.Entities.Planning
                             {
                                 switch (resourceItem.ResourceKind)
                                 {
-                                    case ResourceKind.TimeBeforeFirstRepair:
+                                    case ResourceKind.BeforeFirstRepair:
                                         // As in the standard loop, the crossed list names still
-                                        // route TimeBeforeFirstRepair into
-                                        // ResourceBeforeFirstRepair and TimeBetweenRepair into
+                                        // route BeforeFirstRepair into
+                                        // ResourceBeforeFirstRepair and BetweenRepair into
                                         // ResourceBetweenRepair.
                                         AddResourceItem(betweenRepairList, resourceItem);
                                         break;
-                                    case ResourceKind.TimeBetweenRepair:
+                                    case ResourceKind.BetweenRepair:
                                         AddResourceItem(beforRepairList, resourceItem);
                                         break;
-                                    case ResourceKind.Control:
+                                    case ResourceKind.Assigned:
                                         AddResourceItem(asssignedList, resourceItem);
                                         break;
                                     case ResourceKind.Guarantee:

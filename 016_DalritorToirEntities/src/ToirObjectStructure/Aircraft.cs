@@ -1,18 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dalritor.Core.Common.EntityTypeEnums.v4.Cls.PD;
-using Dalritor.Core.Common.EntityTypeEnums.v4.Cls.Smi;
-using Dalritor.Core.Common.EntityTypeEnums.v4.Cls.Nd;
-using Dalritor.Core.Common.EntityTypeEnums.v6.Cls.Meta;
-using Dalritor.Core.Common.EntityTypeEnums.v4.Cls.Run;
-using Dalritor.Core.Common.EntityTypeEnums.v6.Cls.Tmc;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Toir.Entities.Documents;
 using Dalritor.Toir.Entities.OrgStructure;
-using Dalritor.Toir.Entities.Services;
 
 namespace Dalritor.Toir.Entities.ToirObjectStructure
 {

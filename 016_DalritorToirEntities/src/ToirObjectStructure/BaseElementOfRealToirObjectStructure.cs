@@ -576,7 +576,7 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
       var dataPeremeschenijaPropertyInfo = historyEntityType.GetProperty("Data_peremescheniya", true);
       var order = new[]
       {
-        new OrderByProperty(dataPeremeschenijaPropertyInfo, SortDirection.Desc)
+        new OrderByProperty(dataPeremeschenijaPropertyInfo, SortDirection.Descending)
       };
       var retrieveOptions = new RetrieveOptions<MovementHistory>(EntityType.GetModel())
       {

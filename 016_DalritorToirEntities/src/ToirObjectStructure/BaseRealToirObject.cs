@@ -11,20 +11,16 @@ using Dalritor.Core.DataStruct.EntityFilter.Expressions.AggregateExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
-using Dalritor.Core.DataStruct.RetrieveOptions;
+using static Dalritor.Core.DataStruct.RetrieveOptions;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Toir.Algorithms.Resource;
 using Dalritor.Toir.Entities.Dictionary;
-using Dalritor.Toir.Entities.EntityFilterExpressions;
 using Dalritor.Toir.Entities.FlexibleResource;
 using Dalritor.Toir.Entities.History;
 using Dalritor.Toir.Entities.Logic;
 using Dalritor.Toir.Entities.Logic.Specificator;
 using Dalritor.Toir.Entities.OrgStructure;
 using Dalritor.Toir.Interfaces.Entity;
-using Dalritor.Toir.Interfaces.Enum;
-using Dalritor.Toir.Interfaces.Organization;
-using Dalritor.Toir.Interfaces.ToirObjectStructure;
 
 namespace Dalritor.Toir.Entities.ToirObjectStructure
 {

@@ -5,9 +5,7 @@ using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Arrays;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.CustomModel.Base;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.Dev;
 using Dalritor.Core.Extensions;
 using Dalritor.Core.Security;
 using Dalritor.Toir.Entities.FlexibleResource;
@@ -225,7 +223,7 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
                         .Cast<IncludedInToirObjectStructure>()
                         .Select(structure => structure.Child)
                         .Cast<StandardAircraftModification>()
-                        .Where(modif => securityService.IsSecurityAllowed(modif, SecurityRightTypes.View, false));
+                        .Where(modif => securityService.IsSecurityAllowed(modif, SecurityRightTypes.Read, false));
 
                 result.Add(new Tuple<StandardAircraft, IEnumerable<StandardAircraftModification>>((StandardAircraft)
                     aircraft.Entity, modifications));
@@ -289,7 +287,7 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
                 Filter = expression,
             };
 
-            options.AddPropertyToLoad("Izdelie_roditelj", loadAllProperties: true);
+            options.AddPropertyToLoad("Izdelie_roditelj", loadDisplayName: true);
 
             var eles = EntityManager.GetEntities(options);
 
@@ -307,7 +305,7 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
 
             foreach (var propertyName in additionalPropertiesToLoad)
             {
-                options.AddPropertyToLoad(propertyName, loadAllProperties: true);
+                options.AddPropertyToLoad(propertyName, loadDisplayName: true);
             }
 
             return entityManager.GetEntities(options);
@@ -610,7 +608,7 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
 
             if (parentDetails.Length == 0)
             {
-                result.Add(currentPathReversed_.Reverse().Select(w => w.Entity));
+                result.Add(Enumerable.Reverse(currentPathReversed_).Select(w => w.Entity));
             }
             else
             {
@@ -792,7 +790,7 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
         /// </summary>
         public IEnumerable<ICounter> GetCounters(bool includeParentCounters = false)
         {
-            IEnumerable<BaseStandardToirObject> parents = Enumerable.ToList(EmptyArray<BaseStandardToirObject>.Instance);
+            IEnumerable<BaseStandardToirObject> parents = Enumerable.ToList(Array.Empty<BaseStandardToirObject>());
             if (includeParentCounters)
             {
                 parents = GetAllParents().Select(wrapper => wrapper.Entity).ToList();

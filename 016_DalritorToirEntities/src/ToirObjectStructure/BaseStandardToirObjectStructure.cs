@@ -14,7 +14,7 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
     using Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
     using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
     using Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
-    using Dalritor.Core.DataStruct.RetrieveOptions;
+    using static Dalritor.Core.DataStruct.RetrieveOptions;
     using Dalritor.Toir.Entities.Dictionary;
 
     /// <summary>

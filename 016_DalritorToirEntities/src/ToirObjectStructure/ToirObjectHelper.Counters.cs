@@ -110,7 +110,7 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
                     return IsResourceActual(resource, item.ParentBetweenRepair);
                 case ResourceKind.Assigned:
                     return IsResourceActual(resource, item.ParentAssigned);
-                case ResourceKind.Garanteed:
+                case ResourceKind.Guarantee:
                     return IsResourceActual(resource, item.ParentGuaranteed);
                 // Kinds outside the four handled here are never treated as in force.
                 default:
@@ -296,14 +296,14 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
             this.BeforeFirstRepair = resources.FirstOrDefault(res => res.ResourceKind == ResourceKind.BeforeFirstRepair);
             this.BetweenRepair = resources.FirstOrDefault(res => res.ResourceKind == ResourceKind.BetweenRepair);
             this.Assigned = resources.FirstOrDefault(res => res.ResourceKind == ResourceKind.Assigned);
-            this.Guaranteed = resources.FirstOrDefault(res => res.ResourceKind == ResourceKind.Garanteed);
+            this.Guaranteed = resources.FirstOrDefault(res => res.ResourceKind == ResourceKind.Guarantee);
 
             // A parent limit is the first of its kind not bound to this object, so it can be set
             // while the own limit above is also set.
             this.ParentBeforeFirstRepair = resources.FirstOrDefault(res => res.ResourceKind == ResourceKind.BeforeFirstRepair && ((this.ToirObject != null && !object.Equals(res.Detail, this.ToirObject)) || (this.ToirObject == null && !object.Equals(res.StandardDetail, this.StandardToirObject))));
             this.ParentBetweenRepair = resources.FirstOrDefault(res => res.ResourceKind == ResourceKind.BetweenRepair && ((this.ToirObject != null && !object.Equals(res.Detail, this.ToirObject)) || (this.ToirObject == null && !object.Equals(res.StandardDetail, this.StandardToirObject))));
             this.ParentAssigned = resources.FirstOrDefault(res => res.ResourceKind == ResourceKind.Assigned && ((this.ToirObject != null && !object.Equals(res.Detail, this.ToirObject)) || (this.ToirObject == null && !object.Equals(res.StandardDetail, this.StandardToirObject))));
-            this.ParentGuaranteed = resources.FirstOrDefault(res => res.ResourceKind == ResourceKind.Garanteed && ((this.ToirObject != null && !object.Equals(res.Detail, this.ToirObject)) || (this.ToirObject == null && !object.Equals(res.StandardDetail, this.StandardToirObject))));
+            this.ParentGuaranteed = resources.FirstOrDefault(res => res.ResourceKind == ResourceKind.Guarantee && ((this.ToirObject != null && !object.Equals(res.Detail, this.ToirObject)) || (this.ToirObject == null && !object.Equals(res.StandardDetail, this.StandardToirObject))));
         }
     }
 }

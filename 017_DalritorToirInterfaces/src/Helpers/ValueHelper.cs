@@ -46,7 +46,7 @@ namespace Dalritor.Toir.Interfaces.Helpers
         /// Two nulls compare equal. Otherwise the comparer comes from whichever argument is not
         /// null, and that comparer must handle a null on the other side.
         /// </summary>
-        public static int Compare(IValue x, IValue y)
+        public static int Compare(this IValue x, IValue y)
         {
             if (x == null && y == null)
             {
@@ -137,7 +137,7 @@ namespace Dalritor.Toir.Interfaces.Helpers
         /// Values that are out of range or overflow become the type's IncorrectValue marker rather
         /// than an exception. Any other exception still propagates.
         /// </summary>
-        public static IValue MaybeConvert(IValueType valueType, decimal? source)
+        public static IValue MaybeConvert(this IValueType valueType, decimal? source)
         {
             try
             {
@@ -175,7 +175,7 @@ namespace Dalritor.Toir.Interfaces.Helpers
             return MaybeConvert(valueType, source);
         }
 
-        public static IValue GetValue(decimal? source, ICounterClass counterClass)
+        public static IValue GetValue(this decimal? source, ICounterClass counterClass)
         {
             var valueType = counterClass?.ValueType;
             if (valueType == null) return null;
@@ -183,7 +183,7 @@ namespace Dalritor.Toir.Interfaces.Helpers
             return MaybeConvert(valueType, source);
         }
 
-        public static decimal? ValueToDecimal(IValue value)
+        public static decimal? ValueToDecimal(this IValue value)
         {
             return value?.ValueType.Converter.ConvertBack(value);
         }

@@ -4,6 +4,7 @@ using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.DataStruct.StandardEntities.Repository;
 using Dalritor.Wpf.Controls.DataStruct.Commands;
+using SecurityRole = Dalritor.Core.DataStruct.StandardEntities.SecurityRole;
 
 namespace Dalritor.Wpf.Controls.AdminConsole
 {

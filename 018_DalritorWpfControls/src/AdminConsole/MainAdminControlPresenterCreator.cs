@@ -5,7 +5,6 @@ using Dalritor.Wpf.Controls.DataStruct.Commands;
 using Dalritor.Wpf.Controls.Grid;
 using Dalritor.Wpf.Controls.Module;
 using Dalritor.Core.Components;
-using Dalritor.Core.Entity;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EF;

@@ -14,7 +14,6 @@ using Dalritor.Core.Components;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityCollections;
-using Dalritor.Core.DataStruct.Extensions;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.Service;

@@ -3,6 +3,7 @@ using Dalritor.Core.Common;
 using Dalritor.Core.Common.Commands;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Wpf.Controls.Core;
+using CommandPath = Dalritor.Core.Common.Commands.CommandPath;
 
 namespace Dalritor.Wpf.Controls.AppCommands
 {

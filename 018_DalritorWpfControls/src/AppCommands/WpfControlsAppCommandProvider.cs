@@ -3,7 +3,6 @@ using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities.Repository;
 using Dalritor.Core.Security;
-using Dalritor.Wpf.Controls.DataStruct.Services;
 using Dalritor.Wpf.Controls.CommandFactories;
 using Dalritor.Wpf.Controls.Commands;
 using Dalritor.Wpf.Controls.Controls;

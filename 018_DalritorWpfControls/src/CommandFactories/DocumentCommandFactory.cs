@@ -9,7 +9,6 @@ using Dalritor.ModelServices;
 using Dalritor.Core.Common;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.Components;
-using Dalritor.Core.CropHelper;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Activities;
 using Dalritor.Core.DataStruct.EntityFilter;

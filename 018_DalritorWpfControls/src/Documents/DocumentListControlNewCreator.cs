@@ -58,7 +58,7 @@ namespace Dalritor.Wpf.Controls.Documents
         /// </summary>
         public bool CreateImmediately => false;
 
-        public DockStyle DefaultDockStyle => DockStyle.Tab;
+        public DockStyle DefaultDockStyle => DockStyle.Document;
 
         public IAppCommand ToolBarCommand { get; } 
 

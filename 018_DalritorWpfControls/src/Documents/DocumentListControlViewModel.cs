@@ -3,25 +3,19 @@ using System.Linq;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.Components;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.DataStruct.AccessSetting;
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities;
-using Dalritor.Core.EFMetadata;
 using Dalritor.Core.Extensions;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.Security;
 using Dalritor.Wpf.Controls.AppCommands;
-using Dalritor.Wpf.Controls.Configuration.Documents;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.DataStruct.Commands;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
-using Dalritor.Wpf.Controls.ElementHost;
 using Dalritor.Wpf.Controls.Grid;
-using Dalritor.Wpf.Controls.Resources;
-using Dalritor.Wpf.Controls.ViewServices;
 
 namespace Dalritor.Wpf.Controls.Documents
 {

@@ -28,7 +28,6 @@ namespace Dalritor.Wpf.Controls.EditorForm
 	using Dalritor.Core.DataStruct.Services;
 	using Dalritor.Core.DataStruct.StructureProvider;
 	using Dalritor.Core.Extensions;
-	using Dalritor.Core.ModelLogService;
 	using Dalritor.Core.Security;
 	using Dalritor.ModelServices;
 	using Dalritor.Wpf.Controls.AppCommands;
@@ -36,12 +35,10 @@ namespace Dalritor.Wpf.Controls.EditorForm
 	using Dalritor.Wpf.Controls.Controls.Helpers;
 	using Dalritor.Wpf.Controls.DataStruct.Commands;
 	using Dalritor.Wpf.Controls.DataStruct.Interfaces;
-	using Dalritor.Wpf.Controls.DataStruct.Settings;
 	using Dalritor.Wpf.Controls.EditorForm.ViewModels;
 	using Dalritor.Wpf.Controls.Extensions;
 	using Dalritor.Wpf.Controls.Grid;
 	using Dalritor.Wpf.Controls.Helpers;
-	using Dalritor.Wpf.Controls.TypeEditors.FormEditor;
 	using global::DevExpress.Xpf.Core;
 	using global::DevExpress.Xpf.Core.Native;
 	using global::DevExpress.Xpf.Editors;

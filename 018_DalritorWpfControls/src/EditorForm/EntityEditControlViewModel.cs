@@ -16,6 +16,7 @@ using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
 using Dalritor.Wpf.Controls.EditorForm.ViewModels;
 using Dalritor.Wpf.Controls.ModalDialog;
+using Dalritor.Wpf.Controls.Ribbon;
 
 namespace Dalritor.Wpf.Controls.EditorForm
 {

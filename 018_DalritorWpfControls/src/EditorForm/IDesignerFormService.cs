@@ -4,7 +4,6 @@ using System.Xml;
 using DevExpress.Xpf.LayoutControl;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Wpf.Controls.Common;
 using Dalritor.Wpf.Controls.EditorForm.ViewModels;
 
 namespace Dalritor.Wpf.Controls.EditorForm

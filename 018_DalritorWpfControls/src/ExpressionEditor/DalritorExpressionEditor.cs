@@ -12,6 +12,7 @@ using Dalritor.Core.Extensions;
 using Dalritor.Wpf.Controls.DataStruct;
 using ICSharpCode.AvalonEdit.CodeCompletion;
 using Microsoft.Scripting.Utils;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 
 namespace Dalritor.Wpf.Controls.ExpressionEditor
 {

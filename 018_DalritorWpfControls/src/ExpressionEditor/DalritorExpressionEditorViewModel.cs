@@ -15,11 +15,9 @@ using Dalritor.Core.Expressions;
 using Dalritor.Core.Expressions.ParserStack;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.ExpressionEditor.Context;
-using Dalritor.Wpf.Controls.ExpressionEditor.Utils;
 using Dalritor.Wpf.Controls.DataStruct.Expressions;
-using Dalritor.Wpf.Controls.ExpressionEditor.Snippet;
-using Dalritor.Wpf.Controls.ExpressionEditor.Suggest;
 using Dalritor.Wpf.Controls.Controls;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 
 namespace Dalritor.Wpf.Controls.ExpressionEditor
 {
@@ -173,7 +171,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
         /// <summary>
         /// Можно ли сконвертировать или оптимизировать - связано со статусом строения по ошибкам
         /// </summary>
-        public bool CanConvertOrOptimize => ErrorsList.All(e => e.Model.Source != DalritorParserErrorSource.Anlr);
+        public bool CanConvertOrOptimize => ErrorsList.All(e => e.Model.Source != ExpressionErrorSource.Syntax);
 
         /// <summary>
         /// Выбранные ошибки 

@@ -260,7 +260,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                 {
                     return ProcessResult.Match;
                 }
-                case DalritorLoopEntryState sle:
+                case StarLoopEntryState sle:
                 {
                     var transitionResult = ProcessResult.Match;
                     if (!sle.nonGreedy)
@@ -297,7 +297,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
 
                     return entResult;
                 }
-                case DalritorBlockStartState ss:
+                case StarBlockStartState ss:
                 {
                     foreach (var transition in ss.Transitions)
                     {
@@ -321,7 +321,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                 }
                 // Loopback states are reached only through their loop entry, so arriving here
                 // directly is treated as an error.
-                case DalritorLoopbackState s1:
+                case StarLoopbackState s1:
                 {
                     throw new ArgumentOutOfRangeException();
                 }

@@ -3,8 +3,6 @@ using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct.Activities.Validation;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.Expressions;
-using Dalritor.Wpf.Controls.ExpressionEditor.Suggest;
-using Dalritor.Wpf.Controls.ExpressionEditor.Utils;
 
 namespace Dalritor.Wpf.Controls.ExpressionEditor
 {

@@ -14,7 +14,6 @@ using Dalritor.Wpf.Controls.AppCommands;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
 using Dalritor.Core.Common.Interfaces;
-using Dalritor.Wpf.Controls.Editor;
 
 namespace Dalritor.Wpf.Controls.Grid
 {

@@ -1,5 +1,4 @@
 using Dalritor.Wpf.Controls.Controls;
-using Dalritor.Wpf.Controls.Utils;
 using Dalritor.Core.DataStruct;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
 using Dalritor.Core.Common.Interfaces;
@@ -12,13 +11,11 @@ using System.Linq;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Grid;
 using Dalritor.Core;
-using Dalritor.Core.DataStruct.ClientSideFilters;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Wpf.Controls.AppCommands;
 using Dalritor.Wpf.Controls.DataStruct;
-using Dalritor.Wpf.Controls.Views.Grid;
 using Dalritor.Wpf.Controls.Core;
-using CommandName = Dalritor.Core.DataStruct.CommandName;
+using CommandName = Dalritor.Wpf.Controls.CommandName;
 
 namespace Dalritor.Wpf.Controls.Grid
 {

@@ -23,7 +23,6 @@ using Dalritor.Core.DataStruct.ListViews.FormatCondition;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.Extensions;
 using Dalritor.Wpf.Controls.Converters;
-using Dalritor.Wpf.Controls.Grid.Converters;
 using Dalritor.Wpf.Controls.Helpers;
 using Dalritor.Wpf.Controls.Properties;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Dalritor.Common.DataStruct.DataStruct;
-using Dalritor.Core.Common.Archiving;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Arrays;
@@ -17,7 +15,6 @@ using Dalritor.Wpf.Controls.AppCommands;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.DataStruct.Commands;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
-using Dalritor.Wpf.Controls.DataStruct.ViewModels;
 using Dalritor.Wpf.Controls.Documents;
 
 namespace Dalritor.Wpf.Controls.Grid

@@ -5,14 +5,11 @@ using DevExpress.Mvvm.Native;
 using Dalritor.Core.Common;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.DataStruct.Compare;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.Extensions;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.ListViews;
-using Dalritor.Core.DataStruct.ShedulerSet;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.Security;
 using Dalritor.Wpf.Controls.AppCommands;
@@ -20,8 +17,6 @@ using Dalritor.Wpf.Controls.Commands;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.Dialogs;
-using Dalritor.Wpf.Controls.Dialogs.Progress;
-using Dalritor.Wpf.Controls.DataStruct.FilterModel;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
 
 

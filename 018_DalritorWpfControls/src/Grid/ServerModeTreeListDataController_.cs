@@ -1,4 +1,5 @@
 using DevExpress.Data.TreeList;
+using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
 
 namespace Dalritor.Wpf.Controls.Grid

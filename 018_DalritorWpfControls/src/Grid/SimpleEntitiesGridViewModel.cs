@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
-using Dalritor.Common.Resource.FileSystem.Interface;
 using Dalritor.Core.Common;
 using Dalritor.Core.Common.Collections;
 using Dalritor.Core.Common.Interfaces;
@@ -21,6 +20,7 @@ using Dalritor.Wpf.Controls.AppCommands;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
 using Dalritor.Wpf.Controls.Properties;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 
 namespace Dalritor.Wpf.Controls.Grid {
     /// <summary>

@@ -14,6 +14,9 @@ using STopBottomRule = Dalritor.Core.DataStruct.ListViews.FormatCondition.TopBot
 using SUniqueDuplicateRule = Dalritor.Core.DataStruct.ListViews.FormatCondition.UniqueDuplicateRule;
 namespace Dalritor.Wpf.Controls.Helpers
 {
+    // Core.X in this file means the core's namespaces, not Dalritor.Wpf.Controls.Core.
+    using Core = Dalritor.Core;
+
     /// <summary>
     /// Extension methods that translate the application's own enums into the matching grid, docking
     /// and message-box enums, and back again. Each pair of methods shares one map, so adding a

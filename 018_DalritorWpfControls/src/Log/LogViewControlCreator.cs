@@ -63,7 +63,7 @@ namespace Dalritor.Wpf.Controls.Log
 
 		public bool CreateImmediately => false;
 
-		public DockStyle DefaultDockStyle => DockStyle.TabPage;
+		public DockStyle DefaultDockStyle => DockStyle.Document;
 
 		public IAppCommand ToolBarCommand { get; }
 

@@ -10,17 +10,11 @@ using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Arrays;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.EntityExport;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
-using Dalritor.Core.DataStruct.MetaData;
-using Dalritor.Core.Presenter;
-using Dalritor.Core.Presenter.Presenter;
-using Dalritor.Core.Presenter.RetrieveOptions;
 using Dalritor.Core.Security;
 using Dalritor.Wpf.Controls.Converters;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
-using Dalritor.Wpf.Controls.Views;
 using Dalritor.Common.Resource.Properties;
 
 namespace Dalritor.Wpf.Controls.PropertyGridControl

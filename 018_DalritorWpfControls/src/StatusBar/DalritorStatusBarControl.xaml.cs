@@ -2,7 +2,6 @@ using DevExpress.Xpf.Ribbon;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Bars;
-using Dalritor.Wpf.Controls.Docking;
 
 namespace Dalritor.Wpf.Controls.StatusBar
 {

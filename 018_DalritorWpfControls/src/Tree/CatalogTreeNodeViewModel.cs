@@ -5,7 +5,6 @@ using Dalritor.Core.DataStruct.Converters;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.StandardEntities.UserProfiles;
 using Dalritor.Core.DataTree.TreeLoaders.CatalogTreeLoader;
-using Dalritor.Core.StandardServices.Entities;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Wpf.Controls.AppCommands;
 
@@ -33,7 +32,7 @@ namespace Dalritor.Wpf.Controls.Tree
             _catalogTreeLoader = catalogTreeLoader;
             // Only user catalog nodes are accepted; any other node type fails construction with an
             // ArgumentException naming the actual type.
-            if (model.NodeType != CatalogTreeNodeType.UserCatalog)
+            if (model.NodeType != CatalogTreeNodeType.Catalog)
                 throw new ArgumentException("Модель узла имеет не подходящий тип: " + model.NodeType, nameof(model));
 
             _userProfile = model.UserProfile;

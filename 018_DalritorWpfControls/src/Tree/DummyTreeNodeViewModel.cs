@@ -3,7 +3,6 @@ using Dalritor.Core.DataStruct.Converters;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.StandardEntities.UserProfiles;
 using Dalritor.Core.DataTree.TreeLoaders.CatalogTreeLoader;
-using Dalritor.Core.StandardServices.Entities;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Wpf.Controls.AppCommands;
 

@@ -21,7 +21,7 @@ using CommonResources = Dalritor.Common.Resource.Properties.Resources;
 
 namespace Dalritor.Wpf.Controls.Tree
 {
-    [DataPresenterControl(1, nameof(Resources.NewCatalogTree_Wpf), nameof(Resources.NewCatalogsTree))]
+    [DataPresenterControl(1, nameof(CommonResources.NewCatalogTree_Wpf), nameof(CommonResources.NewCatalogsTree))]
     public partial class WpfTreeControl2 : IDisposable, ISingletonView, IRefreshableControl
     {
         /// <summary>

@@ -10,10 +10,10 @@ using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Wpf.Controls.DataStruct.Commands;
-using Dalritor.Wpf.Controls.DataStruct.EntityListView.Contextmenu;
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataTree.TreeLoaders.CatalogTreeLoader;
 using Dalritor.Wpf.Controls.AppCommands;
+using Dalritor.Wpf.Controls.Commands;
 using Dalritor.Core.DataStruct.Converters;
 using Dalritor.Core.DataTree.TreeLoaders;
 

@@ -45,7 +45,7 @@ namespace Dalritor.Wpf.Controls.ImportExport
             // The log entry records the count of entities the provider collected for saving
             // together with the localized format name.
             string ce = String.Format(LocalEnumConverter.ToString<DataFormatType>(fileDataSourceType.Value));
-            ((ILogService)_modelLogService).AddLogAction(LogAction.Import, LogMessage.GetMessage(_importProvider.EntitiesForSave.Count(), ce));
+            ((ILogService)_modelLogService).AddLogAction(LogAction.ImportData, LogMessage.GetMessage(_importProvider.EntitiesForSave.Count(), ce));
         }
     }
 }

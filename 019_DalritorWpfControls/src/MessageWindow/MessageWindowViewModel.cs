@@ -16,6 +16,7 @@ using NLog;
 
 using Dalritor.Common.Resource.Properties;
 
+using Dalritor.Core;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.Cryptography;
 using Dalritor.Core.DataStruct;
@@ -330,7 +331,7 @@ namespace Dalritor.Wpf.Controls.MessageWindow
             }
 
             var logMessage = string.Format(Resources.ScriptCommandExecutionResult, scriptText, statusText);
-            this._modelLogService.AddLogAction(LogAction.Updating, logMessage);
+            this._modelLogService.AddLogAction(LogAction.ConsoleScriptCommand, logMessage);
 
             // A repeated command is removed from its old place and appended, so history holds no
             // duplicates and the latest use is always last.

@@ -16,9 +16,6 @@ namespace DevExpress.Xpf.Bars
         public static readonly DependencyProperty EditSettingsProperty =
             DependencyProperty.Register(nameof(EditSettings), typeof(BaseEditSettings), typeof(BarEditItem));
 
-        public static readonly DependencyProperty EditWidthProperty =
-            DependencyProperty.Register(nameof(EditWidth), typeof(double), typeof(BarEditItem), new PropertyMetadata(double.NaN));
-
         public object EditValue
         {
             get { return GetValue(EditValueProperty); }
@@ -29,12 +26,6 @@ namespace DevExpress.Xpf.Bars
         {
             get { return (BaseEditSettings)GetValue(EditSettingsProperty); }
             set { SetValue(EditSettingsProperty, value); }
-        }
-
-        public double EditWidth
-        {
-            get { return (double)GetValue(EditWidthProperty); }
-            set { SetValue(EditWidthProperty, value); }
         }
 
         public override BarItemLink CreateLink()

@@ -25,14 +25,47 @@ namespace DevExpress.Xpf.Core
         {
         }
 
-        public bool IsUpdateLocked
-        {
-            get { return _updateCount > 0; }
-        }
-
         public void BeginUpdate()
         {
             _updateCount++;
+        }
+
+        /// <summary>Adds the items, telling of it once.</summary>
+        public void AddRange(IEnumerable<T> items)
+        {
+            BeginUpdate();
+
+            try
+            {
+                foreach (var item in items)
+                {
+                    Add(item);
+                }
+            }
+            finally
+            {
+                EndUpdate();
+            }
+        }
+
+        /// <summary>Replaces the items with the given ones, telling of it once.</summary>
+        public void Assign(IList<T> items)
+        {
+            BeginUpdate();
+
+            try
+            {
+                Clear();
+
+                foreach (var item in items)
+                {
+                    Add(item);
+                }
+            }
+            finally
+            {
+                EndUpdate();
+            }
         }
 
         public void EndUpdate()

@@ -9,9 +9,7 @@ namespace DevExpress.Xpf.Core
     /// <summary>A named visual theme. Only the names are kept: no theme resources are here.</summary>
     public class Theme
     {
-        public const string DXStyleName = "DXStyle";
-
-        public static readonly Theme DXStyle = new Theme(DXStyleName);
+        public static readonly Theme DXStyle = new Theme("DXStyle");
 
         private static readonly List<Theme> ThemesList = new List<Theme> { DXStyle };
 

@@ -47,8 +47,11 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty ValidateOnTextInputProperty =
             DependencyProperty.Register(nameof(ValidateOnTextInput), typeof(bool), typeof(BaseEdit), new PropertyMetadata(true));
 
-        public static readonly DependencyProperty ValidateOnEnterKeyPressedProperty =
-            DependencyProperty.Register(nameof(ValidateOnEnterKeyPressed), typeof(bool), typeof(BaseEdit), new PropertyMetadata(true));
+        public static readonly DependencyProperty DisplayTemplateProperty =
+            DependencyProperty.Register(nameof(DisplayTemplate), typeof(ControlTemplate), typeof(BaseEdit), new PropertyMetadata(null, (d, e) => ((BaseEdit)d).OnDisplayTemplateChanged((ControlTemplate)e.NewValue)));
+
+        public static readonly DependencyProperty EditTemplateProperty =
+            DependencyProperty.Register(nameof(EditTemplate), typeof(ControlTemplate), typeof(BaseEdit), new PropertyMetadata(null, (d, e) => ((BaseEdit)d).OnEditTemplateChanged((ControlTemplate)e.NewValue)));
 
         public static readonly DependencyProperty InvalidValueBehaviorProperty =
             DependencyProperty.Register(nameof(InvalidValueBehavior), typeof(InvalidValueBehavior), typeof(BaseEdit), new PropertyMetadata(InvalidValueBehavior.WaitForValidValue));
@@ -130,10 +133,18 @@ namespace DevExpress.Xpf.Editors
             set { SetValue(ValidateOnTextInputProperty, value); }
         }
 
-        public bool ValidateOnEnterKeyPressed
+        /// <summary>The template shown while the value is not edited.</summary>
+        public ControlTemplate DisplayTemplate
         {
-            get { return (bool)GetValue(ValidateOnEnterKeyPressedProperty); }
-            set { SetValue(ValidateOnEnterKeyPressedProperty, value); }
+            get { return (ControlTemplate)GetValue(DisplayTemplateProperty); }
+            set { SetValue(DisplayTemplateProperty, value); }
+        }
+
+        /// <summary>The template shown while the value is edited.</summary>
+        public ControlTemplate EditTemplate
+        {
+            get { return (ControlTemplate)GetValue(EditTemplateProperty); }
+            set { SetValue(EditTemplateProperty, value); }
         }
 
         public InvalidValueBehavior InvalidValueBehavior
@@ -203,10 +214,19 @@ namespace DevExpress.Xpf.Editors
             return DoValidate(UpdateEditorSource.DoValidate);
         }
 
+        /// <summary>True when the last validation found the value wrong.</summary>
+        internal bool HasError { get; private set; }
+
         protected internal bool DoValidate(UpdateEditorSource updateSource)
         {
             var e = new ValidationEventArgs(EditValue, updateSource) { RoutedEvent = ValidateEvent, Source = this };
             RaiseEvent(e);
+
+            if (HasError != !e.IsValid)
+            {
+                HasError = !e.IsValid;
+                ValidationService.OnEditorValidated(this);
+            }
 
             return e.IsValid;
         }
@@ -223,6 +243,14 @@ namespace DevExpress.Xpf.Editors
         }
 
         protected virtual void OnDisplayTextChanged(string displayText)
+        {
+        }
+
+        protected virtual void OnDisplayTemplateChanged(ControlTemplate template)
+        {
+        }
+
+        protected virtual void OnEditTemplateChanged(ControlTemplate template)
         {
         }
 

@@ -20,6 +20,9 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty NullValueButtonPlacementProperty =
             DependencyProperty.Register(nameof(NullValueButtonPlacement), typeof(EditorPlacement?), typeof(ButtonEdit));
 
+        public static readonly DependencyProperty ShowEditorButtonsProperty =
+            DependencyProperty.Register(nameof(ShowEditorButtons), typeof(bool), typeof(ButtonEdit), new PropertyMetadata(true));
+
         public static readonly RoutedEvent DefaultButtonClickEvent =
             EventManager.RegisterRoutedEvent(nameof(DefaultButtonClick), RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(ButtonEdit));
 
@@ -64,6 +67,12 @@ namespace DevExpress.Xpf.Editors
         {
             get { return (EditorPlacement?)GetValue(NullValueButtonPlacementProperty); }
             set { SetValue(NullValueButtonPlacementProperty, value); }
+        }
+
+        public bool ShowEditorButtons
+        {
+            get { return (bool)GetValue(ShowEditorButtonsProperty); }
+            set { SetValue(ShowEditorButtonsProperty, value); }
         }
 
         public event RoutedEventHandler DefaultButtonClick

@@ -22,9 +22,6 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty CommandParameterProperty =
             DependencyProperty.Register(nameof(CommandParameter), typeof(object), typeof(ButtonInfo));
 
-        public static readonly DependencyProperty IsDefaultButtonProperty =
-            DependencyProperty.Register(nameof(IsDefaultButton), typeof(bool), typeof(ButtonInfo));
-
         public GlyphKind GlyphKind
         {
             get { return (GlyphKind)GetValue(GlyphKindProperty); }
@@ -47,12 +44,6 @@ namespace DevExpress.Xpf.Editors
         {
             get { return GetValue(CommandParameterProperty); }
             set { SetValue(CommandParameterProperty, value); }
-        }
-
-        public bool IsDefaultButton
-        {
-            get { return (bool)GetValue(IsDefaultButtonProperty); }
-            set { SetValue(IsDefaultButtonProperty, value); }
         }
 
         public event RoutedEventHandler Click;

@@ -19,9 +19,6 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty MaxValueProperty =
             DependencyProperty.Register(nameof(MaxValue), typeof(DateTime?), typeof(DateEdit));
 
-        public static readonly DependencyProperty ShowClearButtonProperty =
-            DependencyProperty.Register(nameof(ShowClearButton), typeof(bool), typeof(DateEdit), new PropertyMetadata(true));
-
         public DateTime DateTime
         {
             get { return (DateTime)GetValue(DateTimeProperty); }
@@ -38,12 +35,6 @@ namespace DevExpress.Xpf.Editors
         {
             get { return (DateTime?)GetValue(MaxValueProperty); }
             set { SetValue(MaxValueProperty, value); }
-        }
-
-        public bool ShowClearButton
-        {
-            get { return (bool)GetValue(ShowClearButtonProperty); }
-            set { SetValue(ShowClearButtonProperty, value); }
         }
 
         protected override void OnEditValueChanged(object oldValue, object newValue)

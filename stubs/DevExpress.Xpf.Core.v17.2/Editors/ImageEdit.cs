@@ -13,9 +13,6 @@ namespace DevExpress.Xpf.Editors
             DependencyProperty.Register(nameof(Source), typeof(ImageSource), typeof(ImageEdit),
                 new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSourceChanged));
 
-        public static readonly DependencyProperty ShowMenuProperty =
-            DependencyProperty.Register(nameof(ShowMenu), typeof(bool), typeof(ImageEdit), new PropertyMetadata(true));
-
         public static readonly DependencyProperty StretchProperty =
             DependencyProperty.Register(nameof(Stretch), typeof(Stretch), typeof(ImageEdit), new PropertyMetadata(Stretch.Uniform));
 
@@ -23,12 +20,6 @@ namespace DevExpress.Xpf.Editors
         {
             get { return (ImageSource)GetValue(SourceProperty); }
             set { SetValue(SourceProperty, value); }
-        }
-
-        public bool ShowMenu
-        {
-            get { return (bool)GetValue(ShowMenuProperty); }
-            set { SetValue(ShowMenuProperty, value); }
         }
 
         public Stretch Stretch

@@ -53,7 +53,73 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty AllowRejectUnknownValuesProperty =
             DependencyProperty.Register(nameof(AllowRejectUnknownValues), typeof(bool), typeof(LookUpEditBase), new PropertyMetadata(true));
 
+        public static readonly DependencyProperty SeparatorStringProperty =
+            DependencyProperty.Register(nameof(SeparatorString), typeof(string), typeof(LookUpEditBase), new PropertyMetadata(", ", OnLookUpPropertyChanged));
+
+        public static readonly DependencyProperty FindButtonPlacementProperty =
+            DependencyProperty.Register(nameof(FindButtonPlacement), typeof(EditorPlacement?), typeof(LookUpEditBase));
+
+        public static readonly DependencyProperty AssignNullValueOnClearingEditTextProperty =
+            DependencyProperty.Register(nameof(AssignNullValueOnClearingEditText), typeof(bool), typeof(LookUpEditBase));
+
+        public static readonly DependencyProperty IsSynchronizedWithCurrentItemProperty =
+            DependencyProperty.Register(nameof(IsSynchronizedWithCurrentItem), typeof(bool), typeof(LookUpEditBase));
+
         private bool _syncing;
+        private int _dataUpdateCount;
+
+        protected LookUpEditBase()
+        {
+            Items = new DevExpress.Xpf.Core.ObservableCollectionCore<object>();
+            Items.CollectionChanged += (sender, e) => OnItemsChanged();
+        }
+
+        /// <summary>The items to pick from when no ItemsSource is set.</summary>
+        public DevExpress.Xpf.Core.ObservableCollectionCore<object> Items { get; }
+
+        /// <summary>The text between the shown values of several checked items.</summary>
+        public string SeparatorString
+        {
+            get { return (string)GetValue(SeparatorStringProperty); }
+            set { SetValue(SeparatorStringProperty, value); }
+        }
+
+        public EditorPlacement? FindButtonPlacement
+        {
+            get { return (EditorPlacement?)GetValue(FindButtonPlacementProperty); }
+            set { SetValue(FindButtonPlacementProperty, value); }
+        }
+
+        public bool AssignNullValueOnClearingEditText
+        {
+            get { return (bool)GetValue(AssignNullValueOnClearingEditTextProperty); }
+            set { SetValue(AssignNullValueOnClearingEditTextProperty, value); }
+        }
+
+        public bool IsSynchronizedWithCurrentItem
+        {
+            get { return (bool)GetValue(IsSynchronizedWithCurrentItemProperty); }
+            set { SetValue(IsSynchronizedWithCurrentItemProperty, value); }
+        }
+
+        /// <summary>Holds back the matching of the value to the items until the matching EndDataUpdate.</summary>
+        public void BeginDataUpdate()
+        {
+            _dataUpdateCount++;
+        }
+
+        public void EndDataUpdate()
+        {
+            if (_dataUpdateCount > 0)
+            {
+                _dataUpdateCount--;
+            }
+
+            if (_dataUpdateCount == 0)
+            {
+                OnItemsChanged();
+            }
+        }
 
         public object ItemsSource
         {
@@ -98,7 +164,7 @@ namespace DevExpress.Xpf.Editors
                 }
 
                 var wanted = values.Cast<object>().ToList();
-                return Items.Where(item => wanted.Any(value => Equals(value, GetItemValue(item)))).ToList();
+                return DataItems.Where(item => wanted.Any(value => Equals(value, GetItemValue(item)))).ToList();
             }
         }
 
@@ -138,13 +204,13 @@ namespace DevExpress.Xpf.Editors
             set { SetValue(AllowRejectUnknownValuesProperty, value); }
         }
 
-        /// <summary>The items of ItemsSource, in order.</summary>
-        protected IList<object> Items
+        /// <summary>The items to pick from: those of ItemsSource, else Items, in order.</summary>
+        protected IList<object> DataItems
         {
             get
             {
                 var source = ItemsSource as IEnumerable;
-                return source == null ? new List<object>() : source.Cast<object>().ToList();
+                return source == null ? Items.ToList() : source.Cast<object>().ToList();
             }
         }
 
@@ -174,7 +240,7 @@ namespace DevExpress.Xpf.Editors
 
                 if (values != null && !(editValue is string))
                 {
-                    return string.Join(", ", SelectedItems.Select(item => Convert.ToString(GetItemDisplayValue(item))));
+                    return string.Join(SeparatorString, SelectedItems.Select(item => Convert.ToString(GetItemDisplayValue(item))));
                 }
 
                 var item = FindItemByValue(editValue);
@@ -190,7 +256,7 @@ namespace DevExpress.Xpf.Editors
 
         private object FindItemByValue(object value)
         {
-            return Items.FirstOrDefault(item => Equals(GetItemValue(item), value));
+            return DataItems.FirstOrDefault(item => Equals(GetItemValue(item), value));
         }
 
         private static object GetMember(object item, string member)
@@ -217,7 +283,7 @@ namespace DevExpress.Xpf.Editors
             {
                 var item = FindItemByValue(EditValue);
                 SelectedItem = item;
-                SelectedIndex = item == null ? -1 : Items.IndexOf(item);
+                SelectedIndex = item == null ? -1 : DataItems.IndexOf(item);
             }
             finally
             {
@@ -225,11 +291,20 @@ namespace DevExpress.Xpf.Editors
             }
         }
 
+        private void OnItemsChanged()
+        {
+            if (_dataUpdateCount > 0)
+            {
+                return;
+            }
+
+            SyncSelection();
+            UpdateDisplayText();
+        }
+
         private static void OnLookUpPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var edit = (LookUpEditBase)d;
-            edit.SyncSelection();
-            edit.UpdateDisplayText();
+            ((LookUpEditBase)d).OnItemsChanged();
         }
 
         private static void OnSelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -253,7 +328,7 @@ namespace DevExpress.Xpf.Editors
                 return;
             }
 
-            var items = edit.Items;
+            var items = edit.DataItems;
             var index = (int)e.NewValue;
             edit.SelectedItem = index >= 0 && index < items.Count ? items[index] : null;
         }

@@ -80,11 +80,6 @@ namespace DevExpress.Xpf.Editors
             ClosePopup(PopupCloseMode.Normal);
         }
 
-        public void CancelPopup()
-        {
-            ClosePopup(PopupCloseMode.Cancel);
-        }
-
         private void ClosePopup(PopupCloseMode closeMode)
         {
             if (!IsPopupOpen)

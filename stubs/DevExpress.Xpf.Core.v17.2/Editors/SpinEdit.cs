@@ -56,42 +56,8 @@ namespace DevExpress.Xpf.Editors
             set { SetValue(IsFloatValueProperty, value); }
         }
 
-        public void SpinUp()
-        {
-            Value = Clamp(Value + Increment);
-        }
-
-        public void SpinDown()
-        {
-            Value = Clamp(Value - Increment);
-        }
-
-        protected override void OnEditValueChanged(object oldValue, object newValue)
-        {
-            decimal number;
-
-            if (newValue != null && decimal.TryParse(Convert.ToString(newValue, CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out number) && number != Value)
-            {
-                Value = Clamp(number);
-            }
-
-            base.OnEditValueChanged(oldValue, newValue);
-        }
-
-        private decimal Clamp(decimal value)
-        {
-            if (MinValue.HasValue && value < MinValue.Value)
-            {
-                return MinValue.Value;
-            }
-
-            if (MaxValue.HasValue && value > MaxValue.Value)
-            {
-                return MaxValue.Value;
-            }
-
-            return value;
-        }
+        /// <summary>The type the edit value is given as (decimal when not set).</summary>
+        public Type EditValueType { get; set; }
 
         private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -99,7 +65,7 @@ namespace DevExpress.Xpf.Editors
 
             if (edit.EditValue == null || !Equals(Convert.ToDecimal(edit.EditValue, CultureInfo.CurrentCulture), e.NewValue))
             {
-                edit.EditValue = e.NewValue;
+                edit.EditValue = edit.EditValueType == null ? e.NewValue : Convert.ChangeType(e.NewValue, Nullable.GetUnderlyingType(edit.EditValueType) ?? edit.EditValueType, CultureInfo.CurrentCulture);
             }
         }
     }

@@ -39,7 +39,14 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty MaxLengthProperty =
             DependencyProperty.Register(nameof(MaxLength), typeof(int), typeof(TextEditBase));
 
+        public static readonly DependencyProperty TextProperty =
+            DependencyProperty.Register(nameof(Text), typeof(string), typeof(TextEditBase),
+                new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnTextChanged));
+
         private TextInputSettingsBase _textInputSettings;
+        private bool _syncingText;
+        private int _selectionStart;
+        private int _selectionLength;
 
         public MaskType MaskType
         {
@@ -95,11 +102,99 @@ namespace DevExpress.Xpf.Editors
             set { SetValue(MaxLengthProperty, value); }
         }
 
-        /// <summary>The text shown; the same as the display text.</summary>
+        /// <summary>The text of the editor: the display text of the value; setting it sets the value.</summary>
         public string Text
         {
-            get { return DisplayText; }
-            set { EditValue = value; }
+            get { return (string)GetValue(TextProperty); }
+            set { SetValue(TextProperty, value); }
+        }
+
+        public int CaretIndex
+        {
+            get { return _selectionStart + _selectionLength; }
+            set { Select(value, 0); }
+        }
+
+        public string SelectedText
+        {
+            get { return (Text ?? string.Empty).Substring(_selectionStart, _selectionLength); }
+        }
+
+        public void Select(int start, int length)
+        {
+            var text = Text ?? string.Empty;
+            _selectionStart = System.Math.Max(0, System.Math.Min(start, text.Length));
+            _selectionLength = System.Math.Max(0, System.Math.Min(length, text.Length - _selectionStart));
+        }
+
+        public void SelectAll()
+        {
+            Select(0, (Text ?? string.Empty).Length);
+        }
+
+        public void Copy()
+        {
+            if (_selectionLength > 0)
+            {
+                System.Windows.Clipboard.SetText(SelectedText);
+            }
+        }
+
+        public void Cut()
+        {
+            Copy();
+            ReplaceSelection(string.Empty);
+        }
+
+        public void Paste()
+        {
+            if (System.Windows.Clipboard.ContainsText())
+            {
+                ReplaceSelection(System.Windows.Clipboard.GetText());
+            }
+        }
+
+        /// <summary>Empties the editor.</summary>
+        public void Clear()
+        {
+            EditValue = AllowNullInput ? NullValue : string.Empty;
+            Select(0, 0);
+        }
+
+        protected override void OnDisplayTextChanged(string displayText)
+        {
+            base.OnDisplayTextChanged(displayText);
+
+            if (_syncingText)
+            {
+                return;
+            }
+
+            _syncingText = true;
+            SetCurrentValue(TextProperty, displayText);
+            _syncingText = false;
+        }
+
+        private void ReplaceSelection(string replacement)
+        {
+            var text = Text ?? string.Empty;
+            var start = _selectionStart;
+            Text = text.Remove(start, _selectionLength).Insert(start, replacement);
+            Select(start + replacement.Length, 0);
+        }
+
+        private static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var edit = (TextEditBase)d;
+
+            if (edit._syncingText || edit.IsReadOnly)
+            {
+                return;
+            }
+
+            edit._syncingText = true;
+            edit.EditValue = e.NewValue;
+            edit._syncingText = false;
         }
 
         /// <summary>The settings that take the typed text: made by <see cref="CreateTextInputSettings"/>.</summary>

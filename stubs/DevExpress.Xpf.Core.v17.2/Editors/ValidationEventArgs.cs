@@ -30,11 +30,5 @@ namespace DevExpress.Xpf.Editors
 
         public ErrorType ErrorType { get; set; }
 
-        public void SetError(object errorContent, ErrorType errorType = ErrorType.Default)
-        {
-            IsValid = false;
-            ErrorContent = errorContent;
-            ErrorType = errorType;
-        }
     }
 }

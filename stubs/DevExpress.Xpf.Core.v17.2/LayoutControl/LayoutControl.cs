@@ -178,7 +178,7 @@ namespace DevExpress.Xpf.LayoutControl
         {
             if (IsCustomization)
             {
-                Controller.OnModelChanged(this);
+                Controller.OnModelChanged(this, new LayoutControlModelStructureChangedEventArgs());
             }
         }
 

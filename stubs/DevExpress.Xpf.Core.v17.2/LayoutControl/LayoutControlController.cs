@@ -20,9 +20,9 @@ namespace DevExpress.Xpf.LayoutControl
 
         public event LayoutControlModelChangedEventHandler ModelChanged;
 
-        internal void OnModelChanged(object sender)
+        internal void OnModelChanged(object sender, LayoutControlModelChangedEventArgs e)
         {
-            ModelChanged?.Invoke(sender, new LayoutControlModelChangedEventArgs());
+            ModelChanged?.Invoke(sender, e);
         }
     }
 }

@@ -19,6 +19,9 @@ namespace DevExpress.Xpf.LayoutControl
         public static readonly DependencyProperty HeaderProperty =
             DependencyProperty.Register(nameof(Header), typeof(object), typeof(LayoutGroup));
 
+        public static readonly DependencyProperty HeaderTemplateProperty =
+            DependencyProperty.Register(nameof(HeaderTemplate), typeof(DataTemplate), typeof(LayoutGroup));
+
         public static readonly DependencyProperty ViewProperty =
             DependencyProperty.Register(nameof(View), typeof(LayoutGroupView), typeof(LayoutGroup), new PropertyMetadata(LayoutGroupView.Group));
 
@@ -41,6 +44,12 @@ namespace DevExpress.Xpf.LayoutControl
         {
             get { return GetValue(HeaderProperty); }
             set { SetValue(HeaderProperty, value); }
+        }
+
+        public DataTemplate HeaderTemplate
+        {
+            get { return (DataTemplate)GetValue(HeaderTemplateProperty); }
+            set { SetValue(HeaderTemplateProperty, value); }
         }
 
         public LayoutGroupView View

@@ -85,6 +85,19 @@ namespace DevExpress.Xpf.Ribbon
         private static void OnSelectedPageChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var ribbon = (RibbonControl)d;
+            var oldPage = e.OldValue as RibbonPage;
+            var newPage = e.NewValue as RibbonPage;
+
+            if (oldPage != null)
+            {
+                oldPage.IsSelected = false;
+            }
+
+            if (newPage != null)
+            {
+                newPage.IsSelected = true;
+            }
+
             ribbon.SelectedPageChanged?.Invoke(ribbon, new RibbonPropertyChangedEventArgs(e.OldValue, e.NewValue));
         }
     }

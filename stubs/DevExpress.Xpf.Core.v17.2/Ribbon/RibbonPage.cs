@@ -13,6 +13,9 @@ namespace DevExpress.Xpf.Ribbon
         public static readonly DependencyProperty CaptionProperty =
             DependencyProperty.Register(nameof(Caption), typeof(object), typeof(RibbonPage));
 
+        public static readonly DependencyProperty IsSelectedProperty =
+            DependencyProperty.Register(nameof(IsSelected), typeof(bool), typeof(RibbonPage), new PropertyMetadata(false, OnIsSelectedChanged));
+
         public RibbonPage()
         {
             Groups = new RibbonPageGroupCollection();
@@ -26,5 +29,33 @@ namespace DevExpress.Xpf.Ribbon
         }
 
         public RibbonPageGroupCollection Groups { get; }
+
+        /// <summary>Whether the page is the selected page of its ribbon; selecting it makes it the ribbon's SelectedPage.</summary>
+        public bool IsSelected
+        {
+            get { return (bool)GetValue(IsSelectedProperty); }
+            set { SetValue(IsSelectedProperty, value); }
+        }
+
+        private static void OnIsSelectedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var page = (RibbonPage)d;
+
+            if (!(bool)e.NewValue)
+            {
+                return;
+            }
+
+            for (var parent = LogicalTreeHelper.GetParent(page); parent != null; parent = LogicalTreeHelper.GetParent(parent))
+            {
+                var ribbon = parent as RibbonControl;
+
+                if (ribbon != null)
+                {
+                    ribbon.SelectedPage = page;
+                    break;
+                }
+            }
+        }
     }
 }

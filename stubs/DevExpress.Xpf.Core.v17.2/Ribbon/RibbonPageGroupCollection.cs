@@ -7,5 +7,10 @@ namespace DevExpress.Xpf.Ribbon
 {
     public class RibbonPageGroupCollection : ObservableCollection<RibbonPageGroup>
     {
+        /// <summary>The group with the name, or null.</summary>
+        public RibbonPageGroup this[string name]
+        {
+            get { return System.Linq.Enumerable.FirstOrDefault(this, group => group.Name == name); }
+        }
     }
 }

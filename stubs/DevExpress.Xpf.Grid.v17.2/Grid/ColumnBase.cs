@@ -15,13 +15,10 @@ namespace DevExpress.Xpf.Grid
     /// filter settings. The owning control reads FieldName, Binding, SortOrder, SortIndex,
     /// GroupIndex and UnboundType when it sorts, groups and gets cell values.
     /// </summary>
-    public abstract class ColumnBase : FrameworkContentElement
+    public abstract class ColumnBase : BaseColumn
     {
         public static readonly DependencyProperty FieldNameProperty =
             DependencyProperty.Register(nameof(FieldName), typeof(string), typeof(ColumnBase), new PropertyMetadata(string.Empty, OnDataPropertyChanged));
-
-        public static readonly DependencyProperty HeaderProperty =
-            DependencyProperty.Register(nameof(Header), typeof(object), typeof(ColumnBase));
 
         public static readonly DependencyProperty HeaderTemplateProperty =
             DependencyProperty.Register(nameof(HeaderTemplate), typeof(DataTemplate), typeof(ColumnBase));
@@ -32,32 +29,11 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty EditSettingsProperty =
             DependencyProperty.Register(nameof(EditSettings), typeof(BaseEditSettings), typeof(ColumnBase));
 
-        public static readonly DependencyProperty WidthProperty =
-            DependencyProperty.Register(nameof(Width), typeof(double), typeof(ColumnBase), new PropertyMetadata(double.NaN));
-
-        public static readonly DependencyProperty MinWidthProperty =
-            DependencyProperty.Register(nameof(MinWidth), typeof(double), typeof(ColumnBase), new PropertyMetadata(0d));
-
-        public static readonly DependencyProperty FixedWidthProperty =
-            DependencyProperty.Register(nameof(FixedWidth), typeof(bool), typeof(ColumnBase));
-
-        public static readonly DependencyProperty VisibleProperty =
-            DependencyProperty.Register(nameof(Visible), typeof(bool), typeof(ColumnBase), new PropertyMetadata(true));
-
-        public static readonly DependencyProperty VisibleIndexProperty =
-            DependencyProperty.Register(nameof(VisibleIndex), typeof(int), typeof(ColumnBase), new PropertyMetadata(-1));
-
         public static readonly DependencyProperty ReadOnlyProperty =
             DependencyProperty.Register(nameof(ReadOnly), typeof(bool), typeof(ColumnBase));
 
         public static readonly DependencyProperty AllowEditingProperty =
             DependencyProperty.Register(nameof(AllowEditing), typeof(DefaultBoolean), typeof(ColumnBase), new PropertyMetadata(DefaultBoolean.Default));
-
-        public static readonly DependencyProperty AllowMovingProperty =
-            DependencyProperty.Register(nameof(AllowMoving), typeof(DefaultBoolean), typeof(ColumnBase), new PropertyMetadata(DefaultBoolean.Default));
-
-        public static readonly DependencyProperty AllowResizingProperty =
-            DependencyProperty.Register(nameof(AllowResizing), typeof(DefaultBoolean), typeof(ColumnBase), new PropertyMetadata(DefaultBoolean.Default));
 
         public static readonly DependencyProperty AllowSortingProperty =
             DependencyProperty.Register(nameof(AllowSorting), typeof(DefaultBoolean), typeof(ColumnBase), new PropertyMetadata(DefaultBoolean.Default));
@@ -73,9 +49,6 @@ namespace DevExpress.Xpf.Grid
 
         public static readonly DependencyProperty BestFitModeProperty =
             DependencyProperty.Register(nameof(BestFitMode), typeof(BestFitMode), typeof(ColumnBase), new PropertyMetadata(BestFitMode.Default));
-
-        public static readonly DependencyProperty FixedProperty =
-            DependencyProperty.Register(nameof(Fixed), typeof(FixedStyle), typeof(ColumnBase), new PropertyMetadata(FixedStyle.None));
 
         public static readonly DependencyProperty SortOrderProperty =
             DependencyProperty.Register(nameof(SortOrder), typeof(ColumnSortOrder), typeof(ColumnBase), new PropertyMetadata(ColumnSortOrder.None, OnDataPropertyChanged));
@@ -129,12 +102,6 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
-        public object Header
-        {
-            get { return GetValue(HeaderProperty); }
-            set { SetValue(HeaderProperty, value); }
-        }
-
         public DataTemplate HeaderTemplate
         {
             get { return (DataTemplate)GetValue(HeaderTemplateProperty); }
@@ -153,36 +120,6 @@ namespace DevExpress.Xpf.Grid
             set { SetValue(EditSettingsProperty, value); }
         }
 
-        public double Width
-        {
-            get { return (double)GetValue(WidthProperty); }
-            set { SetValue(WidthProperty, value); }
-        }
-
-        public double MinWidth
-        {
-            get { return (double)GetValue(MinWidthProperty); }
-            set { SetValue(MinWidthProperty, value); }
-        }
-
-        public bool FixedWidth
-        {
-            get { return (bool)GetValue(FixedWidthProperty); }
-            set { SetValue(FixedWidthProperty, value); }
-        }
-
-        public bool Visible
-        {
-            get { return (bool)GetValue(VisibleProperty); }
-            set { SetValue(VisibleProperty, value); }
-        }
-
-        public int VisibleIndex
-        {
-            get { return (int)GetValue(VisibleIndexProperty); }
-            set { SetValue(VisibleIndexProperty, value); }
-        }
-
         public bool ReadOnly
         {
             get { return (bool)GetValue(ReadOnlyProperty); }
@@ -193,18 +130,6 @@ namespace DevExpress.Xpf.Grid
         {
             get { return (DefaultBoolean)GetValue(AllowEditingProperty); }
             set { SetValue(AllowEditingProperty, value); }
-        }
-
-        public DefaultBoolean AllowMoving
-        {
-            get { return (DefaultBoolean)GetValue(AllowMovingProperty); }
-            set { SetValue(AllowMovingProperty, value); }
-        }
-
-        public DefaultBoolean AllowResizing
-        {
-            get { return (DefaultBoolean)GetValue(AllowResizingProperty); }
-            set { SetValue(AllowResizingProperty, value); }
         }
 
         public DefaultBoolean AllowSorting
@@ -250,12 +175,6 @@ namespace DevExpress.Xpf.Grid
         {
             get { return (BestFitMode)GetValue(BestFitModeProperty); }
             set { SetValue(BestFitModeProperty, value); }
-        }
-
-        public FixedStyle Fixed
-        {
-            get { return (FixedStyle)GetValue(FixedProperty); }
-            set { SetValue(FixedProperty, value); }
         }
 
         public ColumnSortOrder SortOrder
@@ -324,11 +243,14 @@ namespace DevExpress.Xpf.Grid
             set { SetValue(AllowCellMergeProperty, value); }
         }
 
+        /// <summary>The view of the column's data control.</summary>
+        public DataViewBase View
+        {
+            get { return OwnerControl?.View; }
+        }
+
         /// <summary>The data control that the column belongs to.</summary>
         public DataControlBase OwnerControl { get; internal set; }
-
-        /// <summary>The band the column is in, or null when it is directly in the control's columns.</summary>
-        public BandBase ParentBand { get; internal set; }
 
         internal void OnDataChanged()
         {

@@ -2,28 +2,20 @@
 // only the members that the parts call are here.
 
 using System;
-using System.Windows.Media;
 
 namespace DevExpress.Xpf.Grid
 {
-    /// <summary>Asks for the look of a row; the handler may set Result (a brush) and Handled.</summary>
-    public class CustomRowAppearanceEventArgs : EventArgs
+    /// <summary>Asks for the look of a row.</summary>
+    public class CustomRowAppearanceEventArgs : CustomAppearanceEventArgs
     {
-        public CustomRowAppearanceEventArgs(int rowHandle, object row, object conditionalValue)
+        public CustomRowAppearanceEventArgs(int rowHandle, object row, object conditionalValue) : base(conditionalValue)
         {
             RowHandle = rowHandle;
             Row = row;
-            ConditionalValue = conditionalValue;
         }
 
         public int RowHandle { get; }
 
         public object Row { get; }
-
-        public object ConditionalValue { get; }
-
-        public object Result { get; set; }
-
-        public bool Handled { get; set; }
     }
 }

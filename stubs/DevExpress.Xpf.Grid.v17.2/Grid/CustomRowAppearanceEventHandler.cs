@@ -2,7 +2,6 @@
 // only the members that the parts call are here.
 
 using System;
-using System.Windows.Media;
 
 namespace DevExpress.Xpf.Grid
 {

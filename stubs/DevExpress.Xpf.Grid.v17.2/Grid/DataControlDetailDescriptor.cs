@@ -13,19 +13,11 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty DataControlProperty =
             DependencyProperty.Register(nameof(DataControl), typeof(DataControlBase), typeof(DataControlDetailDescriptor));
 
-        public static readonly DependencyProperty ItemsSourceValueConverterProperty =
-            DependencyProperty.Register(nameof(ItemsSourceValueConverter), typeof(System.Windows.Data.IValueConverter), typeof(DataControlDetailDescriptor));
-
         public DataControlBase DataControl
         {
             get { return (DataControlBase)GetValue(DataControlProperty); }
             set { SetValue(DataControlProperty, value); }
         }
 
-        public System.Windows.Data.IValueConverter ItemsSourceValueConverter
-        {
-            get { return (System.Windows.Data.IValueConverter)GetValue(ItemsSourceValueConverterProperty); }
-            set { SetValue(ItemsSourceValueConverterProperty, value); }
-        }
     }
 }

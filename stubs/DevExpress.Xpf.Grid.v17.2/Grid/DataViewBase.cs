@@ -300,11 +300,6 @@ namespace DevExpress.Xpf.Grid
             SearchString = SearchString ?? string.Empty;
         }
 
-        public void HideSearchPanel()
-        {
-            SearchString = null;
-        }
-
         public void ShowColumnChooser()
         {
             IsColumnChooserVisible = true;
@@ -315,9 +310,40 @@ namespace DevExpress.Xpf.Grid
             IsColumnChooserVisible = false;
         }
 
-        /// <summary>Ends the editing of the focused cell (no editor is shown here).</summary>
+        /// <summary>Ends the editing of the focused cell (no editor is shown here) and raises HiddenEditor.</summary>
         public void CloseEditor()
         {
+            var control = DataControl;
+
+            if (control == null || control.CurrentColumn == null)
+            {
+                return;
+            }
+
+            HiddenEditor?.Invoke(this, new EditorEventArgs(FocusedRowHandle, control.CurrentColumn, control.GetCellValue(FocusedRowHandle, control.CurrentColumn)));
+        }
+
+        /// <summary>Raises ShowingEditor for the focused cell; true when no handler cancelled it.</summary>
+        public bool RaiseShowingEditor()
+        {
+            var control = DataControl;
+
+            if (control == null || control.CurrentColumn == null)
+            {
+                return false;
+            }
+
+            var e = new ShowingEditorEventArgs(FocusedRowHandle, control.CurrentColumn, control.GetCellValue(FocusedRowHandle, control.CurrentColumn), control.GetRow(FocusedRowHandle));
+            ShowingEditor?.Invoke(this, e);
+            return !e.Cancel;
+        }
+
+        /// <summary>Asks the CustomRowAppearance handlers for the look of a row; gives their Result, or the conditional value when none handled it.</summary>
+        public object RaiseCustomRowAppearance(int rowHandle, object conditionalValue)
+        {
+            var e = new CustomRowAppearanceEventArgs(rowHandle, DataControl?.GetRow(rowHandle), conditionalValue);
+            CustomRowAppearance?.Invoke(this, e);
+            return e.Handled ? e.Result : conditionalValue;
         }
 
         /// <summary>Moves the focus to the next row.</summary>
@@ -341,6 +367,36 @@ namespace DevExpress.Xpf.Grid
             {
                 FocusedRowHandle = control.GetRowHandleByVisibleIndex(index + 1);
             }
+        }
+
+        public void MovePrevCell()
+        {
+            MovePrevRow();
+        }
+
+        /// <summary>The visible columns of the view's control, in their visible order.</summary>
+        public System.Collections.Generic.IList<ColumnBase> VisibleColumns
+        {
+            get
+            {
+                var control = DataControl;
+                return control == null
+                    ? new System.Collections.Generic.List<ColumnBase>()
+                    : control.DataColumns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex < 0 ? int.MaxValue : c.VisibleIndex).ToList();
+            }
+        }
+
+        /// <summary>The element that scrolls the rows; none here, as no rows are drawn.</summary>
+        public ScrollContentPresenter ScrollContentPresenter
+        {
+            get { return null; }
+        }
+
+        /// <summary>What is at the element: the row whose data it shows (no cells are drawn, so the element's DataContext tells the row).</summary>
+        public TableViewHitInfo CalcHitInfo(DependencyObject element)
+        {
+            var row = (element as FrameworkElement)?.DataContext;
+            return new TableViewHitInfo(FindRowHandle(row), null);
         }
 
         public void MovePrevRow()
@@ -385,9 +441,9 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>Raises RowDoubleClick for the row.</summary>
-        public void RaiseRowDoubleClick(int rowHandle, ColumnBase column)
+        public void RaiseRowDoubleClick(int rowHandle, ColumnBase column, MouseButton changedButton)
         {
-            RowDoubleClick?.Invoke(this, new RowDoubleClickEventArgs(this, rowHandle, column));
+            RowDoubleClick?.Invoke(this, new RowDoubleClickEventArgs(this, rowHandle, column, changedButton));
         }
 
         /// <summary>Sets a cell value and raises CellValueChanging and CellValueChanged.</summary>

@@ -11,13 +11,17 @@ namespace DevExpress.Xpf.Grid
     /// </summary>
     public class GridColumnDataEventArgs : EventArgs
     {
-        public GridColumnDataEventArgs(ColumnBase column, int listSourceRowIndex, object value, bool isGetData)
+        public GridColumnDataEventArgs(DataControlBase source, ColumnBase column, int listSourceRowIndex, object value, bool isGetData)
         {
+            Source = source;
             Column = column;
             ListSourceRowIndex = listSourceRowIndex;
             Value = value;
             IsGetData = isGetData;
         }
+
+        /// <summary>The data control that asks.</summary>
+        public DataControlBase Source { get; }
 
         public ColumnBase Column { get; }
 

@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Markup;
 using DevExpress.Data;
 using DevExpress.Xpf.Data;
+using DevExpress.Xpf.Grid.Native;
 
 namespace DevExpress.Xpf.Grid
 {
@@ -27,7 +28,7 @@ namespace DevExpress.Xpf.Grid
         public GridControl()
         {
             Columns = new GridColumnCollection();
-            Bands = new GridControlBandCollection();
+            Bands = new DevExpress.Xpf.Core.ObservableCollectionCore<GridControlBand>();
             TotalSummary = new GridSummaryItemCollection();
             GroupSummary = new GridSummaryItemCollection();
             SortInfo = new SortInfoCollection();
@@ -45,7 +46,7 @@ namespace DevExpress.Xpf.Grid
 
         public GridColumnCollection Columns { get; }
 
-        public GridControlBandCollection Bands { get; }
+        public DevExpress.Xpf.Core.ObservableCollectionCore<GridControlBand> Bands { get; }
 
         public GridSummaryItemCollection TotalSummary { get; }
 
@@ -54,8 +55,58 @@ namespace DevExpress.Xpf.Grid
         /// <summary>The sorted fields, in priority order.</summary>
         public SortInfoCollection SortInfo { get; }
 
+        public static readonly DependencyProperty ShowGroupPanelProperty =
+            DependencyProperty.Register(nameof(ShowGroupPanel), typeof(bool), typeof(GridControl), new PropertyMetadata(true, OnViewSettingChanged));
+
+        public static readonly DependencyProperty BestFitModeProperty =
+            DependencyProperty.Register(nameof(BestFitMode), typeof(BestFitMode), typeof(GridControl), new PropertyMetadata(BestFitMode.Default, OnViewSettingChanged));
+
+        public static readonly DependencyProperty ShowSearchPanelCloseButtonProperty =
+            DependencyProperty.Register(nameof(ShowSearchPanelCloseButton), typeof(bool), typeof(GridControl), new PropertyMetadata(true, OnViewSettingChanged));
+
+        public static readonly DependencyProperty CurrentViewPathProperty =
+            DependencyProperty.Register(nameof(CurrentViewPath), typeof(string), typeof(GridControl));
+
+        public static readonly DependencyProperty UnboundDataSourceProperty =
+            DependencyProperty.Register(nameof(UnboundDataSource), typeof(object), typeof(GridControl));
+
         public static readonly DependencyProperty DetailDescriptorProperty =
             DependencyProperty.Register(nameof(DetailDescriptor), typeof(DetailDescriptorBase), typeof(GridControl));
+
+        /// <summary>Given to the view (when it is a grid view) as its ShowGroupPanel.</summary>
+        public bool ShowGroupPanel
+        {
+            get { return (bool)GetValue(ShowGroupPanelProperty); }
+            set { SetValue(ShowGroupPanelProperty, value); }
+        }
+
+        /// <summary>Given to the view (when it is a table or tree view) as its BestFitMode.</summary>
+        public BestFitMode BestFitMode
+        {
+            get { return (BestFitMode)GetValue(BestFitModeProperty); }
+            set { SetValue(BestFitModeProperty, value); }
+        }
+
+        /// <summary>Given to the view as its ShowSearchPanelCloseButton.</summary>
+        public bool ShowSearchPanelCloseButton
+        {
+            get { return (bool)GetValue(ShowSearchPanelCloseButtonProperty); }
+            set { SetValue(ShowSearchPanelCloseButtonProperty, value); }
+        }
+
+        /// <summary>The path of the view (XAML) that shows the grid.</summary>
+        public string CurrentViewPath
+        {
+            get { return (string)GetValue(CurrentViewPathProperty); }
+            set { SetValue(CurrentViewPathProperty, value); }
+        }
+
+        /// <summary>The source of the values of unbound columns.</summary>
+        public object UnboundDataSource
+        {
+            get { return GetValue(UnboundDataSourceProperty); }
+            set { SetValue(UnboundDataSourceProperty, value); }
+        }
 
         public DetailDescriptorBase DetailDescriptor
         {
@@ -84,6 +135,24 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
+        public event RowEventHandler GroupRowExpanded;
+
+        public event RowEventHandler GroupRowCollapsed;
+
+        /// <summary>Expands the group row and raises GroupRowExpanded.</summary>
+        public new void ExpandGroupRow(int groupRowHandle)
+        {
+            base.ExpandGroupRow(groupRowHandle);
+            GroupRowExpanded?.Invoke(this, new RowEventArgs(groupRowHandle, GetRow(groupRowHandle)));
+        }
+
+        /// <summary>Collapses the group row and raises GroupRowCollapsed.</summary>
+        public new void CollapseGroupRow(int groupRowHandle)
+        {
+            base.CollapseGroupRow(groupRowHandle);
+            GroupRowCollapsed?.Invoke(this, new RowEventArgs(groupRowHandle, GetRow(groupRowHandle)));
+        }
+
         /// <summary>Sorts by the column (in addition to the sorts there are).</summary>
         public void SortBy(GridColumn column, ColumnSortOrder sortOrder = ColumnSortOrder.Ascending)
         {
@@ -98,15 +167,6 @@ namespace DevExpress.Xpf.Grid
             if (column != null)
             {
                 SortBy(column, sortOrder);
-            }
-        }
-
-        public void ClearSorting()
-        {
-            foreach (var column in AllColumns())
-            {
-                column.SortIndex = -1;
-                column.SortOrder = ColumnSortOrder.None;
             }
         }
 
@@ -126,16 +186,50 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
-        public void UngroupBy(GridColumn column)
+        /// <summary>Writes the layout of the columns (field, place, width, sort, group) as XML.</summary>
+        public void SaveLayoutToStream(System.IO.Stream stream)
         {
-            column.GroupIndex = -1;
+            var layout = new System.Xml.Linq.XElement("GridLayout",
+                AllColumns().Select(c => new System.Xml.Linq.XElement("Column",
+                    new System.Xml.Linq.XAttribute("FieldName", c.FieldName ?? string.Empty),
+                    new System.Xml.Linq.XAttribute("Name", c.Name ?? string.Empty),
+                    new System.Xml.Linq.XAttribute("Visible", c.Visible),
+                    new System.Xml.Linq.XAttribute("VisibleIndex", c.VisibleIndex),
+                    new System.Xml.Linq.XAttribute("Width", c.Width.ToString(System.Globalization.CultureInfo.InvariantCulture)),
+                    new System.Xml.Linq.XAttribute("SortIndex", c.SortIndex),
+                    new System.Xml.Linq.XAttribute("SortOrder", c.SortOrder),
+                    new System.Xml.Linq.XAttribute("GroupIndex", c.GroupIndex))));
+            layout.Save(stream);
         }
 
-        public void ClearGrouping()
+        /// <summary>Gives the columns the layout that SaveLayoutToStream wrote (matched by field name).</summary>
+        public void RestoreLayoutFromStream(System.IO.Stream stream)
         {
-            foreach (var column in AllColumns())
+            var layout = System.Xml.Linq.XElement.Load(stream);
+            BeginDataUpdate();
+
+            try
             {
-                column.GroupIndex = -1;
+                foreach (var element in layout.Elements("Column"))
+                {
+                    var column = AllColumns().FirstOrDefault(c => c.FieldName == (string)element.Attribute("FieldName"));
+
+                    if (column == null)
+                    {
+                        continue;
+                    }
+
+                    column.Visible = (bool)element.Attribute("Visible");
+                    column.VisibleIndex = (int)element.Attribute("VisibleIndex");
+                    column.Width = double.Parse((string)element.Attribute("Width"), System.Globalization.CultureInfo.InvariantCulture);
+                    column.SortIndex = (int)element.Attribute("SortIndex");
+                    column.SortOrder = (ColumnSortOrder)System.Enum.Parse(typeof(ColumnSortOrder), (string)element.Attribute("SortOrder"));
+                    column.GroupIndex = (int)element.Attribute("GroupIndex");
+                }
+            }
+            finally
+            {
+                EndDataUpdate();
             }
         }
 
@@ -184,6 +278,7 @@ namespace DevExpress.Xpf.Grid
         protected override void OnViewChanged(DataViewBase oldView, DataViewBase newView)
         {
             base.OnViewChanged(oldView, newView);
+            ApplyViewSettings();
 
             var treeListView = newView as TreeListView;
 
@@ -191,6 +286,41 @@ namespace DevExpress.Xpf.Grid
             {
                 fDataProvider = treeListView.DataProviderBase;
             }
+        }
+
+        /// <summary>Gives the view the settings that were set on the grid.</summary>
+        private void ApplyViewSettings()
+        {
+            var view = View;
+
+            if (view == null)
+            {
+                return;
+            }
+
+            if (ReadLocalValue(ShowSearchPanelCloseButtonProperty) != DependencyProperty.UnsetValue)
+            {
+                view.ShowSearchPanelCloseButton = ShowSearchPanelCloseButton;
+            }
+
+            var gridView = view as GridViewBase;
+
+            if (gridView != null && ReadLocalValue(ShowGroupPanelProperty) != DependencyProperty.UnsetValue)
+            {
+                gridView.ShowGroupPanel = ShowGroupPanel;
+            }
+
+            var dataView = view as GridDataViewBase;
+
+            if (dataView != null && ReadLocalValue(BestFitModeProperty) != DependencyProperty.UnsetValue)
+            {
+                dataView.BestFitMode = BestFitMode;
+            }
+        }
+
+        private static void OnViewSettingChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((GridControl)d).ApplyViewSettings();
         }
 
         private IEnumerable<GridColumn> AllColumns()
@@ -305,7 +435,7 @@ namespace DevExpress.Xpf.Grid
             }
 
             var sorted = AllColumns().Where(c => c.SortIndex > -1 && c.SortOrder != ColumnSortOrder.None).OrderBy(c => c.SortIndex)
-                .Select(c => new GridSortInfo(c.FieldName, c.SortOrder)).ToList();
+                .Select((c, i) => new GridSortInfo(c.FieldName, c.SortOrder) { SortIndex = i }).ToList();
 
             if (sorted.Count == SortInfo.Count && sorted.Zip(SortInfo, (a, b) => a.FieldName == b.FieldName && a.SortOrder == b.SortOrder).All(same => same))
             {

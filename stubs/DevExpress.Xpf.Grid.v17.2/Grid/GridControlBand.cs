@@ -10,8 +10,8 @@ namespace DevExpress.Xpf.Grid
     {
         public GridControlBand()
         {
-            Columns = new GridColumnCollection();
-            Bands = new GridControlBandCollection();
+            Columns = new DevExpress.Xpf.Core.ObservableCollectionCore<GridColumn>();
+            Bands = new DevExpress.Xpf.Core.ObservableCollectionCore<GridControlBand>();
             Columns.CollectionChanged += (sender, e) =>
             {
                 if (e.NewItems != null)
@@ -33,12 +33,35 @@ namespace DevExpress.Xpf.Grid
 
                 OwnerControl?.InvalidateData();
             };
+            Bands.CollectionChanged += OnBandsChanged;
         }
 
-        public GridColumnCollection Columns { get; }
+        public DevExpress.Xpf.Core.ObservableCollectionCore<GridColumn> Columns { get; }
 
-        public GridControlBandCollection Bands { get; }
+        public DevExpress.Xpf.Core.ObservableCollectionCore<GridControlBand> Bands { get; }
 
         internal DataControlBase OwnerControl { get; set; }
+
+        private void OnBandsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            if (e.NewItems != null)
+            {
+                foreach (GridControlBand band in e.NewItems)
+                {
+                    band.ParentBand = this;
+                    band.OwnerControl = OwnerControl;
+                }
+            }
+
+            if (e.OldItems != null)
+            {
+                foreach (GridControlBand band in e.OldItems)
+                {
+                    band.ParentBand = null;
+                }
+            }
+
+            OwnerControl?.InvalidateData();
+        }
     }
 }

@@ -56,6 +56,12 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty ShowIndicatorProperty =
             DependencyProperty.Register(nameof(ShowIndicator), typeof(bool), typeof(GridDataViewBase), new PropertyMetadata(true));
 
+        public static readonly DependencyProperty DataRowTemplateProperty =
+            DependencyProperty.Register(nameof(DataRowTemplate), typeof(DataTemplate), typeof(GridDataViewBase));
+
+        public static readonly DependencyProperty ShowBandsInCustomizationFormProperty =
+            DependencyProperty.Register(nameof(ShowBandsInCustomizationForm), typeof(bool), typeof(GridDataViewBase), new PropertyMetadata(true));
+
         public static readonly DependencyProperty ShowGroupFootersProperty =
             DependencyProperty.Register(nameof(ShowGroupFooters), typeof(bool), typeof(GridDataViewBase));
 
@@ -160,6 +166,18 @@ namespace DevExpress.Xpf.Grid
         {
             get { return (bool)GetValue(ShowIndicatorProperty); }
             set { SetValue(ShowIndicatorProperty, value); }
+        }
+
+        public DataTemplate DataRowTemplate
+        {
+            get { return (DataTemplate)GetValue(DataRowTemplateProperty); }
+            set { SetValue(DataRowTemplateProperty, value); }
+        }
+
+        public bool ShowBandsInCustomizationForm
+        {
+            get { return (bool)GetValue(ShowBandsInCustomizationFormProperty); }
+            set { SetValue(ShowBandsInCustomizationFormProperty, value); }
         }
 
         public bool ShowGroupFooters

@@ -21,5 +21,8 @@ namespace DevExpress.Xpf.Grid
         public string FieldName { get; set; }
 
         public ColumnSortOrder SortOrder { get; set; }
+
+        /// <summary>The place of the sort among the sorts of the control (0 sorts first).</summary>
+        public int SortIndex { get; set; }
     }
 }

@@ -7,6 +7,15 @@ namespace DevExpress.Xpf.Grid
 {
     public class GridSummaryItem : SummaryItemBase
     {
+        public static readonly DependencyProperty AlignmentProperty =
+            DependencyProperty.Register(nameof(Alignment), typeof(GridSummaryItemAlignment), typeof(GridSummaryItem), new PropertyMetadata(GridSummaryItemAlignment.Default));
+
+        public GridSummaryItemAlignment Alignment
+        {
+            get { return (GridSummaryItemAlignment)GetValue(AlignmentProperty); }
+            set { SetValue(AlignmentProperty, value); }
+        }
+
         public static readonly DependencyProperty ShowInGroupColumnFooterProperty =
             DependencyProperty.Register(nameof(ShowInGroupColumnFooter), typeof(string), typeof(GridSummaryItem), new PropertyMetadata(string.Empty));
 

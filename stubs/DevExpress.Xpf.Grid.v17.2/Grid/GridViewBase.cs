@@ -17,6 +17,9 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty ShowGroupedColumnsProperty =
             DependencyProperty.Register(nameof(ShowGroupedColumns), typeof(bool), typeof(GridViewBase));
 
+        public static readonly DependencyProperty ImmediateUpdateRowPositionProperty =
+            DependencyProperty.Register(nameof(ImmediateUpdateRowPosition), typeof(bool), typeof(GridViewBase), new PropertyMetadata(true));
+
         public static readonly DependencyProperty GroupSummaryDisplayModeProperty =
             DependencyProperty.Register(nameof(GroupSummaryDisplayMode), typeof(GroupSummaryDisplayMode), typeof(GridViewBase), new PropertyMetadata(GroupSummaryDisplayMode.Default));
 
@@ -36,6 +39,12 @@ namespace DevExpress.Xpf.Grid
         {
             get { return (bool)GetValue(ShowGroupedColumnsProperty); }
             set { SetValue(ShowGroupedColumnsProperty, value); }
+        }
+
+        public bool ImmediateUpdateRowPosition
+        {
+            get { return (bool)GetValue(ImmediateUpdateRowPositionProperty); }
+            set { SetValue(ImmediateUpdateRowPositionProperty, value); }
         }
 
         public GroupSummaryDisplayMode GroupSummaryDisplayMode

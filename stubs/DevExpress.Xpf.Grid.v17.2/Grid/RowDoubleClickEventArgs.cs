@@ -5,15 +5,18 @@ using System.Windows;
 
 namespace DevExpress.Xpf.Grid
 {
-    /// <summary>The row of a view that was double-clicked.</summary>
+    /// <summary>The row of a view that was double-clicked, and the mouse button.</summary>
     public class RowDoubleClickEventArgs : RoutedEventArgs
     {
-        public RowDoubleClickEventArgs(DataViewBase view, int rowHandle, ColumnBase column)
+        public RowDoubleClickEventArgs(DataViewBase view, int rowHandle, ColumnBase column, System.Windows.Input.MouseButton changedButton)
         {
             Source = view;
             HitInfo = new TableViewHitInfo(rowHandle, column);
+            ChangedButton = changedButton;
         }
 
         public TableViewHitInfo HitInfo { get; }
+
+        public System.Windows.Input.MouseButton ChangedButton { get; }
     }
 }

@@ -8,14 +8,17 @@ namespace DevExpress.Xpf.Grid
     /// <summary>An editor about to be shown for a cell; Cancel keeps it closed.</summary>
     public class ShowingEditorEventArgs : RoutedEventArgs
     {
-        public ShowingEditorEventArgs(int rowHandle, ColumnBase column, object value)
+        public ShowingEditorEventArgs(int rowHandle, ColumnBase column, object value, object row)
         {
             RowHandle = rowHandle;
             Column = column;
             Value = value;
+            Row = row;
         }
 
         public int RowHandle { get; }
+
+        public object Row { get; }
 
         public ColumnBase Column { get; }
 

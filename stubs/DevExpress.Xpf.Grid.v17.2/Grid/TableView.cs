@@ -22,9 +22,6 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty AllowCellMergeProperty =
             DependencyProperty.Register(nameof(AllowCellMerge), typeof(bool), typeof(TableView));
 
-        public static readonly DependencyProperty ImmediateUpdateRowPositionProperty =
-            DependencyProperty.Register(nameof(ImmediateUpdateRowPosition), typeof(bool), typeof(TableView), new PropertyMetadata(true));
-
         public static readonly DependencyProperty PrintAllDetailsProperty =
             DependencyProperty.Register(nameof(PrintAllDetails), typeof(DefaultBoolean), typeof(TableView), new PropertyMetadata(DefaultBoolean.Default));
 
@@ -52,23 +49,32 @@ namespace DevExpress.Xpf.Grid
             set { SetValue(AllowCellMergeProperty, value); }
         }
 
-        public bool ImmediateUpdateRowPosition
-        {
-            get { return (bool)GetValue(ImmediateUpdateRowPositionProperty); }
-            set { SetValue(ImmediateUpdateRowPositionProperty, value); }
-        }
-
         public DefaultBoolean PrintAllDetails
         {
             get { return (DefaultBoolean)GetValue(PrintAllDetailsProperty); }
             set { SetValue(PrintAllDetailsProperty, value); }
         }
 
-        /// <summary>What is at the element: the row whose data it shows (no cells are drawn, so the element's DataContext tells the row).</summary>
-        public TableViewHitInfo CalcHitInfo(DependencyObject element)
+        /// <summary>Moves the focus to the row shown at the place.</summary>
+        public void MoveFocusedRow(int visibleIndex)
         {
-            var row = (element as FrameworkElement)?.DataContext;
-            return new TableViewHitInfo(FindRowHandle(row), null);
+            var control = DataControl;
+
+            if (control != null)
+            {
+                FocusedRowHandle = control.GetRowHandleByVisibleIndex(visibleIndex);
+            }
+        }
+
+        /// <summary>Opens the editor of the focused cell (no editor is shown here) unless a ShowingEditor handler cancels it.</summary>
+        public void ShowEditor()
+        {
+            RaiseShowingEditor();
+        }
+
+        /// <summary>Posts the value of the open editor (no editor is shown here).</summary>
+        public void PostEditor()
+        {
         }
     }
 }

@@ -22,5 +22,11 @@ namespace DevExpress.Xpf.Grid
         {
             get { return RowHandle != DataControlBase.InvalidRowHandle; }
         }
+
+        /// <summary>True when the point is on a cell: a row and a column.</summary>
+        public bool InRowCell
+        {
+            get { return InRow && Column != null; }
+        }
     }
 }

@@ -46,6 +46,13 @@ namespace DevExpress.Xpf.Grid
 
         public TreeListColumnCollection Columns { get; }
 
+        /// <summary>The tree view of the control.</summary>
+        public new TreeListView View
+        {
+            get { return base.View as TreeListView; }
+            set { base.View = value; }
+        }
+
         public GridSummaryItemCollection TotalSummary { get; }
 
         public SortInfoCollection SortInfo { get; }
@@ -53,6 +60,15 @@ namespace DevExpress.Xpf.Grid
         protected internal override IEnumerable<ColumnBase> DataColumns
         {
             get { return Columns; }
+        }
+
+        /// <summary>Selects the row of the node.</summary>
+        public void SelectItem(TreeListNode node)
+        {
+            if (node?.Content != null && !SelectedItems.Contains(node.Content))
+            {
+                SelectedItems.Add(node.Content);
+            }
         }
 
         public override IList<GridSortInfo> ActualSortInfo

@@ -130,16 +130,6 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
-        public void CollapseAll()
-        {
-            IsExpanded = false;
-
-            foreach (var node in Nodes)
-            {
-                node.CollapseAll();
-            }
-        }
-
         /// <summary>The node and all its descendants, depth first.</summary>
         internal IEnumerable<TreeListNode> SelfAndDescendants()
         {

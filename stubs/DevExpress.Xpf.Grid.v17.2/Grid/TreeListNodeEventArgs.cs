@@ -14,5 +14,11 @@ namespace DevExpress.Xpf.Grid
         }
 
         public TreeListNode Node { get; }
+
+        /// <summary>The row (item) of the node.</summary>
+        public object Row
+        {
+            get { return Node?.Content; }
+        }
     }
 }

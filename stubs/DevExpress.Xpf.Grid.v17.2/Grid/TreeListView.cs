@@ -227,23 +227,11 @@ namespace DevExpress.Xpf.Grid
             NodeCollapsed?.Invoke(this, new TreeListNodeEventArgs(node));
         }
 
-        public TreeListNode GetNodeByContent(object content)
-        {
-            EnsureNodes();
-            return AllNodes().FirstOrDefault(n => Equals(n.Content, content));
-        }
-
         public TreeListNode GetNodeByRowHandle(int rowHandle)
         {
             EnsureNodes();
             var shown = ShownNodes().ToList();
             return rowHandle >= 0 && rowHandle < shown.Count ? shown[rowHandle] : null;
-        }
-
-        public IEnumerable<TreeListNode> GetSelectedNodes()
-        {
-            var control = DataControl;
-            return control == null ? Enumerable.Empty<TreeListNode>() : control.SelectedItems.Cast<object>().Select(GetNodeByContent).Where(n => n != null).ToList();
         }
 
         public void CheckAllNodes()

@@ -64,12 +64,9 @@ namespace DevExpress.Xpf.PropertyGrid
 
         public event CellValueChangedEventHandler CellValueChanged;
 
-        public event System.EventHandler DataInvalidated;
-
-        /// <summary>Reads the property values of the selected objects again.</summary>
+        /// <summary>Reads the property values of the selected objects again (no values are kept here, so there is nothing to drop).</summary>
         public void InvalidateData()
         {
-            DataInvalidated?.Invoke(this, System.EventArgs.Empty);
         }
 
         /// <summary>Sets a property of the selected objects, unless the property's definition refuses the value.</summary>

@@ -61,7 +61,7 @@ namespace Dalritor.Core.DataStruct.Arrays
             var list = collection.OfType<T>().ToList();
             BeginEdit();
 
-            list.ForEach(this.SetOwner);
+            list.ForEach(item => this.SetOwner(item as IEmbeddedEntityExpando));
             this.CurrentEntities.AddRangeDistinct(list);
         }
 

@@ -55,7 +55,7 @@ namespace Dalritor.Core.DataStruct.Converters
                     ResultType = LocalEnumConverter.Parse<CheckResultType>(parameters[0]),
                     Condition = parameters[1],
                     Message = parameters[2],
-                    Caption = string.Format("{0} {1}", Common.Resource.Properties.Resources.EntityValidationConditionsEditor_CheckCaption, i)
+                    Caption = string.Format("{0} {1}", Dalritor.Common.Resource.Properties.Resources.EntityValidationConditionsEditor_CheckCaption, i)
                 };
                 // Entries with only three fields are accepted, and the child-type settings are
                 // then left at their defaults.

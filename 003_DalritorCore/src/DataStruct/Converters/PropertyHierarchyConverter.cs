@@ -7,6 +7,7 @@ using System.Text;
 using System.Xml;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Helpers;
+using Dalritor.Core.DataStruct.CustomModel;
 
 namespace Dalritor.Core.DataStruct.Converters
 {

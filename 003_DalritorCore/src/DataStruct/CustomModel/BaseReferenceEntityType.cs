@@ -15,7 +15,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Dalritor.Core.Security;
 using System.Linq;
-using Dalritor.Core.Common.Extensions;
+using SysUser = Dalritor.Core.DataStruct.StandardEntities.SysUser;
 
 namespace Dalritor.Core.DataStruct.CustomModel
 {

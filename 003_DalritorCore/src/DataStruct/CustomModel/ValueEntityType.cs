@@ -12,6 +12,7 @@ using Dalritor.Core.DataStruct.ModelEntityManager;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.Extensions;
 using Dalritor.ModelServices;
+using SysUser = Dalritor.Core.DataStruct.StandardEntities.SysUser;
 
 namespace Dalritor.Core.DataStruct.CustomModel
 {

@@ -30,5 +30,36 @@ namespace Dalritor.Core.DataStruct.EF
         /// <summary>теги</summary>
         [StringLength(400)]
         public string Tag { get; set; }
+
+        /// <summary>Параметры отчета (XML списка ExpressReportParameter)</summary>
+        [Column(TypeName = "xml")]
+        public string Parameters { get; set; }
+
+        /// <summary>Источники данных (XML списка ExpressReportDataSource)</summary>
+        [Column(TypeName = "xml")]
+        public string DataSources { get; set; }
+
+        /// <summary>Связи между таблицами (XML списка ExpressReportDataRelation)</summary>
+        [Column(TypeName = "xml")]
+        public string DataRelations { get; set; }
+
+        /// <summary>Макет отчета</summary>
+        public string ReportLayout { get; set; }
+
+        /// <summary>Своя форма ввода параметров</summary>
+        public string CustomParametersFormWpf { get; set; }
+
+        public bool UseCustomParametersForm { get; set; }
+
+        public bool CallFromObject { get; set; }
+
+        public bool CallFromMenu { get; set; }
+
+        public bool PreviewOnGeneration { get; set; }
+
+        /// <summary>Имя документа (выражение)</summary>
+        public string DocumentName { get; set; }
+
+        public int IconId { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 
 namespace Dalritor.Core.DataStruct.Editors
 {

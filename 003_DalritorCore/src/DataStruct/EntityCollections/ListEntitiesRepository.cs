@@ -57,7 +57,7 @@ namespace Dalritor.Core.DataStruct.EntityCollections
                 // Sorting works on a copy, so the shared _entities list is never reordered.
                 sortedList = filteredList.ToList();
                 var orderedDictionary =
-                    OrderedDictionaryHelper.ToOrderedDictionary(Sort, prop => prop.Property, prop => prop.Direction);
+                    OrderedDictionaryHelper.ToOrderedDictionary(Sort, prop => (IProperty)prop.Property, prop => prop.Direction);
                 EntitySortUtils.Sort(sortedList, orderedDictionary);
             }
             else

@@ -12,6 +12,6 @@ namespace Dalritor.Core.DataStruct.EntityTypeTriggers
     /// </summary>
     public interface IOnDeleteTrigger : ITrigger
     {
-        void GenerateTriggerQuery(EntityType entityType, List<IEntity> entitiesForTrigger, List<SqlQueryBase> result, IQueryBuilder queryBuilder, ISqlAdapter sqlAdapter, SqlStatement uidsCondition);
+        void GenerateTriggerQuery(EntityType entityType, List<IEntity> entitiesForTrigger, List<SqlQueryBase> result, IQueryBuilder queryBuilder, ISqlAdapter sqlAdapter, SqlStatement uidsCondition = null);
     }
 }

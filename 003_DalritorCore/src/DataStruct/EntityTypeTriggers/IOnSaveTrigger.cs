@@ -17,7 +17,7 @@ namespace Dalritor.Core.DataStruct.EntityTypeTriggers
         /// The update flag tells the generator which of the two operations it is producing queries
         /// for.
         /// </summary>
-        void GenerateTriggerQuery(EntityType entityType, List<IEntity> entitiesForTrigger, List<SqlQueryBase> result, IQueryBuilder queryBuilder, ISqlAdapter sqlAdapter, SqlStatement uidsCondition, bool update);
+        void GenerateTriggerQuery(EntityType entityType, List<IEntity> entitiesForTrigger, List<SqlQueryBase> result, IQueryBuilder queryBuilder, ISqlAdapter sqlAdapter, SqlStatement uidsCondition = null, bool update = false);
         
     }
 }

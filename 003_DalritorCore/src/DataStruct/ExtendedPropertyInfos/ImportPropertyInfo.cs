@@ -212,11 +212,11 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
 
             var startPath = new Stack<IndexedEntityPropertyInfo>();
             var indexes = new Dictionary<EntityType, int>();
-            // The indexes dictionary and fillIndexes are filled during the walk; arrays are
+            // The indexes dictionary is filled during the walk; arrays are
             // expanded one cell per item.
             InternalGetPropertyList(res, entityType, enableHidden, ArrayOption.CellForItem, true, definedProperties,
                 startPath, indexes, (path, isDefined, defaultValue) => new ImportPropertyInfo(path.ToArray(), isDefined, null,
-                    expressionParsing, expressionEvaluator, expressionConverter), fillIndexes: true);
+                    expressionParsing, expressionEvaluator, expressionConverter), allowDetails: true);
 
             return res;
         }

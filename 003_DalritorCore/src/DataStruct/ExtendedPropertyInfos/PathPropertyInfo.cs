@@ -175,7 +175,7 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
                 int startIndex = 0;
                 if (MetaPropertyHelper.IsArrayTypeProperty(property))
                 {
-                    if (arrayOption == ArrayOption.One)
+                    if (arrayOption == ArrayOption.CellForProperty)
                     {
                         endIndex = 1;
                         // Index -1 lists the array property as a single value with no item

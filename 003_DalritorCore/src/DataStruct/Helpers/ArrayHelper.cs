@@ -17,7 +17,7 @@ namespace Dalritor.Core.DataStruct.Helpers
         /// </summary>
         /// <param name="arrayContent">Строка с содержимым массива уникальных идентификаторов</param>
         /// <returns>Массив уникальных идентификаторов</returns>
-        public static IEnumerable<IUniqueIdentifier> GetArrayElements(string arrayContent)
+        public static IEnumerable<IUniqueIdentifier> GetArrayElements(this string arrayContent)
         {
             var guidStrings = new List<IUniqueIdentifier>();
 

@@ -154,7 +154,7 @@ namespace Dalritor.Core.DataStruct.Helpers
         /// Collapses every "no value" form to null before a rule sees it: empty string, DBNull, a
         /// fully loaded empty entity, a deleted entity and an empty entity array.
         /// </summary>
-        public static object GetValidableValue(object value)
+        public static object GetValidableValue(this object value)
         {
             if (value is string && String.IsNullOrEmpty((string)value))
                 value = null;

@@ -17,11 +17,13 @@ using SafeObjectProperties = System.Tuple<
 using UpdateQueryWithMetadata = System.Tuple<
     string,
     string,
-    System.Collections.Generic.List<Dalritor.Core.DataStruct.CustomModel.EntityType>,
+    System.Collections.Generic.List<Dalritor.Core.DataStruct.EntityType>,
     Dalritor.Core.QueryBuilder.Data.SqlSetQueryPair
 >;
 
 namespace Dalritor.Core.DataStruct.Helpers {
+    using Security = Dalritor.Core.Security;
+
     public static class EntityTypeHelper {
         public static IEnumerable<EntityType> GetGenerationsBetweenTypesAndSelf(
             EntityType sourceType,
@@ -56,7 +58,7 @@ namespace Dalritor.Core.DataStruct.Helpers {
         /// they are the same type, 2 for a grandparent. Returns -1 when the second is not an
         /// ancestor or either argument is null.
         /// </summary>
-        public static int InheritanceRank(EntityType entityType, EntityType baseEntityType) {
+        public static int InheritanceRank(this EntityType entityType, EntityType baseEntityType) {
             if (entityType == null || baseEntityType == null) {
                 return -1;
             }
@@ -212,6 +214,14 @@ namespace Dalritor.Core.DataStruct.Helpers {
             return entityType
                 .GetBaseTypesAndSelf()
                 .First(type => type.IsVirtualRootTypeOfHierarhy());
+        }
+
+        /// <summary>
+        /// The property that the type has (its own or inherited) under the name prefix + propertyName,
+        /// the prefix being the path of an embedded property ("Address."); null if there is none.
+        /// </summary>
+        public static IRuntimePropertyInfo GetCommonProperty(EntityType entityType, string propertyName, string prefix) {
+            return entityType.GetProperty((prefix ?? string.Empty) + propertyName);
         }
 
         public static EntityType GetCommonType(this IEnumerable<EntityType> entityTypes) {

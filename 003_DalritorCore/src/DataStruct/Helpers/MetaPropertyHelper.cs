@@ -24,7 +24,7 @@ namespace Dalritor.Core.DataStruct.Helpers
         /// <returns>
         ///  Возможно ли редактировать тип
         /// </returns>        
-        public static bool IsDataAddAllowed(EntityType entityType)
+        public static bool IsDataAddAllowed(this EntityType entityType)
         {
             // Adding is allowed only when all three checks pass: the type is not abstract, the Add
             // prohibit flag is clear, and the type's read-only string does not parse to true.
@@ -46,7 +46,7 @@ namespace Dalritor.Core.DataStruct.Helpers
         /// Возможно ли редактировать данные 
         /// </returns>        
         [Obsolete("Не надо пользоваться этим методом, т к редактируемость для типа вычисляется по формуле и без сущности её значение не может быть определено")]
-        public static bool IsDataModifyAllowed(EntityType entityType)
+        public static bool IsDataModifyAllowed(this EntityType entityType)
         {
             // Answers from the type alone. The read-only value is worked out by a formula that
             // needs an entity, so the entity overload is the one that gives a real answer.
@@ -67,7 +67,7 @@ namespace Dalritor.Core.DataStruct.Helpers
         /// <returns>
         /// Возможно ли редактировать данные 
         /// </returns>
-        public static bool IsDataModifyAllowed(IEntity entity, IExpressionEvaluator expressionEvaluator, IExpressionParsing expressionParsing)
+        public static bool IsDataModifyAllowed(this IEntity entity, IExpressionEvaluator expressionEvaluator, IExpressionParsing expressionParsing)
         {
             // Both conditions must hold: the per-entity read-only formula gives false and the
             // type's Edit prohibit flag is clear.

@@ -17,7 +17,7 @@ namespace Dalritor.Core.DataStruct.Helpers
         /// <param name = "entityClassType">Тип сущности, которая рассчитывается</param>
         /// <param name="includeUnvalidatableProperties">Включать в результат название связей, которые невозможно провалидировать</param>
         /// <returns>Массив атрибутов конфигурации, которые использовались при расчетах сущности</returns>
-        public static IEnumerable<PropertyCorrespondance> GetRegisteredPropertyNames(Type entityClassType, bool includeUnvalidatableProperties = true)
+        public static IEnumerable<PropertyCorrespondance> GetRegisteredPropertyNames(this Type entityClassType, bool includeUnvalidatableProperties = true)
         {
             var result = new List<PropertyCorrespondance>();
             

@@ -52,10 +52,10 @@ namespace Dalritor.Core.DataStruct.Helpers
             return entityType.GetProperty(propertyName, true);
         }
 
-        public static IEnumerable<IRuntimePropertyInfo> GetReferences(EntityType referencedType, bool exactTypeMatch)
+        public static IEnumerable<IRuntimePropertyInfo> GetReferences(this EntityType referencedType, bool exactTypeMatch = false)
         {
             var relation = exactTypeMatch ? 
-                InheritanceRelationType.Exact : InheritanceRelationType.IncludeChildrenOfSourceType;
+                InheritanceRelationType.ExactTypeMatch : InheritanceRelationType.IncludeChildrenOfTargetType;
             // Invisible types are always included in this overload.
             return GetReferences(referencedType, relation, true);
         }
@@ -68,7 +68,7 @@ namespace Dalritor.Core.DataStruct.Helpers
         /// <param name="includeInvisible">Включать ли невидимые типы</param>
         /// <param name="includeAdditionalTypes">Включать ли встроенные ссылки</param>
         public static IEnumerable<IRuntimePropertyInfo> GetReferences(
-            EntityType targetType, 
+            this EntityType targetType, 
             InheritanceRelationType inheritanceRelationType,
             bool includeInvisible,
             bool includeAdditionalTypes = false)
@@ -143,15 +143,15 @@ namespace Dalritor.Core.DataStruct.Helpers
             return false;
         }
 
-        public static IEnumerable<IRuntimePropertyInfo> GetReferences(EntityType propertyType, bool exactTypeMatch, bool includeInvisible, bool includeAdditionalTypes = false)
+        public static IEnumerable<IRuntimePropertyInfo> GetReferences(this EntityType propertyType, bool exactTypeMatch, bool includeInvisible, bool includeAdditionalTypes = false)
         {
             var relation = exactTypeMatch ? 
-                InheritanceRelationType.Exact : InheritanceRelationType.IncludeChildrenOfSourceType;
+                InheritanceRelationType.ExactTypeMatch : InheritanceRelationType.IncludeChildrenOfTargetType;
 
             return GetReferences(propertyType, relation, includeInvisible, includeAdditionalTypes);
         }
 
-        public static IRuntimePropertyInfo[] GetReferences(EntityType propertyType, EntityType reflectedType, bool inherit)
+        public static IRuntimePropertyInfo[] GetReferences(this EntityType propertyType, EntityType reflectedType, bool inherit)
         {
             return reflectedType.GetProperties().Where(property => 
                 property.IsTargetReference(propertyType, false, inherit))

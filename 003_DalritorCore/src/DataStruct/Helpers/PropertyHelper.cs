@@ -85,5 +85,20 @@ namespace Dalritor.Core.DataStruct.Helpers
             return MetaPropertyHelper.IsPropertyCalculatedInAnyType(property,
                                                                     tableName, columnPrefix);
         }
+
+        /// <summary>
+        ///     Находит свойство типа (с учетом унаследованных) по имени его столбца в БД
+        ///     (см. BaseStructureProvider.GetPropertyColumnName)
+        /// </summary>
+        /// <param name="columnName">Имя столбца</param>
+        /// <param name="entityType">Тип сущности</param>
+        /// <param name="throwIfNotFound">Бросать ли исключение, если свойство не найдено (иначе null)</param>
+        public static IRuntimePropertyInfo EntityTypePropertyNameSqlAlias(this string columnName, EntityType entityType, bool throwIfNotFound)
+        {
+            var property = entityType.GetProperties(true).FirstOrDefault(it => StructureProvider.BaseStructureProvider.GetPropertyColumnName(it) == columnName);
+            if (property == null && throwIfNotFound)
+                throw new System.ArgumentException($"Тип {entityType.Name} не содержит свойства для столбца {columnName}", nameof(columnName));
+            return property;
+        }
     }
 }

@@ -41,7 +41,7 @@ namespace Dalritor.Core.DataStruct.Meta
 			Expression expression = expressionParsing.Parse(filter);
 			if (containerEntity != null)
 				expression = expression.ApplyExtendedData(containerEntity, dataType,
-					(ICustomModelContext) null, false);
+					null, false);
 			return expression;
 		}
 

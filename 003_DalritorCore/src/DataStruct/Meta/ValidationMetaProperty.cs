@@ -27,9 +27,9 @@ namespace Dalritor.Core.DataStruct.Meta
                 // The cast yields null when the owner is not an EntityType; that null is what
                 // Parse receives.
                 result = EntityCheckCollectionTypeConverter.Parse(owner as EntityType, str);
-                // Only None narrows the parsed items to errors; any other importance, including
+                // Only High narrows the parsed items to errors; any other importance, including
                 // the default Medium, returns every item.
-                if (importance == ValidationRuleImportance.None)
+                if (importance == ValidationRuleImportance.High)
                 {
                     return result.Where(c => c.ResultType == CheckResultType.Error);
                 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Dalritor.Core.Common;
+using Dalritor.Core.QueryBuilder.Data;
 
 namespace Dalritor.Core.DataStruct.ModelEntityManager
 {

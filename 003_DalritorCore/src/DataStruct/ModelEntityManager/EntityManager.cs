@@ -13,6 +13,7 @@ using Dalritor.Core.DataStruct.Security;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.Security;
+using Dalritor.Core.QueryBuilder.Data;
 
 namespace Dalritor.Core.DataStruct.ModelEntityManager
 {

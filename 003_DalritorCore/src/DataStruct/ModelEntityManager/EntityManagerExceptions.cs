@@ -1,5 +1,6 @@
 using System;
 using Dalritor.Core.DataStruct.CustomModel;
+using Dalritor.Core.QueryBuilder.Data;
 
 namespace Dalritor.Core.DataStruct.ModelEntityManager
 {

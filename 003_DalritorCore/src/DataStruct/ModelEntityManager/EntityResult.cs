@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Dalritor.Core.QueryBuilder.Data;
 
 namespace Dalritor.Core.DataStruct.ModelEntityManager
 {

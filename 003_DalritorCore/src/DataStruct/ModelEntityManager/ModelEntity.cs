@@ -28,7 +28,7 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
     ///     Описывает сущность. 
     /// </summary>
     [UIObjectInfoProvider(typeof(ModelUIObjectInfoProvider))]
-    public class ModelEntity : DbRecord, ISavableObject, IEntityExpando, IRevertibleChangeTracking
+    public class ModelEntity : DbRecord, IEntity, ISavableObject, IEntityExpando, IRevertibleChangeTracking, IUniqueIdentifiableObject
     {
         /// <summary>
         /// This flag is set for the duration of CancelEdit, so a nested call on the same instance

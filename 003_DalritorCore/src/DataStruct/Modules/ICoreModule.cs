@@ -2,7 +2,6 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.ListViews;
-using Dalritor.Core.DataStruct.Storage;
 using Dalritor.Core.DataStruct.Viewers;
 using Dalritor.Core.Module;
 using Dalritor.Core.DataStruct.Editors;

@@ -315,9 +315,9 @@ namespace Dalritor.Core.DataStruct.Service
         public static string GetMessage(string entityType, ImportActivity activityType)
         {
             var message = "";
-            // Only Start has its own text; every other import activity passes an empty prefix to
+            // Only ImportStart has its own text; every other import activity passes an empty prefix to
             // the template.
-            if (activityType == ImportActivity.Start)
+            if (activityType == ImportActivity.ImportStart)
                 message = Resources.LogMessage_ImportStart;
             return string.Format(Resources.LogMessage_InType, message, entityType);
         }

@@ -1,6 +1,5 @@
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.StandardEntities;
-using Dalritor.Core.DataStruct.Storage;
 using Dalritor.Core.ModelServices;
 using Dalritor.Core.ModelServices.Interfaces;
 using Dalritor.ModelServices;

@@ -9,7 +9,6 @@ using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Modules;
 using Dalritor.Core.DataStruct.Services;
-using Dalritor.Core.DataStruct.Storage;
 using Dalritor.Core.DataStruct.StructureProvider;
 using Dalritor.Core.DataStruct.Viewers;
 using Dalritor.Core.LongOperation;

@@ -10,6 +10,7 @@ using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
 using Dalritor.Core.Security;
 using Dalritor.Core.Security.Data;
+using Dalritor.Core.Common;
 
 namespace Dalritor.Core.DataStruct.StandardEntities
 {
@@ -47,7 +48,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
         /// </summary>
         public static IEnumerable<InstructionEntity> GetInstuctions(IModel model, IAuthenticationManager manager, IEntityManager entityManager, IEnumerable<IUniqueIdentifier> groupSiDs)
         {
-            var sarray = groupSiDs.Union(new[] { SecurityDataManagerCore.AllUserRoleSid }).ToArray();
+            var sarray = groupSiDs.Union(new[] { SecurityConstants.AllUserRoleSid }).ToArray();
 
             // Builds a list from each instruction's Groups and keeps the instruction when an
             // element's UID is in sarray.

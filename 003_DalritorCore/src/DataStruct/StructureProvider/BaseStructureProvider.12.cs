@@ -7,13 +7,10 @@ using Antlr4.Runtime;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.QueryBuilder;
-using Dalritor.Core.QueryBuilder.Antlr4;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Interfaces;
 using Dalritor.Core.QueryBuilder.Schema;
-using static Dalritor.Core.Merrol.Commands.CommandHelperFunctions;
 using static Dalritor.Core.QueryBuilder.Data.SqlRelationOperators;
-using static Dalritor.Core.QueryBuilder.Interfaces.SqlKeywords;
 using static Dalritor.Core.QueryBuilder.Interfaces.SqlWriterHelper;
 using PropertyHelper = Dalritor.Core.DataStruct.Helpers.PropertyHelper;
 using SqlRelationOperators = Dalritor.Core.QueryBuilder.Data.SqlRelationOperators;
@@ -164,7 +161,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                             {
                                 var join = new SqlJoin()
                                 {
-                                    Table = new SqlAliasableObject(SurroundWithBracket(unionQuery), "t" + i),
+                                    Table = new SqlAliasableObject(unionQuery.SurroundWithBracket(), "t" + i),
                                     Predicate = new SqlCondition(new SqlAliasableObject("t" + i, "UID"), Equal,
                                         new SqlAliasableObject("t" + lastTableI, "UID"), false)
                                 };

@@ -324,11 +324,11 @@ namespace Dalritor.Core.DataStruct.StructureProvider
         {
             if (!uniqueIndexes.Any()) return;
             // All constraints belong to the same table, so the column list of the first one is
-            // used. Constraints that refer to a removed or ignored column are not created again,
-            // since they would fail.
+            // used. Constraints that refer to a removed column are not created again, since they
+            // would fail.
             var colums = uniqueIndexes.First().Table.Columns;
 
-            foreach (SqlUniqueConstraint uniqueConstraint in uniqueIndexes.Where(u => u.Columns.All(colName => colums.Any(c => c.Name == colName && c.IsIgnored == false))))
+            foreach (SqlUniqueConstraint uniqueConstraint in uniqueIndexes.Where(u => u.Columns.All(colName => colums.Any(c => c.Name == colName.Column.Name))))
             {
                 GetSqlAdapter().CreateUniqueConstraint(uniqueConstraint);
             }
@@ -349,8 +349,8 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             if (!defaultConstraints.Any()) return;
             var colums = defaultConstraints.First().Table.Columns;
             // In the same way, a default constraint is brought back only if its column still
-            // exists and is not ignored.
-            foreach (var defaultConstraint in defaultConstraints.Where(d => colums.Any(c => c.Name == d.Column && c.IsIgnored == false)))
+            // exists.
+            foreach (var defaultConstraint in defaultConstraints.Where(d => colums.Any(c => c.Name == d.Column.Name)))
             {
                 GetSqlAdapter().CreateDefaultConstraint(defaultConstraint);
             }

@@ -154,14 +154,14 @@ namespace Dalritor.Core.DataStruct.StructureProvider
 
             // Foreign keys that rely on the given unique constraints are kept, because those
             // constraints are not being dropped.
-            foreach (var foreignKey in GetSqlAdapter().ForeignKeys.Values.Where(v => v.Table.Name == type.Name && v.Table.Scheme == REGULAR_SCHEMA && !v.Uniques.Any(u => uniqueIndexes.Any(ind => ind.Name == u.Name))).ToList())
+            foreach (var foreignKey in GetSqlAdapter().ForeignKeys.Values.Where(v => v.ColumnFrom.Table.Name == type.Name && v.ColumnFrom.Table.Scheme == REGULAR_SCHEMA && !uniqueIndexes.Any(ind => ind.Table == v.ColumnTo.Table && ind.Columns.Any(c => c.Column == v.ColumnTo))).ToList())
                 GetSqlAdapter().RemoveForeignKey(foreignKey);
 
             // A clustered primary key is removed only when its name begins with "CIX"; any other
             // clustered PK stays in place.
-            if (GetSqlAdapter().PrimaryKeys.Any(pair => pair.Value.Table.Name == type.Name && pair.Value.Scheme == REGULAR_SCHEMA && (!pair.Value.IsClustered || pair.Value.Name.StartsWith("CIX"))))
+            if (GetSqlAdapter().PrimaryKeys.Any(pair => pair.Value.Table.Name == type.Name && pair.Value.Table.Scheme == REGULAR_SCHEMA && (pair.Value.IsNonClustered || pair.Value.Name.StartsWith("CIX"))))
             {
-                var primaryKey = GetSqlAdapter().PrimaryKeys.First(pair => pair.Value.Table.Name == type.Name && pair.Value.Scheme == REGULAR_SCHEMA && (!pair.Value.IsClustered || pair.Value.Name.StartsWith("CIX"))).Value;
+                var primaryKey = GetSqlAdapter().PrimaryKeys.First(pair => pair.Value.Table.Name == type.Name && pair.Value.Table.Scheme == REGULAR_SCHEMA && (pair.Value.IsNonClustered || pair.Value.Name.StartsWith("CIX"))).Value;
                 GetSqlAdapter().RemovePrimaryKey(primaryKey);
             }
 

@@ -341,7 +341,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                     var baseTable = GetSqlAdapter().Tables.Values.FirstOrDefault(t => t.Name == baseType.Name);
                     if (baseTable != null)
                     {
-                        foreach(var prop in baseType.GetProperties().Where(p => !p.ReadOnly))
+                        foreach(var prop in baseType.GetProperties().Where(p => !Meta.ReadOnlyMetaProperty.GetReadOnly(p)))
                         {
                             if (!prop.IsArrayTypeProperty() && baseTable.Columns.Any(c => c.Name.ToLower() == $"{prop.Name}{PERSISTENT_POSTFIX}".ToLower()))
                             {
@@ -391,7 +391,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                     if (!childType.GetBaseTypesAndSelf(true).Where(btps => btps != type).Any(ct => ct.HasPhysicalTable()))
                     {
 
-                        foreach (var prop in childType.GetProperties().Where(p => !p.ReadOnly))
+                        foreach (var prop in childType.GetProperties().Where(p => !Meta.ReadOnlyMetaProperty.GetReadOnly(p)))
                         {
                             if (!prop.IsArrayTypeProperty() && childTable.Columns.Any(c => c.Name.ToLower() == $"{prop.Name}{PERSISTENT_POSTFIX}".ToLower()))
                             {

@@ -6,7 +6,6 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Services;
-using Dalritor.Core.Diagnostics;
 using Dalritor.Core.Extensions;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Schema;

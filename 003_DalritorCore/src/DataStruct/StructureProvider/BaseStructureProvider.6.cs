@@ -49,7 +49,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider {
 			// type and all its descendants; when every type already has one and overwrite is off,
 			// nothing is rebuilt.
 			var alreadyProvided = StructService.GetModel().GetEntityType(tableName).GetChildTypesAndSelf()
-				.SelectMany(et => et.Functions).Where(pair => pair.Key.Contains(DALRITOR_PREFIX + "Get"));
+				.SelectMany(et => GetSqlAdapter().Functions.Where(pair => pair.Value.Name.StartsWith(DALRITOR_PREFIX + et.Name + "_"))).Where(pair => pair.Key.Contains(DALRITOR_PREFIX + "Get"));
 			if (!overwrite && alreadyProvided.Count() == StructService.GetModel().GetEntityType(tableName).GetChildTypesAndSelf().Count())
 				return true;
 
@@ -252,14 +252,14 @@ namespace Dalritor.Core.DataStruct.StructureProvider {
 							var boxingStatement = calculationFunction.Body;
 							if (boxingStatement is SqlCaseFunction)
 								(boxingStatement as SqlCaseFunction).FormatForCondition = false;
-							boxingStatement = this.ResolveOrderByProblems(boxingStatement);
+							boxingStatement = ResolveOrderByProblems(boxingStatement);
 							// Оборачивание результата в скобки для единого обращения
 							if (MetaPropertyHelper.IsArrayTypeProperty(currentProperty))
 								calculationFunction.Body = new SqlReturnStatement {
 									ReturnStatement = boxingStatement.SurroundWithBracket()
 								};
 							else
-								calculationFunction.Body = this.PrepareReturnStatement(boxingStatement);
+								calculationFunction.Body = PrepareReturnStatement(boxingStatement);
 							// Получение типа свойства
 							calculationFunction.Scheme = REGULAR_SCHEMA;
 							calculationFunction.ReturnType = GetSqlAdapter().GetTypeFromName(GetSqlFieldType(currentProperty), 0, 0, 0);
@@ -381,7 +381,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider {
 
 						if (additionalChild.Body is SqlCaseFunction)
 							(additionalChild.Body as SqlCaseFunction).FormatForCondition = false;
-						additionalChild.Body = this.ResolveOrderByProblems(additionalChild.Body);
+						additionalChild.Body = ResolveOrderByProblems(additionalChild.Body);
 						this.PrepareFunctionParameters(additionalChild, recalcType);
 					}
 

@@ -4,8 +4,6 @@ using System.Globalization;
 using System.Linq;
 using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.Common.Attributes;
-using Dalritor.Core.Common.Extensions;
-using Dalritor.Core.Common.Helpers;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;

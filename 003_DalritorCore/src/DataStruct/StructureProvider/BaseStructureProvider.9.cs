@@ -261,7 +261,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             }
 
             //находим функции которые используют это таблицу и удаляем
-            foreach (var func in GetSqlAdapter().Functions.Where(pair => pair.Value.Body.ToSqlStatementFormatter(true).Text.Contains(type.Name)).Select(f => f.Value))
+            foreach (var func in GetSqlAdapter().Functions.Where(pair => pair.Value.Body.Write(GetSqlAdapter()).Contains(type.Name)).Select(f => f.Value))
             {
                 GetSqlAdapter().RemoveFunction(func);
             }

@@ -182,7 +182,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
 			foreach (var entityType in model.GetEntityTypes().Where(et => !et.IsValueEntityType()))
 			{
 				ProvideViewForEntityType(entityType);
-				ProvideViewForEntityTypeFullCalculated(entityType, indexed: false);
+				ProvideViewForEntityTypeFullCalculated(entityType, useFunctions: false);
 				ProvideViewsForChildEntityTypes(entityType);
 			}
 

@@ -16,6 +16,17 @@ namespace Dalritor.Core.QueryBuilder.Data
         /// </summary>
         public ExtendableList<SqlStatement> Parameters { get; set; }
 
+        /// <summary>
+        /// Appends the parameters, creating the list when it is not set, and returns this call.
+        /// </summary>
+        public SqlFunctionCall AddParameters(params SqlStatement[] parameters)
+        {
+            if (Parameters == null)
+                Parameters = new ExtendableList<SqlStatement>();
+            Parameters.AddRange(parameters);
+            return this;
+        }
+
         public override string Write(ISqlWriter sqlWriter) => SurroundWithBrackets
             ? ("(" + sqlWriter.Write(this) + ")")
             : sqlWriter.Write(this);

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Data.Common;
 
 namespace Dalritor.Core.QueryBuilder.Data
@@ -32,6 +33,17 @@ namespace Dalritor.Core.QueryBuilder.Data
         public void Dispose()
         {
             Close();
+        }
+
+        /// <summary>
+        /// Reads every remaining row into a table and closes the result.
+        /// </summary>
+        public DataTable GetDataTable()
+        {
+            var table = new DataTable();
+            table.Load(Reader);
+            Close();
+            return table;
         }
     }
 }

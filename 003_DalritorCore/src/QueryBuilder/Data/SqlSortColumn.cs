@@ -18,6 +18,12 @@ namespace Dalritor.Core.QueryBuilder.Data
             Direction = direction;
         }
 
+        public SqlSortColumn(SqlAliasableObject column, SortOrder direction)
+        {
+            Column = column;
+            Direction = direction;
+        }
+
         public SqlAliasableObject Column { get; set; }
         public SortOrder Direction { get; set; }
     }

@@ -43,5 +43,23 @@ namespace Dalritor.Core.QueryBuilder.Interfaces
 			sql.SurroundWithBrackets = true;
 			return sql;
 		}
+
+		public static SqlAliasableObject ToSqlAliasableObject(this string identifier)
+		{
+			return new SqlAliasableObject(identifier);
+		}
+
+		/// <summary>
+		/// The statement under the given alias (none when null).
+		/// </summary>
+		public static SqlAliasableObject ToSqlAliasableObject(this SqlStatement sql, string alias = null)
+		{
+			return new SqlAliasableObject(sql, alias);
+		}
+
+		public static SqlConstant ToSqlConstant(this object value)
+		{
+			return new SqlConstant(value);
+		}
 	}
 }

@@ -1,3 +1,4 @@
+using Dalritor.Core.Common.Commands.Interfaces;
 using Dalritor.Core.Module;
 
 namespace Dalritor.Core.Security.Modules
@@ -32,6 +33,7 @@ namespace Dalritor.Core.Security.Modules
             base.Initialize();
             CustomSecurityObject.AddSecurityObject(ModuleInfo.Name, SecurityObject.ModulesSO.SOID, ModuleInfo.Title, SecurityRightTypes.Execute);
             CustomSecurityObject.AddSecurityObject(ComandsSoid, ModuleInfo.Name, "Команды: " + ModuleInfo.Title, SecurityRightTypes.Execute);
+            BaseSecurableCommandWithoutUI.RegisterSecurityObjects(GetType().Assembly, ComandsSoid);
         }
     }
 }

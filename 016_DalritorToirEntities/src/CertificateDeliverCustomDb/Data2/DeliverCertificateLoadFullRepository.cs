@@ -23,6 +23,7 @@ using Dalritor.Toir.Interfaces.Entity;
 using Dalritor.Toir.Interfaces.Helpers;// ValueHelper
 using Dalritor.Toir.Interfaces.Manager;
 using Dalritor.ModelServices;
+using EntityFilter = Dalritor.Core.DataStruct.EntityFilter;
 
 namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb.Data2
 {
@@ -736,7 +737,7 @@ DROP TABLE #hist;
         /// <summary> Пишет сообщение об исключенной сущности в журнал и в список предупреждений. </summary>
         private bool LogActionTo(string log)
         {
-            _logService.AddLogAction(LogAction.Info, log);
+            _logService.AddLogAction(LogAction.ToirCustomMethod, log);
             _warnings.Add(log);
             // Returns false so it can be used as the else branch of Where predicates, which drops
             // the entity.

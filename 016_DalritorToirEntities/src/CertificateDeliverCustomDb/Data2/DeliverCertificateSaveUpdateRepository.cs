@@ -6,7 +6,6 @@ using System.Security.Principal;
 
 using Dalritor.Core;
 using Dalritor.Core.Common;
-using Dalritor.Core.DataStruct.Model;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;

@@ -66,7 +66,7 @@ namespace Dalritor.Toir.Entities.Controllers.AutomaticNewPlanning
                 Top = 1,
                 OrderBy = new[]
                 {
-                    new OrderByProperty(dateProperty, SortDirection.Desc),
+                    new OrderByProperty(dateProperty, SortDirection.Descending),
                 }
             };
             retrieveOptions.AddPropertyToLoad(dateProperty);

@@ -4,7 +4,6 @@ using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
 using Dalritor.Core.DataStruct.ModelEntityManager;
-using Dalritor.Core.DataStruct.QueryProvider;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Security;
 using Dalritor.Toir.Entities.Dictionary;
@@ -15,6 +14,7 @@ using Dalritor.Toir.Interfaces.Helpers;
 using System.Collections.Generic;
 using System.Linq;
 using Dalritor.Toir.Algorithms.Value;
+using ModelEntityManager = Dalritor.Core.DataStruct.ModelEntityManager;
 
 namespace Dalritor.Toir.Entities.Controllers.BaseElementOfRealToirObjectStructureList
 {
@@ -49,7 +49,7 @@ namespace Dalritor.Toir.Entities.Controllers.BaseElementOfRealToirObjectStructur
             // grouping below depends on this, because it tests rows with "is Dvigatelj", "is
             // Glavnij_reduktor" and "is VSU".
             var options = new RetrieveOptions<BaseElementOfRealToirObjectStructure>(_dataStructService.GetModel()) { LoadAllChildTypes = true };
-            var aikiDataProp = new RetrieveProperty(nameof(BaseElementOfRealToirObjectStructure.Realjnij_AiKI), aikiToActualDataType, options);
+            var aikiDataProp = new RetrieveProperty(nameof(DannieAktualjnie.Realjnij_AiKI), aikiToActualDataType, options);
             // The returned options object is the key that finds this element's actual-data records
             // in aiki.Catalogs further down. Keep the reference; another options instance will not
             // find them.
@@ -72,15 +72,15 @@ namespace Dalritor.Toir.Entities.Controllers.BaseElementOfRealToirObjectStructur
 
             // These paths preload the standard name and the parent object's name.
             // FillAikiModelWithourActualData reads them from the loaded entities.
-            var stockNameNameProp = new CombinedEntityPropertyInfo(aikiType, $"{nameof(BaseElementOfRealToirObjectStructure.Tipovoj_objekt_remonta)}.{nameof(BaseStandardToirObjectStructure.Naimenovanie_tipovogo_elementa)}");
-            var stockNameNameStdProp = new CombinedEntityPropertyInfo(aikiType, $"{nameof(BaseElementOfRealToirObjectStructure.Tipovoj_objekt_remonta)}.{nameof(BaseStandardToirObjectStructure.Naimenovanie_tipovogo_elementa)}.{nameof(BaseNameToirObject.Name)}");
-            var stockNameOtchestvennoeProp = new CombinedEntityPropertyInfo(aikiType, $"{nameof(BaseElementOfRealToirObjectStructure.Tipovoj_objekt_remonta)}.{nameof(BaseStandardToirObjectStructure.Naimenovanie_tipovogo_elementa)}.{nameof(BaseNameToirObject.Otechestvennoe)}");
-            var stockNameNameRusProp = new CombinedEntityPropertyInfo(aikiType, $"{nameof(BaseElementOfRealToirObjectStructure.Tipovoj_objekt_remonta)}.{nameof(BaseStandardToirObjectStructure.Naimenovanie_tipovogo_elementa)}.{nameof(BaseNameToirObject.Naimenovanie_RUS)}");
-            var stockNameNameEngProp = new CombinedEntityPropertyInfo(aikiType, $"{nameof(BaseElementOfRealToirObjectStructure.Tipovoj_objekt_remonta)}.{nameof(BaseStandardToirObjectStructure.Naimenovanie_tipovogo_elementa)}.{nameof(BaseNameToirObject.Naimenovanie_ENG)}");
-            var stockNamecheNomereProp = new CombinedEntityPropertyInfo(aikiType, $"{nameof(BaseElementOfRealToirObjectStructure.Tipovoj_objekt_remonta)}.{nameof(BaseStandardToirObjectStructure.Naimenovanie_tipovogo_elementa)}.{nameof(BaseNameToirObject.Chertezhnij_nomer)}");
-            var parentObjectProp = new CombinedEntityPropertyInfo(aikiType, $"{nameof(BaseElementOfRealToirObjectStructure.Vhodit_v_sostav)}.{nameof(BaseRealToirObject.Tipovoj_objekt_remonta)}");
-            var parentObjectNameProp = new CombinedEntityPropertyInfo(aikiType, $"{nameof(BaseElementOfRealToirObjectStructure.Vhodit_v_sostav)}.{nameof(BaseRealToirObject.Tipovoj_objekt_remonta)}.{nameof(BaseStandardToirObjectStructure.Name)}");
-            var classCodeProp = new CombinedEntityPropertyInfo(aikiType, $"{nameof(BaseElementOfRealToirObjectStructure.Klass)}.{nameof(BaseClass.Kod_klassa)}");
+            var stockNameNameProp = new CombinedEntityPropertyInfo(aikiType, $"{BaseRealToirObject.PropertyName.StandardToirObject}.{BaseStandardToirObjectStructure.PropertyName.StockName}");
+            var stockNameNameStdProp = new CombinedEntityPropertyInfo(aikiType, $"{BaseRealToirObject.PropertyName.StandardToirObject}.{BaseStandardToirObjectStructure.PropertyName.StockName}.{nameof(BaseNameToirObject.Name)}");
+            var stockNameOtchestvennoeProp = new CombinedEntityPropertyInfo(aikiType, $"{BaseRealToirObject.PropertyName.StandardToirObject}.{BaseStandardToirObjectStructure.PropertyName.StockName}.{nameof(BaseNameToirObject.Otechestvennoe)}");
+            var stockNameNameRusProp = new CombinedEntityPropertyInfo(aikiType, $"{BaseRealToirObject.PropertyName.StandardToirObject}.{BaseStandardToirObjectStructure.PropertyName.StockName}.{nameof(BaseNameToirObject.Naimenovanie_RUS)}");
+            var stockNameNameEngProp = new CombinedEntityPropertyInfo(aikiType, $"{BaseRealToirObject.PropertyName.StandardToirObject}.{BaseStandardToirObjectStructure.PropertyName.StockName}.{nameof(BaseNameToirObject.Naimenovanie_ENG)}");
+            var stockNamecheNomereProp = new CombinedEntityPropertyInfo(aikiType, $"{BaseRealToirObject.PropertyName.StandardToirObject}.{BaseStandardToirObjectStructure.PropertyName.StockName}.{nameof(BaseNameToirObject.Chertezhnij_nomer)}");
+            var parentObjectProp = new CombinedEntityPropertyInfo(aikiType, $"{BaseRealToirObject.PropertyName.ParentObject}.{BaseRealToirObject.PropertyName.StandardToirObject}");
+            var parentObjectNameProp = new CombinedEntityPropertyInfo(aikiType, $"{BaseRealToirObject.PropertyName.ParentObject}.{BaseRealToirObject.PropertyName.StandardToirObject}.{nameof(BaseStandardToirObjectStructure.Name)}");
+            var classCodeProp = new CombinedEntityPropertyInfo(aikiType, $"{AnyToirObject.PropertyName.ObjectClass}.{ToirObjectClass.PropertyName.ClassCode}");
 
             options.Filter = aikiCollection.Settings.Filter;
 
@@ -88,11 +88,11 @@ namespace Dalritor.Toir.Entities.Controllers.BaseElementOfRealToirObjectStructur
             {
                 nameof(BaseElementOfRealToirObjectStructure.Kod_PDO_papka),
                 nameof(BaseElementOfRealToirObjectStructure.Kod_PDO_nomer_v_papke),
-                nameof(BaseElementOfRealToirObjectStructure.Tipovoj_objekt_remonta),
+                BaseRealToirObject.PropertyName.StandardToirObject,
                 nameof(BaseElementOfRealToirObjectStructure.Zavodskoj_nomer),
-                nameof(BaseElementOfRealToirObjectStructure.Vhodit_v_sostav),
-                nameof(BaseElementOfRealToirObjectStructure.Klass),
-                nameof(BaseElementOfRealToirObjectStructure.Osobennostj_ustanovki)
+                BaseRealToirObject.PropertyName.ParentObject,
+                AnyToirObject.PropertyName.ObjectClass,
+                BaseRealToirObject.PropertyName.Placement
             });
 
             options.AddProperties(new[]

@@ -54,7 +54,7 @@ namespace Dalritor.Toir.Entities.Controllers.CertificateListViewer
 		/// <param name="timePeriodTypes">Текущий отработанный период</param>
 		/// <returns>Список справок</returns>
 		public List<CertificateModel> GetCertificates(SpravkaTipovaya standartCertificate, Aircraft aircraft, List<PoleTipovojSpravki> standardFields = null,
-			TimePeriodTypeEnum timePeriodTypes = TimePeriodTypeEnum.None)
+			TimePeriodTypeEnum timePeriodTypes = TimePeriodTypeEnum.All)
 		{
 			DateTime? startDate;
 			DateTime? endDate;

@@ -29,17 +29,17 @@ namespace Dalritor.Toir.Entities.Controllers.EditCountersAndResources
 			if (!counters.Any())
 				return CountersInheritance.NoCounters;
 
-			var hasOwnCounters = counters.Any(c => c.Inheritance == CounterInheritance.Own);
-			var hasUsedCounters = counters.Any(c => c.Inheritance == CounterInheritance.Used);
+			var hasOwnCounters = counters.Any(c => c.Inheritance == CounterInheritance.Individual);
+			var hasUsedCounters = counters.Any(c => c.Inheritance == CounterInheritance.Inherited);
 
-			// Own together with Used gives Mixed; Own alone gives Own.
+			// Individual together with Inherited gives Mixed; Individual alone gives Individual.
 			if (hasOwnCounters)
 			{
-				return hasUsedCounters ? CountersInheritance.Mixed : CountersInheritance.Own;
+				return hasUsedCounters ? CountersInheritance.Mixed : CountersInheritance.Individual;
 			}
-			// Reached when counters exist but none is Own, so any counter that is not Own counts
+			// Reached when counters exist but none is Individual, so any counter that is not Individual counts
 			// as inherited here.
-			return CountersInheritance.Used;
+			return CountersInheritance.Inherited;
 		}
 
 		/// <summary>
@@ -54,9 +54,9 @@ namespace Dalritor.Toir.Entities.Controllers.EditCountersAndResources
 			var inheritance = GetCountersInheritance(standardToirObject);
 			switch (inheritance)
 			{
-				case CountersInheritance.Own:
+				case CountersInheritance.Individual:
 					return @"Индивидуальные";
-				case CountersInheritance.Used:
+				case CountersInheritance.Inherited:
 					return @"Наследуемые";
 				case CountersInheritance.Mixed:
 					return @"Смешанные";

@@ -101,7 +101,7 @@ namespace Dalritor.Toir.Entities.Controllers.EditDetailStructure
 
             // Read once here and passed down the recursion, so every node in one model is judged
             // against the same right.
-            var isAddingAikisWithFirstSecurityGroupAllowed = _securityService.IsSecurityAllowed(SecurityObjects.EditDetailStructureAddAikisWithFirstSecurityGroupSO, SecurityRightTypes.Insert);
+            var isAddingAikisWithFirstSecurityGroupAllowed = _securityService.IsSecurityAllowed(SecurityObjects.EditDetailStructureAddAikisWithFirstSecurityGroupSO, SecurityRightTypes.Execute);
 
             var allItems = new List<DetailToAddModel>();
             foreach (var node in allNodes.Where(c => !c.IsGsm))

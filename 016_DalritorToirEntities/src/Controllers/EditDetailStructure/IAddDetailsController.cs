@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Dalritor.Toir.Entities.Models.EditDetailStructure.AddDetails;
 using Dalritor.Toir.Entities.ToirObjectStructure;
-using Provider = Dalritor.Toir.Entities.Store.IDalritorDataProvider;
 
 namespace Dalritor.Toir.Entities.Controllers.EditDetailStructure
 {

@@ -4,7 +4,6 @@ using Dalritor.Toir.Entities.History;
 using Dalritor.Toir.Entities.Models.EditDetailStructure;
 using Dalritor.Toir.Entities.Planning;
 using Dalritor.Toir.Entities.ToirObjectStructure;
-using Provider = Dalritor.Toir.Entities.Store.IDalritorDataProvider;
 
 namespace Dalritor.Toir.Entities.Controllers.EditDetailStructure
 {

@@ -98,12 +98,12 @@ namespace Dalritor.Toir.Entities.Controllers.Financials
                         EntityTypeExtension.GetProperty(
                             _dataStructService.GetModel().GetEntityType("Otchetnij_period"),
                             "Data_nachala"),
-                        SortDirection.Down),
+                        SortDirection.Descending),
                     new OrderByProperty(
                         EntityTypeExtension.GetProperty(
                             _dataStructService.GetModel().GetEntityType("Otchetnij_period"),
                             "Tip"),
-                        SortDirection.Down)
+                        SortDirection.Descending)
                         }
             };
 
@@ -125,7 +125,7 @@ namespace Dalritor.Toir.Entities.Controllers.Financials
             };
 
             // Only the UID and type are loaded, which is all that deletion needs.
-            options.AddPropertyToLoad("UID", loadType: true);
+            options.AddPropertyToLoad("UID", loadDisplayName: true);
 
             return _entityManager.GetEntities(options);
         }
@@ -283,13 +283,13 @@ namespace Dalritor.Toir.Entities.Controllers.Financials
             {
                 new OrderByProperty(
                     new CombinedEntityPropertyInfo(ostatkiEntityType, "Otchetnij_period.Data_okonchaniya"),
-                    SortDirection.Down),
+                    SortDirection.Descending),
                 new OrderByProperty(
                     new CombinedEntityPropertyInfo(ostatkiEntityType, "Prioritet"),
-                    SortDirection.Up)
+                    SortDirection.Ascending)
             };
 
-            var izdelieOptions = finanseOpOptions.AddPropertyToLoad("_Izdelie", loadType: true);
+            var izdelieOptions = finanseOpOptions.AddPropertyToLoad("_Izdelie", loadDisplayName: true);
             izdelieOptions.LoadAllProperties = false;
             izdelieOptions.AddPropertyToLoad(
                 new CombinedEntityPropertyInfo(toirObjectEntityType, "Mesto_hraneniya"), true);
@@ -545,7 +545,7 @@ namespace Dalritor.Toir.Entities.Controllers.Financials
             try
             {
                 var chargeOffObjs = GetChargeOff97AccountEntities(period);
-                _entityManager.DeleteEntities(chargeOffObjs, syncDelete: true);
+                _entityManager.DeleteEntities(chargeOffObjs, runBeforeDelete: true);
             }
             catch (Exception ex)
             {

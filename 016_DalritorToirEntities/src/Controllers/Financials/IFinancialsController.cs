@@ -1,4 +1,3 @@
-using Dalritor.Toir.Entities.ApplicationState;
 using Dalritor.Toir.Entities.Financials;
 using System.Collections.Generic;
 

@@ -1,23 +1,12 @@
-using Dalritor.Core.Algorithms;
 using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.DataStruct.AdvancedFunctions;
-using Dalritor.Core.DataStruct.BaseListValidation;
-using Dalritor.Core.DataStruct.ClassModel;
 using Dalritor.Core.DataStruct.Commands;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.FieldExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.ParenExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.SetOperatorExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.SpecialExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Expressions.StringMembershipExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.SubqueryExpression;
-using Dalritor.Core.DataStruct.EntityFilter.SubqueryExpressions;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Security;
@@ -26,7 +15,6 @@ using Dalritor.Toir.Entities.Models.InteractivePlans;
 using Dalritor.Toir.Entities.Planning;
 using Dalritor.Toir.Entities.ToirObjectStructure;
 using Dalritor.Toir.Interfaces.Entity;
-using Dalritor.Toir.Interfaces.Plan;
 using Dalritor.Toir.Algorithms.Plan;
 using System;
 using System.Collections.Generic;
@@ -144,7 +132,7 @@ namespace Dalritor.Toir.Entities.Controllers.InteractivePlans
             foreach (var nabor in naborResult.Entities)
             {
                 var childs = nabor.Catalogs[options2].Select(er => er.Entity).Cast<Nabor_rabot>();
-                result.Add(new ProcessModel(nabor.Entity) { ChildProcesses = childs });
+                result.Add(new ProcessModel((Nabor_rabot)nabor.Entity) { ChildProcesses = childs });
             }
 
             // Only repair objects that are structure elements have an installation link, so other
@@ -227,7 +215,7 @@ namespace Dalritor.Toir.Entities.Controllers.InteractivePlans
                 LoadAllChildTypes = true,
                 OrderBy = new[]
                     {
-                        new OrderByProperty(gruppaProp, SortDirection.Asc)
+                        new OrderByProperty(gruppaProp, SortDirection.Ascending)
                     }
             };
 
@@ -263,7 +251,7 @@ namespace Dalritor.Toir.Entities.Controllers.InteractivePlans
                     AnchorCondition = Expression.In(Expression.EntityProperty("Vhodit_v_sostav"), roots),
                     RecursionExpression = Expression.Equal(
                         Expression.EntityProperty("Vhodit_v_sostav"),
-                        new ArrayContainerPropertyExpression("UID")
+                        new ArrayContainerPropertyExpression("UID", 1)
                         )
                 }
             };
@@ -274,7 +262,7 @@ namespace Dalritor.Toir.Entities.Controllers.InteractivePlans
             var descendants = _entityManager.GetEntities(options);
             var groupsArr = groups.ToArray();
 
-            return descendants.Where(d => groupsArr.Contains(d.StandardToirObject.StockName.Gruppa_polnaya));
+            return descendants.Where(d => groupsArr.Contains(((BaseStandardToirObjectStructure)d.StandardToirObject).StockName.Gruppa_polnaya));
         }
     }
 }

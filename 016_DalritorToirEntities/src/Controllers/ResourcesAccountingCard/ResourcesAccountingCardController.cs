@@ -39,11 +39,11 @@ namespace Dalritor.Toir.Entities.Controllers.ResourcesAccountingCard
         }
 
         public List<ResourcesAccountingCardRowModel> GetResourcesAccountingCardData(BaseRealToirObject realToirObject,
-                                    TimePeriodTypeEnum timePeriodTypes = TimePeriodTypeEnum.Empty)
+                                    TimePeriodTypeEnum timePeriodTypes = TimePeriodTypeEnum.All)
         {
             DateTime? startDate;
             DateTime? endDate;
-            // The period type is turned into start and end dates; with the Empty default both are
+            // The period type is turned into start and end dates; with the All default both are
             // expected to stay null, so all dates are returned.
             TimePeriodTypes.GetPeriodDates(timePeriodTypes, out startDate, out endDate);
 

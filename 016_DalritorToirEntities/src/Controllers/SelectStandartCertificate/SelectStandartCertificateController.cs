@@ -47,7 +47,7 @@ namespace Dalritor.Toir.Entities.Controllers.SelectStandartCertificate
                 {
                     new OrderByProperty(
                         new CombinedEntityPropertyInfo(entityType, "Data"),
-                        SortDirection.Desc)
+                        SortDirection.Descending)
                 }
             };
             foreach (var propertyAlias in propertiesToLoad)

@@ -37,7 +37,7 @@ namespace Dalritor.Toir.Entities.Controllers.StandardDetailDuplicates
             {
                 LoadAllChildTypes = true,
                 OrderBy =
-                    new List<OrderByProperty> {new OrderByProperty(stockName.GetProperty("Name"), SortDirection.Asc)}
+                    new List<OrderByProperty> {new OrderByProperty(stockName.GetProperty("Name"), SortDirection.Ascending)}
             };
 
             maxOptions.AddPropertyToLoad("Shifr");

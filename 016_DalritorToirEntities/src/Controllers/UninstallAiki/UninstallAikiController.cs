@@ -35,11 +35,11 @@ namespace Dalritor.Toir.Entities.Controllers.UninstallAiki
             LoadReferencePropertyDisplayNames = true
          };
 
-         options.AddPropertyToLoad("Name", loadReferenceClassProperties: true);
-         options.AddPropertyToLoad("Vishestoyaschij_element_orgstrukturi", loadReferenceClassProperties: true);
-         options.AddPropertyToLoad("Naznachenie", loadReferenceClassProperties: true);
-         options.AddPropertyToLoad("Kod", loadReferenceClassProperties: true);
-         options.AddPropertyToLoad("Nomer_sklada", loadReferenceClassProperties: true);
+         options.AddPropertyToLoad("Name", loadDisplayName: true);
+         options.AddPropertyToLoad("Vishestoyaschij_element_orgstrukturi", loadDisplayName: true);
+         options.AddPropertyToLoad("Naznachenie", loadDisplayName: true);
+         options.AddPropertyToLoad("Kod", loadDisplayName: true);
+         options.AddPropertyToLoad("Nomer_sklada", loadDisplayName: true);
 
          var warehouses = new List<Warehouse>(_entityManager.GetEntities<Warehouse>(options));
          EntitySortUtils.SortByProperty(warehouses, options.EntityType);
@@ -61,7 +61,7 @@ namespace Dalritor.Toir.Entities.Controllers.UninstallAiki
       /// </summary>
       public DateTime GetMinimumActionDateTime(BaseElementOfRealToirObjectStructure[] aikiToUninstall)
       {
-         IExpression whereClause = Expression.IsNotNull(Expression.EntityProperty("Data_peremescheniya")) &
+         Expression whereClause = Expression.IsNotNull(Expression.EntityProperty("Data_peremescheniya")) &
                                    Expression.In(Expression.EntityProperty("Objekt_peremescheniya"), aikiToUninstall.Cast<IEntity>());
 
          var options = new RetrieveOptions<MovementHistory>(_dataStructService.GetModel())
@@ -69,7 +69,7 @@ namespace Dalritor.Toir.Entities.Controllers.UninstallAiki
             Filter = whereClause
          };
 
-         options.AddPropertyToLoad("Data_peremescheniya", loadReferenceClassProperties: true);
+         options.AddPropertyToLoad("Data_peremescheniya", loadDisplayName: true);
          
          var movements = _entityManager.GetEntities<MovementHistory>(options).ToArray();
          if (movements.Any())

@@ -2,6 +2,7 @@ using System;
 using Dalritor.Core.DataStruct;
 using Dalritor.Toir.Entities.ToirObjectStructure;
 using System.Collections.Generic;
+using EntityFilter = Dalritor.Core.DataStruct.EntityFilter;
 
 namespace Dalritor.Toir.Entities.Logic.Specificator
 {

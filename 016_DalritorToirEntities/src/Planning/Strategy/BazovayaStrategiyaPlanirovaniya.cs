@@ -13,6 +13,8 @@ using System.Diagnostics;
 using Dalritor.Toir.Entities.ToirObjectStructure;
 using Dalritor.Toir.Entities.FlexibleResource;
 using Dalritor.Toir.Interfaces.Helpers;
+using EntityFilter = Dalritor.Core.DataStruct.EntityFilter;
+using Dalritor.Core.DataStruct.Helpers;
 
 namespace Dalritor.Toir.Entities.Planning.Strategy
 {
@@ -74,7 +76,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 		{
             get
             {
-                return RulePriorityAndCompatibility.DoesNotCareAboutOtherRules;
+                return RulePriorityAndCompatibility.None;
             }
 		}
 

@@ -199,7 +199,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 		{
 			get
 			{
-				return RulePriorityAndCompatibility.PriorityHigh;
+				return RulePriorityAndCompatibility.Maintenance;
 			}
 		}
 	}

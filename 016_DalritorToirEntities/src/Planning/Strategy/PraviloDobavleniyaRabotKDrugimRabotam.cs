@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using NLog;
-using Dalritor.Core.DataStruct;using Dalritor.Core.DataStruct.CustomModel;using Dalritor.Toir.Algorithms.Plan;using Dalritor.Toir.Entities.Generated;using Dalritor.Toir.Interfaces.Entity;
+using Dalritor.Core.DataStruct;using Dalritor.Core.DataStruct.CustomModel;using Dalritor.Toir.Algorithms.Plan;using Dalritor.Toir.Interfaces.Entity;
 
 namespace Dalritor.Toir.Entities.Planning.Strategy
 {
@@ -75,7 +75,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 			get
 			{
 				// Low priority, the same as the usage rule.
-				return RulePriorityAndCompatibility.PriorityLow;
+				return RulePriorityAndCompatibility.OneTime;
 			}
 		}
 	}

@@ -364,7 +364,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 		{
 			get
 			{
-				return RulePriorityAndCompatibility.PriorityLow;
+				return RulePriorityAndCompatibility.OneTime;
 			}
 		}
 	}

@@ -260,7 +260,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
         /// </summary>
         public override RulePriorityAndCompatibility Prioritet
         {
-            get { return RulePriorityAndCompatibility.PpR; }
+            get { return RulePriorityAndCompatibility.Maintenance; }
         }
     }
 }

@@ -276,7 +276,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
         /// </summary>
         public override RulePriorityAndCompatibility Prioritet
         {
-            get { return RulePriorityAndCompatibility.Resource; }
+            get { return RulePriorityAndCompatibility.Repair; }
         }
 
         /// <summary>
@@ -310,7 +310,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
             if (StandardProcess.Class == "Ремонт")
             {
                 manager.CloseAllProlongation(ResourceKind.BeforeFirstRepair, planProcess.Detail, planProcess.Date);
-                manager.CloseAllProlongation(ResourceKind.BetweenRepairs, planProcess.Detail, planProcess.Date);
+                manager.CloseAllProlongation(ResourceKind.BetweenRepair, planProcess.Detail, planProcess.Date);
             }
             else if (StandardProcess.Class == "Замена")
             {

@@ -5,7 +5,6 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Toir.Algorithms.Plan;
 using Dalritor.Toir.Interfaces.Entity;
 using NLog;
-using Dalritor.Toir.Interfaces.Entity.Details;
 
 namespace Dalritor.Toir.Entities.Planning.Strategy
 {
@@ -181,7 +180,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
         /// <summary>
         /// Совместимые и приоритетные правила.
         /// </summary>
-        public override RulePriorityAndCompatibility Prioritet => RulePriorityAndCompatibility.RT;
+        public override RulePriorityAndCompatibility Prioritet => RulePriorityAndCompatibility.Utilization;
 
 	    /// <summary>
 	    /// Имена свойств класса.
@@ -197,9 +196,9 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
         /// <param name="planProcess">Запланированный процесс.</param>
         public override void ModifyResources(IResourceManagerContext manager, ISingleProcessInformation planProcess)
         {
-            manager.CloseAllProlongation(ResourceKind.Pressed, planProcess.Detail, planProcess.Date);
-            manager.CloseAllProlongation(ResourceKind.Unpressed, planProcess.Detail, planProcess.Date);
-            manager.CloseAllProlongation(ResourceKind.Ownself, planProcess.Detail, planProcess.Date);
+            manager.CloseAllProlongation(ResourceKind.BeforeFirstRepair, planProcess.Detail, planProcess.Date);
+            manager.CloseAllProlongation(ResourceKind.BetweenRepair, planProcess.Detail, planProcess.Date);
+            manager.CloseAllProlongation(ResourceKind.Assigned, planProcess.Detail, planProcess.Date);
             // Zeroing the limit at the process date makes later calls from that date return null
             // through the first loop.
             manager.SetZeroAssignedResource(planProcess.Detail, planProcess.Date);

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NLog;
-using Dalritor.Core.ComponentModel;
-using Dalritor.Core.ComponentModel.Mappings;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.Mapping.ORMappings;
 using Dalritor.Toir.Algorithms.Plan;
 using Dalritor.Toir.Entities.FlexibleResource;
 using Dalritor.Toir.Interfaces.Entity;
@@ -88,14 +85,14 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 			{
 				// The historical kind plans only before the first process. Once one exists,
 				// nothing is planned.
-				case ResourceKind.Gistorisch:
+				case ResourceKind.BeforeFirstRepair:
 					if (!isPrevProcessExists)
 						currentResource = resourceContext.GetBeforeFirstRepairResource(previosProcessDate, counterClass, detail,
 							out resourceEndDate);
 					else
 						return null;
 					break;
-				case ResourceKind.Remont:
+				case ResourceKind.BetweenRepair:
 					// Once a process exists, the between-repairs resource is used. Otherwise the
 					// before-first-repair resource is used.
 					if (isPrevProcessExists || resourceContext.GetBeforeFirstRepairResource(previosProcessDate, counterClass, detail, out resourceEndDate) == null)
@@ -108,10 +105,10 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 					else
 						currentResource = resourceContext.GetBeforeFirstRepairResource(previosProcessDate, counterClass, detail, out resourceEndDate);
 					break;
-				case ResourceKind.Send:
+				case ResourceKind.Assigned:
 					currentResource = resourceContext.GetAssignedResource(previosProcessDate, counterClass, detail, out resourceEndDate);
 					break;
-				case ResourceKind.Garantiya:
+				case ResourceKind.Guarantee:
 					currentResource = resourceContext.GetGuaranteeResource(previosProcessDate, counterClass, detail, out resourceEndDate);
 					break;
 				default:
@@ -156,19 +153,19 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 				{
 					switch (vidResursa)
 					{
-						case ResourceKind.Gistorisch:
+						case ResourceKind.BeforeFirstRepair:
 							currentResource = resourceContext.GetBeforeFirstRepairResource(date, counterClass, detail, out resourceEndDate);
 							break;
-						case ResourceKind.Remont:
+						case ResourceKind.BetweenRepair:
 							if (isPrevProcessExists || resourceContext.GetBeforeFirstRepairResource(date, counterClass, detail, out resourceEndDate) == null)
 								currentResource = resourceContext.GetBetweenRepairsResource(date, counterClass, detail, out resourceEndDate);
 							else
 								currentResource = resourceContext.GetBetweenRepairsResource(date, counterClass, detail, out resourceEndDate);
 							break;
-						case ResourceKind.Send:
+						case ResourceKind.Assigned:
 							currentResource = resourceContext.GetAssignedResource(date, counterClass, detail, out resourceEndDate);
 							break;
-						case ResourceKind.Garantiya:
+						case ResourceKind.Guarantee:
 							currentResource = resourceContext.GetGuaranteeResource(date, counterClass, detail, out resourceEndDate);
 							break;
 						default:
@@ -180,9 +177,9 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 				if (assignedResource != null && assignedResource.IsZero())
 					return false;
 
-				// Send is skipped here because its own current resource is already the assigned
+				// Assigned is skipped here because its own current resource is already the assigned
 				// resource.
-				if (vidResursa != ResourceKind.Send && assignedResource != null && info.TotalSne.CompareTo(assignedResource) >= 0)
+				if (vidResursa != ResourceKind.Assigned && assignedResource != null && info.TotalSne.CompareTo(assignedResource) >= 0)
 					return false;
 
 				// Without a current resource, only the date, zero and assigned-resource limits can
@@ -192,13 +189,13 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 
 				switch (vidResursa)
 				{
-					case ResourceKind.Gistorisch:
+					case ResourceKind.BeforeFirstRepair:
 						return info.TotalPpr.CompareTo(currentResource) < 0;
-					case ResourceKind.Remont:
+					case ResourceKind.BetweenRepair:
 						return info.TotalPpr.CompareTo(currentResource) < 0;
-					case ResourceKind.Send:
+					case ResourceKind.Assigned:
 						return info.TotalSne.CompareTo(currentResource) < 0;
-					case ResourceKind.Garantiya:
+					case ResourceKind.Guarantee:
 						return info.TotalGuarantee.CompareTo(currentResource) < 0;
 					default:
 						throw new ArgumentOutOfRangeException();
@@ -212,16 +209,16 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 			bool ok;
 			switch (vidResursa)
 			{
-				case ResourceKind.Gistorisch:
+				case ResourceKind.BeforeFirstRepair:
 					ok = currentIteration.TotalPpr.CompareTo(currentResource) >= 0;
 					break;
-				case ResourceKind.Remont:
+				case ResourceKind.BetweenRepair:
 					ok = currentIteration.TotalPpr.CompareTo(currentResource) >= 0;
 					break;
-				case ResourceKind.Send:
+				case ResourceKind.Assigned:
 					ok = currentIteration.TotalSne.CompareTo(currentResource) >= 0;
 					break;
-				case ResourceKind.Garantiya:
+				case ResourceKind.Guarantee:
 					ok = currentIteration.TotalGuarantee.CompareTo(currentResource) >= 0;
 					break;
 				default:
@@ -233,7 +230,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 
 			// This uses a strict comparison, unlike the loop, so usage that exactly reaches the
 			// assigned resource still yields a process.
-			if (vidResursa != ResourceKind.Send && assignedResource != null && currentIteration.TotalSne.CompareTo(assignedResource) > 0)
+			if (vidResursa != ResourceKind.Assigned && assignedResource != null && currentIteration.TotalSne.CompareTo(assignedResource) > 0)
 				return null;
 
 			// When ok is false, the loop stopped at endDate or at the assigned limit before
@@ -257,9 +254,9 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 			//и не затрагивают друг друга. Резокльтирующий порядок для этих правил - один.  
 			const int sortResourceSend = 100000;
 
-			var firstPart = Resurs.ConvertStringToResourceKind(Vid_resursa) == ResourceKind.Send ? sortResourceSend : 1;
-			// Send rules sort after all other kinds, and a larger Do_resursa gives a smaller
-			// order. For example, Do_resursa 500 gives 100000 + 200 = 100200 for Send and 1 + 200
+			var firstPart = Resurs.ConvertStringToResourceKind(Vid_resursa) == ResourceKind.Assigned ? sortResourceSend : 1;
+			// Assigned rules sort after all other kinds, and a larger Do_resursa gives a smaller
+			// order. For example, Do_resursa 500 gives 100000 + 200 = 100200 for Assigned and 1 + 200
 			// = 201 otherwise. A Do_resursa of zero makes the decimal division throw.
 			return firstPart + Convert.ToInt32((decimal)sortResourceSend / Do_resursa);
 		}
@@ -275,11 +272,11 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 			var resourceType = Resurs.ConvertStringToResourceKind(Vid_resursa);
 			switch (resourceType)
 			{
-				case ResourceKind.Send:
-					// For Send, any existing process of this rule for the detail is a match.
+				case ResourceKind.Assigned:
+					// For Assigned, any existing process of this rule for the detail is a match.
 					return existRules.FirstOrDefault();
 
-				case ResourceKind.Gistorisch:
+				case ResourceKind.BeforeFirstRepair:
 					// The historical kind matches this rule's earliest process that lies before
 					// the detail's first PraviloPoMezhremontnomuResursu process, ordered by
 					// PlanDischargeSne.
@@ -292,7 +289,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 					return existRules.Where(it => it.PlanDischargeSne.CompareTo(firstRepair.PlanDischargeSne) < 0)
 									 .OrderBy(it => it.PlanDischargeSne).FirstOrDefault();
 
-				case ResourceKind.Remont:
+				case ResourceKind.BetweenRepair:
 					// The latest repair before the given process marks the interval to search.
 					// This rule's earliest process after that repair is the match.
 					var prevRepair = existingProcesses.Where(it => it.MainInformation.Rule is PraviloPoMezhremontnomuResursu && it.Detail == process.Detail
@@ -320,7 +317,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 			}
 		}
 
-		public override RulePriorityAndCompatibility Prioritet => RulePriorityAndCompatibility.Standard;
+		public override RulePriorityAndCompatibility Prioritet => RulePriorityAndCompatibility.Prolongation;
 
 		public override void ModifyResources(IResourceManagerContext manager, ISingleProcessInformation planProcess)
 		{

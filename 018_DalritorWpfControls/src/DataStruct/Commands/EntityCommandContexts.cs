@@ -7,6 +7,7 @@ using Dalritor.Core.Common.Commands.Interfaces;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 
 namespace Dalritor.Wpf.Controls.DataStruct.Commands
 {

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.DataStruct.RetrieveOptions;
+using static Dalritor.Core.DataStruct.RetrieveOptions;
 using Dalritor.Wpf.Controls.Controls;
 
 namespace Dalritor.Wpf.Controls.Dialogs.Model

@@ -7,7 +7,7 @@ using Dalritor.Core.Common.Collections;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Helpers;
-using Dalritor.Core.DataStruct.RetrieveOptions;
+using static Dalritor.Core.DataStruct.RetrieveOptions;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.EditorForm.DesignViewModels.EditorsViewModels;
 

@@ -5,7 +5,6 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Helpers;
-using Dalritor.Core.Log;
 using Dalritor.Wpf.Controls.Controls;
 using Application = System.Windows.Application;
 using MessageBox = System.Windows.MessageBox;

@@ -5,7 +5,6 @@ using DevExpress.Xpf.Editors.Validation.Native;
 using Dalritor.DataStruct.Durations;
 using NLog;
 using Dalritor.Core.Logging;
-using Dalritor.Core.Logging.CrashHandler;
 using System;
 
 namespace Dalritor.Wpf.Controls.EditorForm.Controls

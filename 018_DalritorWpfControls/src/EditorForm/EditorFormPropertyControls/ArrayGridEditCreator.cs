@@ -14,6 +14,9 @@ using Dalritor.Wpf.Controls.Grid;
 
 namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
 {
+    // Core.X in this file means the core's namespaces, not Dalritor.Wpf.Controls.Core.
+    using Core = Dalritor.Core;
+
     /// <summary>
     /// Редактор массива сущностей в виде таблицы.
     /// </summary>

@@ -20,6 +20,9 @@ using Dalritor.Wpf.Controls.Grid;
 
 namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
 {
+    // Core.X in this file means the core's namespaces, not Dalritor.Wpf.Controls.Core.
+    using Core = Dalritor.Core;
+
     /// <summary>
     /// Редактор ссылки на сущность, представляющей собой список из нескольких строк.
     /// </summary>

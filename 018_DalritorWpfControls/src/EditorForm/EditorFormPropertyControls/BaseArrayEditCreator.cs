@@ -8,6 +8,7 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
 using System;
+using System.Windows;
 using Dalritor.Wpf.Controls.Controls;
 
 namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
@@ -41,6 +42,18 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
         #endregion
 
         #region Instance Methods
+
+        public override void SetValue(FrameworkElement editor, object value)
+        {
+            var edit = editor as BaseEdit;
+            edit.EditValue = value;
+        }
+
+        public override object GetValue(FrameworkElement editor)
+        {
+            var edit = editor as BaseEdit;
+            return edit.EditValue;
+        }
 
         public override EditorLayoutViewModel GetEditorLayoutViewModel(LayoutControlReadElementFromXMLEventArgs e, BaseLayoutViewModel parentViewModel, IRuntimePropertyInfo entityPropertyInfo, string prefix)
         {

@@ -46,6 +46,18 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
             _longOperationExecutor = longOperationExecutor;
         }
 
+        public override void SetValue(FrameworkElement editor, object value)
+        {
+            var edit = editor as BaseEdit;
+            edit.EditValue = value;
+        }
+
+        public override object GetValue(FrameworkElement editor)
+        {
+            var edit = editor as BaseEdit;
+            return edit.EditValue;
+        }
+
         public override FrameworkElement CreateControl(EditorLayoutViewModel viewModel)
         {
             ButtonEdit editor = new ButtonEdit()

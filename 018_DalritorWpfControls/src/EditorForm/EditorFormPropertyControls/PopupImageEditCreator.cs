@@ -5,7 +5,6 @@ using System.Windows.Media;
 using DevExpress.Xpf.Editors;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.Logging.CrashHandler;
 using Dalritor.Wpf.Controls.Converters;
 using Dalritor.Wpf.Controls.EditorForm.ViewModels;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.DataStruct.EntityCore;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.Extensions;
 using Dalritor.Wpf.Controls.Core;

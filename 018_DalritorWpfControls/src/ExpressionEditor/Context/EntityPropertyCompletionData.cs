@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.Editors.InfoData;
 using Dalritor.Core.Extensions;
 
 namespace Dalritor.Wpf.Controls.ExpressionEditor.Context

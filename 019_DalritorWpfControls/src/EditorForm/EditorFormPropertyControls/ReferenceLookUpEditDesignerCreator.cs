@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Data;
 using DevExpress.Xpf.Editors;
 using Dalritor.Wpf.Controls.EditorForm.Controls;
+using Dalritor.Wpf.Controls.Administration.EditorForm.ValueToStringConverters;
 using Dalritor.Wpf.Controls.EditorForm.DesignViewModels;
 
 namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls

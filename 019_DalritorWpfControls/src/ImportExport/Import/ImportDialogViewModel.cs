@@ -13,7 +13,6 @@ using Dalritor.Core.DataStruct.StandardEntities.Setup.Import;
 using Dalritor.Core.DataStruct.Validation;
 using Dalritor.Core.Logic.Interfaces.Actions.Individual;
 using Dalritor.Util.Common;
-using DevExpress.Entity;
 using Microsoft.Win32;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Controls.Dictionaries;

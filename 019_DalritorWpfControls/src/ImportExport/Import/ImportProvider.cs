@@ -200,7 +200,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
                 return null;
             }
 
-            ((ILogService)_modelLogService).AddLogAction(LogAction.Import,
+            ((ILogService)_modelLogService).AddLogAction(LogAction.ImportData,
                 LogMessage.GetMessage(entityType.GetCaption(), ImportActivity.Import));
 
             ImportData(viewModel1.ImportOptions);

@@ -31,7 +31,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
         /// </summary>
         private void GridControl_OnCustomColumnSort(object sender, CustomColumnSortEventArgs e)
         {
-            if (e.Column.FieldName != nameof(ListViewSettingsListFormRowVm.EntityTypeCaption))
+            if (e.Column.FieldName != nameof(ListViewSettingsVm.EntityTypeCaption))
             {
                 return;
             }

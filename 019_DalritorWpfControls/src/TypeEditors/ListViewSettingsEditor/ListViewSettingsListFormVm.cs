@@ -279,7 +279,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
 			// materialised once, so each call keeps the same view model instances and their
 			// unsaved edits. Without ToList, each enumeration would build fresh view models and
 			// lose edits whenever ShowAll changes.
-			AllItems = _allSettings.Select(it => new ListViewSettingsVm(it, _listViewSettingsService, it.EntityType == _entityType, _entityType));
+			AllItems = _allSettings.Select(it => new ListViewSettingsVm(it, _listViewSettingsService, it.EntityType == _entityType, _entityType)).ToList();
 			SoftRefresh();
 		}
 

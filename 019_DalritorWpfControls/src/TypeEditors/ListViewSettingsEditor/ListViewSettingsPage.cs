@@ -47,6 +47,25 @@ namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
 		
 		#endregion
 
+		public ListViewSettingsPage(IListViewSettingsService listViewSettingsService, IUIApplicationService uiService, IEntityManager entityManager,
+			IDataStructService dataStructService, IExpressionEditorFactory expressionEditorFactory, IExpressionEvaluator expressionEvaluator,
+			IExpressionParsing expressionParsing, IExpressionConverter expressionConverter, ILongOperationExecutor longOperationExecutor,
+			IConfigurationService configurationService, IDalritorDependencyService dalritorDependencyService, IExpressionValidator expressionValidator)
+		{
+			_listViewSettingsService = listViewSettingsService;
+			_uiService = uiService;
+			_entityManager = entityManager;
+			_dataStructService = dataStructService;
+			_expressionEditorFactory = expressionEditorFactory;
+			_expressionEvaluator = expressionEvaluator;
+			_expressionParsing = expressionParsing;
+			_expressionConverter = expressionConverter;
+			_longOperationExecutor = longOperationExecutor;
+			_configurationService = configurationService;
+			_dalritorDependencyService = dalritorDependencyService;
+			_expressionValidator = expressionValidator;
+		}
+
 		#region IEntityTypeEditorPage
 
 		public int Order { get; }

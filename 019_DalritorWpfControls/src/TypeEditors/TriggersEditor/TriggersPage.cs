@@ -36,6 +36,24 @@ namespace Dalritor.Wpf.Controls.TypeEditors.TriggersEditor
         public string DisplayName { get; set; }
         public ImageSource Image { get; set; }
 
+        public TriggersPage(ISysUserRepository sysUserRepository, IExpressionEditorFactory expressionEditorFactory, ITriggersService triggersService,
+            IDataStructService dataStructService, Dalritor.Core.DataStruct.EntityFilter.IExpressionConverter expressionConverter,
+            ITriggerActionFactory triggerActionFactory, ITriggerFactory triggerFactory, ITriggerActionsViewModelFactory triggerActionsViewModelFactory,
+            IUIApplicationService uiApplicationService, ITriggersViewModelFactory triggersViewModelFactory, IExpressionValidator expressionValidator)
+        {
+            _sysUserRepository = sysUserRepository;
+            _expressionEditorFactory = expressionEditorFactory;
+            _triggersService = triggersService;
+            _dataStructService = dataStructService;
+            _expressionConverter = expressionConverter;
+            _triggerActionFactory = triggerActionFactory;
+            _triggerFactory = triggerFactory;
+            _triggerActionsViewModelFactory = triggerActionsViewModelFactory;
+            _uiApplicationService = uiApplicationService;
+            _triggersViewModelFactory = triggersViewModelFactory;
+            _expressionValidator = expressionValidator;
+        }
+
         /// <summary>
         /// Builds a new view model and editor on each call, so edits live only in the returned pair
         /// until that view model commits them.

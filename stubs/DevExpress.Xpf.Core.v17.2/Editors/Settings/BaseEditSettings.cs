@@ -22,7 +22,7 @@ namespace DevExpress.Xpf.Editors.Settings
             DependencyProperty.Register(nameof(DisplayFormat), typeof(string), typeof(BaseEditSettings));
 
         public static readonly DependencyProperty HorizontalContentAlignmentProperty =
-            DependencyProperty.Register(nameof(HorizontalContentAlignment), typeof(HorizontalAlignment), typeof(BaseEditSettings), new PropertyMetadata(HorizontalAlignment.Left));
+            DependencyProperty.Register(nameof(HorizontalContentAlignment), typeof(EditSettingsHorizontalAlignment), typeof(BaseEditSettings), new PropertyMetadata(EditSettingsHorizontalAlignment.Default));
 
         public static readonly DependencyProperty VerticalContentAlignmentProperty =
             DependencyProperty.Register(nameof(VerticalContentAlignment), typeof(VerticalAlignment), typeof(BaseEditSettings), new PropertyMetadata(VerticalAlignment.Center));
@@ -45,9 +45,9 @@ namespace DevExpress.Xpf.Editors.Settings
             set { SetValue(DisplayFormatProperty, value); }
         }
 
-        public HorizontalAlignment HorizontalContentAlignment
+        public EditSettingsHorizontalAlignment HorizontalContentAlignment
         {
-            get { return (HorizontalAlignment)GetValue(HorizontalContentAlignmentProperty); }
+            get { return (EditSettingsHorizontalAlignment)GetValue(HorizontalContentAlignmentProperty); }
             set { SetValue(HorizontalContentAlignmentProperty, value); }
         }
 
@@ -133,7 +133,13 @@ namespace DevExpress.Xpf.Editors.Settings
 
             SetValueFromSettings(DisplayTextConverterProperty, () => baseEdit.DisplayTextConverter = DisplayTextConverter);
             SetValueFromSettings(DisplayFormatProperty, () => baseEdit.DisplayFormatString = DisplayFormat);
-            SetValueFromSettings(HorizontalContentAlignmentProperty, () => baseEdit.HorizontalContentAlignment = HorizontalContentAlignment);
+            SetValueFromSettings(HorizontalContentAlignmentProperty, () =>
+            {
+                if (HorizontalContentAlignment != EditSettingsHorizontalAlignment.Default)
+                {
+                    baseEdit.HorizontalContentAlignment = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), HorizontalContentAlignment.ToString());
+                }
+            });
             SetValueFromSettings(VerticalContentAlignmentProperty, () => baseEdit.VerticalContentAlignment = VerticalContentAlignment);
             SetValueFromSettings(MaxWidthProperty, () => baseEdit.MaxWidth = MaxWidth);
         }

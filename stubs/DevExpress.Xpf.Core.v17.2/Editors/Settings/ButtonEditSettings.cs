@@ -100,7 +100,6 @@ namespace DevExpress.Xpf.Editors.Settings
                     Content = info.Content,
                     Command = info.Command,
                     CommandParameter = info.CommandParameter,
-                    IsDefaultButton = info.IsDefaultButton,
                     IsLeft = info.IsLeft,
                     Visibility = info.Visibility
                 };

@@ -23,6 +23,14 @@ namespace DevExpress.Xpf.Editors.Settings
         public static readonly DependencyProperty StyleSettingsProperty =
             DependencyProperty.Register(nameof(StyleSettings), typeof(BaseEditStyleSettings), typeof(LookUpEditSettingsBase));
 
+        protected LookUpEditSettingsBase()
+        {
+            Items = new DevExpress.Xpf.Core.ObservableCollectionCore<object>();
+        }
+
+        /// <summary>The items to pick from when no ItemsSource is set.</summary>
+        public DevExpress.Xpf.Core.ObservableCollectionCore<object> Items { get; }
+
         public object ItemsSource
         {
             get { return GetValue(ItemsSourceProperty); }
@@ -64,6 +72,11 @@ namespace DevExpress.Xpf.Editors.Settings
             }
 
             SetValueFromSettings(ItemsSourceProperty, () => lookUp.ItemsSource = ItemsSource);
+
+            foreach (var item in Items)
+            {
+                lookUp.Items.Add(item);
+            }
             SetValueFromSettings(DisplayMemberProperty, () => lookUp.DisplayMember = DisplayMember);
             SetValueFromSettings(ValueMemberProperty, () => lookUp.ValueMember = ValueMember);
             SetValueFromSettings(AllowRejectUnknownValuesProperty, () => lookUp.AllowRejectUnknownValues = AllowRejectUnknownValues);

@@ -13,10 +13,30 @@ namespace DevExpress.Xpf.Grid.LookUp
         public static readonly DependencyProperty AutoPopulateColumnsProperty =
             DependencyProperty.Register(nameof(AutoPopulateColumns), typeof(bool), typeof(LookUpEdit), new PropertyMetadata(true));
 
+        private GridControl _gridControl;
+
         public bool AutoPopulateColumns
         {
             get { return (bool)GetValue(AutoPopulateColumnsProperty); }
             set { SetValue(AutoPopulateColumnsProperty, value); }
+        }
+
+        /// <summary>The grid of the popup: it shows the items of the editor (ItemsSource, else Items).</summary>
+        public GridControl GetGridControl()
+        {
+            if (_gridControl == null)
+            {
+                _gridControl = new GridControl { View = new TableView() };
+            }
+
+            var items = ItemsSource ?? Items;
+
+            if (!ReferenceEquals(_gridControl.ItemsSource, items))
+            {
+                _gridControl.ItemsSource = items;
+            }
+
+            return _gridControl;
         }
     }
 }

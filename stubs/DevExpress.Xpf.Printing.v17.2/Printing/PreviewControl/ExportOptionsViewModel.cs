@@ -15,7 +15,6 @@ namespace DevExpress.Xpf.Printing.PreviewControl
         {
             PrintingSystem = printingSystem;
             ExportFormat = format;
-            HiddenFormats = hiddenFormats == null ? new List<ExportFormat>() : hiddenFormats.ToList();
             var options = printingSystem.ExportOptions.PrintPreview;
             FileName = Path.Combine(options.DefaultDirectory ?? string.Empty, (options.DefaultFileName ?? "Document") + "." + format.ToString().ToLowerInvariant());
         }
@@ -23,8 +22,6 @@ namespace DevExpress.Xpf.Printing.PreviewControl
         public PrintingSystemBase PrintingSystem { get; }
 
         public ExportFormat ExportFormat { get; set; }
-
-        public IList<ExportFormat> HiddenFormats { get; }
 
         public string FileName { get; set; }
 

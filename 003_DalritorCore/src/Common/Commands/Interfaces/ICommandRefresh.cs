@@ -22,6 +22,16 @@ namespace Dalritor.Core.Common.Commands.Interfaces
         /// Refresh control state.
         /// </summary>
         Control = 2,
+
+        /// <summary>
+        /// Refresh when the command has run.
+        /// </summary>
+        WhenReady = 4,
+
+        /// <summary>
+        /// Refresh when the command has changed a database record.
+        /// </summary>
+        WhenEditDbRecord = 8,
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace Dalritor.DataStruct.Meta
         {
             // Testing for none is rejected because an empty mask would make the check below true
             // for every input.
-            if (flagsToTest == ProhibitFlags.none)
+            if (flagsToTest == ProhibitFlags.None)
             {
                 throw new ArgumentOutOfRangeException();
             }

@@ -84,7 +84,7 @@ namespace Dalritor.Core.DataStruct.Activities.Validation
 
         // Only a parse that succeeds produces conditionExpression. With DeepScan, evaluation still
         // proceeds after a failed parse.
-        object conditionValue = _expressionEvaluator.Evaluate(conditionExpression, entity, out string message, useCache: true);
+        object conditionValue = _expressionEvaluator.Evaluate(conditionExpression, entity, out string message);
         // A null result means the condition is not decided, so it is neither a pass nor a failure.
         if (conditionValue == null)
           continue;
@@ -112,7 +112,7 @@ namespace Dalritor.Core.DataStruct.Activities.Validation
           // A plain message is wrapped as $("...") so it is evaluated as a pattern. Messages
           // already written as Pattern(" or $(" are left unchanged.
           string pattern = item.Message.StartsWith("Pattern(\"") || item.Message.StartsWith("$(\"") ? item.Message : @"$(""" + item.Message + @""")";
-          string message1 = _expressionEvaluator.Evaluate(pattern, entity, out message, useCache: true)?.ToString();
+          string message1 = _expressionEvaluator.Evaluate(pattern, entity, out message)?.ToString();
           brokenRuleArgs.AddDescription(message1, entity, item.ResultType);
 
           result = false;

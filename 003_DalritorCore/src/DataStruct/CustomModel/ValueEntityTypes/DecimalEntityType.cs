@@ -4,7 +4,6 @@ using Dalritor.Core.DataStruct.CustomModel.ValueEntityTypes;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.ModelEntityManager;
 using Dalritor.Core.DataStruct.Meta;
-using Dalritor.Core.DataStruct.ModelManager;
 
 namespace Dalritor.Core.DataStruct.CustomModel.ValueEntityTypes
 {

@@ -1,7 +1,6 @@
 using System;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.ModelEntityManager;
-using Dalritor.Core.DataStruct.ModelManager;
 
 namespace Dalritor.Core.DataStruct.CustomModel.ValueEntityTypes
 {

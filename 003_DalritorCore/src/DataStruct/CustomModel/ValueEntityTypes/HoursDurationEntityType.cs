@@ -1,5 +1,4 @@
 using Dalritor.Core.DataStruct.EF;
-using Dalritor.Core.DataStruct.ModelManager;
 using Dalritor.DataStruct.Durations;
 
 namespace Dalritor.Core.DataStruct.CustomModel.ValueEntityTypes

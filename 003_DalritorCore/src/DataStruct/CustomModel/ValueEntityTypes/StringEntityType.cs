@@ -1,6 +1,5 @@
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.ModelEntityManager;
-using Dalritor.Core.DataStruct.ModelManager;
 
 namespace Dalritor.Core.DataStruct.CustomModel.ValueEntityTypes
 {

@@ -1,6 +1,5 @@
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.ModelEntityManager;
-using Dalritor.Core.DataStruct.ModelManager;
 using Dalritor.DataStruct.Durations;
 
 namespace Dalritor.Core.DataStruct.CustomModel.ValueEntityTypes

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
-using ElectronicsScheduling.Meta.Managers;
 using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;

@@ -6,7 +6,6 @@ using System.Text;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.Extensions;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.Extensions;

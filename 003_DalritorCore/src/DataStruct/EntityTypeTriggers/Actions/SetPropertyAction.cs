@@ -7,8 +7,6 @@ using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
-using Dalritor.Core.DataStruct.EntityFilter.Properties;
-using Dalritor.Core.DataStruct.EntityFilter.Sql;
 using Dalritor.Core.DataStruct.EntityFilter.Utilities;
 using Dalritor.Core.DataStruct.EntityTypeTriggers.ActionResult;
 using Dalritor.Core.DataStruct.Helpers;
@@ -21,6 +19,7 @@ using System;
 using Dalritor.Core.DataStruct.Activities.Validation;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Editors.Expressions;
+using Dalritor.Core.QueryBuilder;
 
 namespace Dalritor.Core.DataStruct.EntityTypeTriggers.Actions
 {

@@ -37,7 +37,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities.Repository
             // user in the group.
             return _entityManager.GetEntities(_dataStructService.GetModel().GetEntityType("SysUser"), 
                 Expression.Equal(Expression.EntityProperty("Group"), Expression.Constant(group)), 
-                take: 1).Any();
+                maxRecord: 1).Any();
         }
 
         public SysUser GetCurrentUser()

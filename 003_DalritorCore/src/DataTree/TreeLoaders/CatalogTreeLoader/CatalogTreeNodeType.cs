@@ -5,6 +5,7 @@ namespace Dalritor.Core.DataTree.TreeLoaders.CatalogTreeLoader {
     public enum CatalogTreeNodeType {
         Entity,
         Catalog,
-        FictiveSubCatalog
+        FictiveSubCatalog,
+        Root
     }
 }

@@ -3,7 +3,6 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.ListViews;
-using Dalritor.Core.DataStruct.Storage;
 using Dalritor.Core.DataStruct.StandardEntities.UserProfiles;
 using Dalritor.Core.Common;
 

@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using Dalritor.Core.Common;
+using Dalritor.Core.Common.Interfaces;
+using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.ModelEntityManager;
 using Dalritor.DataStruct.Meta;
 
-namespace Dalritor.Core.DataStruct.CustomModel
+namespace Dalritor.Core.DataStruct
 {
     /// <summary>
     /// Бизнес-тип модели: сущности этого типа хранятся самостоятельно и на них ссылаются по UID.

@@ -1,0 +1,10 @@
+namespace Dalritor.ExpressReport
+{
+    /// <summary>
+    /// Source of report template contexts; the caller disposes each one.
+    /// </summary>
+    public interface IReportsContextFactory
+    {
+        IReportsContext CreateContext();
+    }
+}

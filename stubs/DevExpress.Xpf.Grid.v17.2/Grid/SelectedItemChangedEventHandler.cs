@@ -1,9 +1,0 @@
-// Stand-in for DevExpress 17.2 WPF (DevExpress.Xpf.Grid.v17.2): DevExpress.Xpf.Grid.SelectedItemChangedEventHandler. It draws nothing of its own;
-// only the members that the parts call are here.
-
-using System.Windows;
-
-namespace DevExpress.Xpf.Grid
-{
-    public delegate void SelectedItemChangedEventHandler(object sender, SelectedItemChangedEventArgs e);
-}

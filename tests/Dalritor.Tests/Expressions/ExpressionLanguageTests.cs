@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using Dalritor.Core.DataStruct;
+using Dalritor.Core.DataStruct.Activities.Validation;
+using Dalritor.Core.DataStruct.CustomModel;
+using Dalritor.Core.DataStruct.Editors.Expressions;
+using Dalritor.Core.DataStruct.EntityFilter;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.MathExpressions;
+using Dalritor.Core.DataStruct.Services;
+using Dalritor.Core.Expressions;
+using Dalritor.Core.Logging;
+using Xunit;
+
+namespace Dalritor.Tests.Expressions
+{
+    /// <summary>
+    /// The expression language as the program uses it: ExpressionParsing (the lexer and parser built
+    /// from the grammar, then DalritorExpressionVisitor), ExpressionValidator and ExpressionEvaluator,
+    /// over a small model built in memory.
+    /// </summary>
+    public class ExpressionLanguageTests
+    {
+        private readonly Model _model;
+        private readonly EntityType _equipment;
+        private readonly ExpressionParsing _parsing;
+        private readonly ExpressionValidator _validator;
+        private readonly ExpressionEvaluator _evaluator;
+
+        public ExpressionLanguageTests()
+        {
+            _model = new Model(null, null, null);
+            foreach (var type in new[] { typeof(short), typeof(int), typeof(long), typeof(float), typeof(double), typeof(decimal), typeof(string), typeof(bool), typeof(DateTime) })
+                _model.AddEntityType(new ValueEntityType(_model, type.Name, type));
+            var equipment = new ReferenceModelEntityType("Equipment");
+            _model.AddEntityType(equipment);
+            equipment.AddProperty("Price", _model.GetEntityType(typeof(decimal).Name), _model.GetMaxMemberIdAndIncrement());
+            equipment.AddProperty("Owner", equipment, _model.GetMaxMemberIdAndIncrement());
+            _equipment = equipment;
+
+            var dataStructService = new ModelOnlyDataStructService(_model);
+            _parsing = new ExpressionParsing(new TypedLogger<ExpressionParsing>(), new DalritorLexerFactory(), new DalritorExpressionParser());
+            _validator = new ExpressionValidator(null, null, dataStructService);
+            _evaluator = new ExpressionEvaluator(dataStructService, null, null, _parsing, null, _validator, null);
+        }
+
+        private Expression ParseAndValidate(string text, ExpressionType resultType)
+        {
+            var errors = new List<ExpressionError>();
+            var expression = _parsing.Parse(text, new EntityTypeContext(_equipment), resultType, errors, _validator);
+            Assert.Empty(errors);
+            return expression;
+        }
+
+        /// <summary>
+        /// Evaluates without an entity: an IEntity cannot be loaded under Mono (its IconImageSource is
+        /// a WPF type), so values of properties are not evaluated here.
+        /// </summary>
+        private object Evaluate(Expression expression)
+        {
+            var context = new ExpressionContext(_model, _evaluator, null);
+            var result = _evaluator.Evaluate(context, expression);
+            Assert.True(context.IsCorrect, context.ErrorMessage);
+            return result;
+        }
+
+        [Fact]
+        public void ArithmeticBindsMultiplicationFirstAndSubtractsFromTheLeft()
+        {
+            var expression = ParseAndValidate("10 - 3 - 2 * 2", ExpressionType.GetNumberType(_model));
+
+            Assert.IsType<SubOpExpression>(expression);
+            Assert.Equal(3, Evaluate(expression));
+        }
+
+        [Fact]
+        public void ComparisonsAndLogicalOperatorsGiveABoolean()
+        {
+            var expression = ParseAndValidate("1 + 2 * 3 = 7 and not (2 < 1) or 1 >= 5", ExpressionType.GetBooleanType(_model));
+
+            Assert.Equal(true, Evaluate(expression));
+        }
+
+        [Fact]
+        public void FunctionCallsTakeTheirArguments()
+        {
+            var expression = ParseAndValidate("Max(2, 7) + abs(-3) + StringLength(\"abc\")", ExpressionType.GetNumberType(_model));
+
+            Assert.Equal(13, Evaluate(expression));
+        }
+
+        [Fact]
+        public void PropertyPathIsCheckedAgainstTheType()
+        {
+            var expression = ParseAndValidate("[Price] * 2 + Owner.Price", ExpressionType.GetNumberType(_model));
+            var path = Assert.IsType<EntityPropertyExpression>(((MulOpExpression)((AddOpExpression)expression).Value1).Value1);
+            Assert.Equal("Price", path.FieldName);
+
+            var errors = new List<ExpressionError>();
+            _parsing.Parse("[Weight] > 1", new EntityTypeContext(_equipment), ExpressionType.GetBooleanType(_model), errors, _validator);
+            Assert.Equal(ExpressionErrorSource.Semantic, Assert.Single(errors).Source);
+        }
+
+        [Fact]
+        public void SyntaxErrorIsReportedWithItsPosition()
+        {
+            var errors = new List<ExpressionError>();
+            var expression = _parsing.Parse("(1 + 2", new EntityTypeContext(_equipment), ExpressionType.GetNumberType(_model), errors, _validator);
+
+            var error = Assert.Single(errors);
+            Assert.Equal(ExpressionErrorSource.Syntax, error.Source);
+            Assert.Equal(1, error.Position.Start.Line);
+            Assert.Equal(6, error.Position.Start.Char);
+            Assert.True(expression.IsEmpty());
+            // The silent parse gives the empty expression for the same text, and so does trailing text.
+            Assert.True(_parsing.Parse("(1 + 2").IsEmpty());
+            Assert.True(_parsing.Parse("1 2").IsEmpty());
+        }
+
+        [Fact]
+        public void SerializedTextParsesBackToTheSameValue()
+        {
+            var infoService = new ExpressionsInfoService(new ModelOnlyDataStructService(_model));
+            infoService.Initialize();
+            var expression = new SubOpExpression(new ConstantExpression(10),
+                new SubOpExpression(new ConstantExpression(3), new MathMaxFunction(new ConstantExpression(1), new ConstantExpression(2))));
+
+            // " 10 - ( 3 - Max( 1, 2) ) ": the right operand keeps its brackets, the function its keyword.
+            var text = expression.Accept(new ExpressionSerializerVisitor(infoService));
+
+            Assert.Equal(9, Evaluate(ParseAndValidate(text, ExpressionType.GetNumberType(_model))));
+        }
+
+        /// <summary>
+        /// Hands the in-memory model to the validator and the evaluator; nothing else is asked of it.
+        /// </summary>
+        private class ModelOnlyDataStructService : IDataStructService
+        {
+            private readonly IModel _model;
+
+            public ModelOnlyDataStructService(IModel model)
+            {
+                _model = model;
+            }
+
+            public IModel GetModel() => _model;
+
+            public bool IsModelActual(IModel model) => model == _model;
+
+            public bool CheckIfModelActualAndTryToSafeRefresh(IModel model = null) => true;
+
+            public bool SaveModel(IModel model, string userName, IEnumerable<string> tags, DateTime now, out string message) => throw new NotSupportedException();
+
+            public void Start()
+            {
+            }
+
+            public void ReloadModel()
+            {
+            }
+
+            public IModel InitializeModel(IModelStorage modelStorage, bool useLocalCache = true) => _model;
+
+            public bool CheckNeedPSInDB() => false;
+        }
+    }
+}
