@@ -66,7 +66,7 @@ namespace Dalritor.Toir.Entities
             }
             if (EditDetailStructureCountersAndResourcesSO == null)
             {
-                // This one is a View right, unlike the Execute rights above.
+                // This one is a Read right, unlike the Execute rights above.
                 EditDetailStructureCountersAndResourcesSO = CustomSecurityObject.AddSecurityObject(
                     "Toir.EditDetailStructure.CnR", editDetailStructureSoid, "Счётчики и ресурсы",
                     SecurityRightTypes.Read);

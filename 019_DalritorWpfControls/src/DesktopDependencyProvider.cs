@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Activities.Validation;
-using Dalritor.Core.DataStruct.Annotations;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.Services;

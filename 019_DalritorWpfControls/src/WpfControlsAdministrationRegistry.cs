@@ -35,7 +35,7 @@ namespace Dalritor.Wpf.Controls
 			IncludeRegistry<AdminConsoleModuleRegistry>();
 			IncludeRegistry<MessageWindowRegistry>();
 
-			For<IFormManager>().Use<FormManager>().Singleton();
+			For<IFormManager>().Use<Controls.Interfaces.FormManager>().Singleton();
 
 			// Registered under a name, so it can be requested by that name next to any other
 			// IExpressionEditorFactory registration.

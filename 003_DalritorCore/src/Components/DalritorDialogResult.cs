@@ -12,6 +12,14 @@ namespace Dalritor.Core.Components
         No,
         None,
         Retry,
-        Yes
+        Yes,
+        /// <summary>
+        /// The settings were asked for instead of an answer (the login form's settings button).
+        /// </summary>
+        Settings,
+        // The names below are the ones the clients use for the members above.
+        Ok = OK,
+        Unknown = None,
+        Continue = OK
     }
 }

@@ -10,7 +10,10 @@ namespace Dalritor.Core.DataStruct
     public enum SortDirection
     {
         Ascending,
-        Descending
+        Descending,
+        // The names below are the ones the clients use for the members above.
+        Asc = Ascending,
+        Desc = Descending
     }
 
     /// <summary>

@@ -38,6 +38,12 @@ namespace Dalritor.Core.Security
 		/// Права не установлены
 		/// </summary>
 		[LocalizedDescription("NoSet", true)]
-		NoSet
+		NoSet,
+		// The names below are the ones the clients use for the members above.
+		Personal = UserPersonal,
+		MemberOf = RolePersonal,
+		Inherited = UserInherited,
+		MemberOfInherited = RoleInherited,
+		NotRelated = NoSet
 	} // enum RightObtainedReason
 } // namespace Dalritor.Core.Security

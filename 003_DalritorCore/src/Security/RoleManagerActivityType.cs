@@ -30,5 +30,9 @@ namespace Dalritor.Core.Security
 		/// Выход роли из другой роли
 		/// </summary>
 		UpsetOfUser,
+		// The names below are the ones the clients use for the members above.
+		AddRole = Add,
+		EditRole = Edit,
+		DeleteRole = Delete
 	} // enum RoleManagerActivityType
 } // namespace Dalritor.Core.Security

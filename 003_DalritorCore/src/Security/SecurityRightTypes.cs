@@ -41,6 +41,28 @@ namespace Dalritor.Core.Security
 		/// <summary>
 		/// Чтение, запись и выполнение
 		/// </summary>
-		All = 7
+		All = 7,
+		// The names below are the ones the clients use for the members above.
+		Nothing = None,
+		No = None,
+		View = Read,
+		Select = Read,
+		Open = Read,
+		Edit = Write,
+		Modify = Write,
+		Update = Write,
+		Editing = Write,
+		Create = Write,
+		Delete = Write,
+		ObjectMetaEdit = Write,
+		SetCustom = Write,
+		ViewAdd = ReadWrite,
+		Exe = Execute,
+		Execution = Execute,
+		ExecuteSecurityRight = Execute,
+		Manage = All,
+		Control = All,
+		Admin = All,
+		Allow = All
 	} // enum SecurityRightTypes
 } // namespace Dalritor.Core.Security

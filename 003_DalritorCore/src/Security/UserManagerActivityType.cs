@@ -23,6 +23,10 @@ namespace Dalritor.Core.Security
 		/// <summary>
 		/// Изменение пароля
 		/// </summary>
-		ChangePassword
+		ChangePassword,
+		// The names below are the ones the clients use for the members above.
+		AddUser = Add,
+		EditUser = Edit,
+		DeleteUser = Delete
 	} // enum UserManagerActivityType
 } // namespace Dalritor.Core.Security

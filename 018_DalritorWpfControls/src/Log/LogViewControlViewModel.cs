@@ -90,7 +90,7 @@ namespace Dalritor.Wpf.Controls.Log
 			RefreshCommand = new ActionCommand(Refresh);
 			Users = new ObservableList<UserData>(sysUserRepository.GetUsers().Select(it => new UserData(it)));
 			OnPropertyChanged(nameof(Users));
-			Groups = new ObservableList<LogActionData>(Enum.GetValues(typeof(LogAction)).Cast<LogAction>().Select(it => new LogActionData(it)));
+			Groups = new ObservableList<LogActionData>(Enum.GetValues(typeof(LogAction)).Cast<LogAction>().Distinct().Select(it => new LogActionData(it)));
 			OnPropertyChanged(nameof(Groups));
 			// Must run after Users and Groups are filled, because Refresh preselects all of their
 			// items.

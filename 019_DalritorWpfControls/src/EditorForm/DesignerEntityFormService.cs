@@ -13,7 +13,6 @@ using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.Security;
-using Dalritor.Wpf.Controls.EditorForm.Builders;
 using Dalritor.Wpf.Controls.EditorForm.Design;
 using Dalritor.Wpf.Controls.EditorForm.DesignViewModels;
 using Dalritor.Wpf.Controls.EditorForm.DesignViewModels.EditorsViewModels;

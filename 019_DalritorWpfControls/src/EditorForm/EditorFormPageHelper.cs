@@ -9,7 +9,6 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Helpers;
-using Dalritor.Core.DataStruct.Properties;
 using Dalritor.Core.Expressions;
 using Dalritor.Wpf.Controls.EditorForm.DesignViewModels;
 using Dalritor.Wpf.Controls.EditorForm.DesignViewModels.EditorsViewModels;

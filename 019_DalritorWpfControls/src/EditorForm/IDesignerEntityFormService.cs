@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using Dalritor.Core.Common;
 using Dalritor.Core.Common.Interfaces;
-using Dalritor.Core.Common.Interfaces.Grid;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.DataStruct.StandardEntities.UserProfiles;
-using Dalritor.Core.DataStruct.Validation;
 using Dalritor.Core.Security;
-using Dalritor.Util.Common;
 using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
@@ -17,18 +14,12 @@ using DevExpress.Xpf.Editors.Helpers;
 using DevExpress.Xpf.Editors.Validation;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
-using Dalritor.Wpf.Controls.Attached;
-using Dalritor.Wpf.Controls.Behaviors;
-using Dalritor.Wpf.Controls.Contracts;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Core;
-using Dalritor.Wpf.Controls.DataStruct.Dialogs.UserProfiles;
 using Dalritor.Wpf.Controls.EditorForm.Design;
 using Dalritor.Wpf.Controls.EditorForm;
 using Dalritor.Wpf.Controls.Editors.PropertyHierarchyEditor;
 using Dalritor.Wpf.Controls.Grid;
-using Dalritor.Wpf.Controls.Interfaces;
-using Dalritor.Wpf.Controls.Models;
 
 namespace Dalritor.Wpf.Controls.EditorForm
 {

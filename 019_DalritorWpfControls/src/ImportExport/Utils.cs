@@ -4,6 +4,7 @@ using System.Linq;
 using Dalritor.Core.Components;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 using System.Windows;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Controls.Helpers;

@@ -12,7 +12,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Ribbon;
 using Dalritor.Core.Common;
 using Dalritor.Core.Extensions;
-using Dalritor.Core.Interfaces;
 using Dalritor.Wpf.Controls.Printing;
 using Dalritor.Wpf.Controls.Ribbon;
 

@@ -13,6 +13,7 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Converters;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.ListViews;

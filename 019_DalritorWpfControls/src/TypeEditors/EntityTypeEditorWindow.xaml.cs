@@ -11,7 +11,6 @@ using Dalritor.Core.Components;
 using Dalritor.Core.DataStruct;
 using Dalritor.Wpf.Controls.Validation;
 using Dalritor.Wpf.Controls.TagsSelector;
-using Dalritor.Wpf.Controls.Scripting;
 using ValidationResultViewModel = Dalritor.Wpf.Controls.Validation.ValidationResultViewModel;
 
 namespace Dalritor.Wpf.Controls.TypeEditors

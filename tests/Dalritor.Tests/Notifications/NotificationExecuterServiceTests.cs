@@ -68,6 +68,8 @@ namespace Dalritor.Tests.Notifications
         /// </summary>
         public string[] Send()
         {
+            var memory = new NLog.Targets.MemoryTarget { Layout = "${message} ${exception:format=tostring}" };
+            NLog.Config.SimpleConfigurator.ConfigureForTargetLogging(memory, NLog.LogLevel.Trace);
             var model = new Model(null, null, null);
             var types = new EntityTypeFactory(null, null);
             var ids = 0;
@@ -109,7 +111,6 @@ namespace Dalritor.Tests.Notifications
             var entityManager = new Mock<IEntityManager>();
             IEntity Create(EntityType type) => factory.GetCreator(type).CreateEntity(type, entityManager.Object);
             var aircraft = Create(aircraftType);
-            ((BaseEntity)aircraft).Name = "RA-89001";
             var user = (SysUser)Create(userType);
             user.UserName = "ivanov";
             user.Name = "Ivanov I. I.";
@@ -138,6 +139,7 @@ namespace Dalritor.Tests.Notifications
                 CreatedAt = DateTime.Now
             });
 
+            throw new Exception(string.Join("\n", memory.Logs) + "\nSUBJ " + saved?.Subject + " ADDR " + (saved?.Addressees == null) + " " + saved?.Addressees?.Count() + " " + (saved?.Addressees?.FirstOrDefault()?.SysUserId == null));
             return new[] { saved.Subject }.Concat(saved.Addressees.Select(info => info.SysUserId.UserName)).ToArray();
         }
     }

@@ -100,5 +100,16 @@ namespace Dalritor.ModelServices
 		/// </summary>
 		[LocalizedDescription("ConsoleScriptCommand", true)]
 		ConsoleScriptCommand = 0x0F,
+		// The names below are the ones the clients use for the members above.
+		Edit = EditModelView,
+		Update = EditRecord,
+		DataChangingTransactionCompleted = EditRecord,
+		Execute = EditRecord,
+		Document = EditDocuments,
+		DocumentViewinig = EditDocuments,
+		UserManager = UserManagement,
+		ManageSecurity = UserManagement,
+		WriteOperational = Authentication,
+		SpecialAction = EditReports
 	} // enum LogAction
 } // namespace Dalritor.ModelServices

@@ -32,6 +32,11 @@ namespace Dalritor.Core.DataStruct.Activities
         /// <summary>
         /// Печать документа
         /// </summary>
-        Print
+        Print,
+        // The names below are the ones the clients use for the members above.
+        OpenDocument = Open,
+        UpdateDocument = Edit,
+        DocumentRemoved = Delete,
+        DocumentDownload = Open
     }
 }

@@ -10,6 +10,8 @@ namespace Dalritor.Core.DataStruct.Activities
         EditTemplate,
         RemoveTemplate,
         GenerateReport,
-        SaveReport
+        SaveReport,
+        // The names below are the ones the clients use for the members above.
+        ViewReport = GenerateReport
     }
 }

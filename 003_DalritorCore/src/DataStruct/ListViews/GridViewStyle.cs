@@ -7,7 +7,16 @@ namespace Dalritor.Core.DataStruct.ListViews
     {
         Table,
         Card,
-        TreeView
+        TreeView,
+        /// <summary>
+        /// No style given.
+        /// </summary>
+        None,
+        // The names below are the ones the clients use for the members above.
+        TableView = Table,
+        CardView = Card,
+        Tree = TreeView,
+        TreeListView = TreeView
     }
 
 }

@@ -8,7 +8,6 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.ListViews;
-using Dalritor.Core.Serialization;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.EditorForm.DesignViewModels.EditorsViewModels;
 

@@ -12,7 +12,6 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Activities.Validation;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.Properties;
 using Dalritor.Core.Expressions;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.EditorForm.DesignViewModels;

@@ -9,7 +9,6 @@ using Dalritor.Core.Common;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Activities.Validation;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.Values;
 using Dalritor.Core.Expressions;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.EditorForm.DesignViewModels;

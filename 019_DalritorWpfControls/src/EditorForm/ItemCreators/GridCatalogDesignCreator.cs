@@ -16,8 +16,6 @@ using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.Activities.Validation;
 using Dalritor.Core.Extensions;
-using Dalritor.Wpf.Controls.Administration.EditorForm.DependencyPropertyWrappers;
-using Dalritor.Wpf.Controls.ClientUIFactories;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.EditorForm.Controls;
 using Dalritor.Wpf.Controls.EditorForm.Design;

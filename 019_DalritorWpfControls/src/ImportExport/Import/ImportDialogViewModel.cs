@@ -1,31 +1,15 @@
 using System;
 using Dalritor.Core.Common.Interfaces;
-using Dalritor.Core.Common.Interfaces.Csv;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.EntityValues;
-using Dalritor.Core.DataStruct.Misc;
 using Dalritor.Core.DataStruct.Services;
-using Dalritor.Core.DataStruct.Setup.Import;
-using Dalritor.Core.DataStruct.Setup.Validation;
 using Dalritor.Core.DataStruct.StandardEntities;
-using Dalritor.Core.DataStruct.StandardEntities.Setup.Import;
-using Dalritor.Core.DataStruct.Validation;
-using Dalritor.Core.Logic.Interfaces.Actions.Individual;
-using Dalritor.Util.Common;
 using Microsoft.Win32;
 using Dalritor.Wpf.Controls.Controls;
-using Dalritor.Wpf.Controls.Controls.Dictionaries;
-using Dalritor.Wpf.Controls.Controls.Dictionaries.TreeView;
-using Dalritor.Wpf.Controls.Controls.Objects.Property;
-using Dalritor.Wpf.Controls.Controls.Objects.Property.BluePlayer;
-using Dalritor.Wpf.Controls.Controls.UserProfiles;
 using Dalritor.Wpf.Controls.Core;
-using Dalritor.Wpf.Controls.DataStruct.Misc;
 using Dalritor.Wpf.Controls.Expressions;
 using Dalritor.Wpf.Controls.ImportExport.Import;
 using Dalritor.Wpf.Controls.Tree;
-using ObjectProperty=Dalritor.Wpf.Controls.Controls.Objects.Property.ObjectProperty;
 
 namespace Dalritor.Wpf.Controls.ImportExport.Import
 {

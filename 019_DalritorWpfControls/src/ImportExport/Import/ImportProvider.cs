@@ -17,7 +17,6 @@ using Dalritor.Core.DataStruct.Service;
 using Dalritor.Core.LongOperation;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.DataStruct.Expressions;
-using Dalritor.Wpf.Controls.DataStruct.Filter;
 using Dalritor.Wpf.Controls.ImportExport.Wpf;
 using Dalritor.Wpf.Controls.Properties;
 using Dalritor.Core.Common.Interfaces;
@@ -689,7 +688,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
             return null;
         }
 
-        private static string SetEntityFormulaValue(IEntity entity, ImportPropertyInfo propertyInfo, Core.DataStruct.EntityFilter.Expression formula,
+        private static string SetEntityFormulaValue(IEntity entity, ImportPropertyInfo propertyInfo, Expression formula,
                                                     IExpressionEvaluator expressionEvaluator)
         {
             try

@@ -17,7 +17,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Dalritor.Core.Service.Model;
 using System.Windows;
 using ResourceManager = System.Resources.ResourceManager;
 

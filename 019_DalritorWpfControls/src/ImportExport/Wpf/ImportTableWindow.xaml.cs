@@ -1,6 +1,5 @@
 using System.Windows;
 
-using Dalritor.Wpf.Controls.Core.PlatformElements;
 
 namespace Dalritor.Wpf.Controls.ImportExport.Wpf
 {

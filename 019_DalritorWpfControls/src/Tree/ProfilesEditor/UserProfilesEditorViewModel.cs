@@ -19,7 +19,6 @@ namespace Dalritor.Wpf.Controls.Tree.ProfilesEditor {
 	using Dalritor.Core.DataTree.TreeLoaders.CatalogTreeLoader;
 	using Dalritor.Core.Extensions;
 	using Dalritor.Core.Security;
-	using Dalritor.Common.Resource.Extensions;
 	using Dalritor.Wpf.Controls.AppCommands;
 	using Dalritor.Wpf.Controls.Core;
 	using Dalritor.Wpf.Controls.Controls;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using DevExpress.Xpf.LayoutControl;
 using Dalritor.Core.Common.Interfaces;
-using Dalritor.Core.Components.MVVM;
 using Dalritor.Core.Dependency;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Activities.Validation;
@@ -16,7 +15,6 @@ using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Extensions;
 using Dalritor.Wpf.Controls.EditorForm;
-using Dalritor.Wpf.Controls.EditorForm.DesignViewElements;
 using Dalritor.Wpf.Controls.EditorForm.DesignViewModels;
 
 namespace Dalritor.Wpf.Controls.TypeEditors.FormEditor

@@ -11,7 +11,6 @@ using Dalritor.Core.Extensions;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.EditorForm;
 using Dalritor.Wpf.Controls.DataStruct.Expressions;
-using Dalritor.Wpf.Controls.DataStruct.RemoteEdit;
 
 namespace Dalritor.Wpf.Controls.TypeEditors.FormEditor
 {

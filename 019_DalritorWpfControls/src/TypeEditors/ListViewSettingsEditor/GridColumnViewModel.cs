@@ -12,14 +12,12 @@ using DevExpress.Xpf.Grid;
 using DevExpress.XtraGrid;
 using Dalritor.Core.Common.Attributes;
 using Dalritor.Core.Common.Interfaces;
-using Dalritor.Core.Common.Nodes.Base;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.UIProperties;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.Editors.PropertyHierarchyEditor;
 using System.Windows.Media;
-using Dalritor.Core.Common.Extentions;
 using System.Windows;
 
 

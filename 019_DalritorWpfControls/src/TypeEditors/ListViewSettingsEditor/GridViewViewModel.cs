@@ -13,9 +13,9 @@ using Dalritor.Core.Common.Attributes;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.Extensions;
-using Dalritor.Wpf.Controls.DalritorLocalization;
 using Dalritor.Wpf.Controls.TypeEditors.MetapropertyEditor.Converters;
 using Dalritor.Wpf.Controls.Core;
 

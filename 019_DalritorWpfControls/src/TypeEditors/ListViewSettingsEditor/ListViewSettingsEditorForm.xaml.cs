@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Core.Mvvm.UI.Native.ViewGenerator;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using Dalritor.Core.Common.Interfaces;
@@ -13,20 +12,15 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.Dependency;
-using Dalritor.Core.Dependency.Interfaces;
 using Dalritor.Core.Extensions;
-using Dalritor.Core.Menu;
 using Dalritor.Wpf.Controls.Editors.ChildTypesListEditor;
 using Dalritor.Wpf.Controls.Editors.PropertyHierarchyEditor;
 using Dalritor.Wpf.Controls.Grid;
-using IDependencyViewModel = Dalritor.Wpf.Controls.Dependency.IDependencyViewModel;
 using MultiSelectMode = DevExpress.Xpf.Grid.MultiSelectMode;
 using Dalritor.Core.DataStruct.Reflection;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.Properties;
 using DevExpress.Xpf.Ribbon;
-using Dalritor.Wpf.Controls.CellEditor;
-using Dalritor.Wpf.Controls.User;
 
 namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
 {

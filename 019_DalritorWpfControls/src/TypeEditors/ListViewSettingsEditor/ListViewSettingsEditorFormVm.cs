@@ -16,6 +16,7 @@ using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.ListViews.FormatCondition;
+using FormatConditionBase = Dalritor.Core.DataStruct.ListViews.FormatCondition.FormatConditionBase;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataTree;
 using Dalritor.Core.Extensions;

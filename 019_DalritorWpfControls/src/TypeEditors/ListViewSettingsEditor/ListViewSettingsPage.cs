@@ -13,7 +13,6 @@ using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.LongOperation;
-using Dalritor.Core.Rules;
 using Dalritor.Core.Security;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.DataStruct.Expressions;

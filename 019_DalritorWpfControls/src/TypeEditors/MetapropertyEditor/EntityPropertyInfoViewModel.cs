@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using Dalritor.ModelServices;
-using Dalritor.Core.Resources;
+using Dalritor.Common.Resource.Properties;
 using System.Drawing;
 using DevExpress.Mvvm;
 

@@ -130,11 +130,11 @@ namespace Dalritor.Wpf.Controls.TypeEditors.MetapropertyEditor {
 
 		public ValidationOnSaveResult ValidateOnSave(out IEnumerable<ValidationModelResult> messages) {
 			var validations = Validate().ToArray();
-			// No messages gives Ok; any error gives Failed; only warnings gives Warning.
+			// No messages gives OK; any error gives Error; only warnings gives Warning.
 			var result = validations.Empty()
-				? ValidationOnSaveResult.Ok
+				? ValidationOnSaveResult.OK
 				: validations.Any(vr => vr.Level == ValidationResultLevel.Error)
-					? ValidationOnSaveResult.Failed
+					? ValidationOnSaveResult.Error
 					: ValidationOnSaveResult.Warning;
 			messages = validations;
 			return result;

@@ -123,9 +123,10 @@ namespace Dalritor.Wpf.Controls.TypeEditors.MetapropertyEditor
 
         /// <summary>
         /// The choices of the prohibited actions; the first, "no restriction", excludes the others.
+        /// Each choice is boxed once, so the editor's selected items are these same objects.
         /// </summary>
         [Browsable(false)]
-        public List<ProhibitFlags> ProhibitFlagsList { get; } = new List<ProhibitFlags>
+        public List<object> ProhibitFlagsList { get; } = new List<object>
         {
             ProhibitFlags.None,
             ProhibitFlags.Add,
@@ -146,8 +147,8 @@ namespace Dalritor.Wpf.Controls.TypeEditors.MetapropertyEditor
             get
             {
                 var flags = ReadOnlyMetaProperty.GetProhibitAttribute(_entityType);
-                var result = ProhibitFlagsList.Skip(1).Where(flag => (flags & flag) == flag).Cast<object>().ToList();
-                return result.Any() ? result : new List<object> { ProhibitFlags.None };
+                var result = ProhibitFlagsList.Skip(1).Where(flag => (flags & (ProhibitFlags)flag) == (ProhibitFlags)flag).ToList();
+                return result.Any() ? result : new List<object> { ProhibitFlagsList[0] };
             }
             set
             {

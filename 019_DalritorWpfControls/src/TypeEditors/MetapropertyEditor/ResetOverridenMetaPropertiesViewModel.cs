@@ -5,8 +5,6 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
-using Dalritor.Core.DataStruct.Meta.Attributes;
-using Dalritor.Core.DataStruct.Meta.Metaproperties;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.Properties;
 

@@ -15,7 +15,6 @@ using Dalritor.Core.DataStruct.EntityTypeTriggers;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.StandardEntities.Repository;
 using Dalritor.Core.Extensions;
-using Dalritor.Core.Reports.Values;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Converters;
 using Dalritor.Wpf.Controls.Core;

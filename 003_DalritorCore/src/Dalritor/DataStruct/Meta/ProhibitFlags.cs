@@ -36,5 +36,7 @@ namespace Dalritor.DataStruct.Meta
 		/// </summary>
 		[LocalizedDescription("ProhibitDelete", true)]
 		Delete = 1 << 2,
+		// The names below are the ones the clients use for the members above.
+		ForbiddenDelete = Delete
 	} // enum ProhibitFlags
 } // namespace Dalritor.DataStruct.Meta

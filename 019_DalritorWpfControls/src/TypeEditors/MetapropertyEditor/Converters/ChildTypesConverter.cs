@@ -6,8 +6,6 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Reflection;
-using Dalritor.Core.DataStruct.Validation;
-using Dalritor.Core.DataStruct.Views;
 
 namespace Dalritor.Wpf.Controls.TypeEditors.MetapropertyEditor.Converters
 {

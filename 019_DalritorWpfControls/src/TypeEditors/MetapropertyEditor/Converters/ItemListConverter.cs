@@ -4,7 +4,6 @@ using System.Windows.Data;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Meta;
-using Dalritor.Core.DataStruct.Views;
 
 namespace Dalritor.Wpf.Controls.TypeEditors.MetapropertyEditor.Converters
 {
