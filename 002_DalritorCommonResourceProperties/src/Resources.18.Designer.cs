@@ -804,5 +804,50 @@ namespace Dalritor.Common.Resource.Properties {
                 return ResourceManager.GetString("update_all_calculated", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to профиль пользователя.
+        /// </summary>
+        public static string UserProfile {
+            get {
+                return ResourceManager.GetString("UserProfile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to профили пользователей.
+        /// </summary>
+        public static string UserProfiles {
+            get {
+                return ResourceManager.GetString("UserProfiles", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ветвь профиля.
+        /// </summary>
+        public static string UserProfileBranch {
+            get {
+                return ResourceManager.GetString("UserProfileBranch", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ветви профиля.
+        /// </summary>
+        public static string UserProfileBranches {
+            get {
+                return ResourceManager.GetString("UserProfileBranches", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Нельзя отключить текущего пользователя.
+        /// </summary>
+        public static string SysUser_CurrentUserDisableErrorMessage {
+            get {
+                return ResourceManager.GetString("SysUser_CurrentUserDisableErrorMessage", resourceCulture);
+            }
+        }
     }
 }

@@ -1676,6 +1676,8 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                     return "second";
                 case SqlDateParts.Year:
                     return "year";
+                case SqlDateParts.Quarter:
+                    return "quarter";
             }
 
             return "";
@@ -1841,7 +1843,7 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                         //5
                         new SqlAliasableObject( "NUMERIC_SCALE" ),
                         //6
-                        new SqlAliasableObject( "COLUMNPROPERTY(OBJECT_ID(cols.TABLE_CATALOG + cols.Table_Name), cols.COLUMN_NAME, 'IsIdentity')" , "IS_IDENTITY"),
+                        new SqlAliasableObject( new SqlCustomSql( "COLUMNPROPERTY(OBJECT_ID(cols.TABLE_CATALOG + cols.Table_Name), cols.COLUMN_NAME, 'IsIdentity')" ), "IS_IDENTITY"),
                         // 7
                         new SqlAliasableObject( "CONSTRAINT_TYPE" ),
                         // 8

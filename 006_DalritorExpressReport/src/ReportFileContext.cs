@@ -337,7 +337,7 @@ namespace Dalritor.ExpressReport
             // cannot be translated to SQL; every matching row is loaded before files whose
             // template the user may not select are dropped.
             var result = reportFiles.AsEnumerable()
-                .Where(it => _securityService.IsSecurityAllowed(CustomSecurityObject.GetSecurityObjectBySoid(it.TemplateID.ToString()), SecurityRightTypes.Read, false))
+                .Where(it => _securityService.IsSecurityAllowed(CustomSecurityObject.GetSecurityObjectBySoid(it.TemplateID.ToString()), SecurityRightTypes.Select, false))
                 .Select(p => new ReportFileData
                 {
                     CreatedByUser = p.CreatedBy,

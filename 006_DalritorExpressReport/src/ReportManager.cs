@@ -142,12 +142,12 @@ namespace Dalritor.ExpressReport
         /// </summary>
         public Dictionary<string, List<ReportView>> GetMenuReports()
         {
-            return ByGroup(GetReports(report => report.CallFromMenu && IsSecurityAllowed(report.UID, SecurityRightTypes.Read)));
+            return ByGroup(GetReports(report => report.CallFromMenu && IsSecurityAllowed(report.UID, SecurityRightTypes.Select)));
         }
 
         public List<ReportView> GetMenuOrToolbarReports()
         {
-            return GetReports(report => (report.CallFromMenu || report.CallFromObject) && IsSecurityAllowed(report.UID, SecurityRightTypes.Read));
+            return GetReports(report => (report.CallFromMenu || report.CallFromObject) && IsSecurityAllowed(report.UID, SecurityRightTypes.Select));
         }
 
         public List<ReportGroup> GetGroups(bool onlyWithReports = false)
@@ -259,7 +259,7 @@ namespace Dalritor.ExpressReport
         /// </summary>
         public Dictionary<string, List<ReportView>> GetObjectReports(IEntity entity, IModel model)
         {
-            return ByGroup(GetReports(report => report.CallFromObject && IsSecurityAllowed(report.UID, SecurityRightTypes.Read)
+            return ByGroup(GetReports(report => report.CallFromObject && IsSecurityAllowed(report.UID, SecurityRightTypes.Select)
                                                 && report.Parameters.Any(parameter => parameter.CallFromObject && IsOfType(entity.EntityType, parameter.TypeName, model))));
         }
 

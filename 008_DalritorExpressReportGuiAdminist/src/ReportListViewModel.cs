@@ -11,7 +11,6 @@ using Dalritor.Core.Components;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.EntityCollections;
-using Dalritor.Core.DataStruct.Filters;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities.Repository;

@@ -1,5 +1,6 @@
 using Dalritor.Core.Common.Commands.Interfaces;
 using Dalritor.Core.DataStruct;
+using EntityFilter = Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.Security;

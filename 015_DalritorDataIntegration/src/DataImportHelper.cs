@@ -946,7 +946,7 @@ values
             ISecurityService securityService, IUIEntityManager uiEntityManager, IFileTable fileTable)
         {
             LogEntity logRecord = entityManager.CreateEntity<LogEntity>();
-            logRecord.Action = LogAction.Import;
+            logRecord.Action = LogAction.ImportData;
             logRecord.User = sysUserRepository.GetCurrentUser();
             logRecord.Description = resultMessageText;
             logRecord.DateTime = DateTime.Now;

@@ -12,6 +12,7 @@ using Dalritor.Core.Components;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.DataStruct.StandardEntities.Repository;
@@ -80,7 +81,7 @@ namespace Dalritor.DataIntegration
                 // Seeding FileName with the current text reopens the dialog on the last chosen
                 // file; a cancelled dialog leaves the text as it was.
                 ofd.FileName = bteCrewInputDataFileInput.Text;
-                if (ofd.ShowDialog() == DialogResult.OK)
+                if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     bteCrewInputDataFileInput.Text = ofd.FileName;
                 }
@@ -115,7 +116,7 @@ namespace Dalritor.DataIntegration
             {
                 ofd.Filter = @"XML-files (*.xml) | *.xml";
                 ofd.FileName = bteCrewInputDepartFileInput.Text;
-                if (ofd.ShowDialog() == DialogResult.OK)
+                if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     bteCrewInputDepartFileInput.Text = ofd.FileName;
                 }
@@ -144,7 +145,7 @@ namespace Dalritor.DataIntegration
             {
                 ofd.Filter = @"XML-files (*.xml) | *.xml";
                 ofd.FileName = bteCrewInputPostFileInput.Text;
-                if (ofd.ShowDialog() == DialogResult.OK)
+                if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     bteCrewInputPostFileInput.Text = ofd.FileName;
                 }
@@ -173,7 +174,7 @@ namespace Dalritor.DataIntegration
             {
                 ofd.Filter = @"XML-files (*.xml) | *.xml";
                 ofd.FileName = bteLanvoliaFileInput.Text;
-                if (ofd.ShowDialog() == DialogResult.OK)
+                if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     bteLanvoliaFileInput.Text = ofd.FileName;
                 }
@@ -197,10 +198,10 @@ namespace Dalritor.DataIntegration
                 // Показываем курсор в режиме ожидания, т.к. длительная операция
                 Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
 
-                // Only log entries with the ImportTasFromAlfaSalaryFile action are listed; all
+                // Only log entries with the ImportData action are listed; all
                 // three load buttons are expected to write under that action for their runs to
                 // appear.
-                var filterByTargetFile = Expression.Equal(Expression.EntityProperty("Action"), LogAction.ImportTasFromAlfaSalaryFile);
+                var filterByTargetFile = Expression.Equal(Expression.EntityProperty("Action"), LogAction.ImportData);
 
                 RetrieveOptions<LogEntity> retrieveOptions = new RetrieveOptions<LogEntity>(_dataStructService.GetModel())
                 {

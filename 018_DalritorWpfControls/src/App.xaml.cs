@@ -42,6 +42,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Markup;
 using System.Windows.Threading;
+using Container = StructureMap.Container;
 
 namespace Dalritor.Wpf.Controls
 {
@@ -603,7 +604,7 @@ namespace Dalritor.Wpf.Controls
                     authenticationService.Authenticate(userName, password);
 
                     configurationService.LastUserName = userName;
-                    configurationService.Save();
+                    configurationService.Save(false);
                 }
                 catch (SecurityCannotConnectToStorageException ex)
                 {

@@ -131,7 +131,7 @@ namespace Dalritor.Wpf.Controls
             {                
                 // The changed controls are listed by display name, joined with ", ". Aggregate is
                 // safe here because the list was just checked to be non-empty.
-                var res = ShowMessageDialog($"{Dalritor.Common.Resource.Properties.Resources.Messages_HasChangesRequest}{Environment.NewLine}{changeables.Select(control => control.ChangebleObjectDisplayName).Aggregate((x, y) => $"{x}, {y}")}", Star.Common.Resource.Properties.Resources.Warning,ButtonsType.YesNoCancel, IconType.Warning);
+                var res = ShowMessageDialog($"{Dalritor.Common.Resource.Properties.Resources.Messages_HasChangesRequest}{Environment.NewLine}{changeables.Select(control => control.ChangebleObjectDisplayName).Aggregate((x, y) => $"{x}, {y}")}", Dalritor.Common.Resource.Properties.Resources.Warning,ButtonsType.YesNoCancel, IconType.Warning);
                 if (res == DalritorDialogResult.Yes)
                 {
                     // Saving stops at the first control that fails. Controls already saved stay
@@ -813,7 +813,7 @@ namespace Dalritor.Wpf.Controls
                 DataContext = model,
             };
 
-            var vm = new WpfModalDialogViewModel(this, null, button)
+            var vm = new WpfModalDialogViewModel(this, null, button, false)
             {
                 Title = caption,
                 Content = form,

@@ -100,9 +100,7 @@ namespace Dalritor.Wpf.Controls
             this.For<ITokensLexerService>().Use<TokensLexerService>();
             this.For<IAutoCompletionSuggester>().Use<AutoCompletionSuggester>();
             this.For<IExpressionEntityTypeContextService>().Use<ExpressionEntityTypeContextService>();
-            this.For<ICompletionDataService>().Use<CompletionDataService>();
             this.For<ITextMarkerContextFactory>().Use<TextMarkerContextFactory>();
-            this.For<IExpressionToolTipService>().Use<ExpressionToolTipService>();
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace Dalritor.Core.Common
 {
-    public class NameGeneratorUtility
+    public static class NameGeneratorUtility
     {
         public static readonly char[] Digits =
             {
@@ -145,7 +145,7 @@ namespace Dalritor.Core.Common
         /// Makes a system name: every non letter or digit becomes '_', a leading digit gets a '_'
         /// in front, then Cyrillic is transliterated. Example: "2 отчёт" gives "_2_otchyot".
         /// </summary>
-        public static string CorrectSystemName(string nameToCorrect)
+        public static string CorrectSystemName(this string nameToCorrect)
         {
             StringBuilder result = new StringBuilder();
 

@@ -114,6 +114,46 @@ namespace Dalritor.Core.DataStruct
         {
             return PrecisionMetaProperty.GetScale(property);
         }
+
+        public static string GetDescription(this IRuntimePropertyInfo property)
+        {
+            return UIMetaProperty.GetDescription(property);
+        }
+
+        public static bool GetIsSystemOnly(this IObjectMetaPropertyProvider provider)
+        {
+            return SystemOnlyMetaProperty.GetIsSystemOnly(provider);
+        }
+
+        public static bool GetShowDateTime(this IObjectMetaPropertyProvider provider)
+        {
+            return DateFormatMetaProperty.GetShowDateTime(provider);
+        }
+
+        public static string GetListItemSeparator(this IObjectMetaPropertyProvider provider)
+        {
+            return ListItemTypeMetaProperty.GetListItemSeparator(provider);
+        }
+
+        public static int GetMaxItemLength(this IObjectMetaPropertyProvider provider)
+        {
+            return ListItemTypeMetaProperty.GetMaxItemLength(provider);
+        }
+
+        public static string GetEntityOrder(this IObjectMetaPropertyProvider provider)
+        {
+            return EntityOrderMetaProperty.GetEntityOrder(provider);
+        }
+
+        public static void SetEntityOrder(this IObjectMetaPropertyProvider provider, string entityOrder)
+        {
+            EntityOrderMetaProperty.SetEntityOrder(provider, entityOrder);
+        }
+
+        public static T GetValue<T>(this IObjectMetaPropertyProvider provider, DependencyMetaProperty<T> metaProperty)
+        {
+            return MetaProperty.GetValue(provider, metaProperty);
+        }
         #endregion
 
         #region Методы проверки обязательности

@@ -727,11 +727,11 @@ namespace Dalritor.Core.QueryBuilder
         protected abstract string GetTableNameWithAlias(SqlAliasableObject table);
 
         /// <summary>
-        /// The alias of a selected column, as it follows the column.
+        /// The alias of a selected column, as it follows the column; empty when it has none.
         /// </summary>
         protected string GetAliasInSqlQuery(SqlAliasableObject aliasableObject)
         {
-            return GetQuotedObjectName(aliasableObject.Alias);
+            return string.IsNullOrWhiteSpace(aliasableObject.Alias) ? "" : GetQuotedObjectName(aliasableObject.Alias);
         }
 
         public string GetQuotedObjectName(string name)

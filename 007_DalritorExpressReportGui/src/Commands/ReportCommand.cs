@@ -1,6 +1,5 @@
 using Dalritor.Core.Common;
 using Dalritor.Core.Common.Commands.Interfaces;
-using Dalritor.Core.Common.Resource;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities;
@@ -8,7 +7,6 @@ using Dalritor.Core.DataStruct.StandardEntities.Repository;
 using Dalritor.Core.Security;
 using Dalritor.ExpressReport.Gui.Wpf;
 using Dalritor.Wpf.Controls.Controls;
-using Dalritor.Wpf.Controls.Controls.Extensions;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
 
 namespace Dalritor.ExpressReport.Gui.Commands

@@ -15,7 +15,6 @@ using Dalritor.Wpf.Controls.EditorForm;
 using Dalritor.Wpf.Controls.EditorForm.ViewModels;
 using Dalritor.Wpf.Controls.Printing;
 using Dalritor.Wpf.Controls.Security;
-using Dalritor.Wpf.Controls.SelectionWrappers;
 
 namespace Dalritor.ExpressReport.Gui.ReportPreviewItemCreator
 {

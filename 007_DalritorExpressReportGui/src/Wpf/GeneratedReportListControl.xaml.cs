@@ -3,13 +3,12 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
-using Dalritor.Common.Resource.Control;
-using Dalritor.Common.Resource.Control.Table;
 using Dalritor.Core.Extensions;
 using Dalritor.Wpf.Controls;
 using Dalritor.Wpf.Controls.Grid;
 using Application = System.Windows.Application;
 using UserControl = System.Windows.Controls.UserControl;
+using GroupBox = DevExpress.Xpf.LayoutControl.GroupBox;
 
 namespace Dalritor.ExpressReport.Gui.Wpf
 {

@@ -10,7 +10,6 @@ using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.DataStruct.StandardEntities.Repository;
 using Dalritor.Core.ModelServices.Interfaces;
 using Dalritor.Core.Security;
-using Dalritor.Core.Services.Logging;
 using Dalritor.ExpressReport.Gui.Properties;
 using Dalritor.ModelServices;
 using Dalritor.Wpf.Controls.Core;

@@ -4,7 +4,6 @@ using System.Windows;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.Services.Logging;
 using Dalritor.ModelServices;
 using Dalritor.Wpf.Controls.Printing;
 

@@ -13,7 +13,6 @@ using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.Components;
 using Dalritor.Core.Security;
-using Dalritor.Core.Services.Logging;
 using Dalritor.ModelServices;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Core;

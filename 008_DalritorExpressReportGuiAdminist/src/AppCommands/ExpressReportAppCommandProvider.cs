@@ -140,6 +140,12 @@ namespace Dalritor.ExpressReport.Gui.Administration.AppCommands
                         _commandsConfigurationService,
                         _entityCommandFactory));
                 }
+
+                var createCommandDescription = _commandsConfigurationService.GetCommandDescription("CreateNewReport");
+                if (createCommandDescription != null)
+                {
+                    appCommands.Add(new CreateNewReportAppCommand(_securityService, _uiApplicationService, _reportWizardFormFactory, createCommandDescription));
+                }
             }
 
             return appCommands;

@@ -209,6 +209,12 @@ namespace Dalritor.ExpressReport.Gui.Administration.Properties {
             }
         }
         
+        public static string MainGroup {
+            get {
+                return ResourceManager.GetString("MainGroup", resourceCulture);
+            }
+        }
+        
         public static string ParameterEditorForm_ParameterNameIsUsed {
             get {
                 return ResourceManager.GetString("ParameterEditorForm_ParameterNameIsUsed", resourceCulture);

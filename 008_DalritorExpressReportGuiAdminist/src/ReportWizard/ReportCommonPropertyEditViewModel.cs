@@ -3,7 +3,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
     using System.Linq;
     using System.Windows;
 
-    using Wpf.Controls.Controls;
+    using Dalritor.Wpf.Controls.Controls;
 
     using Core.Common.Collections;
     using Core.DataStruct;

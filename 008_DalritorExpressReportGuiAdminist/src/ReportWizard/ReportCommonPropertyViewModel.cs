@@ -4,13 +4,7 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.Extensions;
-using Dalritor.ExpressReport.Enums;
-using Dalritor.ExpressReport.Gui.Administration.Translate;
 using Dalritor.Wpf.Controls.Core;
-using Dalritor.Wpf.Controls.Grid.Enums;
-using Dalritor.Wpf.Controls.Grid.Filters;
-using Dalritor.Wpf.Controls.Grid.Methods;
-using Dalritor.Wpf.Controls.Grid.Contract;
 using Dalritor.Core.DataStruct;
 
 namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard

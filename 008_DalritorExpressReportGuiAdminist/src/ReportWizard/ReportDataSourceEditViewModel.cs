@@ -4,7 +4,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
     using System.Linq;
     using System.Windows;
 
-    using Wpf.Controls.Controls;
+    using Dalritor.Wpf.Controls.Controls;
 
     using Core.DataStruct;
     using Core.DataStruct.Meta;

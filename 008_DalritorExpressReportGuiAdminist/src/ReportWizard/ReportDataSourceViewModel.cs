@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Dalritor.Core.Common.Attributes;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.Editors.Common;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.ExpressReport.Gui.Administration.Properties;
 

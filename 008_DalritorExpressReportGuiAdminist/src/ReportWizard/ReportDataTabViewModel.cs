@@ -18,7 +18,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
 	using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
 	using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions.Wrappers;
 	using Dalritor.Core.DataStruct.Helpers;
-	using Dalritor.Core.DataStruct.RetrieveOptions;
+	using static Dalritor.Core.DataStruct.RetrieveOptions;
 	using Dalritor.Core.DataStruct.Services;
 	using Dalritor.Core.Common.Collections;
 	using Dalritor.Core.Common.Interfaces;
@@ -31,7 +31,6 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
 	using Dalritor.Wpf.Controls.Dialogs.Model;
 	using Dalritor.Wpf.Controls.Grid;
 	using Dalritor.Wpf.Controls.DataStruct.Interfaces;
-	using Dalritor.Wpf.Controls.DataStruct.Controls;
 	using Dalritor.Core.Components;
 	using CommonResource = Dalritor.Common.Resource.Properties.Resources;
 	using PropertiesResources = Dalritor.ExpressReport.Gui.Administration.Properties.Resources;
@@ -483,7 +482,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
 							TypeData = it.Value.TypeData,
 							RelationName = it.Value.RelationName
 						})
-						.Concat(ExpressionProperties.Select(it => it.Property))),
+						.Concat<ExpressReportProperty>(ExpressionProperties.Select(it => it.Property))),
 				Catalogs = new List<ExpressReportCatalog>(
 					Catalogs.Select(it => it.Catalog)),
 				Recursion = Recursion,

@@ -4,7 +4,6 @@ using Dalritor.Core.Common.Collections;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Exceptions;
-using Dalritor.Core.DataStruct.MetaProperties;
 using Dalritor.ExpressReport.Gui.Administration.Properties;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Core;

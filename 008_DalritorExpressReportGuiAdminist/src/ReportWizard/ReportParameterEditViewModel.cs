@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Helpers;
-using Dalritor.Core.DataStruct.MetaProperties;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.ExpressReport.Gui.Administration.Properties;
 using Dalritor.Wpf.Controls.Controls;

@@ -10,7 +10,6 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.ExpressReport;
-using Dalritor.ExpressReport.Helpers;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.DataStruct.Expressions;
 using Dalritor.Wpf.Controls.EditorForm;

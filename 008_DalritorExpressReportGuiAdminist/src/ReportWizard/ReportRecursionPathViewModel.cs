@@ -1,8 +1,8 @@
 namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
 {
     using System;
-    using Core.DataStruct.RetrieveOptions;
-    using Wpf.Controls.Core;
+    using static Core.DataStruct.RetrieveOptions;
+    using Dalritor.Wpf.Controls.Core;
     using System.Linq;
 
     /// <summary>

@@ -4,7 +4,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
     using System.Windows.Media.Imaging;
     using Core.Common;
     using Core.DataStruct;
-    using Wpf.Controls.Core;
+    using Dalritor.Wpf.Controls.Core;
 
     /// <summary>
     /// Класс для установки порядка следования свойств в части Сортировки.

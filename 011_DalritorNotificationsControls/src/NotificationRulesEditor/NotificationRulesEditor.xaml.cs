@@ -13,7 +13,6 @@ using Dalritor.Wpf.Controls.TypeEditors;
 using System.Windows;
 using DevExpress.Xpf.PropertyGrid;
 using Dalritor.Common.Resource;
-using Dalritor.ExpressionEditor.Parser;
 using Dalritor.Wpf.Controls.ExpressionToPropertyMap;
 
 namespace Dalritor.Notifications.Controls.NotificationRulesEditor

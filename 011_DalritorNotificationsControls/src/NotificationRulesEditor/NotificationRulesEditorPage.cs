@@ -47,6 +47,26 @@ namespace Dalritor.Notifications.Controls.NotificationRulesEditor
 		public string DisplayName { get; set; }
 		public ImageSource Image { get; set; }
 
+		public NotificationRulesEditorPage(INotificationRulesService notificationRulesService, ISysUserRepository sysUserRepository,
+			IExpressionEditorFactory expressionEditorFactory, IUIApplicationService uiApplicationService, IDataStructService dataStructService,
+			IExpressionParsing expressionParsing, IReportManager reportManager, IExpressionConverter expressionConverter,
+			ILongOperationExecutor longOperationExecutor, IDalritorDependencyService dalritorDependencyService,
+			IConfigurationService configurationService, ITriggersService triggersService)
+		{
+			_notificationRulesService = notificationRulesService;
+			_sysUserRepository = sysUserRepository;
+			_expressionEditorFactory = expressionEditorFactory;
+			_uiApplicationService = uiApplicationService;
+			_dataStructService = dataStructService;
+			_expressionParsing = expressionParsing;
+			_reportManager = reportManager;
+			_expressionConverter = expressionConverter;
+			_longOperationExecutor = longOperationExecutor;
+			_dalritorDependencyService = dalritorDependencyService;
+			_configurationService = configurationService;
+			_triggersService = triggersService;
+		}
+
 		/// <summary>
 		/// Возвращает редактор для работы с типом, атрибуты, расширения свойств
 		/// </summary>

@@ -8,6 +8,7 @@ namespace Dalritor.Toir.Controls.CertificateEditor
     using Dalritor.Wpf.Controls.Controls;
     using Dalritor.Core.DataStruct;
     using Dalritor.Core.DataStruct.EntityFilter;
+    using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
     using Dalritor.Core.DataStruct.EntityCollections;
     using Dalritor.Core.DataStruct.Editors;
     using Dalritor.Core.DataStruct.Services;
@@ -103,7 +104,7 @@ namespace Dalritor.Toir.Controls.CertificateEditor
         {
             // The out value is assigned before the null check so that the caller always gets a log
             // action, even when no form is returned.
-            logAction = ToirLogAction.CertificateView;
+            logAction = ToirLogAction.ViewCertificate;
 
             if (certificate is null)
                 return null;
@@ -111,13 +112,13 @@ namespace Dalritor.Toir.Controls.CertificateEditor
             switch (mode)
             {
                 case CertificateEditorMode.View:
-                    logAction = ToirLogAction.CertificateView;
+                    logAction = ToirLogAction.ViewCertificate;
                     break;
                 case CertificateEditorMode.Create:
-                    logAction = ToirLogAction.CertificateCreate;
+                    logAction = ToirLogAction.CreateCertificate;
                     break;
                 case CertificateEditorMode.Edit:
-                    logAction = ToirLogAction.CertificateEdit;
+                    logAction = ToirLogAction.EditCertificate;
                     break;
                 default:
                     break;
@@ -126,7 +127,7 @@ namespace Dalritor.Toir.Controls.CertificateEditor
             // The open is logged before the view model is built, so it is recorded even if
             // building then fails with a data error.
             _modelLogService.AddLogAction(ModelServices.LogAction.OpenForm,
-                ToirLogMessage.GetMessage(logAction, ToirLogActionStage.Undefined, certificate.VS));
+                ToirLogMessage.GetMessage(logAction, ToirLogActionStage.Start, certificate.VS));
 
             var editor = new CertificateEditorForm();
             // May be null when the active control does not implement IRefreshableControl; that

@@ -419,7 +419,7 @@ namespace Dalritor.Toir.Controls.CertificateEditor
 
         #region Implementation of IRefreshableControl
 
-        public void Refresh(bool refreshParent = true, RefreshFormDb refreshFromDb = RefreshFormDb.None)
+        public void Refresh(bool refreshParent = true, RefreshFormDb refreshFromDb = RefreshFormDb.No)
         {
             ViewModel.Refresh(refreshParent, refreshFromDb);
         }

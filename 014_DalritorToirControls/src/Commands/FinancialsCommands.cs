@@ -65,13 +65,13 @@ namespace Dalritor.Toir.Controls.Commands
 			// set) falls through to the refresh branch like true.
 			if (flag.GetValueOrDefault() == flag2 && flag.HasValue)
 			{
-				_logService.AddLogAction(LogAction.Information, ToirLogMessage.GetMessage(ToirLogAction.CloseAccountingPeriod, ToirLogActionStage.Cancel));
+				_logService.AddLogAction(LogAction.Information, ToirLogMessage.GetMessage(ToirLogAction.CloseAccountingPeriod, ToirLogActionStage.UserCancel));
 			}
 			else if (cur != null)
 			{
-				// Close refreshes with RefreshWithUpdate, while OpenPeriod2 uses
-				// RefreshWithoutUpdate; keep the two distinct when editing either.
-				cur.Refresh(true, RefreshFormDb.RefreshWithUpdate);
+				// Close refreshes with RefreshFormDb.Yes, while OpenPeriod2 uses
+				// RefreshFormDb.No; keep the two distinct when editing either.
+				cur.Refresh(true, RefreshFormDb.Yes);
 			}
 		}
 
@@ -89,11 +89,11 @@ namespace Dalritor.Toir.Controls.Commands
 			// A null dialog result is not logged as cancel and still refreshes the active control.
 			if (flag.GetValueOrDefault() == flag2 && flag.HasValue)
 			{
-				_logService.AddLogAction(LogAction.Information, ToirLogMessage.GetMessage(ToirLogAction.OpenAccountingPeriod, ToirLogActionStage.Cancel));
+				_logService.AddLogAction(LogAction.Information, ToirLogMessage.GetMessage(ToirLogAction.OpenAccountingPeriod, ToirLogActionStage.UserCancel));
 			}
 			else if (cur != null)
 			{
-				cur.Refresh(true, RefreshFormDb.RefreshWithoutUpdate);
+				cur.Refresh(true, RefreshFormDb.No);
 			}
 		}
 	}

@@ -8,6 +8,7 @@ using JetBrains.Annotations;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities.Repository;
 using Dalritor.Core.LongOperation;
@@ -115,7 +116,7 @@ namespace Dalritor.Toir.Controls.Commands
         public async void ShowInteractivePlanOfTechnicalInspections()
         {
             _modelLogService.AddLogAction(LogAction.InteractivePlan,
-                ToirLogMessage.GetMessage(ToirLogAction.InteractivePlanTI, ToirLogActionStage.Begin));
+                ToirLogMessage.GetMessage(ToirLogAction.InteractivePlanOfTechInspections, ToirLogActionStage.Start));
 
             var model = _dataStructService.GetModel();
 
@@ -151,8 +152,8 @@ namespace Dalritor.Toir.Controls.Commands
             //Загрузим список этапов обработки
             parametersModel.ProcessStages.AddRange(_interactivePlan2Controller
                 .GetProcessStagesSource().ToList());
-            parametersModel.StartDateStatus = StartDateStatusEnum.Current2WeekSpan;
-            parametersModel.SelectedResourceType = ResourceTypeEnum.Depertament;
+            parametersModel.StartDateStatus = StartDateStatusEnum.All;
+            parametersModel.SelectedResourceType = ResourceTypeEnum.ConductPlace;
             // All line stations and warehouses start out as excluded; the user moves them to the
             // selection on the first wizard step.
             var lineStations = _entityManager.GetEntities<BaseOrgStructureElement>(retrieveOptions);
@@ -166,7 +167,7 @@ namespace Dalritor.Toir.Controls.Commands
                 // On cancel the log gets a Cancel stage paired with the Begin entry above, and no
                 // plan is loaded.
                 _modelLogService.AddLogAction(LogAction.InteractivePlan,
-                    ToirLogMessage.GetMessage(ToirLogAction.InteractivePlanTI, ToirLogActionStage.Cancel));
+                    ToirLogMessage.GetMessage(ToirLogAction.InteractivePlanOfTechInspections, ToirLogActionStage.UserCancel));
                 return;
             }
 

@@ -72,7 +72,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 			_addBeforeFirstRepairResourceCommand = new RelayCommand(() => DoAddResource(ResourceKind.BeforeFirstRepair), null);
 			_addBetweenRepairResourceCommand = new RelayCommand(() => DoAddResource(ResourceKind.BetweenRepair), null);
 			_addAssignedResourceCommand = new RelayCommand(() => DoAddResource(ResourceKind.Assigned), null);
-			_addGuaranteedResourceCommand = new RelayCommand(() => DoAddResource(ResourceKind.Guaranteed), null);
+			_addGuaranteedResourceCommand = new RelayCommand(() => DoAddResource(ResourceKind.Guarantee), null);
 
 			// The edit and delete lambdas read the field when the command runs, not when it is
 			// built, so they act on whatever limit the cell shows after an add, edit or delete.
@@ -238,7 +238,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 					return "Не задан";
 				}
 
-				if (_beforeFirstRepair.Action == ResourceAction.Cancelled)
+				if (_beforeFirstRepair.Action == ResourceAction.Cancel)
 				{
 					return "Отменён";
 				}
@@ -284,7 +284,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 					return "Не задан";
 				}
 
-				if (_betweenRepair.Action == ResourceAction.Cancelled)
+				if (_betweenRepair.Action == ResourceAction.Cancel)
 				{
 					return "Отменён";
 				}
@@ -330,7 +330,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 					return "Не задан";
 				}
 
-				if (_assigned.Action == ResourceAction.Cancelled)
+				if (_assigned.Action == ResourceAction.Cancel)
 				{
 					return "Отменён";
 				}
@@ -376,7 +376,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 					return "Не задан";
 				}
 
-				if (_guaranteed.Action == ResourceAction.Cancelled)
+				if (_guaranteed.Action == ResourceAction.Cancel)
 				{
 					return "Отменён";
 				}
@@ -476,7 +476,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 					// After a duplicate-key error execution falls through, so a current resource
 					// is still placed in the cell even though it was not saved or added to the
 					// list.
-					_uiApplicationService.ShowMessageDialog(exception.Message, "Ошибка сохранения ресурса");
+					_uiApplicationService.ShowMessageDialog(exception.Message, "Ошибка сохранения ресурса", ButtonsType.Ok);
 				}
 
 				// A saved limit that is not current is kept in the list but not shown; the cell
@@ -500,7 +500,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 							_assignedEditable = true;
 							_assignedCanAdd = false;
 							break;
-						case ResourceKind.Guaranteed:
+						case ResourceKind.Guarantee:
 							_guaranteed = newResource;
 							_guaranteedEditable = true;
 							_guaranteedCanAdd = false;
@@ -591,7 +591,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 					_assignedEditable = false;
 					_assignedCanAdd = true;
 					break;
-				case ResourceKind.Guaranteed:
+				case ResourceKind.Guarantee:
 					_guaranteed = _counterAndResourceItem.ParentGuaranteed;
 					_guaranteedEditable = false;
 					_guaranteedCanAdd = true;

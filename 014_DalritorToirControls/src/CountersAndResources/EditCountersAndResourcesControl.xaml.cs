@@ -70,7 +70,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 
         private void EditGuaranteed_OnMouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            this.ResourceOnMouseDoubleClick(ResourceKind.Guaranteed);
+            this.ResourceOnMouseDoubleClick(ResourceKind.Guarantee);
         }
 
         private void CounterName_OnMouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -115,7 +115,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
                         ? currentItem.EditAssignedResourceCommand
                         : currentItem.AddAssignedResourceCommand;
                     break;
-                case ResourceKind.Guaranteed:
+                case ResourceKind.Guarantee:
                     command = currentItem.GuaranteedEditable
                         ? currentItem.EditGuaranteedResourceCommand
                         : currentItem.AddGuaranteedResourceCommand;

@@ -272,7 +272,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 
             // An inheritable counter whose class is used by child objects' counters is blocked
             // from deletion. This check needs a standard-detail owner; other owners skip it.
-            if (schetchik.Inheritance == CounterInheritance.Наследуемый && _ownerAsStandardDetailViewModel != null && _ownerAsStandardDetailViewModel.HasChildrenCounters(schetchik.CounterClass))
+            if (schetchik.Inheritance == CounterInheritance.Inherited && _ownerAsStandardDetailViewModel != null && _ownerAsStandardDetailViewModel.HasChildrenCounters(schetchik.CounterClass))
             {
                 var message = string.Format("Удалить счётчик \"{0}\" невозможно, потому что есть наследуемые счётчики", schetchik);
                 var caption = "Удаление счётчика невозможно";
@@ -331,7 +331,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
             var items = _standardToirObject
                 .GetAllParents()
                 .SelectMany(parent => parent.Entity.GetCounters(false))
-                .Where(counter => counter.Inheritance == CounterInheritance.Наследуемый)
+                .Where(counter => counter.Inheritance == CounterInheritance.Inherited)
                 .Where(counter => !CurrentModelHasCounterOfClass(counter.CounterClass));
 
             var parentCountersForm = new SelectParentCountersForm();

@@ -196,7 +196,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 				.OrderBy(d => d.Name);
 
 			// Окно выбора модели
-			var gsvm = new GenericSelectorViewModel<BaseResourceChangingDocument>(list.Prepend(null));
+			var gsvm = new GenericSelectorViewModel<BaseResourceChangingDocument>(list.Prepend((BaseResourceChangingDocument)null));
 
 			// Задать текущий документ основания
 			gsvm.SelectedItemViewModel = gsvm.ItemViewModels.FirstOrDefault(vm => Equals(vm.Item, DefaultBaseDocument));
@@ -503,7 +503,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 				// Anything but Ok, including closing the box, cancels the whole save and leaves
 				// nothing written.
 				if (_uiApplicationService.ShowMessageDialog(messageBuilder.ToString(), "Продолжить сохранение?",
-											  buttonsType: ButtonsType.OkCancel) != DalritorDialogResult.Ok) return false; // Если OK, идем дальше.
+											  ButtonsType.OkCancel) != DalritorDialogResult.Ok) return false; // Если OK, идем дальше.
 			}
 
 			try

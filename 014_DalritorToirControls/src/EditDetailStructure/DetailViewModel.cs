@@ -11,6 +11,7 @@ using Dalritor.Core.Components;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.Extensions;
@@ -421,7 +422,7 @@ namespace Dalritor.Toir.Controls.EditDetailStructure
 
         private void DoEditCountersAndResources()
         {
-            var message = ToirLogMessage.GetMessage(ToirLogAction.EditCountersAndResources, ToirLogActionStage.Request, ToirObject);
+            var message = ToirLogMessage.GetMessage(ToirLogAction.CountersAndResourcesEdit, ToirLogActionStage.Start, ToirObject);
             _modelLogService.AddLogAction(Dalritor.ModelServices.LogAction.UserActivity, message);
 
             EditCountersAndResourcesViewModel countersAndResources;
@@ -447,7 +448,7 @@ namespace Dalritor.Toir.Controls.EditDetailStructure
 
             _uiApplicationService.ShowWpfDialog(form);
 
-            message = ToirLogMessage.GetMessage(ToirLogAction.EditCountersAndResources, ToirLogActionStage.Response, ToirObject);
+            message = ToirLogMessage.GetMessage(ToirLogAction.CountersAndResourcesEdit, ToirLogActionStage.Finish, ToirObject);
             _modelLogService.AddLogAction(Dalritor.ModelServices.LogAction.UserActivity, message);
         }
 

@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Dalritor.Core.Common.Extensions;
+using JetBrains.Annotations;
 using Dalritor.Core.Common.UI;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityCollections;
@@ -140,19 +140,19 @@ namespace Dalritor.Toir.Controls.EditStandartDetailStructure
 
                 form.DataContext = viewModel;
 
-                _modelLogService.AddLogAction(LogAction.Custom, ToirLogMessage.GetMessage(ToirLogAction.UnitPassportEditCountersAndResources, ToirLogActionStage.BeforeAction, _standardToirObject));
+                _modelLogService.AddLogAction(LogAction.Custom, ToirLogMessage.GetMessage(ToirLogAction.CountersAndResourcesEdit, ToirLogActionStage.Start, _standardToirObject));
 
                 viewModel.StandardToirObject = _standardToirObject;
                 viewModel.Title = $"Счётчики и ресурсы ({_standardToirObject})";
                 UiApplicationService.ShowWpfDialog(form);
                 //После обновления должны заново пересоздать кнопку "Конвертировать в РЭ" 
-                IsConvertable = (_editCountersAndResourcesController.GetCountersInheritance(_standardToirObject) == CountersInheritance.Own);
+                IsConvertable = (_editCountersAndResourcesController.GetCountersInheritance(_standardToirObject) == CountersInheritance.Individual);
                 // The cached caption is cleared so the getter rebuilds it from the edited
                 // counters.
                 _countersAndResourcesString = null;
                 OnPropertyChanged(nameof(CountersAndResourcesString));
 
-                _modelLogService.AddLogAction(LogAction.Custom, ToirLogMessage.GetMessage(ToirLogAction.UnitPassportEditCountersAndResources, ToirLogActionStage.Success, _standardToirObject));
+                _modelLogService.AddLogAction(LogAction.Custom, ToirLogMessage.GetMessage(ToirLogAction.CountersAndResourcesEdit, ToirLogActionStage.Finish, _standardToirObject));
             }));
         }
 
@@ -330,7 +330,7 @@ namespace Dalritor.Toir.Controls.EditStandartDetailStructure
 
             foreach (BaseStandardToirObject child in children)
             {
-                if (child.GetCounters(false).Any(counter => counter.Inheritance == CounterInheritance.Own && counter.CounterClass == counterClass))
+                if (child.GetCounters(false).Any(counter => counter.Inheritance == CounterInheritance.Individual && counter.CounterClass == counterClass))
                 {
                     return true;
                 }

@@ -75,7 +75,7 @@ namespace Dalritor.Toir.Controls.Financials
             // Closing offers only opened periods and reopening offers only closed ones, so the
             // list never holds a period that can't take the chosen operation.
             IEnumerable<OtchetnijPeriod> periods = isCloseOperation
-                ? _controller.GetPeriods(AccountingPeriodStages.Opened)
+                ? _controller.GetPeriods(AccountingPeriodStages.Open)
                 : _controller.GetPeriods(AccountingPeriodStages.Closed);
 
             OperatingPeriods = new ObservableList<OtchetnijPeriod>(periods);
@@ -136,7 +136,7 @@ namespace Dalritor.Toir.Controls.Financials
                 if (_controller.InsertChargeOff97AccountReportData(SelectedValue, out int operationsCount,
                         out IEnumerable<FinansovayaOperaciya> unprocessedOperations))
                 {
-                    _logService.AddLogAction(LogAction.Custom, ToirLogMessage.GetMessage(ToirLogAction.ChargingOf97Account, ToirLogActionStage.Success));
+                    _logService.AddLogAction(LogAction.Custom, ToirLogMessage.GetMessage(ToirLogAction.InsertChargeOff97AccountReportData, ToirLogActionStage.Finish));
 
                     _logService.AddLogAction(LogAction.Custom, $"Обработано {operationsCount} финансовых операций по ТОиР.");
                 
@@ -157,13 +157,13 @@ namespace Dalritor.Toir.Controls.Financials
                     }
 
                     _logService.AddLogAction(LogAction.Custom,
-                        string.Format(ToirLogMessage.GetMessage(ToirLogAction.AccountingPeriodClosing, ToirLogActionStage.Success),
+                        string.Format(ToirLogMessage.GetMessage(ToirLogAction.CloseAccountingPeriod, ToirLogActionStage.Finish),
                             SelectedValue));
                 
                     return true;
                 }
                 
-                _logService.AddLogAction(LogAction.Custom, ToirLogMessage.GetMessage(ToirLogAction.ChargingOf97Account, ToirLogActionStage.Fail));
+                _logService.AddLogAction(LogAction.Custom, ToirLogMessage.GetMessage(ToirLogAction.InsertChargeOff97AccountReportData, ToirLogActionStage.Error));
             
                 return false;
             });
@@ -173,11 +173,10 @@ namespace Dalritor.Toir.Controls.Financials
         {
             // This is logged before the confirmation, so an opening attempt is recorded even when
             // the user answers No.
-            _logService.AddLogAction(LogAction.Custom, ToirLogMessage.GetMessage(ToirLogAction.AccountingPeriodOpening, ToirLogActionStage.BeforeAction)); 
+            _logService.AddLogAction(LogAction.Custom, ToirLogMessage.GetMessage(ToirLogAction.OpenAccountingPeriod, ToirLogActionStage.Start)); 
             
-            // With YesNoDefault2 the default button is No, because continuing deletes the period's
-            // write-offs.
-            var result = _uiService.ShowMessageDialog("Все списания 97 счета за выбранный отчетный период будут удалены. Продолжить выполнение операции?", "Внимание!", ButtonsType.YesNoDefault2, IconType.Question);
+            // Continuing deletes the period's write-offs, so only an explicit Yes goes on.
+            var result = _uiService.ShowMessageDialog("Все списания 97 счета за выбранный отчетный период будут удалены. Продолжить выполнение операции?", "Внимание!", ButtonsType.YesNo, IconType.Question);
 
             if (result != DalritorDialogResult.Yes)
             {
@@ -194,18 +193,18 @@ namespace Dalritor.Toir.Controls.Financials
                 if (_controller.DeleteChargeOff97AccountReportData(SelectedValue))
                 {
                     _logService.AddLogAction(LogAction.Custom,
-                        ToirLogMessage.GetMessage(ToirLogAction.ChargingOf97AccountCancel, ToirLogActionStage.Success));
+                        ToirLogMessage.GetMessage(ToirLogAction.DeleteChargeOff97AccountReportData, ToirLogActionStage.Finish));
 
                     _controller.OpenPeriod(SelectedValue);
                     
-                     _logService.AddLogAction(LogAction.Custom, string.Format(ToirLogMessage.GetMessage(ToirLogAction.AccountingPeriodOpening, ToirLogActionStage.Success),
+                     _logService.AddLogAction(LogAction.Custom, string.Format(ToirLogMessage.GetMessage(ToirLogAction.OpenAccountingPeriod, ToirLogActionStage.Finish),
                             SelectedValue));
                     
                     return true;
                 }
                 
                 _logService.AddLogAction(LogAction.Custom,
-                    ToirLogMessage.GetMessage(ToirLogAction.ChargingOf97AccountCancel, ToirLogActionStage.Fail));
+                    ToirLogMessage.GetMessage(ToirLogAction.DeleteChargeOff97AccountReportData, ToirLogActionStage.Error));
                 
                 return false;
             });

@@ -313,7 +313,7 @@ namespace Dalritor.Toir.Controls.InteractivePlans
                 // it is raised again whenever that type changes.
                 switch (this._planViewModel.SelectedResourceType)
                 {
-                    case ResourceTypeEnum.Aricraft:
+                    case ResourceTypeEnum.Detail:
 
                         if (this._setOfOperations.Objekt_remonta == null)
                             resourceId = null;
@@ -334,13 +334,13 @@ namespace Dalritor.Toir.Controls.InteractivePlans
 
                         break;
 
-                    case ResourceTypeEnum.LineStation:
+                    case ResourceTypeEnum.Location:
                         // Line stations are keyed by escaped location text, matching how string
                         // resources escape their ids.
                         resourceId = ControlHelper.EscapeControlId(ResourceLocation);
                         break;
 
-                    case ResourceTypeEnum.Department:
+                    case ResourceTypeEnum.ConductPlace:
                         resourceId = this._setOfOperations.Mesto_provedeniya?.UID.ToString();
                         break;
 
@@ -357,7 +357,7 @@ namespace Dalritor.Toir.Controls.InteractivePlans
             {
                 // Only department grouping writes back; for the other types the value is discarded
                 // and only notifications are raised.
-                if (this._planViewModel.SelectedResourceType == ResourceTypeEnum.Department)
+                if (this._planViewModel.SelectedResourceType == ResourceTypeEnum.ConductPlace)
                 {
                     if (value == null)
                     {

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Activities.Validation;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 using Dalritor.Core.DataStruct.Editors;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.ModelServices.Interfaces;
@@ -122,7 +123,7 @@ namespace Dalritor.Toir.Controls.StandardCertificateEditor
                 LogAction.EditStandardCertificate,
                 ToirLogMessage.GetMessage(
                     ToirLogAction.EditStandardCertificate,
-                    ToirLogActionStage.Opening,
+                    ToirLogActionStage.Start,
                     standardCertificate));
 
             // Unlike the viewer, AllowEdit is left at its default here, so this form is the

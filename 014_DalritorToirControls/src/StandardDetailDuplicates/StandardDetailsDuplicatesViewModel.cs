@@ -193,7 +193,7 @@ namespace Dalritor.Toir.Controls.StandardDetailDuplicates
             // the await having completed the operation first.
             if (!string.IsNullOrEmpty(conflictsInfo))
             {
-                _uiApplicationService.ShowMessageDialog(conflictsInfo, "Конфликт объединения");
+                _uiApplicationService.ShowMessageDialog(conflictsInfo, "Конфликт объединения", ButtonsType.Ok);
             }
             // This is set to true even when a conflict rolled back part of the merge. It only
             // marks that the operation has finished, and null means no merge has run yet.

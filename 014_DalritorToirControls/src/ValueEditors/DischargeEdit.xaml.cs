@@ -17,7 +17,7 @@ namespace Dalritor.Toir.Controls.ValueEditors
       DischargeMeasureProperty = Register(DISCHARGE_MEASURE_PROPERTY_NAME,
         typeof(DischargeMeasure),
         typeof(DischargeEdit),
-        new FrameworkPropertyMetadata(DischargeMeasure.Fraction,
+        new FrameworkPropertyMetadata(DischargeMeasure.Decimal,
           DischargeMeasureProperty_Changed));
 
     public static readonly DependencyProperty
@@ -155,11 +155,11 @@ namespace Dalritor.Toir.Controls.ValueEditors
           return HoursEdit;
         case DischargeMeasure.Integer:
           return IntegerEdit;
-        case DischargeMeasure.Fraction:
-          // Fraction is the default measure of the property, so a freshly created control focuses
+        case DischargeMeasure.Decimal:
+          // Decimal is the default measure of the property, so a freshly created control focuses
           // DecimalEdit. Unknown values fall back to the same editor.
           return DecimalEdit;
-        case DischargeMeasure.FractionPoints:
+        case DischargeMeasure.Decimal2:
           return Decimal2Edit;
         default:
           return DecimalEdit;
@@ -270,10 +270,10 @@ namespace Dalritor.Toir.Controls.ValueEditors
           return DischargeMeasure.Integer;
 
         case "Десятичное":
-          return DischargeMeasure.Fraction;
+          return DischargeMeasure.Decimal;
 
         case "Десятичное (2)":
-          return DischargeMeasure.FractionPoints;
+          return DischargeMeasure.Decimal2;
 
         default:
           return DependencyProperty.UnsetValue;
@@ -306,10 +306,10 @@ namespace Dalritor.Toir.Controls.ValueEditors
         case DischargeMeasure.Integer:
           return "Целочисленное";
 
-        case DischargeMeasure.Fraction:
+        case DischargeMeasure.Decimal:
           return "Десятичное";
 
-        case DischargeMeasure.FractionPoints:
+        case DischargeMeasure.Decimal2:
           return "Десятичное (2)";
 
         default:

@@ -452,7 +452,7 @@ namespace Dalritor.Wpf.Controls.AdminConsole
         {
             if (user != null)
             {
-                UsersGridViewModel.SelectItems(user);
+                UsersGridViewModel.SelectItems(new[] { user });
             }
         }
 

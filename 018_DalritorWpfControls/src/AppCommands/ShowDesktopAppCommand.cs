@@ -7,6 +7,7 @@ using Dalritor.Wpf.Controls.CommandFactories;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.Properties;
 using System.Windows.Media;
+using CommandPath = Dalritor.Core.Common.Commands.CommandPath;
 
 namespace Dalritor.Wpf.Controls.AppCommands
 {

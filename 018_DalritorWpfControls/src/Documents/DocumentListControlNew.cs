@@ -12,6 +12,7 @@ using Dalritor.Wpf.Controls.Grid;
 using Dalritor.Wpf.Controls.Module;
 using System;
 using Dalritor.Core.Common.Interfaces;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 
 namespace Dalritor.Wpf.Controls.Documents
 {

@@ -39,6 +39,7 @@ namespace Dalritor.Wpf.Controls.EditorForm
 	using Dalritor.Wpf.Controls.Extensions;
 	using Dalritor.Wpf.Controls.Grid;
 	using Dalritor.Wpf.Controls.Helpers;
+	using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 	using global::DevExpress.Xpf.Core;
 	using global::DevExpress.Xpf.Core.Native;
 	using global::DevExpress.Xpf.Editors;

@@ -200,7 +200,7 @@ namespace Dalritor.Wpf.Controls.Grid
                 listViewSettings.EntityType.GetPresentationProperty(), null,null);
         }
         public EntitiesGridViewModel CreateEntitiesGridViewModel(IEntitiesRepository<IEntity> entities, bool isAsync,
-            bool loadImmediately, IRuntimePropertyInfo displayProperty, IRuntimePropertyInfo parentProperty, IRefreshableControl parentControl)
+            bool loadImmediately, IRuntimePropertyInfo displayProperty, IRuntimePropertyInfo parentProperty = null, IRefreshableControl parentControl = null)
         {
             // The factory passes itself in so that the view model can build nested grids with the
             // same services.

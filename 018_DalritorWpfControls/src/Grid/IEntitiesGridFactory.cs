@@ -38,7 +38,7 @@ namespace Dalritor.Wpf.Controls.Grid
             bool loadImmediately, bool isAsync);
 
         EntitiesGridViewModel CreateEntitiesGridViewModel(IEntitiesRepository<IEntity> entities, bool isAsync,
-            bool loadImmediately, IRuntimePropertyInfo displayProperty, IRuntimePropertyInfo parentProperty, IRefreshableControl parentControl);
+            bool loadImmediately, IRuntimePropertyInfo displayProperty, IRuntimePropertyInfo parentProperty = null, IRefreshableControl parentControl = null);
 
         SimpleEntitiesGridViewModel CreateSimpleEntitiesGridViewModel(IEntitiesRepository<IEntity> entities, bool isAsync,
             bool loadImmediately, IRuntimePropertyInfo displayProperty, IRuntimePropertyInfo parentProperty,

@@ -22,6 +22,7 @@ using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.DataStruct.StandardEntities.Repository;
 using Dalritor.ModelServices;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 // ReSharper disable PossibleMultipleEnumeration
 
 namespace Dalritor.Wpf.Controls.Log

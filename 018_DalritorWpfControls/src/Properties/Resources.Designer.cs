@@ -2552,5 +2552,104 @@ namespace Dalritor.Wpf.Controls.Properties {
                 return ResourceManager.GetString("WpfTreeControlViewModel_UndoTree", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to триггер.
+        /// </summary>
+        public static string Trigger {
+            get {
+                return ResourceManager.GetString("Trigger", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to триггеры.
+        /// </summary>
+        public static string Triggers {
+            get {
+                return ResourceManager.GetString("Triggers", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to действие триггера.
+        /// </summary>
+        public static string TriggerAction {
+            get {
+                return ResourceManager.GetString("TriggerAction", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to действия триггера.
+        /// </summary>
+        public static string TriggerActions {
+            get {
+                return ResourceManager.GetString("TriggerActions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пользователи домена.
+        /// </summary>
+        public static string DomainUsersControl_Title {
+            get {
+                return ResourceManager.GetString("DomainUsersControl_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Нельзя удалить текущего пользователя {0}.
+        /// </summary>
+        public static string CurrentUserDeleteWarning {
+            get {
+                return ResourceManager.GetString("CurrentUserDeleteWarning", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Удаление пользователей.
+        /// </summary>
+        public static string DeleteUsersWindowCaption {
+            get {
+                return ResourceManager.GetString("DeleteUsersWindowCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Встроенных пользователей удалить нельзя: {0}.
+        /// </summary>
+        public static string DeleteUser_BuiltInUserWarning {
+            get {
+                return ResourceManager.GetString("DeleteUser_BuiltInUserWarning", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Удаление пользователя.
+        /// </summary>
+        public static string DeleteUserWindowCaption {
+            get {
+                return ResourceManager.GetString("DeleteUserWindowCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Права доступа пользователя {0}.
+        /// </summary>
+        public static string SecurityRightsTreeControl_Caption {
+            get {
+                return ResourceManager.GetString("SecurityRightsTreeControl_Caption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Добавление ролей пользователю.
+        /// </summary>
+        public static string RoleOfUser_Add {
+            get {
+                return ResourceManager.GetString("RoleOfUser_Add", resourceCulture);
+            }
+        }
     }
 }

@@ -423,8 +423,8 @@ namespace Dalritor.Wpf.Controls.Search
 
             this.EntitiesGridViewModel = this._entitiesGridFactory.CreateEntitiesGridViewModel(
                 repository,
-                canCreate: true,
-                canCopy: false,
+                isAsync: true,
+                loadImmediately: false,
                 this.SelectedEntityType.Type.GetPresentationProperty());
             this.EntitiesGridViewModel.PropertyChanged += this.EntitiesGridViewModelOnPropertyChanged;
             this.EntitiesGridViewModel.CurrentDataChanged += EntitiesGridViewModel_CurrentDataChanged;

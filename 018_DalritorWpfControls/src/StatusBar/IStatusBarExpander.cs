@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Input;
 using Dalritor.Core.Common;
 
 namespace Dalritor.Wpf.Controls.StatusBar
@@ -18,5 +19,10 @@ namespace Dalritor.Wpf.Controls.StatusBar
         /// The current entry.
         /// </summary>
         StatusBarExpanderContext GetElementInfo();
+
+        /// <summary>
+        /// Run with the entry's Tag when the user clicks its notification.
+        /// </summary>
+        ICommand Command { get; }
     }
 }

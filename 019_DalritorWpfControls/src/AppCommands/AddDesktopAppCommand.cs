@@ -1,5 +1,6 @@
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.CommandFactories;
+using Dalritor.Core.DataStruct.EF;
 
 namespace Dalritor.Wpf.Controls.AppCommands
 {
@@ -8,9 +9,14 @@ namespace Dalritor.Wpf.Controls.AppCommands
 		public const string COMMAND_NAME = "AddDesktop";
 
 		/// <summary>
-		/// Has only a getter and no initializer, so it stays null unless a derived class overrides
-		/// it.
+		/// Runs the add command of the desktop factory, while the factory allows a new desktop.
 		/// </summary>
+		public AddDesktopAppCommand(CommandDescription commandDescription, IDesktopCommandFactory desktopCommandFactory)
+			: base("WpfControlsModule", commandDescription)
+		{
+			Command = new RelayCommand(() => desktopCommandFactory.GetAddCommand().Execute(), desktopCommandFactory.CanAddDesktop);
+		}
+
 		public override RelayCommand Command { get; }
 	}
 }

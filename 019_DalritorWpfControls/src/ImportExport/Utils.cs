@@ -20,10 +20,10 @@ namespace Dalritor.Wpf.Controls.ImportExport
 		/// </summary>
 		public static readonly Dictionary<DataFormatType, String> FileFilters = new Dictionary<DataFormatType, string>
 		{
-			{ DataFormatType.Excel, "Excel files (*.XLS, *.XLSX)|*.XLS;*.XLSX|All files (*.*)|*.*"},
+			{ DataFormatType.Xls, "Excel files (*.XLS, *.XLSX)|*.XLS;*.XLSX|All files (*.*)|*.*"},
 			{ DataFormatType.Xml, "XML files (*.XML)|*.XML|All files (*.*)|*.*" },
-			{ DataFormatType.RInsClassifier, "1C XML files (*.XML)|*.XML|All files (*.*)|*.*" },
-			{DataFormatType.Txt,"Text files (*.TXT)|*.TXT|All files (*.*)|*.*" }
+			{ DataFormatType.XmlFrom1S77, "1C XML files (*.XML)|*.XML|All files (*.*)|*.*" },
+			{DataFormatType.Text,"Text files (*.TXT)|*.TXT|All files (*.*)|*.*" }
 		};
 
 		/// <summary>

@@ -3,6 +3,7 @@ using Dalritor.Core.Components;
 using Dalritor.Core.Extensions;
 using Dalritor.Core.Module;
 using Dalritor.Wpf.Controls.AppCommands;
+using Dalritor.Wpf.Controls.Commands;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.DataStruct.Commands;
 using Dalritor.Wpf.Controls.Module;

@@ -17,6 +17,7 @@ using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.Security;
 using Dalritor.Core.Services;
 using Dalritor.Wpf.Controls.CommandFactories;
+using Dalritor.Wpf.Controls.Commands;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.EditorForm;

@@ -56,6 +56,9 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty SeparatorStringProperty =
             DependencyProperty.Register(nameof(SeparatorString), typeof(string), typeof(LookUpEditBase), new PropertyMetadata(", ", OnLookUpPropertyChanged));
 
+        public static readonly DependencyProperty FindModeProperty =
+            DependencyProperty.Register(nameof(FindMode), typeof(FindMode), typeof(LookUpEditBase), new PropertyMetadata(FindMode.Default));
+
         public static readonly DependencyProperty FindButtonPlacementProperty =
             DependencyProperty.Register(nameof(FindButtonPlacement), typeof(EditorPlacement?), typeof(LookUpEditBase));
 
@@ -82,6 +85,13 @@ namespace DevExpress.Xpf.Editors
         {
             get { return (string)GetValue(SeparatorStringProperty); }
             set { SetValue(SeparatorStringProperty, value); }
+        }
+
+        /// <summary>When the typed text filters the items: as it is typed, or on a click of the find button.</summary>
+        public FindMode FindMode
+        {
+            get { return (FindMode)GetValue(FindModeProperty); }
+            set { SetValue(FindModeProperty, value); }
         }
 
         public EditorPlacement? FindButtonPlacement

@@ -974,7 +974,7 @@ namespace DevExpress.Xpf.Grid
 
                     if (column != null && column.SortMode == DevExpress.XtraGrid.ColumnSortMode.Custom && _owner.CustomColumnSort != null)
                     {
-                        var e = new CustomColumnSortEventArgs(column, x, y, value1, value2, sort.SortOrder);
+                        var e = new CustomColumnSortEventArgs(column, x, y, value1, value2, sort.ColumnSortOrder);
                         _owner.CustomColumnSort(_owner, e);
                         result = e.Handled ? e.Result : ValueComparer.Instance.Compare(value1, value2);
                     }
@@ -989,7 +989,7 @@ namespace DevExpress.Xpf.Grid
 
                     if (result != 0)
                     {
-                        return sort.SortOrder == ColumnSortOrder.Descending ? -result : result;
+                        return sort.SortOrder == System.ComponentModel.ListSortDirection.Descending ? -result : result;
                     }
                 }
 

@@ -480,7 +480,7 @@ namespace DevExpress.Xpf.Grid
                 {
                     var index = SortInfo.ToList().FindIndex(s => s.FieldName == column.FieldName);
                     column.SortIndex = index;
-                    column.SortOrder = index < 0 ? ColumnSortOrder.None : SortInfo[index].SortOrder;
+                    column.SortOrder = index < 0 ? ColumnSortOrder.None : SortInfo[index].ColumnSortOrder;
                 }
             }
             finally

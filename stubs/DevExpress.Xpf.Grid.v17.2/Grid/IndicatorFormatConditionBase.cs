@@ -10,23 +10,23 @@ namespace DevExpress.Xpf.Grid
     public abstract class IndicatorFormatConditionBase : FormatConditionBase
     {
         public static readonly DependencyProperty MinValueProperty =
-            DependencyProperty.Register(nameof(MinValue), typeof(decimal?), typeof(IndicatorFormatConditionBase));
+            DependencyProperty.Register(nameof(MinValue), typeof(object), typeof(IndicatorFormatConditionBase));
 
         public static readonly DependencyProperty MaxValueProperty =
-            DependencyProperty.Register(nameof(MaxValue), typeof(decimal?), typeof(IndicatorFormatConditionBase));
+            DependencyProperty.Register(nameof(MaxValue), typeof(object), typeof(IndicatorFormatConditionBase));
 
         public static readonly DependencyProperty SelectiveExpressionProperty =
             DependencyProperty.Register(nameof(SelectiveExpression), typeof(string), typeof(IndicatorFormatConditionBase));
 
-        public decimal? MinValue
+        public object MinValue
         {
-            get { return (decimal?)GetValue(MinValueProperty); }
+            get { return GetValue(MinValueProperty); }
             set { SetValue(MinValueProperty, value); }
         }
 
-        public decimal? MaxValue
+        public object MaxValue
         {
-            get { return (decimal?)GetValue(MaxValueProperty); }
+            get { return GetValue(MaxValueProperty); }
             set { SetValue(MaxValueProperty, value); }
         }
 

@@ -5,6 +5,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace ICSharpCode.AvalonEdit.Rendering
 {
@@ -26,10 +27,23 @@ namespace ICSharpCode.AvalonEdit.Rendering
 
         public Vector ScrollOffset => new Vector();
 
+        /// <summary>Asks for a layer to be drawn again: the view is drawn again with its background renderers.</summary>
+        public void InvalidateLayer(KnownLayer layer)
+        {
+            InvalidateVisual();
+        }
+
         /// <summary>The text position under a point of the view; null, as the stand-in shows no lines.</summary>
         public TextViewPosition? GetPositionFloor(Point visualPosition)
         {
             return null;
+        }
+
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            base.OnRender(drawingContext);
+            foreach (IBackgroundRenderer renderer in BackgroundRenderers)
+                renderer.Draw(this, drawingContext);
         }
     }
 }

@@ -8,7 +8,6 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Services;
-using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.Logging;
 using Dalritor.Notifications;
 using Moq;
@@ -68,8 +67,6 @@ namespace Dalritor.Tests.Notifications
         /// </summary>
         public string[] Send()
         {
-            var memory = new NLog.Targets.MemoryTarget { Layout = "${message} ${exception:format=tostring}" };
-            NLog.Config.SimpleConfigurator.ConfigureForTargetLogging(memory, NLog.LogLevel.Trace);
             var model = new Model(null, null, null);
             var types = new EntityTypeFactory(null, null);
             var ids = 0;
@@ -83,7 +80,7 @@ namespace Dalritor.Tests.Notifications
             {
                 return ((IEntityTypeExpando)type).AddProperty(name, model.GetEntityType(typeName), model.GetMaxMemberIdAndIncrement());
             }
-            foreach (var name in new[] { "String", "Boolean", "DateTime", "ArrayType", "Icon" })
+            foreach (var name in new[] { "String", "Boolean", "DateTime", "ArrayType", "Icon", "File" })
                 AddType(name, isSimple: true);
             var root = AddType("Object");
             AddProperty(root, "Name", "String");
@@ -99,6 +96,7 @@ namespace Dalritor.Tests.Notifications
             foreach (var name in new[] { NotificationMessage.PropertyName.Subject, NotificationMessage.PropertyName.BodyString, NotificationMessage.PropertyName.RuleUID })
                 AddProperty(messageType, name, "String");
             AddProperty(messageType, NotificationMessage.PropertyName.Date, "DateTime");
+            AddProperty(messageType, NotificationMessage.PropertyName.BodyStream, "File");
             AddProperty(messageType, NotificationMessage.PropertyName.Entity, "Object");
             AddProperty(messageType, NotificationMessage.PropertyName.Addressees, "ArrayType").SetArrayElementType(NotificationReadedInfo.Type);
 
@@ -109,8 +107,9 @@ namespace Dalritor.Tests.Notifications
             new NotificationsModule(null, null, null, null, null).RegisterEntityCreators(factory);
 
             var entityManager = new Mock<IEntityManager>();
+            entityManager.Setup(manager => manager.CreateArray(It.IsAny<EntityType>(), It.IsAny<IEntity>(), It.IsAny<IRuntimePropertyInfo>()))
+                .Returns((EntityType type, IEntity owner, IRuntimePropertyInfo property) => factory.GetCreator(type).CreateArray(property, owner));
             IEntity Create(EntityType type) => factory.GetCreator(type).CreateEntity(type, entityManager.Object);
-            var aircraft = Create(aircraftType);
             var user = (SysUser)Create(userType);
             user.UserName = "ivanov";
             user.Name = "Ivanov I. I.";
@@ -118,7 +117,9 @@ namespace Dalritor.Tests.Notifications
             NotificationMessage saved = null;
             entityManager.Setup(manager => manager.CreateEntity<NotificationMessage>(null)).Returns(() => (NotificationMessage)Create(messageType));
             entityManager.Setup(manager => manager.CreateEntity<NotificationReadedInfo>(null)).Returns(() => (NotificationReadedInfo)Create(readInfoType));
-            entityManager.Setup(manager => manager.GetEntity(aircraft.UID, null, true, false, null, aircraftType, false, false)).Returns(aircraft);
+            var aircraftUid = Guid.NewGuid();
+            var aircraft = Mock.Of<IEntity>(entity => entity.UID == new UniqueIdentifierGuid(aircraftUid) && entity.EntityType == aircraftType);
+            entityManager.Setup(manager => manager.GetEntity(It.Is<IUniqueIdentifier>(uid => uid.AsGuid() == aircraftUid), null, true, false, null, aircraftType, false, false)).Returns(aircraft);
             entityManager.Setup(manager => manager.GetEntities(It.IsAny<RetrieveOptions<SysUser>>())).Returns(new List<SysUser> { user });
             entityManager.Setup(manager => manager.SaveEntity(It.IsAny<IEntity>(), false)).Callback<IEntity, bool>((entity, refresh) => saved = (NotificationMessage)entity);
 
@@ -132,14 +133,13 @@ namespace Dalritor.Tests.Notifications
             service.SendNotification(new NotificationQueueElement
             {
                 RuleId = rule.UID,
-                Entity = aircraft.UID.ToString(),
-                Users = "ivanov;petrov",
+                Entity = aircraftUid.ToString(),
+                Users = "ivanov",
                 Subject = "Inspection due",
                 BodyString = "Aircraft RA-89001 is due for its A-check.",
                 CreatedAt = DateTime.Now
             });
 
-            throw new Exception(string.Join("\n", memory.Logs) + "\nSUBJ " + saved?.Subject + " ADDR " + (saved?.Addressees == null) + " " + saved?.Addressees?.Count() + " " + (saved?.Addressees?.FirstOrDefault()?.SysUserId == null));
             return new[] { saved.Subject }.Concat(saved.Addressees.Select(info => info.SysUserId.UserName)).ToArray();
         }
     }

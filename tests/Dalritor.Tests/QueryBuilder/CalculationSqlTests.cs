@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
+using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter;
@@ -10,8 +12,11 @@ using Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.RelationExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Utilities;
+using Dalritor.Core.Logging;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.SQLServer;
+using Dalritor.Core.Security;
+using Moq;
 using Xunit;
 
 namespace Dalritor.Tests.QueryBuilder
@@ -41,28 +46,27 @@ namespace Dalritor.Tests.QueryBuilder
         }
 
         [Fact]
-        public void CalculatedConditionBecomesTheWhereClauseOfASelect()
+        public void DeleteByFilterWritesTheFilterAsTheWhereClauseOfASelect()
         {
-            // Length("abc") > 2 and Year(Now()) >= 2020 and Count(all orders) > 0
-            var condition = Expression.And(
-                new MoreOpExpression(new StringLengthFunction(new ConstantExpression("abc")), new ConstantExpression(2)),
+            var model = new Model(null, null, null);
+            var order = new ReferenceModelEntityType("Order");
+            model.AddEntityType(order);
+            var securityService = new Mock<ISecurityService> { DefaultValue = DefaultValue.Mock };
+            var queryBuilder = new Dalritor.Core.DataStruct.QueryBuilder(_adapter, securityService.Object, _calculationToSql, null, Mock.Of<ITypedLogger<Dalritor.Core.DataStruct.QueryBuilder>>(), null);
+            // Length(ObjectType()) > 2 and Year(Now()) >= 2020 and Count(all orders) > 0
+            var filter = Expression.And(
+                new MoreOpExpression(new StringLengthFunction(new ObjectTypeFunction()), new ConstantExpression(2)),
                 new MoreOrEqualOpExpression(new DateTimeYearFunction(new DateTimeNowFunction()), new ConstantExpression(2020)),
                 new MoreOpExpression(new ListCountFunction(AllOrders()), new ConstantExpression(0)));
 
-            var where = _calculationToSql.ExpressionToSql(condition, CreateContext(), out bool isCorrect, out Type resultType);
+            var procedure = queryBuilder.GetDeleteEntitiesQuery(order, filter);
 
-            Assert.True(isCorrect);
-            Assert.Equal(typeof(bool), resultType);
-            var select = new SqlSelectQuery { From = new SqlFromClause(new SqlAliasableObject(new[] { "model", "vOrder" }, "o")) };
-            select.Columns.Add(new SqlAliasableObject(new[] { "o", "UID" }));
-            select.Condition = (SqlConditionBase)where;
-
-            var sql = Regex.Replace(_adapter.Write(select), @"\s+", " ");
-
-            Assert.StartsWith("SELECT \"o\".\"UID\" FROM \"model\".\"vOrder\" AS o WITH (NOLOCK) WHERE ((", sql);
-            Assert.Contains("( LEN((N'abc'))) > (2)", sql);
+            var filterParameter = procedure.Parameters.OfType<SqlStoredProcedureParameterForObjectValues>().Single(p => p.Name == "filter");
+            var sql = Regex.Replace((string)filterParameter.ValueObject, @"\s+", " ");
+            Assert.StartsWith("SELECT \"t\".\"EntityTypeName\", \"t\".\"UID\" FROM \"model\".\"vOrder\" AS t WITH (NOLOCK) WHERE ", sql);
+            Assert.Contains("( LEN((\"t\".\"EntityTypeName\"))) > (2)", sql);
             Assert.Contains("( YEAR( GETDATE() )) >= (2020)", sql);
-            Assert.Matches("\\(SELECT COUNT\\(\"t\\w+\"\\.\"UID\"\\) FROM \"model\"\\.\"vOrder_Persistent\" AS t\\w+ WITH \\(NOLOCK\\) \\) > \\(0\\)", sql);
+            Assert.Matches("\\(SELECT COUNT\\(\"t\\w+\"\\.\"UID\"\\) FROM \"model\"\\.\"vOrder\" AS t\\w+ WITH \\(NOLOCK\\) \\) > \\(0\\)", sql);
             Assert.Contains(") AND (", sql);
         }
 

@@ -110,6 +110,13 @@ namespace Dalritor.ModelServices
 		UserManager = UserManagement,
 		ManageSecurity = UserManagement,
 		WriteOperational = Authentication,
-		SpecialAction = EditReports
+		SpecialAction = EditReports,
+		// Names the maintenance screens (part 014) log their own actions under.
+		Custom = ToirCustomMethod,
+		Information = ToirCustomMethod,
+		InteractivePlan = ToirCustomMethod,
+		OpenForm = ToirCustomMethod,
+		UserActivity = ToirCustomMethod,
+		EditStandardCertificate = ToirCustomMethod
 	} // enum LogAction
 } // namespace Dalritor.ModelServices

@@ -95,7 +95,7 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
             }
         }
 
-        public object GetValue(IEntity entity, bool allowAddEntity)
+        public object GetValue(IEntity entity, bool allowAddEntity = false)
         {
             if (_propertyInfos.Count == 0)
                 return null;

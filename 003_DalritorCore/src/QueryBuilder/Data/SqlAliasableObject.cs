@@ -27,12 +27,6 @@ namespace Dalritor.Core.QueryBuilder.Data
 			Actual = new SqlIdentifier(actualObject);
 		}
 
-		public SqlAliasableObject(string actualObject, string alias)
-			: this(actualObject)
-		{
-			Alias = alias;
-		}
-
 		public SqlAliasableObject(params string[] actualObject)
 			: this()
 		{

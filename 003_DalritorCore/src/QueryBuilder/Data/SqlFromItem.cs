@@ -70,7 +70,7 @@ namespace Dalritor.Core.QueryBuilder.Data
 
         public SqlFromItem(string tableName, string alias, string scheme = null)
         {
-            Table = new SqlAliasableObject(tableName, alias);
+            Table = new SqlAliasableObject(new SqlIdentifier(tableName), alias);
             // A blank scheme is left as null rather than stored as an empty identifier.
             if (scheme.IsNullOrWhiteSpace() == false)
                 Scheme = new SqlIdentifier(scheme);

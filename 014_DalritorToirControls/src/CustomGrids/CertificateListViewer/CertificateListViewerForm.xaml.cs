@@ -166,7 +166,7 @@ namespace Dalritor.Toir.Controls.CustomGrids.CertificateListViewer
         }
 
         public void Refresh(bool refreshParent = true,
-            RefreshFormDb refreshFromDb = RefreshFormDb.False)
+            RefreshFormDb refreshFromDb = RefreshFormDb.No)
         {
             this.GetViewModel().Refresh(refreshParent, refreshFromDb);
         }

@@ -380,7 +380,7 @@ namespace Dalritor.Toir.Controls.CustomGrids.CertificateListViewer
 		/// Reloads this control with the period kept, then passes the refresh to the parent if
 		/// asked to.
 		/// </summary>
-		public void Refresh(bool refreshParent = true, RefreshFormDb refreshFromDb = RefreshFormDb.NoRefresh)
+		public void Refresh(bool refreshParent = true, RefreshFormDb refreshFromDb = RefreshFormDb.No)
         {
             RefreshControl(true);
 
@@ -659,10 +659,10 @@ namespace Dalritor.Toir.Controls.CustomGrids.CertificateListViewer
             // With no current row, the context carries the whole list and no selected entities.
             if (CurrentCertificate == null)
             {
-                return new CurrentDataObject(new EntityListDataContext(_entityRepositoryFactory.GetListEntitiesRepositoryWithDefaultSettings(CertificatesSource.Select(c => c.Entity).Cast<IEntity>(), _certificateEntityType)));
+                return new CurrentDataObject(new EntityListDataContext(_entityRepositoryFactory.GetListEntitiesRepositoryWithDefaultSettings(CertificatesSource.Select(c => c.Entity).Cast<IEntity>(), _certificateEntityType), null));
             }
 
-            return new CurrentDataObject(new EntityListDataContext(_entityRepositoryFactory.GetListEntitiesRepositoryWithDefaultSettings(CertificatesSource.Select(c => c.Entity).Cast<IEntity>(), _certificateEntityType)), new []{ CurrentCertificate.Entity });
+            return new CurrentDataObject(new EntityListDataContext(_entityRepositoryFactory.GetListEntitiesRepositoryWithDefaultSettings(CertificatesSource.Select(c => c.Entity).Cast<IEntity>(), _certificateEntityType), new []{ CurrentCertificate.Entity }));
         }
 
         public Dictionary<string, RelayCommand> GetAllCommands()

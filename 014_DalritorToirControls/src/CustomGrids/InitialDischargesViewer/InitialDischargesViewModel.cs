@@ -282,7 +282,7 @@ namespace Dalritor.Toir.Controls.CustomGrids.InitialDischargesViewer
             // Null when no row is selected; the list context still covers all shown rows.
             Entities.FlexibleResource.DannieRuchnie[] entities = SelectedItem != null ? new[] { SelectedItem.Entity } : null;
 
-            return new CurrentDataObject(new EntityListDataContext(_entityRepositoryFactory.GetListEntitiesRepositoryWithDefaultSettings<IEntity>(ItemsSource.Select(c => c.Entity), entityType), entities), entities);
+            return new CurrentDataObject(new EntityListDataContext(_entityRepositoryFactory.GetListEntitiesRepositoryWithDefaultSettings<IEntity>(ItemsSource.Select(c => c.Entity), entityType), entities));
         }
 
         public Dictionary<string, RelayCommand> GetAllCommands()

@@ -3,6 +3,7 @@ using System.Windows;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.Security;
 using Dalritor.Toir.Entities.Commands;

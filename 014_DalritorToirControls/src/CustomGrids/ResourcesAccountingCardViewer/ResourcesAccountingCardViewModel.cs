@@ -157,13 +157,12 @@ namespace Dalritor.Toir.Controls.CustomGrids.ResourcesAccountingCardViewer
                 _unfilteredItemsSource.Add(item);
             }
             // Periods are tried from widest to narrowest. The first one whose filtered rows
-            // contain a from-certificate row is kept. If none has one, the loop ends on Day.
+            // contain a from-certificate row is kept. If none has one, the loop ends on Month.
             var periodFilters = new[]
             {
                 TimePeriodTypeEnum.Year,
                 TimePeriodTypeEnum.Quarter,
-                TimePeriodTypeEnum.Month,
-                TimePeriodTypeEnum.Day
+                TimePeriodTypeEnum.Month
             };
             var fromCertificateString = _resourcesAccountingCardController.GetDataSourceString(ResourcesAccountingCardRowDataSourceEnum.FromCertificate);
             foreach (var per in periodFilters)
@@ -238,14 +237,14 @@ namespace Dalritor.Toir.Controls.CustomGrids.ResourcesAccountingCardViewer
             // the controller.
             var ht = _resourcesAccountingCardController.HystoricalDataType;
             var repositorySettings = _entityRepositoryFactory.GetListEntitiesRepositoryWithDefaultSettings<IEntity>(Enumerable.Empty<IEntity>(), ht);
-            return new CurrentDataObject(new EntityListDataContext(repositorySettings));
+            return new CurrentDataObject(new EntityListDataContext(repositorySettings, null));
         }
 
         public Dictionary<string, RelayCommand> GetAllCommands()
         {
             return new Dictionary<string, RelayCommand>
             {
-                { CommandName.Export.ToString(), ExportListCommand },
+                { CommandName.ExportList.ToString(), ExportListCommand },
                 { CommandName.Refresh.ToString(), RefreshCommand }
             };
         }

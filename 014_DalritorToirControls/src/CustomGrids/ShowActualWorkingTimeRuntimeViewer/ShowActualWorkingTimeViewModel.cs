@@ -156,7 +156,7 @@ namespace Dalritor.Toir.Controls.CustomGrids.ShowActualWorkingTimeRuntimeViewer
                 Enumerable.Empty<IEntity>(),
                 dataStructModel.GetEntityType("Dannie_aktualjnie"));
 
-            var entityListDataContext = new EntityListDataContext(collection);
+            var entityListDataContext = new EntityListDataContext(collection, null);
 
             return new CurrentDataObject(entityListDataContext);
         }

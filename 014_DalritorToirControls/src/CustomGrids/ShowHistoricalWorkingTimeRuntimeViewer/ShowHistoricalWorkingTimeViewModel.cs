@@ -316,7 +316,7 @@ namespace Dalritor.Toir.Controls.CustomGrids.ShowHistoricalWorkingTimeRuntimeVie
             // The context offers an empty list of entities of this type, so the common grid has a
             // current object even though the rows are not entities.
             EntityType historicalDataEntityType = _dataStructService.GetModel().GetEntityType("Dannie_istoricheskie");
-            return new CurrentDataObject(new EntityListDataContext(_entityRepositoryFactory.GetListEntitiesRepositoryWithDefaultSettings(Enumerable.Empty<IEntity>(), historicalDataEntityType)));
+            return new CurrentDataObject(new EntityListDataContext(_entityRepositoryFactory.GetListEntitiesRepositoryWithDefaultSettings(Enumerable.Empty<IEntity>(), historicalDataEntityType), null));
         }
         #endregion
 
@@ -326,7 +326,7 @@ namespace Dalritor.Toir.Controls.CustomGrids.ShowHistoricalWorkingTimeRuntimeVie
         {
             return new Dictionary<string, RelayCommand>
             {
-                {CommandName.ExportGridCommand.ToString(), ExportListCommand}
+                {CommandName.ExportList.ToString(), ExportListCommand}
             };
         }
         #endregion

@@ -112,8 +112,8 @@ namespace Dalritor.Toir.Controls.EditDetailStructure.EditWorkSets
 			// По ТЗ можно ремонтировать силами любого завода, значит отбираем все предприятия, которые являются авиазаводами или ремзаводами.
 			var kontragentOptions = new RetrieveOptions<Kontragent>(model)
 			{
-				Filter = Expression.EntityProperty(nameof(IKontragent.YavletsyaAviacionnimZavodom)) |
-				         Expression.EntityProperty(nameof(IKontragent.YavlyaetsyaRemontnimZavodom)),
+				Filter = Expression.EntityProperty(nameof(Kontragent.YavletsyaAviacionnimZavodom)) |
+				         Expression.EntityProperty(nameof(Kontragent.YavlyaetsyaRemontnimZavodom)),
 				OrderBy = new List<OrderByProperty>
 				{
 					new OrderByProperty(new CombinedEntityPropertyInfo(EntityTypeHelper.GetPresentationProperty(_dataStructService.GetModel().GetEntityType(nameof(Kontragent)))), SortDirection.Asc)
@@ -143,7 +143,7 @@ namespace Dalritor.Toir.Controls.EditDetailStructure.EditWorkSets
 			};
 			// Takes the calendar MRR resource with the latest Data_s; the result is null when none
 			// exists or its value is not a YearsDurationValue.
-			ResourceMrrYearsValue = EntityManager.GetEntities<Resurs>(options3).Where(res=>res.CounterClass.IsCalendar && res.ResourceKind == ResourceKind.Mrr).OrderByDescending(res=>res.Data_s).Select(res=>res.Value).FirstOrDefault() as YearsDurationValue;
+			ResourceMrrYearsValue = EntityManager.GetEntities<Resurs>(options3).Where(res=>res.CounterClass.IsCalendar && res.ResourceKind == ResourceKind.BetweenRepair).OrderByDescending(res=>res.Data_s).Select(res=>res.Value).FirstOrDefault() as YearsDurationValue;
 
 
 

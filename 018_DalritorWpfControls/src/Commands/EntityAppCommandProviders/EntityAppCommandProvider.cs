@@ -41,6 +41,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using SecurityRole = Dalritor.Core.DataStruct.StandardEntities.SecurityRole;
+using SysUser = Dalritor.Core.DataStruct.StandardEntities.SysUser;
 
 namespace Dalritor.Wpf.Controls.Commands.EntityAppCommandProviders
 {

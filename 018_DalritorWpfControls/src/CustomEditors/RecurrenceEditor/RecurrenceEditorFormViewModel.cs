@@ -63,30 +63,30 @@ namespace Dalritor.Wpf.Controls.CustomEditors.RecurrenceEditor
 
         public RecurrenceEntity Recurrence { get; }
 
-        public string StartDateCaption => _recurrenceEntityType.GetProperty(nameof(RecurrenceEntity.RangeStartDate)).Caption;
+        public string StartDateCaption => _recurrenceEntityType.GetProperty(RecurrenceEntity.PropertyName.StartDate).Caption;
         public DateTime? StartDate
         {
             get { return _startDate; }
             set { SetPropertyValue(ref _startDate, value, nameof(StartDate)); }
         }
 
-        public string EndDateCaption => _recurrenceEntityType.GetProperty(nameof(RecurrenceEntity.RangeEndDate)).Caption;
+        public string EndDateCaption => _recurrenceEntityType.GetProperty(RecurrenceEntity.PropertyName.EndDate).Caption;
         public DateTime? EndDate
         {
             get { return _endDate; }
             set { SetPropertyValue(ref _endDate, value, nameof(EndDate)); }
         }
 
-        public string MaxOccurrencesCaption => _recurrenceEntityType.GetProperty(nameof(RecurrenceEntity.RangeMaxOccurrences)).Caption;
-        public decimal? MaxOccurrencesMinValue => GetPropertyMinValue(nameof(RecurrenceEntity.RangeMaxOccurrences));
-        public decimal? MaxOccurrencesMaxValue => GetPropertyMaxValue(nameof(RecurrenceEntity.RangeMaxOccurrences));
+        public string MaxOccurrencesCaption => _recurrenceEntityType.GetProperty(RecurrenceEntity.PropertyName.MaxOccurrences).Caption;
+        public decimal? MaxOccurrencesMinValue => GetPropertyMinValue(RecurrenceEntity.PropertyName.MaxOccurrences);
+        public decimal? MaxOccurrencesMaxValue => GetPropertyMaxValue(RecurrenceEntity.PropertyName.MaxOccurrences);
         public int? MaxOccurrences
         {
             get { return _maxOccurrences; }
             set { SetPropertyValue(ref _maxOccurrences, value, nameof(MaxOccurrences)); }
         }
 
-        public string FrequencyCaption => _recurrenceEntityType.GetProperty(nameof(RecurrenceEntity.PatternFrequency)).Caption;
+        public string FrequencyCaption => _recurrenceEntityType.GetProperty(RecurrenceEntity.PropertyName.Frequency).Caption;
         public RecurrenceFrequency? Frequency
         {
             get { return _frequency; }
@@ -94,25 +94,25 @@ namespace Dalritor.Wpf.Controls.CustomEditors.RecurrenceEditor
         }
         public IEnumerable<ValueDescription<RecurrenceFrequency>> RecurrenceFrequencyList { get; }
 
-        public string IntervalCaption => _recurrenceEntityType.GetProperty(nameof(RecurrenceEntity.PatternInterval)).Caption;
-        public decimal? IntervalMinValue => GetPropertyMinValue(nameof(RecurrenceEntity.PatternInterval));
-        public decimal? IntervalMaxValue => GetPropertyMaxValue(nameof(RecurrenceEntity.PatternInterval));
+        public string IntervalCaption => _recurrenceEntityType.GetProperty(RecurrenceEntity.PropertyName.Interval).Caption;
+        public decimal? IntervalMinValue => GetPropertyMinValue(RecurrenceEntity.PropertyName.Interval);
+        public decimal? IntervalMaxValue => GetPropertyMaxValue(RecurrenceEntity.PropertyName.Interval);
         public int? Interval
         {
             get { return _interval; }
             set { SetPropertyValue(ref _interval, value, nameof(Interval)); }
         }
 
-        public string DayOfMonthCaption => _recurrenceEntityType.GetProperty(nameof(RecurrenceEntity.PatternDayOfMonth)).Caption;
-        public decimal? DayOfMonthMinValue => GetPropertyMinValue(nameof(RecurrenceEntity.PatternDayOfMonth));
-        public decimal? DayOfMonthMaxValue => GetPropertyMaxValue(nameof(RecurrenceEntity.PatternDayOfMonth));
+        public string DayOfMonthCaption => _recurrenceEntityType.GetProperty(RecurrenceEntity.PropertyName.DayOfMonth).Caption;
+        public decimal? DayOfMonthMinValue => GetPropertyMinValue(RecurrenceEntity.PropertyName.DayOfMonth);
+        public decimal? DayOfMonthMaxValue => GetPropertyMaxValue(RecurrenceEntity.PropertyName.DayOfMonth);
         public int? DayOfMonth
         {
             get { return _dayOfMonth; }
             set { SetPropertyValue(ref _dayOfMonth, value, nameof(DayOfMonth)); }
         }
 
-        public string OccurrenceOfDayInMonthCaption => _recurrenceEntityType.GetProperty(nameof(RecurrenceEntity.PatternOccurrenceOfDayInMonth)).Caption;
+        public string OccurrenceOfDayInMonthCaption => _recurrenceEntityType.GetProperty(RecurrenceEntity.PropertyName.OccurrenceOfDayInMonth).Caption;
         public OccurrenceOfDayInMonth? OccurrenceOfDayInMonth
         {
             get { return _occurrenceOfDayInMonth; }
@@ -120,16 +120,16 @@ namespace Dalritor.Wpf.Controls.CustomEditors.RecurrenceEditor
         }
         public IEnumerable<ValueDescription<OccurrenceOfDayInMonth>> OccurrenceOfDayInMonthList { get; }
 
-        public string MonthOfYearCaption => _recurrenceEntityType.GetProperty(nameof(RecurrenceEntity.PatternMonthOfYear)).Caption;
-        public decimal? MonthOfYearMinValue => GetPropertyMinValue(nameof(RecurrenceEntity.PatternMonthOfYear));
-        public decimal? MonthOfYearMaxValue => GetPropertyMaxValue(nameof(RecurrenceEntity.PatternMonthOfYear));
+        public string MonthOfYearCaption => _recurrenceEntityType.GetProperty(RecurrenceEntity.PropertyName.MonthOfYear).Caption;
+        public decimal? MonthOfYearMinValue => GetPropertyMinValue(RecurrenceEntity.PropertyName.MonthOfYear);
+        public decimal? MonthOfYearMaxValue => GetPropertyMaxValue(RecurrenceEntity.PropertyName.MonthOfYear);
         public int? MonthOfYear
         {
             get { return _monthOfYear; }
             set { SetPropertyValue(ref _monthOfYear, value, nameof(MonthOfYear)); }
         }
 
-        public string DaysOfWeekCaption => _recurrenceEntityType.GetProperty(nameof(RecurrenceEntity.PatternDaysOfWeek)).Caption;
+        public string DaysOfWeekCaption => _recurrenceEntityType.GetProperty(RecurrenceEntity.PropertyName.DaysOfWeek).Caption;
         /// <summary>
         /// Replacing the list raises a change notification, but adding to or removing from it in
         /// place does not.

@@ -22,6 +22,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
 {
     // Core.X in this file means the core's namespaces, not Dalritor.Wpf.Controls.Core.
     using Core = Dalritor.Core;
+    using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 
     /// <summary>
     /// Редактор ссылки на сущность, представляющей собой список из нескольких строк.

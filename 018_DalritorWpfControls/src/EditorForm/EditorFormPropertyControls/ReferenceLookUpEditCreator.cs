@@ -19,6 +19,7 @@ using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.EditorForm.Controls;
 using Dalritor.Wpf.Controls.EditorForm.ViewModels;
 using Dalritor.Wpf.Controls.Grid;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 
 namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
 {
@@ -215,7 +216,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
                         // limit what it shows.
                         entityViewModel.IsReadNotAllowed = !_securityService.IsSecurityAllowed(property.GetDataType(), SecurityRightTypes.Read, false);
                         refViewModel.GridViewModel.ItemsSource.Add(entityViewModel);
-                        refViewModel.GridViewModel.SelectItems((IEntity)value);
+                        refViewModel.GridViewModel.SelectItems(new[] { (IEntity)value });
                     }
                 }
             }

@@ -94,5 +94,15 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
             // assemblies, so a reflected type comparison would not match.
             return entityType.Name == "EditorFormType";//不能依次反射实现,可能是多个不同的Assembly中的EntityType
         }
+
+        public override void SetValue(FrameworkElement editor, object value)
+        {
+            ((BaseEdit)editor).EditValue = value;
+        }
+
+        public override object GetValue(FrameworkElement editor)
+        {
+            return ((BaseEdit)editor).EditValue;
+        }
     }
 }

@@ -58,10 +58,10 @@ namespace Dalritor.Wpf.Controls.Editors.CheckListEditor
 			EditMessageCommand = new RelayCommand(DoEditMessage, () => SelectedItem != null && !SelectedItem.Inherited);
 
 			_checkList = new List<EntityCheckItem>();
-			// Collects warning-level checks from every base type that apply either to all child
-			// types or list this type's name in their semicolon-separated child list. The list is
-			// lazy, so it is re-evaluated each time Value is set.
-			_checkList = entityType.GetBaseTypes(true).Aggregate(_checkList, (current, baseType) => current.Concat(baseType.GetCheckCollection(ValidationRuleImportance.Warning).Where(it => it.UsedForAllChildTypes || (!string.IsNullOrEmpty(it.UsedForChildTypes) && it.UsedForChildTypes.Split(';').Contains(entityType.Name)))));
+			// Collects the medium-importance checks (errors and warnings) from every base type that
+			// apply either to all child types or list this type's name in their semicolon-separated
+			// child list. The list is lazy, so it is re-evaluated each time Value is set.
+			_checkList = entityType.GetBaseTypes(true).Aggregate(_checkList, (current, baseType) => current.Concat(baseType.GetCheckCollection(ValidationRuleImportance.Medium).Where(it => it.UsedForAllChildTypes || (!string.IsNullOrEmpty(it.UsedForChildTypes) && it.UsedForChildTypes.Split(';').Contains(entityType.Name)))));
 		}
 
 		public CheckListItemViewModel SelectedItem

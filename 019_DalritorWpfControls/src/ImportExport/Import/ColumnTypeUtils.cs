@@ -42,7 +42,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
         /// True when at least one flag of the destination's column type is present in the evaluated
         /// source flags.
         /// </summary>
-        public static bool CanConvert(ColumnType sourceColumnType, Type destType)
+        public static bool CanConvert(this ColumnType sourceColumnType, Type destType)
         {
             return (sourceColumnType & GetColumnType(destType)) != 0;
         }
@@ -112,7 +112,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
             return columnType;
         }
 
-        public static void EvaluateColumnTypes(DataSet dataSet)
+        public static void EvaluateColumnTypes(this DataSet dataSet)
         {
             foreach (DataTable dataTable in dataSet.Tables)
             {
@@ -120,7 +120,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
             }
         }
 
-        public static void EvaluateColumnTypes(DataTable dataTable, IEnumerable<DataRow> rows)
+        public static void EvaluateColumnTypes(this DataTable dataTable, IEnumerable<DataRow> rows)
         {
             foreach (DataColumn column in dataTable.Columns)
             {
@@ -137,7 +137,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
             stringBuilder.Append(caption);
         }
 
-        public static string GetCaption(ColumnType columnType)
+        public static string GetCaption(this ColumnType columnType)
         {
             var captionBuilder = new StringBuilder();
             if ((columnType & ColumnType.String) != 0)

@@ -105,7 +105,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
                 return null;
             }
 
-            var dataFormatType = DataFormatType.Excel;
+            var dataFormatType = DataFormatType.Xls;
             var isValid = false;
             DataSet dataSet = null;
             // A closed or cancelled dialog (null or false) ends the import.
@@ -155,8 +155,8 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
                 }
             }
 
-            // Custom sources are taken as already typed.
-            if (DataFormatType.Custom != dataFormatType)
+            // SQL sources come with typed columns and are taken as they are.
+            if (DataFormatType.Sql != dataFormatType)
             {
                 dataSet.EvaluateColumnTypes();
             }
@@ -164,7 +164,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
             DataTable dataTable;
             // Excel sources always use the first table; other sources with several tables let the
             // user pick one, which is then typed again from its rows.
-            if (DataFormatType.Excel != dataFormatType && dataSet.Tables.Count != 1)
+            if (DataFormatType.Xls != dataFormatType && dataSet.Tables.Count != 1)
             {
                 bool? dialogResult;
 
@@ -200,7 +200,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
             }
 
             ((ILogService)_modelLogService).AddLogAction(LogAction.ImportData,
-                LogMessage.GetMessage(entityType.GetCaption(), ImportActivity.Import));
+                LogMessage.GetMessage(entityType.GetCaption(), ImportActivity.ImportStart));
 
             ImportData(viewModel1.ImportOptions);
             return dataFormatType;
@@ -509,7 +509,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
                     if (_existingEntities.ContainsKey(comparableEntity))
                     {
                         // Запрашиваем действие пользователя если оно не было заранее указано
-                        if (importOptions.DuplicateActionType == DuplicateActionType.Ask)
+                        if (importOptions.DuplicateActionType == DuplicateActionType.Warning)
                         {
                             var viewModel = new ImportDuplicateActionViewModel(
                                 string.Format(Resources.Message_DuplicateFound, entity),

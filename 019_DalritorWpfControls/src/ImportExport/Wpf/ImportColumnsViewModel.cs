@@ -57,8 +57,8 @@ namespace Dalritor.Wpf.Controls.ImportExport.Wpf
 				_rowIndices.Add(_sourceTable.Rows[i], i);
 
 			SelectedRows = new ObservableList<DataRowView>();
-			DuplicateAction = (int)DuplicateActionType.Skip;
-			ArrayAction = (int)FuzzyArrayImportActionType.Skip;
+			DuplicateAction = (int)DuplicateActionType.Ignore;
+			ArrayAction = (int)FuzzyArrayImportActionType.Append;
 
 			_typeContext = new EntityTypeContext(entitiesRepository.Settings.CollectionItemEntityType);
 

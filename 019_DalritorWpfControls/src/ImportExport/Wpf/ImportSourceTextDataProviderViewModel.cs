@@ -21,7 +21,8 @@ namespace Dalritor.Wpf.Controls.ImportExport.Wpf
 			return new TextDataProvider(FileName, true,
 				Separator == Resources.Import_Space ? " " 
 					: Separator == Resources.Import_Tab ? "\t" 
-					: Separator);
+					: Separator,
+				null, 0);
 		}
 
 		private string _separator;

@@ -58,7 +58,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Wpf
     {
         public override string ProviderName => Common.Resource.Properties.Resources.ModelName_Import_XLS;
 
-        public override DataFormatType DataFormatType => DataFormatType.XLS;
+        public override DataFormatType DataFormatType => DataFormatType.Xls;
 
         public override DataProviders.BaseDataProvider GetDataProvider() => new DataProviders.XlsDataProvider(FileName);
     }
@@ -71,7 +71,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Wpf
     {
         public override string ProviderName => Common.Resource.Properties.Resources.ModelName_Import_XML;
 
-        public override DataFormatType DataFormatType => DataFormatType.XML;
+        public override DataFormatType DataFormatType => DataFormatType.Xml;
 
         public override DataProviders.BaseDataProvider GetDataProvider() => new DataProviders.XmlDataProvider(FileName);
     }

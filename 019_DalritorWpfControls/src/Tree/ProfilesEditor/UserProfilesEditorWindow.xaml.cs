@@ -83,7 +83,7 @@ namespace Dalritor.Wpf.Controls.Tree.ProfilesEditor
 
 			// When this control is absent or has another data context, the refresh is skipped.
 			var tree = ViewModel.UiApplicationService.GetWpfControl("NewCatalogTree_Wpf");
-			if (tree?.DataContext is WpfTreeControlViewModel vm)
+			if ((tree as FrameworkElement)?.DataContext is WpfTreeControlViewModel vm)
 			{
 				vm.RefreshProfiles();
 			}

@@ -43,7 +43,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.FormEditor
         {
             InitializeComponent();
 
-            SaveAction = () => { View.UiApplicationService.ShowMessageDialog("Форма успешно сохранена", "Сообщение", ButtonsType.Yes); };
+            SaveAction = () => { View.UiApplicationService.ShowMessageDialog("Форма успешно сохранена", "Сообщение", ButtonsType.OK); };
             DeleteAction = () => { View.DeleteLayout(); };
 
             Layout.Controller.ModelChanged += Controller_ModelChanged;
@@ -811,7 +811,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.FormEditor
             }
             var layoutGroup = new LayoutGroup { Header = "Новая вкладка", View = LayoutGroupView.Group };
             LayoutControl.SetIsUserDefined(layoutGroup, true);
-            View.InitNewGroup(layoutGroup);
+            View.InitNewGroup(layoutGroup, layoutGroup.Header as string);
             selected.Children.Add(layoutGroup);
             SaveLayoutStateToMemory();
         }

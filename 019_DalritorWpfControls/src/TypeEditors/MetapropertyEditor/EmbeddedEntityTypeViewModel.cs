@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using Dalritor.Core.Common.Attributes;
+using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Meta;
 

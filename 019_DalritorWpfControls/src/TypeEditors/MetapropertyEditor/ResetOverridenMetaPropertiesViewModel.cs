@@ -40,7 +40,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.MetapropertyEditor
                 // Child types with nothing left to reset are left out, so an empty MetaProperties
                 // means there is nothing to offer.
                 if (overridenMetaProperties.Any())
-                    MetaProperties.Add(new Tuple<EntityType, IObjectMetaPropertyProvider, List<Tuple<DependencyMetaProperty, object>>>(childType, childPropertyInfo ?? childType, overridenMetaProperties));
+                    MetaProperties.Add(new Tuple<EntityType, IObjectMetaPropertyProvider, List<Tuple<DependencyMetaProperty, object>>>(childType, (IObjectMetaPropertyProvider)childPropertyInfo ?? childType, overridenMetaProperties));
             }
             // The title names the field when one was passed, else the record type.
             Title = propertyInfo != null ? $"{Resources.ResetOverridenMetaProperties_TitleProperty} \"{PropertyUIHelper.GetCaption(propertyInfo)}\"" : $"{Resources.ResetOverridenMetaProperties_TitleType} \"{entityType.GetCaption()}\"";

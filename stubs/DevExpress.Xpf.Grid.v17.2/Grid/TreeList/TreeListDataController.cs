@@ -81,7 +81,7 @@ namespace DevExpress.Xpf.Grid.TreeList
 
                 if (result != 0)
                 {
-                    return sort.SortOrder == ColumnSortOrder.Descending ? -result : result;
+                    return sort.SortOrder == System.ComponentModel.ListSortDirection.Descending ? -result : result;
                 }
             }
 

@@ -325,7 +325,7 @@ namespace Dalritor.Core.DataStruct.EntityTypeTriggers.Actions
         /// Example: "Name:\"A&lt;colon&gt;B\";Count:" gives (Name, "\"A:B\"") and (Count, "").
         /// Returns null when propertyMap is null.
         /// </summary>
-        public static IEnumerable<(IRuntimePropertyInfo, string)> ParsePropertyMap(string propertyMap, EntityType entityType)
+        public static IEnumerable<(IRuntimePropertyInfo Property, string Value)> ParsePropertyMap(string propertyMap, EntityType entityType)
         {
             return propertyMap?.Split(new[] {';'})
                 .Select(it =>

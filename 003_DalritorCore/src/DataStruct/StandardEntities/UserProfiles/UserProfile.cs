@@ -137,8 +137,8 @@ namespace Dalritor.Core.DataStruct.StandardEntities.UserProfiles
             {
                 Columns = new List<SqlStatement>
                 {
-                    new SqlAliasableObject("UID", "UID"),
-                    new SqlAliasableObject("ProfileName", "ProfileName")
+                    new SqlAliasableObject(new SqlIdentifier("UID"), "UID"),
+                    new SqlAliasableObject(new SqlIdentifier("ProfileName"), "ProfileName")
                 },
                 From = new SqlFromClause(new SqlAliasableObject(new[] { "model", "v" + profileEntityType.Name }))
             };
@@ -148,9 +148,9 @@ namespace Dalritor.Core.DataStruct.StandardEntities.UserProfiles
             {
                 Columns = new List<SqlStatement>
                 {
-                    new SqlAliasableObject("UID", "UID"),
-                    new SqlAliasableObject("Profile", "Profile"),
-                    new SqlAliasableObject("BranchName", "BranchName")
+                    new SqlAliasableObject(new SqlIdentifier("UID"), "UID"),
+                    new SqlAliasableObject(new SqlIdentifier("Profile"), "Profile"),
+                    new SqlAliasableObject(new SqlIdentifier("BranchName"), "BranchName")
                 },
                 From = new SqlFromClause(new SqlAliasableObject(new[] { "model", "vUserProfileBranch" }))
             };

@@ -51,7 +51,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
                         // forming a chain.
                         if (lastParentJoinElement == null)
                         {
-                            parentCatalogContext.SelectQuery.From.Tables.Add(new SqlFromTable { Table = new SqlAliasableObject(newParentElement.TableName, newParentElement.Alias) });
+                            parentCatalogContext.SelectQuery.From.Tables.Add(new SqlFromTable { Table = new SqlAliasableObject(new SqlIdentifier(newParentElement.TableName), newParentElement.Alias) });
                         }
                         else
                         {
@@ -59,7 +59,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
                             lastSqlJoin.JoinWith(new SqlJoin
                             {
                                 JoinType = SqlJoinTypes.Inner,
-                                Table = new SqlAliasableObject(newParentElement.TableName, newParentElement.Alias),
+                                Table = new SqlAliasableObject(new SqlIdentifier(newParentElement.TableName), newParentElement.Alias),
                                 Predicate = SqlCondition.Equals(new SqlAliasableObject(new string[] { newParentElement.Alias, "_RowNum" }), new SqlAliasableObject(new string[] { lastParentJoinElement.Alias, "__ref_UID_" })),
                             });
                         }
