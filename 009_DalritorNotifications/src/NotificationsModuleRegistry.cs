@@ -15,6 +15,7 @@ namespace Dalritor.Notifications
 			For<INotificationRuleInfoContextFactory>().Use<NotificationRuleInfoContextFactory>().Singleton();
 			For<INotificationRulesService>().Use<NotificationRulesService>().Singleton();
 			For<INotificationQueueContextFactory>().Use<NotificationQueueContextFactory>().Singleton();
+			For<INotificationMessageRepository>().Use<NotificationMessageRepository>().Singleton();
 			For<INotificationExecuterService>().Use<NotificationExecuterService>().Singleton();
 			// Added alongside other providers rather than replacing them.
 			For<IDalritorDependencyProvider>().Add<NotificationsDependencyProvider>();

@@ -11,6 +11,7 @@ namespace Dalritor.Notifications.Controls
             ITriggerActionsViewModelFactory triggerActionsViewModelFactory)
             : base(triggersEditorViewModel, trigger, iconName, triggerActionsViewModelFactory)
         {
+            CronExpression = ((ScheduleTrigger)trigger).CronExpression;
         }
 
         private string _cronExpression;

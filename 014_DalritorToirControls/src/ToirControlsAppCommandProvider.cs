@@ -18,7 +18,6 @@ using Dalritor.Wpf.Controls.DataStruct.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dalritor.Core.Common.Entities.Interfaces;
 using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.Components;
 using System.Windows.Forms;

@@ -37,5 +37,6 @@ namespace Dalritor.Wpf.Controls
 		Download,
 		ShowAllVersions,
 		OpenFile,
+		ShowTypeInTree,
 	}
 }

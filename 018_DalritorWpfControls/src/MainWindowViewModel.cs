@@ -700,7 +700,7 @@ namespace Dalritor.Wpf.Controls
             return ShowMessageDialogInternal(message, caption, buttonsType, icon, optionText, optionState, out optionChecked);
         }
 
-        public DalritorDialogResult ShowMessageDialog(string message, string caption, ButtonsType button)
+        public DalritorDialogResult ShowMessageDialog(string message, string caption, ButtonsType button = ButtonsType.OK)
         {
             return ShowMessageDialogInternal(message, caption, button, IconType.None, null);
         }

@@ -24,6 +24,13 @@ using Dalritor.Wpf.Controls.Search;
 using Dalritor.Wpf.Controls.Security;
 using Dalritor.Wpf.Controls.StatusBar;
 using Dalritor.Wpf.Controls.Tree;
+using Dalritor.Core.LongOperation;
+using Dalritor.Wpf.Controls.CommandFactories;
+using Dalritor.Wpf.Controls.DataStruct.Commands;
+using Dalritor.Wpf.Controls.DataStruct.Interfaces;
+using Dalritor.Wpf.Controls.Grid;
+using Dalritor.Wpf.Controls.ProgressBar;
+using Dalritor.Wpf.Controls.RecentActions;
 
 namespace Dalritor.Wpf.Controls
 {
@@ -36,6 +43,35 @@ namespace Dalritor.Wpf.Controls
     {
         public WpfControlsRegistry()
         {
+            IncludeRegistry<WpfControlsModuleRegistry>();
+            IncludeRegistry<DataStructControlsModuleRegistry>();
+            // The main window's view model is the application's UI service; both names give the one
+            // instance. The services below are those the start-up, the main window and the command
+            // providers are built with.
+            this.For<MainWindowViewModel>().Use<MainWindowViewModel>().Singleton();
+            this.Forward<MainWindowViewModel, IUIApplicationService>();
+            this.For<IAppCommandService>().Use<AppCommandService>().Singleton();
+            this.For<ICommandsConfigurationService>().Use<CommandsConfigurationService>();
+            this.For<ICurrentDataService>().Use<CurrentDataService>().Singleton();
+            this.For<ILongOperationExecutor>().Use<LongOperationExecutor>();
+            this.For<IWpfContextMenuService>().Use<WpfContextMenuService>();
+            this.For<ICustomCollectionViewersProvider>().Use<CustomCollectionViewersProvider>().Singleton();
+            // The start-up registers the editor creators in the form service; the editor form
+            // factory must see them, so both names give the one instance.
+            this.For<EditorFormWpfFactory>().Use<EditorFormWpfFactory>().Singleton();
+            this.Forward<EditorFormWpfFactory, IDesignerFormService>();
+            this.Forward<EditorFormWpfFactory, IEditorFormFactory>();
+            this.For<IEntitiesGridFactory>().Use<EntitiesGridFactory>();
+            this.For<IEntityCommandFactory>().Use<EntityCommandFactory>();
+            this.For<IEntitiesCommandFactory>().Use<EntitiesCommandFactory>();
+            this.For<IEntityTypeCommandFactory>().Use<EntityTypeCommandFactory>();
+            this.For<IDocumentCommandFactory>().Use<DocumentCommandFactory>();
+            this.For<IDesktopCommandFactory>().Use<DesktopCommandFactory>();
+            // The module registers what reopens each recent action in these services, so they are
+            // shared.
+            this.For<IEntityEditRecentActionService>().Use<EntityEditRecentActionService>().Singleton();
+            this.For<ISearchEntityRecentActionService>().Use<SearchEntityRecentActionService>().Singleton();
+            this.For<IShowEntitiesInTabRecentActionService>().Use<ShowEntitiesInTabRecentActionService>().Singleton();
             // Copy, entity manager, search, status bar expander and user editing each keep one
             // shared instance, so any state they hold is seen by every consumer.
             this.For<IEntityCopyService>().Use<EntityCopyService>().Singleton();
@@ -100,7 +136,9 @@ namespace Dalritor.Wpf.Controls
             this.For<ITokensLexerService>().Use<TokensLexerService>();
             this.For<IAutoCompletionSuggester>().Use<AutoCompletionSuggester>();
             this.For<IExpressionEntityTypeContextService>().Use<ExpressionEntityTypeContextService>();
+            this.For<ICompletionDataService>().Use<ExpressionCompletionDataService>();
             this.For<ITextMarkerContextFactory>().Use<TextMarkerContextFactory>();
+            this.For<IExpressionToolTipService>().Use<ExpressionTokenToolTipService>();
         }
     }
 }

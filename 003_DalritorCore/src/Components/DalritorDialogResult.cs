@@ -20,6 +20,8 @@ namespace Dalritor.Core.Components
         // The names below are the ones the clients use for the members above.
         Ok = OK,
         Unknown = None,
-        Continue = OK
+        Continue = OK,
+        Success = OK,
+        Save = OK
     }
 }

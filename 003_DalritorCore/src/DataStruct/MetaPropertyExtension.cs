@@ -75,6 +75,14 @@ namespace Dalritor.Core.DataStruct
             return ItemListMetaProperty.GetItemList(property);
         }
 
+        /// <summary>
+        /// The filter text the property's meta data gives for its values (empty when none).
+        /// </summary>
+        public static string GetFilter(this IObjectMetaPropertyProvider property)
+        {
+            return DataMetaProperty.GetFilter(property);
+        }
+
         public static EntityType[] GetChildTypes(this IRuntimePropertyInfo property)
         {
             return DataMetaProperty.GetChildTypes(property);

@@ -9,7 +9,7 @@ namespace Dalritor.Core.DataStruct
     /// Server name, database name and address are fixed strings; the constructor stores none of its
     /// arguments.
     /// </summary>
-    public class OracleModelStorage : ModelStorage
+    public abstract class OracleModelStorage : ModelStorage
     {
         public override string GetServerName()
         {

@@ -24,7 +24,7 @@ namespace Dalritor.Core.Document
         /// <summary>
         /// Печать выбранных документов.
         /// </summary>
-        public static async Task PrintDocuments(IEnumerable<DocumentEntity> documents, IModelLogService modelLogService)
+        public static async Task PrintDocuments(this IEnumerable<DocumentEntity> documents, IModelLogService modelLogService)
         {
             try
             {

@@ -29,5 +29,19 @@ namespace Dalritor.Core.Helpers
             }
             return first.Value > second.Value ? first : second;
         }
+
+        /// <summary>
+        /// Compares two times to the second: the milliseconds are dropped, so a time that lost them
+        /// on a round trip through the database still equals the original. Two nulls are equal, a
+        /// null and a time are not.
+        /// </summary>
+        public static bool IsEqualWithoutMilliseconds(this DateTime? first, DateTime? second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+            return first.Value.AddTicks(-(first.Value.Ticks % TimeSpan.TicksPerSecond)) == second.Value.AddTicks(-(second.Value.Ticks % TimeSpan.TicksPerSecond));
+        }
     }
 }

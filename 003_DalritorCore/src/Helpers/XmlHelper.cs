@@ -10,7 +10,7 @@ namespace Dalritor.Core.Helpers
     /// </summary>
     public static class XmlHelper
     {
-        public static string SerializeToString(object value)
+        public static string SerializeToString(this object value)
         {
             if (value == null)
             {
@@ -24,7 +24,7 @@ namespace Dalritor.Core.Helpers
             }
         }
 
-        public static object DeserializeFromString(string xml, Type type)
+        public static object DeserializeFromString(this string xml, Type type)
         {
             var serializer = new XmlSerializer(type);
             using (var reader = new StringReader(xml))

@@ -1,11 +1,13 @@
+// Fails closed: the code names no place or format for the licence (its only trace, the table
+// dbo.Licenses, is dropped by the migration RemoveLargeObjectsAndoldTables), so no licence can be
+// verified: CheckRestrictions always refuses with RestrictionsException (the client then shuts
+// down) and the licence has no end date to report.
 using System;
 
 namespace Dalritor.Core.Restriction
 {
     /// <summary>
     /// Проверка лицензионных ограничений.
-    /// The licence itself (its store and format) is not part of this code, so no licence can be
-    /// verified: the check always refuses and the licence has no end date to report.
     /// </summary>
     public class CheckRestrictionsService : ICheckRestrictionsService
     {

@@ -49,6 +49,14 @@ namespace Dalritor.Core.Security
         /// <summary>
         /// Adds the allowed and the denied rights of another combo to this one.
         /// </summary>
+        /// <summary>
+        /// A copy with the same allowed and denied rights, which can be changed without changing this one.
+        /// </summary>
+        public SecurityRightCombo Clone()
+        {
+            return new SecurityRightCombo(Allowed.Rights, Denied.Rights);
+        }
+
         public void Combine(SecurityRightCombo other)
         {
             if (other == null)

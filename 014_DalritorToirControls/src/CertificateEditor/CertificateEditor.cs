@@ -32,7 +32,6 @@ namespace Dalritor.Toir.Controls.CertificateEditor
     using Dalritor.Toir.Controls.SelectStandartCertificate;
 
     using static Dalritor.Toir.Controls.Properties.Resources;
-    using static Dalritor.Core.DataStruct.DataStructResources;
 
     /// <summary>
     /// Opens Spravka entities for editing, or for creation when the entity has no UID, and also

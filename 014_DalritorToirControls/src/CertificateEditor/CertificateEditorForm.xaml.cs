@@ -19,7 +19,7 @@ using Dalritor.Toir.Controls.Helpers;
 using Dalritor.Wpf.Controls;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
-using Dalritor.Wpf.Controls.Grid.ContextMenu;
+using Dalritor.Wpf.Controls.Ribbon;
 
 namespace Dalritor.Toir.Controls.CertificateEditor
 {
@@ -133,6 +133,13 @@ namespace Dalritor.Toir.Controls.CertificateEditor
                     Visible = true
                 });
 
+                // The field columns get their totals (see GridControl_OnCustomSummary).
+                MainGridControl.TotalSummary.Clear();
+                foreach (var summary in ViewModel.Summaries)
+                {
+                    MainGridControl.TotalSummary.Add(new GridSummaryItem { FieldName = summary.FieldName, SummaryType = summary.Type });
+                }
+
                 MainGridControl.EndDataUpdate();
             }
 
@@ -229,6 +236,21 @@ namespace Dalritor.Toir.Controls.CertificateEditor
                 // value at once.
                 gridControl.UpdateTotalSummary();
             }
+        }
+
+        /// <summary>
+        /// A field column's total is the sum of the field over the certificate's own flights, shown
+        /// in the form of the field's data type.
+        /// </summary>
+        private void GridControl_OnCustomSummary(object sender, CustomSummaryEventArgs e)
+        {
+            var item = e.Item as GridSummaryItem;
+            if (e.IsGroupSummary || item == null || !int.TryParse(item.FieldName, out var fieldIndex))
+            {
+                return;
+            }
+
+            e.TotalValue = ViewModel.GetFieldTotalText(fieldIndex);
         }
 
         private void TableView_OnPreviewKeyDown(object sender, KeyEventArgs e)

@@ -25,7 +25,6 @@ namespace Dalritor.Toir.Controls.CertificateEditor
     using Dalritor.Core.DataStruct.Activities.Validation;
     
     using static Dalritor.Toir.Controls.Properties.Resources;
-    using static Dalritor.Core.DataStruct.DataStructResources;
     using Dalritor.Core.Collections;
 
     using DevExpress.Xpf.Ribbon;

@@ -33,7 +33,6 @@ using Dalritor.Toir.Entities.ToirObjectStructure;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.DataStruct.Commands;
-using Dalritor.Wpf.Controls.DataStruct.ViewModels;
 using IEntityManager = Dalritor.Core.DataStruct.IEntityManager;
 
 namespace Dalritor.Toir.Controls.Commands

@@ -316,10 +316,10 @@ namespace Dalritor.Toir.Controls.EditDetailStructure
             if (ProductionDate != ToirObject.Data_vihoda_iz_zavoda_izgotovitelya)
                 ToirObject.Data_vihoda_iz_zavoda_izgotovitelya = ProductionDate;
 
-            // The first reference date is taken from the install date only in Shipment mode. In
+            // The first reference date is taken from the install date only in DetailOnWarehouse mode. In
             // other modes InstallDate affects only the movement history and the aircraft install
             // date.
-            if (_owner.Mode == EditDetailStructureMode.Shipment && InstallDate != ToirObject.Data_pervoj_spravki)
+            if (_owner.Mode == EditDetailStructureMode.DetailOnWarehouse && InstallDate != ToirObject.Data_pervoj_spravki)
             {
                 ToirObject.Data_pervoj_spravki = InstallDate;
             }

@@ -19,7 +19,6 @@ using Dalritor.Core.DataStruct.Activities.Validation;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.DataStruct.EntityMapping;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Services;
@@ -28,7 +27,6 @@ using Dalritor.Core.Security;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.DataStruct.Commands;
-using Dalritor.Wpf.Controls.EditForm;
 
 using Dalritor.Toir.Entities;
 using Dalritor.Toir.Entities.ToirObjectStructure;
@@ -39,7 +37,6 @@ using Dalritor.Toir.Entities.FlexibleResource;
 using Dalritor.Toir.Entities.Controllers.EditCountersAndResources;
 using Dalritor.Toir.Controls.Properties;
 using Dalritor.Toir.Controls.ViewResourceHistory;
-using Dalritor.Toir.Controls.Podbor.Controllers;
 
 namespace Dalritor.Toir.Controls.EditStandartDetailStructure
 {

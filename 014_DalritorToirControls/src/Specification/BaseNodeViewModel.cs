@@ -56,7 +56,7 @@ namespace Dalritor.Toir.Controls.Specification
                 sb.AppendFormat("Ошибка данных в типовом составе: ИЕТ \"{0}\" входит в состав самого себя. Путь к ИЕТ:", node.StandardToirObject);
                 // Ancestors are listed in reverse so the path reads from the nearest ancestor
                 // outward.
-                foreach (var ancestor in ancestors.Reverse())
+                foreach (var ancestor in Enumerable.Reverse(ancestors))
                 {
                     sb.AppendFormat("{0}    {1}", Environment.NewLine, ancestor);
                 }

@@ -7,9 +7,7 @@ using Dalritor.Wpf.Controls.Ribbon;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Ribbon;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Utils;
 using GridColumn = DevExpress.Xpf.Grid.GridColumn;
-using Dalritor.Toir.DataIntegration;
 using Dalritor.Toir.Entities;
 
 

@@ -114,7 +114,7 @@ namespace Dalritor.Toir.Controls.StandardCertificateEditor
             {
                 // Only an explicit No lets the window close. Yes, or any other answer, sets Cancel
                 // and keeps the dialog open with its unsaved changes.
-                if (_uiService.ShowMessageDialog(Resources.UnsavedChanges, this.Title, ButtonsType.YesNo, IconType.Warning) != DalritorDialogResult.No)
+                if (_uiService.ShowMessageDialog(Properties.Resources.UnsavedChanges, this.Title, ButtonsType.YesNo, IconType.Warning) != DalritorDialogResult.No)
                 {
                     e.Cancel = true;
                 }

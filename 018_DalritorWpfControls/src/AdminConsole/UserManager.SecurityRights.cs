@@ -200,7 +200,7 @@ namespace Dalritor.Wpf.Controls.AdminConsole
 
                 // The effective right is the result after all sources are combined; the reason
                 // grid splits it back into its sources.
-                var myRight = _authorizationManager.GetEffectiveRight(childSecurityObject, _sidInfo.UID);
+                var myRight = _authorizationManager.GetEffectiveRight(childSecurityObject, _sidInfo.UID, false);
                 // A flag is set only for right types the object declares; undeclared ones keep the
                 // node's default, so the grid does not show a right that cannot apply.
                 if ((childSecurityObject.Types & SecurityRightTypes.Read) == SecurityRightTypes.Read)

@@ -93,7 +93,7 @@ namespace Dalritor.Wpf.Controls.CodeGeneration
             // The nested PropertyName class extends the one in the base class, so constants
             // inherited from parent types stay reachable.
             string propNameClassExtends = hidePropertyNameClass ? $@"
-            : {baseClass}.{nameof(BaseDalritorModelEntity.PropertyName)}" : "";
+            : {baseClass}.{BaseDalritorModelEntity.PROPERTY_NAME_CLASS_NAME}" : "";
 
             // The literal doubles its braces to write single braces into the generated code, and
             // the property blocks are appended at fixed indentation.
@@ -113,9 +113,9 @@ namespace {classNamespace}
         {{
         }}
         
-        public {typeModifier}const string {nameof(BaseDbRecord.Type)} = ""{typeValue}"";
+        public {typeModifier}const string {BaseDalritorModelEntity.TYPE_FIELD_NAME} = ""{typeValue}"";
 {codePropList}        
-        public {propNameModifier}class {nameof(BaseDalritorModelEntity.PropertyName)} {propNameClassExtends}
+        public {propNameModifier}class {BaseDalritorModelEntity.PROPERTY_NAME_CLASS_NAME} {propNameClassExtends}
         {{{codePropNames}        }}
 {codeProperties}    }}
 }}";

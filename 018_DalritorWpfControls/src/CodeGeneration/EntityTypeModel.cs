@@ -30,11 +30,11 @@ namespace Dalritor.Wpf.Controls.CodeGeneration
             HasRegisteredWrapperInCode = GetHasRegisteredWrapperInCode(entityType, allEntityClasses);
             Class = GetClass(entityType, allEntityClasses);
             ParentEntityType = parentEntityType;
-            PresentationString = entityType.GetDisplayName();
+            PresentationString = entityType.DisplayName;
             // The Additional and Dictionary flags pass down from the parent, so every descendant
             // of those roots carries them too.
             _isAdditional = entityType.Name == nameof(RootAdditional);
-            _isDictionary = entityType.Name == nameof(RootDictionary);
+            _isDictionary = entityType.Name == DataStructConstants.ROOT_DICTIONARY_TYPE_NAME;
 
             if (parentEntityType != null)
             {
@@ -60,7 +60,7 @@ namespace Dalritor.Wpf.Controls.CodeGeneration
             ChildEntityTypes = allEntityTypes.Where(t => t.BaseEntityType == entityType)
                 .Select(t => new EntityTypeModel(t, this, allEntityTypes, allEntityClasses))
                 .ToArray();
-            CanBeGenerated = !IsSimple && entityType.Name != nameof(BaseEntity.Object);
+            CanBeGenerated = !IsSimple && entityType.Name != DataStructConstants.ROOT_TYPE_NAME;
         }
 
         public static EntityTypeModel[] CreateModelTrees(IDataStructService dataStructService)
@@ -125,7 +125,7 @@ namespace Dalritor.Wpf.Controls.CodeGeneration
 
                 return entityType.SystemType;
             }
-            if (entityType.Name == nameof(BaseEntity.Object))
+            if (entityType.Name == DataStructConstants.ROOT_TYPE_NAME)
             {
                 return typeof(BaseEntity);
             }
@@ -142,7 +142,7 @@ namespace Dalritor.Wpf.Controls.CodeGeneration
             {
                 return true;
             }
-            if (entityType is ValueEntityType || entityType.Name == nameof(BaseEntity.Object))
+            if (entityType is ValueEntityType || entityType.Name == DataStructConstants.ROOT_TYPE_NAME)
             {
                 return null;    //Not applicable
             }
@@ -151,7 +151,7 @@ namespace Dalritor.Wpf.Controls.CodeGeneration
 
         static FieldInfo GetTypeField(Type type)
         {
-            return type.GetField(nameof(BaseDbRecord.Type), BindingFlags.Static | BindingFlags.Public);
+            return type.GetField(BaseDalritorModelEntity.TYPE_FIELD_NAME, BindingFlags.Static | BindingFlags.Public);
         }
 
         public string GetClassName()
@@ -189,7 +189,7 @@ namespace Dalritor.Wpf.Controls.CodeGeneration
 
         public Type GetBaseClass()
         {
-            if (EntityType.Name == nameof(BaseEntity.Document))
+            if (EntityType.Name == DocumentEntity.Type)
             {
                 return typeof(DocumentEntity).BaseType;
             }
@@ -197,7 +197,7 @@ namespace Dalritor.Wpf.Controls.CodeGeneration
             if (ParentEntityType == null)
             {
                 //HACK. Hardcoded special cases: 'draft' model is not logically consistent and not updatable
-                if (EntityType.Name == nameof(BaseEntity.Object))
+                if (EntityType.Name == DataStructConstants.ROOT_TYPE_NAME)
                 {
                     return typeof(BaseEntity).BaseType;
                 }
@@ -255,7 +255,7 @@ namespace Dalritor.Wpf.Controls.CodeGeneration
         {
             if (Class != null)
             {
-                Type propertyNameClass = Type.GetType($"{Class.FullName}+{nameof(BaseDalritorModelEntity.PropertyName)}, {Class.Assembly.FullName}");
+                Type propertyNameClass = Type.GetType($"{Class.FullName}+{BaseDalritorModelEntity.PROPERTY_NAME_CLASS_NAME}, {Class.Assembly.FullName}");
                 if (propertyNameClass != null)
                 {
                     FieldInfo propertyNameField = propertyNameClass.GetFields(BindingFlags.Static | BindingFlags.Public)
@@ -298,7 +298,7 @@ namespace Dalritor.Wpf.Controls.CodeGeneration
                 return false;
             }
 
-            return Type.GetType($"{baseClass.FullName}+{nameof(BaseDalritorModelEntity.PropertyName)}, {baseClass.Assembly.FullName}") != null;
+            return Type.GetType($"{baseClass.FullName}+{BaseDalritorModelEntity.PROPERTY_NAME_CLASS_NAME}, {baseClass.Assembly.FullName}") != null;
         }
 
         public string EntityTypeGroup { get; }

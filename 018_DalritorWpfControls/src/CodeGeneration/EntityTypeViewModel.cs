@@ -18,7 +18,7 @@ namespace Dalritor.Wpf.Controls.CodeGeneration
         public EntityTypeViewModel(EntityTypeModel model, bool areSimpleTypesVisible)
         {
             EntityTypeModel = model;
-            Icon = model.EntityType.GetInfo().Icon;
+            Icon = UIObjectInfo.GetInfo(model.EntityType).Icon;
             DisplayName = model.PresentationString;
             IsInCode = model.HasRegisteredWrapperInCode;
             var subtypes = model.ChildEntityTypes.Select(m => new EntityTypeViewModel(m, areSimpleTypesVisible));

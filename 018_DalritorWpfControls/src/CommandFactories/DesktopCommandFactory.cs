@@ -25,6 +25,9 @@ using Dalritor.Wpf.Controls.TagsSelector;
 
 namespace Dalritor.Wpf.Controls.CommandFactories
 {
+    // Core.X in this file means the core's namespaces, not Dalritor.Wpf.Controls.Core.
+    using Core = Dalritor.Core;
+
     public class DesktopCommandFactory : IDesktopCommandFactory
     {
         private readonly IEntityManager _entityManager;
@@ -113,7 +116,7 @@ namespace Dalritor.Wpf.Controls.CommandFactories
                 editControl.DataContext = editViewModel;
 
                 // The layout goes into the second grid row of the edit control's container.
-                layoutControl.SetValue(Grid.RowProperty, 1);
+                layoutControl.SetValue(System.Windows.Controls.Grid.RowProperty, 1);
                 editControl.LayoutContainer.Children.Add(layoutControl);
 
                 _uiApplicationService.ShowControlOnTab(

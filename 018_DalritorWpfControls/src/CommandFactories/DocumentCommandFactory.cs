@@ -102,7 +102,8 @@ namespace Dalritor.Wpf.Controls.CommandFactories
                     _uiApplicationServiceWin.ShowMessage(
                         ex.Message,
                         Dalritor.Common.Resource.Properties.Resources.Messages_ErrorCaption,
-                        ButtonsType.OK);
+                        ButtonsType.OK,
+                        IconType.Error);
                 }
                 finally
                 {

@@ -275,7 +275,7 @@ namespace Dalritor.Wpf.Controls.CommandFactories
 
       // Changes are pushed from the virtual entity into the real records before they are saved,
       // and the list that was active when the form opened is refreshed.
-      if (this._uiApplicationService.ShowDialog(control, title, buttons, true, false, false, icon:type.GetImageFromMetadata(_entityIconTable), appCommandService:this._appCommandService) == DalritorDialogResult.Yes)
+      if (this._uiApplicationService.ShowDialog(control, title, buttons, true, false, false, icon:AppearanceMetaProperty.GetImageFromMetadata(type, _entityIconTable), appCommandService:this._appCommandService) == DalritorDialogResult.Yes)
       {
         if (!isLinkEntity & allowEdit)
         {

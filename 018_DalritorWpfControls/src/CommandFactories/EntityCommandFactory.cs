@@ -7,7 +7,6 @@ using DevExpress.Mvvm;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Ribbon;
 using DevExpress.Xpf.Scheduler;
-using DevExpress.Xpf.Scheduler.Events;
 using NLog;
 using Dalritor.Common.Resource;
 using Dalritor.Core.Common;

@@ -18,6 +18,7 @@ using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.Data;
 using Dalritor.Wpf.Controls.Helpers;
 using Dalritor.Core.Security;
+using Dalritor.Core.Common;
 
 namespace Dalritor.Wpf.Controls.Configuration
 {

@@ -19,8 +19,8 @@ namespace Dalritor.Wpf.Controls.Controls
 		/// </summary>
 		DalritorDialogResult ShowMessageDialog(string message, string caption, ButtonsType buttonsType, string optionText, bool optionState, out bool optionChecked, IconType icon = IconType.None);
 
-		DalritorDialogResult ShowMessageDialog(string message, string caption, ButtonsType button);
-		DalritorDialogResult ShowMessageDialog(string message, string caption, ButtonsType button, IconType icon);
+		DalritorDialogResult ShowMessageDialog(string message, string caption, ButtonsType button = ButtonsType.OK);
+		DalritorDialogResult ShowMessageDialog(string message, string caption, ButtonsType buttonsType, IconType icon);
 
 		/// <summary>
 		/// Returns the dialog result; null means the window closed without one.

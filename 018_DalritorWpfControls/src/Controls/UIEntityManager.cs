@@ -125,15 +125,15 @@ namespace Dalritor.Wpf.Controls.Controls
             }
             catch (EntityManagerDuplicateKeyException exception)
             {
-                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToSave, onCloseAction: null);
+                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToSave);
             }
             catch (CancelSaveEntityException exception)
             {
-                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToSave, onCloseAction: null);
+                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToSave);
             }
             catch (SecurityException exception)
             {
-                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToSave, onCloseAction: null);
+                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToSave);
             }
 
             // Reached only after a handled exception, so a null result means the user has already
@@ -160,21 +160,21 @@ namespace Dalritor.Wpf.Controls.Controls
             }
             catch (CancelDeleteEntityException exception)
             {
-                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToDelete, onCloseAction: null);
+                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToDelete);
                 handled = true;
 
                 return false;
             }
             catch (RestrictionDeletePolicyViolation exception)
             {
-                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToDelete, onCloseAction: null);
+                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToDelete);
                 handled = true;
 
                 return false;
             }
             catch (SecurityException exception)
             {
-                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToDelete, onCloseAction: null);
+                _uiService.ShowMessage(exception.Message, Resources.Messages_UnableToDelete);
                 handled = true;
 
                 return false;

@@ -46,6 +46,23 @@ namespace Dalritor.Wpf.Controls.Core
             return true;
         }
 
+        /// <summary>
+        /// Stores the value and raises the change for each of the given names, in their order.
+        /// </summary>
+        protected bool SetPropertyValue<T>(ref T field, T value, params string[] names)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+            {
+                return false;
+            }
+            field = value;
+            foreach (var propertyName in names)
+            {
+                OnPropertyChanged(propertyName);
+            }
+            return true;
+        }
+
         protected bool SetPropertyValue<T>(ref T field, T value, Expression<Func<T>> propertyExpression, params Expression<Func<object>>[] dependentPropertyExpressions)
         {
             if (EqualityComparer<T>.Default.Equals(field, value))

@@ -20,6 +20,9 @@ namespace Dalritor.Wpf.Controls.DXSplashScreen
             board.Completed += OnAnimationCompleted;
         }
 
+        // The fade storyboard is a window resource, so the markup generates no field for it.
+        private Storyboard board => (Storyboard)Resources["board"];
+
         public void SetVersion(string version)
         {
             Version.Text = @"version " + version;

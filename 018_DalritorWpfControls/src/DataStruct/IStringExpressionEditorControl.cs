@@ -11,7 +11,7 @@ namespace Dalritor.Wpf.Controls.DataStruct
 		/// <summary>
 		/// Shows the editor modally and returns the dialog result.
 		/// </summary>
-		DalritorDialogResult ShowDialog(string caption);
+		DalritorDialogResult ShowDialog(string caption = null);
 		string ExpressionString { get; set; }
 	}
 }

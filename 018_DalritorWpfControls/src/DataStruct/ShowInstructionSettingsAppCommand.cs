@@ -28,9 +28,9 @@ namespace Dalritor.Wpf.Controls.DataStruct
 				// The entity type is looked up by name when the command runs, not when it is
 				// created.
 				EntityType entityType = dataStructService.GetModel().GetEntityType("Instruction");
-				var repository = entityRepositoryFactory.GetDbEntitiesRepositoryWithDefaultSettings<IEntity>(entityType);
+				var repository = entityRepositoryFactory.GetDbEntitiesRepositoryWithDefaultSettings<IEntity>(entityType, null);
 				ListViewSettings listViewSettings = repository.ListViewFormSettingsProvider.ListViewSettings;
-				entitiesCommandFactory.NewViewEntityCollection(repository, listViewSettings, Caption, Icon, isAdministration: true);
+				entitiesCommandFactory.NewViewEntityCollection(repository, listViewSettings, Caption, Icon, null);
 			}, () => securityService.IsAuthenticated()
 			&&
 			securityService.IsSecurityAllowed(SecurityObject.AdministrationSO, SecurityRightTypes.Update, false));

@@ -1252,8 +1252,8 @@ namespace Dalritor.Wpf.Controls.EditorForm
 								ButtonsType.StartThree,
 								true,
 								false,
-								image: image,
-								appCommionService: _appCommandService) == DalritorDialogResult.Yes;
+								icon: image,
+								appCommandService: _appCommandService) == DalritorDialogResult.Yes;
 						}
 
 						bool isDataValid;
@@ -1280,7 +1280,7 @@ namespace Dalritor.Wpf.Controls.EditorForm
 					}
 					if (entityContext.ShowDialog)
 					{ 
-						return _uiApplicationService.ShowDialog(element, title, ButtonsType.Close, true, false, image: image, appCommionService: _appCommandService) == DalritorDialogResult.Yes;
+						return _uiApplicationService.ShowDialog(element, title, ButtonsType.Close, true, false, icon: image, appCommandService: _appCommandService) == DalritorDialogResult.Yes;
 					}
 					_uiApplicationService.ShowControlOnTab(desiredId, element, title, true, image, true);
 					return false;
@@ -1316,8 +1316,8 @@ namespace Dalritor.Wpf.Controls.EditorForm
 						entityContext.NeedRevert ? (entityContext.NeedSave ? ButtonsType.StartThree : ButtonsType.YesNo) : ButtonsType.Ok,
 						true,
 						false,
-						image: image,
-						appCommionService: _appCommandService) == DalritorDialogResult.Yes;
+						icon: image,
+						appCommandService: _appCommandService) == DalritorDialogResult.Yes;
 
 					bool isDataValid;
 					if (GetEditResult(entityContext, dialogResult, entity, out isDataValid))
@@ -1421,7 +1421,7 @@ namespace Dalritor.Wpf.Controls.EditorForm
 				true,
 				false,
 				false,
-				image: ImageResourceHelper.GetImage("Image/new_dalritor/List_select_16.png", "Dalritor.Common.Resource"));
+				icon: ImageResourceHelper.GetImage("Image/new_dalritor/List_select_16.png", "Dalritor.Common.Resource"));
 
 			// Only Yes returns the selected items. Any other button returns an unsuccessful
 			// selection with null items.

@@ -19,7 +19,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
     /// <summary>
     /// Interaction logic for DalritorExpressionEditor.xaml
     /// </summary>
-    public partial class DalritorExpressionEditor: IExpressionEditorControl
+    public partial class DalritorExpressionEditor: IExpressionEditorControl, IStringExpressionEditorControl
     {
         /// <summary>
         /// Token type value reserved for the caret position, kept negative so it cannot collide
@@ -324,7 +324,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
         /// <param name="caption">Заголовок</param>
         public Dalritor.Core.Components.DalritorDialogResult ShowDialog(string caption = default)
         {
-            return ViewModel.UIApplicationService.ShowDialog(this, caption, buttons: Dalritor.Core.Components.ButtonsType.None, minimizeButtons: true);
+            return ViewModel.UIApplicationService.ShowDialog(this, caption, buttonsType: Dalritor.Core.Components.ButtonsType.None);
         }
 
         #region Свойства и функции расширения

@@ -13,7 +13,7 @@ namespace Dalritor.Wpf.Controls.Extensions
         /// <summary>
         /// Returns null when the property has no value; otherwise the value serialized as XAML.
         /// </summary>
-        public static string WriteXamlStringValue(FrameworkElement element, DependencyProperty property)
+        public static string WriteXamlStringValue(this FrameworkElement element, DependencyProperty property)
         {
             var valueObject = element.GetValue(property);
             if (valueObject == null)

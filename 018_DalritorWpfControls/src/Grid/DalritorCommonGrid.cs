@@ -42,7 +42,7 @@ namespace Dalritor.Wpf.Controls.Grid
         /// GridCaptionProperty
         /// </summary>
         public static readonly DependencyProperty GridCaptionProperty = DependencyProperty.Register("GridCaption",
-            typeof(string), typeof(DalritorCommonGrid), new PropertyMetadata(Resources.DefaultGridCaption));
+            typeof(string), typeof(DalritorCommonGrid), new PropertyMetadata(Properties.Resources.DefaultGridCaption));
 
         /// <summary>
         /// Наименование грида (устанавливается через xaml)

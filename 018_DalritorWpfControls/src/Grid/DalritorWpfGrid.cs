@@ -781,7 +781,7 @@ namespace Dalritor.Wpf.Controls.Grid
                                 FieldName = NUMBER_COLUMN_NAME,
                                 VisibleIndex = 0,
                                 UnboundType = UnboundColumnType.Integer,
-                                Header = Resources.DalritorWpfGid_NumberColumnHeader,
+                                Header = Properties.Resources.DalritorWpfGid_NumberColumnHeader,
                                 AllowColumnFiltering = DefaultBoolean.False,
                                 AllowBestFit = DefaultBoolean.True,
                                 AllowMoving = DefaultBoolean.False,
@@ -1158,7 +1158,7 @@ namespace Dalritor.Wpf.Controls.Grid
             }
             else if (columnType.IsFileType())
             {
-                valueBinding.Converter = new AttachedFileToStringConverter();
+                valueBinding.Converter = new EditorForm.EditorFormPropertyControls.FileConverter();
                 // File values are shown as text only, so the binding is one-way.
                 valueBinding.Mode = BindingMode.OneWay;
             }

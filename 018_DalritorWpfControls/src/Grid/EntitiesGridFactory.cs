@@ -60,7 +60,7 @@ namespace Dalritor.Wpf.Controls.Grid
                 // CreateGridWithDataStore.
                 return CreateCustomViewer(_entityRepositoryFactory.GetListEntitiesRepository<IEntity>(array, listViewSettings, parentEntity), false, true);
             }
-           EntitiesGridViewModel viewModel = new ArrayGridViewModel(array,displayProperty,listViewSettings,parentProperty,parentControl, parentEntity, _contextMenuService, _securityService,_entityRepositoryFactory, _appCommandService,_uiApplicationService,_configurationService);
+           BaseEntitiesGridViewModel viewModel = new ArrayGridViewModel(array,displayProperty,listViewSettings,parentProperty,parentControl, parentEntity, _contextMenuService, _securityService,_entityRepositoryFactory, _appCommandService,_uiApplicationService,_configurationService);
 
             return new EntitiesGrid()
             {

@@ -158,6 +158,52 @@ namespace Dalritor.Wpf.Controls.Grid {
             Load(false);
         }
 
+        /// <summary>
+        /// Loads the rows again from the repository, the way the constructor does; refreshFromDb
+        /// makes the repository reread the records from the database.
+        /// </summary>
+        private void Load(bool refreshFromDb) {
+            EntityRepository.Settings.RefreshFromDb = refreshFromDb;
+            IsLoading = true;
+            lock (_forLock) {
+                Unsubscribe();
+                _entityCollection = null;
+                if (_isAsync && EntityRepository.SupportAsync) {
+                    try {
+                        _entityCollection = EntityRepository.GetEntityAsyncCollection();
+                    }
+                    catch (EntityManagerAsyncCollectionLoadingException) {
+                        _entityCollection = null;
+                    }
+                    catch (ArgumentException e) {
+                        HandleLoadError(e);
+                        return;
+                    }
+                    if (_entityCollection != null) {
+                        Subscribe(_entityCollection);
+                        _itemsSource = new ObservableList<EntityViewModel>(_entityCollection.GetLoadedEntities().Select(ec => new EntityViewModel(ec, ListViewSettings?.View, _entityRepositoryFactory,
+                            _entitiesGridFactory, _displayProperty, _parentProperty)));
+                        OnPropertyChanged(nameof(ItemsSource));
+                        return;
+                    }
+                }
+
+                string errorMessage;
+                var collection = _uiEntityManager.GetEntities(EntityRepository.GetEntitiesWithExtendedData, null, out errorMessage);
+                if (collection == null || !errorMessage.IsNullOrEmpty()) {
+                    ErrorMessage = errorMessage;
+                    IsLoading = false;
+                    return;
+                }
+                LastFilterApplied = EntityRepository.Settings.Filter;
+                _itemsSource = new ObservableList<EntityViewModel>(collection.Select(ec => new EntityViewModel(ec, ListViewSettings?.View, _entityRepositoryFactory,
+                    _entitiesGridFactory, _displayProperty, _parentProperty)));
+                Loaded = true;
+                IsLoading = false;
+                OnPropertyChanged(nameof(ItemsSource));
+            }
+        }
+
         public void SetVisibleToUser(bool visible) {
             _isVisibleToUser = visible;
             // Grids in manual-load mode are never loaded just because they become visible.

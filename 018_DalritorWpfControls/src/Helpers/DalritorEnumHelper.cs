@@ -65,10 +65,10 @@ namespace Dalritor.Wpf.Controls.Helpers
             _bestFitAreaToDxMap =
                 new Dictionary<Core.DataStruct.ListViews.DxEnums.BestFitArea, BestFitArea>
                     {
-                        {Core.DataStruct.ListViews.DxEnums.BestFitArea.Default, BestFitArea.None},
+                        {Core.DataStruct.ListViews.DxEnums.BestFitArea.None, BestFitArea.None},
                         {Core.DataStruct.ListViews.DxEnums.BestFitArea.Header, BestFitArea.Header},
                         {Core.DataStruct.ListViews.DxEnums.BestFitArea.Rows, BestFitArea.Rows},
-                        {Core.DataStruct.ListViews.DxEnums.BestFitArea.Footer, BestFitArea.GroupFooter},
+                        {Core.DataStruct.ListViews.DxEnums.BestFitArea.GroupFooter, BestFitArea.GroupFooter},
                         {Core.DataStruct.ListViews.DxEnums.BestFitArea.All, BestFitArea.All},
                         {Core.DataStruct.ListViews.DxEnums.BestFitArea.TotalSummary, BestFitArea.TotalSummary},
                         {Core.DataStruct.ListViews.DxEnums.BestFitArea.GroupSummary, BestFitArea.GroupSummary},
@@ -197,15 +197,15 @@ namespace Dalritor.Wpf.Controls.Helpers
             };
 
         /// <summary>
-        /// AlignByGroupLevel becomes the grid's Default, not a member of the same name. When
-        /// converting back, Default gives AlignByGroupLevel, and any other grid mode throws.
+        /// Default (aligned by group level) becomes the grid's Default. When converting back,
+        /// Default gives Default, and any other grid mode throws.
         /// </summary>
         private static readonly Dictionary<Core.DataStruct.ListViews.DxEnums.GroupSummaryDisplayMode, GroupSummaryDisplayMode>
             _groupSummaryDisplayModeToDxMap =
                 new Dictionary<Core.DataStruct.ListViews.DxEnums.GroupSummaryDisplayMode, GroupSummaryDisplayMode>
                     {
                         {Core.DataStruct.ListViews.DxEnums.GroupSummaryDisplayMode.AlignByColumns, GroupSummaryDisplayMode.AlignByColumns},
-                        {Core.DataStruct.ListViews.DxEnums.GroupSummaryDisplayMode.AlignByGroupLevel, GroupSummaryDisplayMode.Default},
+                        {Core.DataStruct.ListViews.DxEnums.GroupSummaryDisplayMode.Default, GroupSummaryDisplayMode.Default},
                     };
 
         /// <summary>
@@ -279,12 +279,12 @@ namespace Dalritor.Wpf.Controls.Helpers
         };
 
         /// <summary>
-        /// The application's Percentage becomes the grid's Percent. Number keeps its name.
+        /// Percent and Number keep their names.
         /// </summary>
         private static readonly Dictionary<SConditionalFormattingValueType, ConditionalFormattingValueType> _conditionalFormattingValueTypeToDxMap =
         new Dictionary<SConditionalFormattingValueType, ConditionalFormattingValueType>
         {
-            {SConditionalFormattingValueType.Percentage,ConditionalFormattingValueType.Percent},
+            {SConditionalFormattingValueType.Percent,ConditionalFormattingValueType.Percent},
             {SConditionalFormattingValueType.Number,ConditionalFormattingValueType.Number},
         };
 
@@ -460,7 +460,7 @@ namespace Dalritor.Wpf.Controls.Helpers
         }
 
         /// <summary>
-        /// AlignByGroupLevel becomes the grid's Default.
+        /// Default becomes the grid's Default.
         /// </summary>
         public static GroupSummaryDisplayMode ToGroupSummaryDisplayMode(this Core.DataStruct.ListViews.DxEnums.GroupSummaryDisplayMode groupSummaryDisplayMode)
         {
@@ -468,7 +468,7 @@ namespace Dalritor.Wpf.Controls.Helpers
         }
 
         /// <summary>
-        /// The grid's Default comes back as AlignByGroupLevel. Any other unmapped grid mode throws
+        /// The grid's Default comes back as Default. Any other unmapped grid mode throws
         /// InvalidOperationException.
         /// </summary>
         public static Core.DataStruct.ListViews.DxEnums.GroupSummaryDisplayMode ToDalritorGroupSummaryDisplayMode(this GroupSummaryDisplayMode groupSummaryDisplayMode)
@@ -539,13 +539,13 @@ namespace Dalritor.Wpf.Controls.Helpers
 
         public static ConditionalFormattingValueType ToConditionalFormattingValueType(this SConditionalFormattingValueType conditionalFormattingValueType)
         {
-            // Percentage becomes the grid's Percent here.
+            // Percent becomes the grid's Percent here.
             return _conditionalFormattingValueTypeToDxMap[conditionalFormattingValueType];
         }
 
         public static SConditionalFormattingValueType ToDalritorConditionalFormattingValueType(this ConditionalFormattingValueType conditionalFormattingValueType)
         {
-            // The grid's Percent comes back as Percentage. An unmapped value type throws
+            // The grid's Percent comes back as Percent. An unmapped value type throws
             // InvalidOperationException.
             return _conditionalFormattingValueTypeToDxMap.First(pair => pair.Value == conditionalFormattingValueType).Key;
         }

@@ -38,7 +38,7 @@ namespace Dalritor.Wpf.Controls.Helpers
 				});
 		}
 
-		public static Task OpenOrExecuteFile(IAttachedFile file, ILongOperationExecutor longOperationExecutor, IUIApplicationService uiApplicationService)
+		public static Task OpenOrExecuteFile(this IAttachedFile file, ILongOperationExecutor longOperationExecutor, IUIApplicationService uiApplicationService)
 		{
 			return longOperationExecutor
 				.ExecuteTaskAsync(async status =>

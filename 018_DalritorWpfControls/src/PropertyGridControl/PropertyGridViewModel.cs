@@ -16,6 +16,7 @@ using Dalritor.Core.Security;
 using Dalritor.Wpf.Controls.Converters;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
 using Dalritor.Common.Resource.Properties;
+using EntityFilter = Dalritor.Core.DataStruct.EntityFilter;
 
 namespace Dalritor.Wpf.Controls.PropertyGridControl
 {

@@ -14,7 +14,7 @@ namespace Dalritor.Wpf.Controls.RecentActions
         /// </summary>
         void RegisterActionType(Action<RecentEntityEditCommandContext> action);
 
-        void LogAction(EntityEditCommandContext entityEditCommandContext, bool allowEdit);
+        void LogAction(EntityEditCommandContext entityEditCommandContext, bool isEdit);
 
         void DeleteActionsForEntity(IEntity entity);
     }

@@ -154,7 +154,7 @@ namespace Dalritor.Wpf.Controls.RecentActions
             var res = new SearchEntityContext
             {
                 EntityType = entityType,
-                ChildTypes = childTypes,
+                ChildTypes = childTypes.ToArray(),
                 ListViewSettings = listViewSettings,
                 Filter = filter,
                 MaxCount = info.MaxCount,

@@ -199,10 +199,9 @@ namespace Dalritor.Wpf.Controls.RecentActions
                     return null;
                 }
 
-                // ignoreParameters is passed so that only the entity selected by UID and type is
-                // loaded, for building the restored arguments.
+                // The container is loaded by UID and type, for building the restored arguments.
                 container = _entityManager.GetEntity(
-                    UniqueIdentifierGuid.FromString(actionInfo.ContainerUid), containerType, ignoreParameters: true);
+                    UniqueIdentifierGuid.FromString(actionInfo.ContainerUid), containerType);
 
                 if (container == null)
                 {
@@ -217,7 +216,7 @@ namespace Dalritor.Wpf.Controls.RecentActions
                 Filter                  = _expressionParsing.Parse(actionInfo.Filter),
                 Icon                    = ImageHelper.Base64ToImageSource(actionInfo.ImageBase64),
                 ListViewSettings        = _listViewSettingsService.GetSettingsByName(
-                                                            entityType, actionInfo.ListViewFormSettingsName, ignoreCurrentSettings: false, setStaticLabels: true),
+                                                            entityType, actionInfo.ListViewFormSettingsName),
                 Title                   = actionInfo.Title,
                 PossibleChildTypes      = possibleChildTypes,
                 Container               = container

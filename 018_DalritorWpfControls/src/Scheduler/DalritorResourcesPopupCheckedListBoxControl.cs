@@ -5,7 +5,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Helpers;
 using DevExpress.Xpf.Scheduler;
-using DevExpress.Xpf.Scheduler.Drawing;
 using DevExpress.Xpf.Scheduler.UI;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Localization;

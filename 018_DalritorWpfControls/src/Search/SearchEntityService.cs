@@ -116,8 +116,7 @@ namespace Dalritor.Wpf.Controls.Search
                 // The active control is captured before the new tab takes focus, and it is
                 // refreshed only when the tab was actually shown.
                 var refreshable = this._uiService.GetCurrentActiveControl() as IRefreshableControl;
-                if (this._uiService.ShowControlOnTab(viewModel.ControlName, searchEntityControl, Resources.EntitySearchControl_DefaultCaption, isFloating: true, viewModel.Icon,
-                        makeActive: true).HasValue && refreshable != null)
+                if (this._uiService.ShowControlOnTab(viewModel.ControlName, searchEntityControl, Resources.EntitySearchControl_DefaultCaption, activate: true, icon: viewModel.Icon).HasValue && refreshable != null)
                 {
                     refreshable.Refresh(refreshFromDb: RefreshFormDb.WhenNotChanged);
                 }

@@ -863,8 +863,8 @@ namespace Dalritor.Wpf.Controls.Security
             };
             viewModel.ColumnViewModels.ReplaceContents(new[]
             {
-                new ColumnViewModel(nameof(GroupedEntityWrapper.Entity)) {Header = "Название", PropertyPathPrefix = nameof(GroupedEntityWrapper.Item) + "."},
-                new ColumnViewModel(nameof(GroupedEntityWrapper.GroupCaption)) {Header = "Группа", PropertyPathPrefix = nameof(GroupedEntityWrapper.Item) + ".", GroupIndex = 0}
+                new ColumnViewModel(nameof(GroupedEntityWrapper.Entity)) {Header = "Название", PropertyPathPrefix = "Item."},
+                new ColumnViewModel(nameof(GroupedEntityWrapper.GroupCaption)) {Header = "Группа", PropertyPathPrefix = "Item.", GroupIndex = 0}
             });
 
             var dialog = new GenericSelectorForm {DataContext = viewModel};

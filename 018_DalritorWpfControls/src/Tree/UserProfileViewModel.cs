@@ -16,6 +16,11 @@ namespace Dalritor.Wpf.Controls.Tree
 
         public IUserProfile Profile { get; }
 
+        /// <summary>
+        /// The stored profile entity; null for a profile that is not stored (such as the fictive one).
+        /// </summary>
+        public UserProfile ProfileEntity => Profile as UserProfile;
+
         public string Caption => Profile.ProfileName;
 
         public string Category => Profile.CategoryName;

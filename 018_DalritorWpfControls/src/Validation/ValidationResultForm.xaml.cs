@@ -91,7 +91,7 @@ namespace Dalritor.Wpf.Controls.Validation
 				PaperKind = PaperKind.A4
 			};
 
-			var caption = string.Format(Resources.GridPreviewDialogTitle, title);
+			var caption = string.Format(Properties.Resources.GridPreviewDialogTitle, title);
 			// The active filter text is appended to the preview title so the printout shows which
 			// rows were included.
 			if (this.MainGrid.ActiveFilterInfo != null)

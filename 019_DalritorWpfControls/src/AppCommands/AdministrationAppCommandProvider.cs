@@ -281,7 +281,7 @@ namespace Dalritor.Wpf.Controls.AppCommands
         /// </summary>
         public string Owner
         {
-            get { return ControlConsts.MODULE_SYSTEM_NAME; }
+            get { return WpfControlsModuleInfo.Name; }
         }
     }
 

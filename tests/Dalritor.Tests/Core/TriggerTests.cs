@@ -6,7 +6,9 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Dalritor.Core.DataStruct.Activities.Validation;
 using Dalritor.Core.DataStruct.EntityTypeTriggers;
+using Dalritor.Core.DataStruct.EntityTypeTriggers.ActionResult;
 using SetPropertyAction = Dalritor.Core.DataStruct.EntityTypeTriggers.Actions.SetPropertyAction;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Expressions;
@@ -18,14 +20,14 @@ namespace Dalritor.Tests.Core
     /// <summary>
     /// A change trigger as the program keeps it: rows of TriggerDefinitions, TriggerParameters,
     /// TriggerActions and TriggerActionParameters, read by TriggersService and built by the
-    /// trigger and action factories over a small in-memory model. (Entities are not made here:
-    /// IEntity names a WPF type, which Mono cannot load.)
+    /// trigger and action factories over a small in-memory model.
     /// </summary>
     public class TriggerTests
     {
         private readonly Model _model;
         private readonly EntityType _equipment;
         private readonly TriggersService _triggersService;
+        private readonly ExpressionEvaluator _evaluator;
 
         public TriggerTests()
         {
@@ -59,6 +61,7 @@ namespace Dalritor.Tests.Core
                 new TriggerActionParameter { TriggerActionUID = actionUid, Type = "Property", Value = "Status" },
                 new TriggerActionParameter { TriggerActionUID = actionUid, Type = "Value", Value = "\"Дорого\"" },
             };
+            _evaluator = new ExpressionEvaluator(dataStructService, null, null, parsing, null, new ExpressionValidator(null, null, dataStructService), null);
             _triggersService = new TriggersService(new StoredTriggersFactory(context), dataStructService,
                 new TriggerActionFactory(parsing, null, null, null, null), new TriggerFactory(parsing), null);
         }
@@ -76,6 +79,17 @@ namespace Dalritor.Tests.Core
             var action = Assert.IsType<SetPropertyAction>(Assert.Single(trigger.Actions));
             Assert.Equal("Status", action.Property.Name);
             Assert.Equal("\"Дорого\"", action.Value);
+
+            // As the editor form runs it on a change: the action runs where the condition holds.
+            var cheap = new DalritorModelEntityCreator().CreateEntity(_equipment, null);
+            cheap["Price"] = 5m;
+            var dear = new DalritorModelEntityCreator().CreateEntity(_equipment, null);
+            dear["Price"] = 20m;
+            var results = ((IOnRuntimeTrigger)trigger).RunTriggerActions(_equipment, new List<IEntity> { cheap, dear }, _evaluator, null);
+
+            Assert.Equal("Status", Assert.Single(results.OfType<IPropertyChangeActionResult>()).PropertyName);
+            Assert.Equal("Дорого", dear["Status"]);
+            Assert.Null(cheap["Status"]);
         }
 
         /// <summary>

@@ -54,8 +54,7 @@ namespace Dalritor.Tests.Expressions
         }
 
         /// <summary>
-        /// Evaluates without an entity: an IEntity cannot be loaded under Mono (its IconImageSource is
-        /// a WPF type), so values of properties are not evaluated here.
+        /// Evaluates an expression that reads no entity.
         /// </summary>
         private object Evaluate(Expression expression)
         {
@@ -91,11 +90,18 @@ namespace Dalritor.Tests.Expressions
         }
 
         [Fact]
-        public void PropertyPathIsCheckedAgainstTheType()
+        public void PropertyPathIsCheckedAgainstTheTypeAndReadFromTheEntity()
         {
             var expression = ParseAndValidate("[Price] * 2 + Owner.Price", ExpressionType.GetNumberType(_model));
             var path = Assert.IsType<EntityPropertyExpression>(((MulOpExpression)((AddOpExpression)expression).Value1).Value1);
             Assert.Equal("Price", path.FieldName);
+            var owner = new DalritorModelEntityCreator().CreateEntity(_equipment, null);
+            owner["Price"] = 1m;
+            var equipment = new DalritorModelEntityCreator().CreateEntity(_equipment, null);
+            equipment["Price"] = 5m;
+            equipment["Owner"] = owner;
+            Assert.Equal(11m, _evaluator.Evaluate(expression, equipment, out var errorMessage));
+            Assert.True(string.IsNullOrEmpty(errorMessage), errorMessage);
 
             var errors = new List<ExpressionError>();
             _parsing.Parse("[Weight] > 1", new EntityTypeContext(_equipment), ExpressionType.GetBooleanType(_model), errors, _validator);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Windows.Media;
 
 namespace Dalritor.Core.Common.Commands
 {
@@ -30,6 +31,16 @@ namespace Dalritor.Core.Common.Commands
         /// Группировать команды страницы в контекстном меню
         /// </summary>
         public bool GroupInContextMenu { get; }
+
+        public ImageSource Icon
+        {
+            get { return CommandImages.GetIcon(IconName, false); }
+        }
+
+        public ImageSource LargeIcon
+        {
+            get { return CommandImages.GetIcon(IconName, true); }
+        }
 
         /// <summary>
         /// Registers the page, replacing one of the same name.

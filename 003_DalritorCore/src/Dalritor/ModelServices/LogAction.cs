@@ -111,6 +111,8 @@ namespace Dalritor.ModelServices
 		ManageSecurity = UserManagement,
 		WriteOperational = Authentication,
 		SpecialAction = EditReports,
+		Save = EditReports,
+		Show = EditReports,
 		// Names the maintenance screens (part 014) log their own actions under.
 		Custom = ToirCustomMethod,
 		Information = ToirCustomMethod,

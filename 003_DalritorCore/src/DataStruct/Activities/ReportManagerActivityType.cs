@@ -12,6 +12,9 @@ namespace Dalritor.Core.DataStruct.Activities
         GenerateReport,
         SaveReport,
         // The names below are the ones the clients use for the members above.
-        ViewReport = GenerateReport
+        ViewReport = GenerateReport,
+        Show = GenerateReport,
+        Create = SaveReport,
+        GeneratedReportEstablish = SaveReport
     }
 }

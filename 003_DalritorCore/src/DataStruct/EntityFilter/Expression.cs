@@ -426,6 +426,15 @@ namespace Dalritor.Core.DataStruct.EntityFilter
 		}
 
 		/// <summary>
+		/// Операция ! (отрицание условия).
+		/// </summary>
+		/// <param name="value">Выражение для отрицания.</param>
+		public static Expression operator !(Expression value)
+		{
+			return Not(value);
+		}
+
+		/// <summary>
 		/// Создать выражение объединение условий по "&" из переданных выражений.
 		/// </summary>
 		/// <param name="expressions">Выражения.</param>

@@ -14,7 +14,7 @@ namespace Dalritor.Core.DataStruct.Helpers
         /// Возвращает общий тип для указанных сущностей (ближайший из иерархии объектов)
         /// или null, если у сущностей нет общего типа
         /// </summary>
-        public static EntityType GetCommonEntityTypeOfEntities<T>(IEnumerable<T> entities) where T : IEntity
+        public static EntityType GetCommonEntityTypeOfEntities<T>(this IEnumerable<T> entities) where T : IEntity
         {
             EntityType commonType = null;
             // Null entities are skipped, and an empty or all-null input gives null.

@@ -14,7 +14,7 @@ namespace Dalritor.Core.DataStruct.Helpers
         /// <summary>
         /// Properties of array type and system properties are left out.
         /// </summary>
-        public static IEnumerable<IRuntimePropertyInfo> GetAllowedProperties(EntityType entityType)
+        public static IEnumerable<IRuntimePropertyInfo> GetAllowedProperties(this EntityType entityType)
         {
             return
                 entityType.GetProperties()

@@ -84,7 +84,7 @@ namespace Dalritor.Core.DataStruct.Helpers
         /// <returns>
         /// Возможно ли редактировать данные 
         /// </returns>
-        public static bool IsReadOnly(IEntity entity, IExpressionEvaluator expressionEvaluator, IExpressionParsing expressionParsing)
+        public static bool IsReadOnly(this IEntity entity, IExpressionEvaluator expressionEvaluator, IExpressionParsing expressionParsing)
         {
             // The read-only value is evaluated against this particular entity, so two records of
             // the same type can give different results.

@@ -8,7 +8,6 @@ using Dalritor.Core.Components;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityCollections;
 using Dalritor.Core.DataStruct.EntityFilter;
-using Dalritor.Core.Diagnostics;
 using Dalritor.Core.Security;
 using Dalritor.Toir.Entities;
 using Dalritor.Toir.Entities.Commands;

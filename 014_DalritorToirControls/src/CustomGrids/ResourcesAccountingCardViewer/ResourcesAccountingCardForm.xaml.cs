@@ -8,7 +8,6 @@ using Dalritor.Core.Extensions;
 using Dalritor.Toir.Controls.CertificateEditor;
 using Dalritor.Wpf.Controls.Core;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
-using Dalritor.Wpf.Controls.Views.Interfaces;
 using UnboundColumnType = DevExpress.Data.UnboundColumnType;
 
 namespace Dalritor.Toir.Controls.CustomGrids.ResourcesAccountingCardViewer

@@ -4,7 +4,6 @@ using System.Linq;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.EntityCollections;
-using Dalritor.Core.DataStruct.Internal;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Security;
 using Dalritor.Toir.Controls.Properties;

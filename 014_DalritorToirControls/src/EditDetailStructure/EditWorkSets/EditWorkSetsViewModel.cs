@@ -152,7 +152,7 @@ namespace Dalritor.Toir.Controls.EditDetailStructure.EditWorkSets
 			// this unit.
 			var workSetForStrategiyaDummy = EntityManager.CreateEntity<Nabor_rabot>();
 			workSetForStrategiyaDummy.Objekt_remonta = Detail;
-			var dummyProperty = model.GetEntityType(nameof(Nabor_rabot)).GetProperty(nameof(Nabor_rabot.Strategiya));
+			var dummyProperty = model.GetEntityType(nameof(Nabor_rabot)).GetProperty(Nabor_rabot.PropertyName.Bazovaya_strategiya_planirovaniya);
 
 			// применяем фильтр и фильтр по типу процесса и типу изделия
 			var strategyFilter = Expression.Empty;
@@ -171,7 +171,7 @@ namespace Dalritor.Toir.Controls.EditDetailStructure.EditWorkSets
 
 			// На стратегию также нужно наложить условие Объекта ремонта
 			strategyFilter =
-				strategyFilter.ApplyExtendedData(workSetForStrategiyaDummy);
+				strategyFilter.ApplyExtendedData(workSetForStrategiyaDummy, dummyProperty.PropertyType);
 
 
 			Strategies = EntityManager.GetEntities<BazovayaStrategiyaPlanirovaniya>(

@@ -125,11 +125,11 @@ namespace Dalritor.Toir.Controls.EditDetailStructure.EditWorkSets
                 _workSet.Tipovoj_nabor_rabot = strategy.Tipovoj_nabor_rabot;
                 _workSet.ToiRObject = _owner.Detail;
                 // Start is finish minus the typical duration of the template set, and both
-                // duration fields take a copy of it, ids included.
+                // duration fields take a copy of its values.
                 _workSet.StartDate = FinishDate - _workSet.Tipovoj_nabor_rabot.Tipovaya_dliteljnostj;
                 _workSet.PlanStartDate = FinishDate - _workSet.Tipovoj_nabor_rabot.Tipovaya_dliteljnostj;
-                _workSet.Dliteljnostj_planovaya.CopyFrom(_workSet.Tipovoj_nabor_rabot.Tipovaya_dliteljnostj, copyId: true);
-                _workSet.Duration.CopyFrom(_workSet.Tipovoj_nabor_rabot.Tipovaya_dliteljnostj, copyId: true);
+                _workSet.Dliteljnostj_planovaya.CopyFrom(_workSet.Tipovoj_nabor_rabot.Tipovaya_dliteljnostj);
+                _workSet.Duration.CopyFrom(_workSet.Tipovoj_nabor_rabot.Tipovaya_dliteljnostj);
                 _workSet.FinishDate = FinishDate;
                 _workSet.PlanFinishDate = FinishDate;
                 _workSet.Sozdan_vruchnuyu = true;

@@ -26,7 +26,7 @@ namespace Dalritor.Toir.Controls.InteractivePlans.AdditionalParametersSelect
                 e.IsValid = false;
                 // Critical error type marks the editor as invalid rather than only warning.
                 e.ErrorType = DevExpress.XtraEditors.DXErrorProvider.ErrorType.Critical;
-                e.ErrorContent = Resources.CaptionEditor_EmptyCaptionError;
+                e.ErrorContent = Dalritor.Common.Resource.Properties.Resources.CaptionEditor_EmptyCaptionError;
             }
         }
     }

@@ -43,6 +43,7 @@ using System.ComponentModel;
 using System.Linq;
 using SecurityRole = Dalritor.Core.DataStruct.StandardEntities.SecurityRole;
 using SysUser = Dalritor.Core.DataStruct.StandardEntities.SysUser;
+using Dalritor.Wpf.Controls.Ribbon;
 
 namespace Dalritor.Wpf.Controls.Commands.EntityAppCommandProviders
 {
@@ -541,9 +542,9 @@ namespace Dalritor.Wpf.Controls.Commands.EntityAppCommandProviders
             if (grid.DataContext is BaseEntitiesGridViewModel gridViewModel)
                 gridViewModel.AllowSetCurrentData = false;
 
-            // With autoAcceptWhenSelectedItemExist set, choosing an item can accept the dialog.
+            // The grid's default action (choosing an item) presses the dialog's default button.
             // Only an Ok result adds the selected items to the array.
-            var result = _uiApplicationService.ShowDialog(grid, "Выберите добавляемые значения", ButtonsType.OkCancel, autoAcceptWhenSelectedItemExist: true);
+            var result = _uiApplicationService.ShowDialog(grid, "Выберите добавляемые значения", ButtonsType.OkCancel);
             if (result == DalritorDialogResult.Ok)
             {
                 array.AddRange(grid.ViewModel.SelectedItems.Select(i => i.Entity));
@@ -1181,7 +1182,7 @@ namespace Dalritor.Wpf.Controls.Commands.EntityAppCommandProviders
                 // Deletion is allowed only if no record's type carries the forbidden-delete flag
                 // and no record is read-only. One record failing either check disables the whole
                 // selection.
-                var prohibitAttrValue = entity.EntityType.GetProhibitAttribute();
+                var prohibitAttrValue = ReadOnlyMetaProperty.GetProhibitAttribute(entity.EntityType);
                 isPropertyDeleteAcceptable &= (prohibitAttrValue & ProhibitFlags.ForbiddenDelete) != ProhibitFlags.ForbiddenDelete;
                 contextReadOnly |= entity.IsReadOnly(_expressionEvaluator, _expressionParsing);
             }

@@ -336,9 +336,9 @@ namespace Dalritor.Wpf.Controls.Controls.Helpers
                     var control = uiApplicationService.GetControlByName<IRefreshableControl>(tabId);
                     if (control != null)
                     {
-                        // Refresh is forced; refreshFormDb decides whether data is reloaded from
+                        // The parent is refreshed too; refreshFormDb decides whether data is reloaded from
                         // the database.
-                        control.Refresh(force: true, refreshFormDb: refreshFormDb);
+                        control.Refresh(true, refreshFormDb);
                         refreshedControls.Add(control);
                     }
                 }

@@ -1,5 +1,8 @@
 namespace Dalritor.Wpf.Controls.Dialogs.Login
 {
+    // Core.X in this file means the core's namespaces, not Dalritor.Wpf.Controls.Core.
+    using Core = Dalritor.Core;
+
     /// <summary>
     /// Interaction logic for LoginForm.xaml
     /// </summary>

@@ -66,7 +66,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.Controls
             if (richEdit.RtfText != _initialRtfValue)
             {
                 var message = "Закрытие окна приведет к потере изменений в документе. Продолжить?";
-                var result = UIApplicationService.ShowMessageDialog(message, Resources.Warning, ButtonsType.YesNo, IconType.Warning);
+                var result = UIApplicationService.ShowMessageDialog(message, Dalritor.Common.Resource.Properties.Resources.Warning, ButtonsType.YesNo, IconType.Warning);
 
                 if (result == DalritorDialogResult.No)
                 {

@@ -89,7 +89,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
             grid.ViewModel.IsReadOnly = viewModel.ParentViewModel.IsReadOnly;
             viewModel.ParentViewModel.PropertyChanged += (sender, args) =>
             {
-                if (args.PropertyName == nameof(EditorViewModel.IsReadOnly))
+                if (args.PropertyName == nameof(BaseLayoutViewModel.IsReadOnly))
                     grid.ViewModel.IsReadOnly = viewModel.ParentViewModel.IsReadOnly;
             };
 

@@ -26,7 +26,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
             // can only be true or false.
             editor.SetBinding(CheckEdit.IsThreeStateProperty, new Binding("ParentViewModel.Mandatory")
                                                     {
-                                                    Converter = new BoolInverseConverter()
+                                                    Converter = new Converters.BooleanToInvertedBooleanConverter()
                                                     });
 
 

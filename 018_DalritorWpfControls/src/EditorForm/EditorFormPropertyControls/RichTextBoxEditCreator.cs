@@ -6,6 +6,7 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.EditorForm.Controls;
 using Dalritor.Wpf.Controls.EditorForm.ViewModels;
+using Dalritor.Wpf.Controls.Converters;
 
 namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
 {

@@ -109,7 +109,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.ViewModels
                                 CustomTitle = newEntity.EntityType.IsAdditionalEntityType()
                                     ? "Добавление " + newEntity.EntityType.GetCaption()
                                     : null
-                            }, childEditor: newEntity);
+                            }, true, newEntity);
 
                     // Nothing is added when the dialog is cancelled or saving fails.
                     if (!saveResult) return;

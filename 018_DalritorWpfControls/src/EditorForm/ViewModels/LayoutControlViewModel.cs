@@ -8,6 +8,7 @@ using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityTypeTriggers;
 using Dalritor.Core.DataStruct.EntityTypeTriggers.ActionResult;
 using Dalritor.Wpf.Controls.DataStruct.Interfaces;
+using Dalritor.Wpf.Controls.Ribbon;
 
 namespace Dalritor.Wpf.Controls.EditorForm.ViewModels
 {

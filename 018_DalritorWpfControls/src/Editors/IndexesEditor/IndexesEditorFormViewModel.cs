@@ -16,6 +16,7 @@ using Dalritor.Wpf.Controls.TypeEditors.MetapropertyEditor;
 using Dalritor.Wpf.Controls.Dialogs.GenericSelectorForm;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Core.Components;
+using Dalritor.Core.DataStruct.CustomModel;
 
 namespace Dalritor.Wpf.Controls.Editors.IndexesEditor
 {

@@ -67,7 +67,7 @@ namespace Dalritor.Wpf.Controls.Editors.ItemListEditor
         {
             _creator = designerFormService.GetDefaultRegisteredCreatorForType(entityType);
             _creator.IgnoreItemListMetaProperty = true;
-            _editor = _creator.CreateControl();
+            _editor = _creator.CreateControl(null);
 
             _creator.SetType(_editor, entityType);
 
@@ -87,7 +87,7 @@ namespace Dalritor.Wpf.Controls.Editors.ItemListEditor
         {
             _creator = designerFormService.GetDefaultRegisteredCreatorForType(entityPropertyInfo.GetDataType());
             _creator.IgnoreItemListMetaProperty = true;
-            _editor = _creator.CreateControl();
+            _editor = _creator.CreateControl(null);
 
             _creator.SetProperty(_editor, entityPropertyInfo);
 

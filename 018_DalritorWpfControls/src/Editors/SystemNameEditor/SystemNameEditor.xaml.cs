@@ -55,7 +55,7 @@ namespace Dalritor.Wpf.Controls.Editors.SystemNameEditor
             {
                 e.IsValid = false;
                 e.ErrorType = DevExpress.XtraEditors.DXErrorProvider.ErrorType.Default;
-                e.ErrorContent = Resources.SystemNameEditor_Error_DisplayNameContainsDot;
+                e.ErrorContent = Properties.Resources.SystemNameEditor_Error_DisplayNameContainsDot;
                 _isDisplayValid = false;
             }
             OkButton.IsEnabled = _isDisplayValid && _isSystemValid;
@@ -70,21 +70,21 @@ namespace Dalritor.Wpf.Controls.Editors.SystemNameEditor
             {
                 e.IsValid = false;
                 e.ErrorType = DevExpress.XtraEditors.DXErrorProvider.ErrorType.Default;
-                e.ErrorContent = Resources.SystemNameEditor_Error_SystemNameIsEmpty;
+                e.ErrorContent = Properties.Resources.SystemNameEditor_Error_SystemNameIsEmpty;
                 _isSystemValid = false;
             }
             else if (e.Value.ToString().Contains("."))
             {
                 e.IsValid = false;
                 e.ErrorType = DevExpress.XtraEditors.DXErrorProvider.ErrorType.Default;
-                e.ErrorContent = Resources.SystemNameEditor_Error_SystemNameContainsDot;
+                e.ErrorContent = Properties.Resources.SystemNameEditor_Error_SystemNameContainsDot;
                 _isSystemValid = false;
             }
             else if (e.Value.ToString() != NameGeneratorUtility.CorrectSystemName(e.Value.ToString()))
             {
                 e.IsValid = false;
                 e.ErrorType = DevExpress.XtraEditors.DXErrorProvider.ErrorType.Default;
-                e.ErrorContent = Resources.SystemNameEditor_Error_SystemNameContainsInvalidChars;
+                e.ErrorContent = Properties.Resources.SystemNameEditor_Error_SystemNameContainsInvalidChars;
                 _isSystemValid = false;
             }
             OkButton.IsEnabled = _isDisplayValid && _isSystemValid;

@@ -6,6 +6,7 @@ using Dalritor.Core.Extensions;
 using ICSharpCode.AvalonEdit.CodeCompletion;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit.Editing;
+using Dalritor.Core.DataStruct.Editors.Expressions;
 
 namespace Dalritor.Wpf.Controls.ExpressionEditor.Context
 {
@@ -125,7 +126,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor.Context
 			=> Info != null && Info.RuleId == 45;
 
 		public bool IsFunction
-			=> Info != null && ((Info.Category & (ExpressionInfoItemCategory.Function | ExpressionInfoItemCategory.MemberFunction | ExpressionInfoItemCategory.Aggregate | ExpressionInfoItemCategory.ExtensionFunction)) != 0);
+			=> Info != null && ((Info.Category & (ExpressionCategory.Function | ExpressionCategory.ArrayFunction | ExpressionCategory.ListFunction)) != 0);
 
 		/// <summary>
 		/// Only evaluates Parameters when IsFunction has already confirmed Info is not null.

@@ -14,6 +14,8 @@ namespace Dalritor.Core.DataStruct.Activities.Validation
     {
         /// <summary>
         /// Проверка типа выражения: проходит ли он частично или полностью приводим к типу resultType
+        /// Returns every problem found rather than stopping at the first, so callers can show them
+        /// all together.
         /// </summary>
         List<ExpressionError> ValidateExpression(Expression expression, EntityTypeContext typeContext, ExpressionType resultType);
     }
