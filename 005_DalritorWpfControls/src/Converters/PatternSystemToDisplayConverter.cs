@@ -4,14 +4,11 @@ using System.Windows.Data;
 using System.Windows.Media.Effects;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.DataStruct.CollectionModel;
-using Dalritor.Core.DataStruct.CollectionModel.Comparers;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions;
 using Dalritor.Wpf.Controls.Expressions;
-using Dalritor.Wpf.Controls.Image;
 
 namespace Dalritor.Wpf.Controls.Converters
 {

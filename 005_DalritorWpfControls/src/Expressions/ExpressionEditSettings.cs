@@ -6,6 +6,7 @@ using DevExpress.Xpf.Editors.Validation;
 using DevExpress.XtraEditors.DXErrorProvider;
 using Dalritor.Common.Resource.Properties;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Expression = Dalritor.Core.DataStruct.EntityFilter.Expression;
 
 namespace Dalritor.Wpf.Controls.Expressions
 {
@@ -148,7 +149,7 @@ namespace Dalritor.Wpf.Controls.Expressions
             }
             else
             {
-                e.ErrorContent = Resources.Expression_Invalid;
+                e.ErrorContent = Dalritor.Common.Resource.Properties.Resources.Expression_Invalid;
                 e.ErrorType = ErrorType.Critical;
                 e.IsValid = false;
             }

@@ -46,6 +46,7 @@ using Dalritor.Wpf.Controls.EditorForm;
 using Dalritor.Wpf.Controls.Properties;
 using Infragistics.Win.FormattedLinkLabel;
 using Infragistics.Win.UltraWinEditors;
+using Point = System.Drawing.Point;
 
 namespace Dalritor.Wpf.Controls.Expressions
 {

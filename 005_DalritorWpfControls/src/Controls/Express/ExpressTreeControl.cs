@@ -82,7 +82,7 @@ namespace Dalritor.Wpf.Controls.Controls.Express
                 this.toolBar.ClearCommands();
                 if (this._commandProvider == null)
                     return;
-                this.toolBar.AddRange(this._commandProvider.GetCommands(this, new DataEventArgs<object>(this.GetSelection(), null)));
+                this.toolBar.AddRange(this._commandProvider.GetCommands(this, new DataEventArgs<object>(this.GetSelection())));
             }
             finally
             {
@@ -109,7 +109,7 @@ namespace Dalritor.Wpf.Controls.Controls.Express
             // nothing.
             if (this._commandProvider == null)
                 return;
-            this._commandProvider.GetDefaultCommand(this, new DataEventArgs<object>(this.GetSelection(), null)).Execute();
+            this._commandProvider.GetDefaultCommand(this, new DataEventArgs<object>(this.GetSelection())).Execute();
         }
 
         public Func<string, bool> NameValidator { get; set; }

@@ -37,6 +37,6 @@ namespace Dalritor.Wpf.Controls.Controls.Interfaces
         /// <param name="topmost">Whether the dialog is in the front.</param>
         /// <param name="cancelMessage">The string to display when the user clicks cancel.</param>
         /// <param name="extendedButtons">Extended buttons and their callbacks.</param>
-        DialogResult ShowDialog(Control control, string title, ButtonsType buttonsType = ButtonsType.ToggleAutoSize, bool sizable = true, bool askOnCancel = false, bool topmost = false, string cancelMessage = null, Dictionary<string, System.Tuple<string, ICommand>> extendedButtons = null);
+        DialogResult ShowDialog(Control control, string title, ButtonsType buttonsType = ButtonsType.Ok, bool sizable = true, bool askOnCancel = false, bool topmost = false, string cancelMessage = null, Dictionary<string, System.Tuple<string, ICommand>> extendedButtons = null);
     }
 }

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using Dalritor.Core.Common;
-using Dalritor.Core.Common.Builders;
 using Dalritor.Core.Common.Commands;
 using Dalritor.Core.Common.Commands.Interfaces;
 using Dalritor.Core.DataStruct;

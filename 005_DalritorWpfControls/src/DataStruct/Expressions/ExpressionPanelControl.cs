@@ -8,7 +8,6 @@ using Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.DataStruct.Reflection;
-using Dalritor.Core.Forms;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

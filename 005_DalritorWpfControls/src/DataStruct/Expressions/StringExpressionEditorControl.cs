@@ -14,12 +14,11 @@ using Dalritor.Core.Components;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Wpf.Controls.Controls.Interfaces;
 using Dalritor.Wpf.Controls.Controls.UI;
-using Dalritor.Wpf.Controls.Controls.UniversityEditors;
-using Dalritor.Wpf.Controls.Controls.UniversityEditors.Base;
 using Dalritor.Wpf.Controls.Controls.UI;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Controls.Helpers;
-using Dalritor.Wpf.Controls.Controls.TouchControls;
+using DockStyle = System.Windows.Forms.DockStyle;
+using Point = System.Drawing.Point;
 
 namespace Dalritor.Wpf.Controls.DataStruct.Expressions
 {
@@ -182,7 +181,7 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions
             }
         }
 
-        public new Core.Components.DalritorDialogResult ShowDialog(string caption)
+        public new Dalritor.Core.Components.DalritorDialogResult ShowDialog(string caption)
         {
             return base.ShowDialog(caption);
         }
