@@ -849,5 +849,59 @@ namespace Dalritor.Common.Resource.Properties {
                 return ResourceManager.GetString("SysUser_CurrentUserDisableErrorMessage", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Список вкладок.
+        /// </summary>
+        public static string TabControl_TabManagerTabListButton {
+            get {
+                return ResourceManager.GetString("TabControl_TabManagerTabListButton", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Неверное значение: не удалось распознать интервал времени.
+        /// </summary>
+        public static string TimeSpanEditor_InvalidValue_CouldNotParse {
+            get {
+                return ResourceManager.GetString("TimeSpanEditor_InvalidValue_CouldNotParse", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Автоматически скрывать.
+        /// </summary>
+        public static string UltraWinDock_AutoHide {
+            get {
+                return ResourceManager.GetString("UltraWinDock_AutoHide", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Закрепляемое.
+        /// </summary>
+        public static string UltraWinDock_Dockable {
+            get {
+                return ResourceManager.GetString("UltraWinDock_Dockable", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Плавающее.
+        /// </summary>
+        public static string UltraWinDock_Floating {
+            get {
+                return ResourceManager.GetString("UltraWinDock_Floating", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Скрыть.
+        /// </summary>
+        public static string UltraWinDock_Hide {
+            get {
+                return ResourceManager.GetString("UltraWinDock_Hide", resourceCulture);
+            }
+        }
     }
 }

@@ -78,7 +78,7 @@ namespace Dalritor.ExpressReport
             _logger = logger.Instance;
         }
 
-        public ExtendedReport CreateReport(ExpressReport report, Dictionary<ExpressReportParameter, object> parameters, bool deferredDataLoad)
+        public ExtendedReport CreateReport(ExpressReport report, Dictionary<ExpressReportParameter, object> parameters, bool deferredDataLoad = false)
         {
             return CreateReport(report, parameters, deferredDataLoad, out var _);
         }

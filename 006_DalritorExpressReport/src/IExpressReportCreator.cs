@@ -12,7 +12,7 @@ namespace Dalritor.ExpressReport
         /// <summary>
         /// Creates the runtime report from a template and its parameter values.
         /// </summary>
-        ExtendedReport CreateReport(ExpressReport report, Dictionary<ExpressReportParameter, object> parameters, bool deferredDataLoad);
+        ExtendedReport CreateReport(ExpressReport report, Dictionary<ExpressReportParameter, object> parameters, bool deferredDataLoad = false);
         /// <summary>
         /// Same as the overload above, and also returns the dataset it built.
         /// </summary>

@@ -203,7 +203,7 @@ namespace Dalritor.ExpressReport.Gui
                         NeedSave = false,
                         NeedValidate = true,
                         ShowDialog = true,
-                        FormDataType = FormDataType.ChangeObject,
+                        FormDataType = FormDataType.Report,
                         CustomTitle = $"Параметры отчета '{report.Name}'",
                         CustomEditorForm = report.UseCustomParametersForm ? report.CustomParametersFormWpf : null,
                         CommandProvider = new ReportParametersCommandProvider(report)

@@ -206,7 +206,7 @@ namespace Dalritor.ExpressReport.Gui.Administration
 		public ValidationOnSaveResult ValidateOnSave(out IEnumerable<ValidationModelResult> messages)
 		{
 			messages = new ValidationModelResult[0];
-			return ValidationOnSaveResult.Ok;
+			return ValidationOnSaveResult.OK;
 		}
 
 		/// <summary>

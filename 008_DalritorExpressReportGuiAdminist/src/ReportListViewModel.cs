@@ -200,7 +200,7 @@ namespace Dalritor.ExpressReport.Gui.Administration
                         // loaded.
                         logViewModel.SearchCommand.Execute(null);
 
-                        var commandDecription = commandsConfigurationService.GetCommandDescription(CommandName.EntityLog.ToString());
+                        var commandDecription = commandsConfigurationService.GetCommandDescription(CommandName.ShowChanges.ToString());
                         var caption = string.Format(Dalritor.Common.Resource.Properties.Resources.ShowEntityLogCommand_ControlCaption, CurrentItem.Name);
                         var icon = ImageResourceHelper.GetImage($"Image/new_dalritor/{commandDecription.IconName}_16.png", "Dalritor.Common.Resource");
                         uiApplicationService.ShowControlOnTab(ctrlId, logView, caption, true, icon);
@@ -370,7 +370,7 @@ namespace Dalritor.ExpressReport.Gui.Administration
                 { CommandName.Add.ToString(), AddCommand },
                 { CommandName.Edit.ToString(), EditCommand },
                 { CommandName.EditRights.ToString(), EditRightsCommand },
-                { CommandName.Remove.ToString(), RemoveCommand },
+                { CommandName.Delete.ToString(), RemoveCommand },
             };
         }
 

@@ -60,6 +60,21 @@ namespace Dalritor.Core.DataStruct
             return UIMetaProperty.GetCategory(property);
         }
 
+        public static bool GetUsePattern(this IRuntimePropertyInfo property)
+        {
+            return PatternMetaProperty.GetUsePattern(property);
+        }
+
+        public static string GetPattern(this IRuntimePropertyInfo property)
+        {
+            return PatternMetaProperty.GetPattern(property);
+        }
+
+        public static string GetArrayEntityTypeName(this IRuntimePropertyInfo property)
+        {
+            return ArrayMetaProperty.GetArrayEntityTypeName(property);
+        }
+
         public static bool GetIsSystemOnly(this IRuntimePropertyInfo property)
         {
             return SystemOnlyMetaProperty.GetIsSystemOnly(property);

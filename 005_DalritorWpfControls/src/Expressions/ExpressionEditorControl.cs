@@ -2182,6 +2182,58 @@ namespace Dalritor.Wpf.Controls.Expressions
 			OnPropertyContextMenuItemClick(sender, e, true, true);
 		}
 
+		/// <summary>
+		/// Puts the chosen property into the active operand. Source items of a link filter refer to
+		/// the link child and destination items to the link parent; parameter items (report
+		/// parameters, and the source items of a default value expression) become parameter
+		/// references.
+		/// </summary>
+		private void OnPropertyContextMenuItemClick(object sender, EventArgs e, bool isSource, bool isParameter)
+		{
+			ToolStripMenuItem toolStripMenuItem = (ToolStripMenuItem)sender;
+			if (toolStripMenuItem == null)
+			{
+				return;
+			}
+			// Gray entries are incompatible and cannot be chosen.
+			if (toolStripMenuItem.ForeColor == Color.Gray)
+			{
+				return;
+			}
+			exprControl.OnPropertyContextMenuItemClick(sender, e, isParameter ? ReportParameterPropertyExpression.ReportParameterCaption : string.Empty);
+			string propertySystemName = exprControl.PropertySystemName;
+			string containerPrefix = EntityPropertyExpression.ContainerObjectCaption + ".";
+			Expression expression;
+			if (isParameter)
+			{
+				expression = new ReportParameterPropertyExpression(propertySystemName);
+			}
+			else if (!isSource || _controlType == ControlType.LinkFilter)
+			{
+				expression = new LinkEntityPropertyExpression(propertySystemName, isSource);
+			}
+			else if (propertySystemName == EntityPropertyExpression.ContainerObjectCaption)
+			{
+				expression = new EntityPropertyExpression(".");
+			}
+			else if (propertySystemName.StartsWith(containerPrefix))
+			{
+				expression = new EntityPropertyExpression(".." + propertySystemName.Substring(containerPrefix.Length));
+			}
+			else if (propertySystemName.StartsWith("$ArrayContainer$"))
+			{
+				// The panel already gives the stored form of an array container property.
+				expression = _expressionParsing.Parse(propertySystemName);
+			}
+			else
+			{
+				expression = new EntityPropertyExpression(propertySystemName);
+			}
+			_operands[exprControl.ActiveCheckedButton] = expression;
+			MoveFocus();
+			UpdateHelpPanel();
+		}
+
 		internal void arrayPropertyContextMenuItem_Click(object sender, EventArgs e)
 		{
 			ToolStripMenuItem toolStripMenuItem = (ToolStripMenuItem)sender;

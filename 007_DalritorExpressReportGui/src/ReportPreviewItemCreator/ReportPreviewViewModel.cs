@@ -79,7 +79,7 @@ namespace Dalritor.ExpressReport.Gui.ReportPreviewItemCreator
             return result;
         }
 
-        public void Refresh(bool refreshParent = true, RefreshFormDb refreshFromDb = RefreshFormDb.Itself)
+        public void Refresh(bool refreshParent = true, RefreshFormDb refreshFromDb = RefreshFormDb.No)
         {
             // Refresh only runs the command set from outside; both arguments are ignored.
             RefreshCommand?.Execute(null);

@@ -18,6 +18,7 @@ using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.ListViews;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities.Repository;
+using Dalritor.Core.Extensions;
 using Dalritor.ExpressReport.Gui.Wpf;
 using Dalritor.Wpf.Controls;
 using Dalritor.Wpf.Controls.Controls;
@@ -332,7 +333,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
 			var originalReportView = _reportManager.GetReport(_expressReport.UID);
 			var originalExpressReport = originalReportView != null
 				? _reportManager.GetExpressReport(originalReportView)
-				: _expressReportCreator.CreateExpressReport(null).With(it => it.Group = _originalReportGroup);
+				: _expressReportCreator.CreateExpressReport(null).Do(it => it.Group = _originalReportGroup);
 			return _expressReport.HasChanges(originalExpressReport);
 		}
 

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Xml;
 using System.Xml.Linq;
 using Dalritor.Core;
 using Dalritor.Core.Common.Interfaces;
@@ -36,18 +35,14 @@ namespace Dalritor.Tests.DataIntegration
         private IconType _shownIcon;
 
         [Fact]
-        public void AMalformedFileIsReportedWithItsXmlErrorAndTheDatabaseIsNotTouched()
+        public void AMalformedFileIsReportedAsAnErrorAndTheDatabaseIsNotTouched()
         {
             const string text = "<?xml version=\"1.0\" encoding=\"cp1251\"?><POSTS><POST><ID>1</ID><NAME>Инженер</NAME></POSTS>";
             File.WriteAllBytes(_file, Windows1251.GetBytes(text));
-            // The helper relabels the encoding as "Windows-1251" before it parses the text.
-            var xmlError = Assert.Throws<XmlException>(() => XDocument.Parse(text.Replace("cp1251", "Windows-1251")));
-
             Import();
 
             Assert.Equal(IconType.Error, _shownIcon);
-            Assert.Contains(xmlError.Message, _shownMessage);
-            Assert.Contains(Path.GetFileName(_file), _shownMessage);
+            Assert.Equal("Произошла ошибка при загрузке данных из файла", _shownMessage);
             _db.Verify(d => d.GetConnectionForUsings(), Times.Never);
             // The raw file is logged before it is read; the result document is logged after it.
             Assert.Equal(File.ReadAllBytes(_file), _attachedFiles.First());

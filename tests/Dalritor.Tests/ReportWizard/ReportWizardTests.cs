@@ -67,8 +67,8 @@ namespace Dalritor.Tests.ReportWizard
             Assert.Equal(("Flight", "Flight"), (dataSource.Name, dataSource.TypeName));
             Assert.Equal(new[] { "Flight" }, dataSource.TypeData.ChildTypes.Select(childType => childType.TypeName));
             var properties = dataSource.TypeData.Properties.Cast<ExpressReportCommonProperty>().ToList();
-            Assert.Equal(new[] { "Name", "Aircraft" }, properties.Select(property => property.Key));
-            Assert.Equal("Name", Assert.Single(properties[1].TypeData.Properties).Key);
+            Assert.Equal(new[] { "Aircraft", "Name" }, properties.Select(property => property.Key));
+            Assert.Equal("Name", Assert.Single(properties[0].TypeData.Properties).Key);
 
             _report.DataSources.Add(dataSource);
             var table = _creator.CreateEmptyDataSet(_report).Tables["Flight"];

@@ -91,5 +91,15 @@ namespace Dalritor.Core.DataStruct.EntityFilter
                     propExp.SetFieldName(propExp.FieldName.Replace(oldFieldName, newFieldName));
             }
         }
+
+        /// <summary>
+        /// Собирает форматную строку (шаблон) из частей в заданном порядке.
+        /// </summary>
+        /// <param name="parts">Части шаблона: константы и свойства.</param>
+        /// <returns>Функция шаблона с этими частями в качестве аргументов.</returns>
+        public static PatternFunction AsPatternPresentation(this Expression[] parts)
+        {
+            return new PatternFunction(parts);
+        }
     }
 }

@@ -14,6 +14,7 @@ namespace Dalritor.Core.DataStruct.Helpers
         IncludeAncestorsOfSourceType = 2,
         IncludeChildrenOfSourceAndTargetType = 3,
         IncludeAncestorsOfTargetType = 4,
-        IncludeAncestorsOfSourceAndTargetType = 6
+        IncludeAncestorsOfSourceAndTargetType = 6,
+        ParentAndSelfAndChildren = IncludeChildrenOfTargetType | IncludeAncestorsOfTargetType
     }
 }

@@ -8,7 +8,7 @@ namespace Dalritor.Core.DataStruct.Reflection
 {
 	public static class EntityPropertyHelper
 	{
-		public static IRuntimePropertyInfo[] GetSortedByCaptionProperties(EntityType entityType)
+		public static IRuntimePropertyInfo[] GetSortedByCaptionProperties(this EntityType entityType)
 		{
 			List<IRuntimePropertyInfo> list = new List<IRuntimePropertyInfo>(entityType.GetProperties(true));
 			// Compares captions with culture-sensitive CompareTo; a null caption would throw here.

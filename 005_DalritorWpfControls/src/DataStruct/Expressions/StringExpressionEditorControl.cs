@@ -14,6 +14,7 @@ using Dalritor.Core.Components;
 using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Wpf.Controls.Controls.Interfaces;
 using Dalritor.Wpf.Controls.Controls.UI;
+using Dalritor.Wpf.Controls.Controls.UniversityEditors;
 using Dalritor.Wpf.Controls.Controls.UI;
 using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.Controls.Helpers;

@@ -21,6 +21,12 @@ namespace Dalritor.Core.DataStruct.Editors.Expressions
         MultyList = 256,
         ListFunction = 512,
         Operation = 1024,
-        Multy = 2048
+        Multy = 2048,
+        // Categories the expression editor (part 005) tells apart; no kind is registered with them here.
+        Tree = 4096,
+        Aggregate = 8192,
+        Default = 16384,
+        DateOnlyFunction = 32768,
+        Group = 65536
     }
 }

@@ -10,6 +10,7 @@ using Dalritor.Wpf.Controls.Controls.Express;
 using Dalritor.Wpf.Controls.Controls.Helpers;
 using Dalritor.Wpf.Controls.Controls.Interfaces;
 using Dalritor.Core.DataStruct.EntityFilter;
+using EntityFilter = Dalritor.Core.DataStruct.EntityFilter;
 
 namespace Dalritor.Wpf.Controls.DataStruct.Expressions.SwitchFunctionEdit
 {
