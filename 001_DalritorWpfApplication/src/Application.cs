@@ -10,7 +10,6 @@ using Dalritor.ExpressReport.Gui;
 using Dalritor.ExpressReport.Gui.Administration;
 using Dalritor.Notifications;
 using Dalritor.Notifications.Controls;
-using Dalritor.Notifications.Controls.Administration;
 using Dalritor.Sed.Entities;
 using Dalritor.Toir.Controls;
 using Dalritor.Toir.Entities;
@@ -71,7 +70,7 @@ namespace Dalritor.Wpf.Application
             registry.IncludeRegistry<ToirEntitiesModuleConsoleRegistry>();
             registry.IncludeRegistry<ToirEntitiesModuleGuiRegistry>();
             registry.IncludeRegistry<SedEntitiesModuleRegistry>();
-            registry.IncludeRegistry<ControlsRegistry>();
+            registry.IncludeRegistry<WpfControlsRegistry>();
             registry.IncludeRegistry<ExpressionReportGuiRegistry>();
             registry.IncludeRegistry<ExpressReportGuiModuleRegistry>();
             registry.IncludeRegistry<ReportAdministrationGuiRegistry>();

@@ -12,6 +12,15 @@ namespace Dalritor.Wpf.Controls
     /// </summary>
     public static class ApplicationStarter
     {
+        /// <summary>
+        /// Готовит к работе компоненты Infragistics: это элементы управления Windows Forms, которые
+        /// приложение показывает в своих формах, поэтому до создания первого из них включаются
+        /// визуальные стили Windows Forms.
+        /// </summary>
+        public static void RegisterInfragisticsComponents()
+        {
+            System.Windows.Forms.Application.EnableVisualStyles();
+        }
 
         public static bool CheckKazakhRegister()
         {

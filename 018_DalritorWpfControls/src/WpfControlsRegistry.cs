@@ -114,7 +114,6 @@ namespace Dalritor.Wpf.Controls
             this.For<EditorFormControlCreator>().Add<SpinEditCreator>();
             this.For<EditorFormControlCreator>().Add<PopupCalcEditCreator>();
             this.For<EditorFormControlCreator>().Add<CheckEditCreator>();
-            this.For<EditorFormControlCreator>().Add<RadioButtonBoolCreator>();
             this.For<EditorFormControlCreator>().Add<DateEditCreator>();
             this.For<EditorFormControlCreator>().Add<PopupColorEditCreator>();
             this.For<EditorFormControlCreator>().Add<ColorEditCreator>();

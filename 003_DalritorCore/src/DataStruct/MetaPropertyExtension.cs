@@ -75,6 +75,11 @@ namespace Dalritor.Core.DataStruct
             return ArrayMetaProperty.GetArrayEntityTypeName(property);
         }
 
+        public static bool GetMandatory(this IRuntimePropertyInfo property, IExpressionEvaluator expressionEvaluator, IExpressionParsing expressionParsing)
+        {
+            return MandatoryMetaProperty.GetMandatory(property, expressionEvaluator, expressionParsing);
+        }
+
         public static bool GetIsSystemOnly(this IRuntimePropertyInfo property)
         {
             return SystemOnlyMetaProperty.GetIsSystemOnly(property);

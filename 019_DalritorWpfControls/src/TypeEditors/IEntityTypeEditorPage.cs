@@ -68,7 +68,12 @@ namespace Dalritor.Wpf.Controls.TypeEditors
     {
         OK,
         Warning,
-        Error
+        Error,
+        // The names below are the ones the notification rules page (011) uses: without messages, with
+        // messages to confirm, with an error-level message.
+        Success = OK,
+        Information = Warning,
+        ErrorOrWarning = Warning | Error
     }
 
     /// <summary>
