@@ -38,6 +38,7 @@ namespace System.Windows.Input
     public delegate void MouseEventHandler();
     public class MouseGesture { }
     public class RoutedUICommand { }
+    public class TextComposition { }
     public class TextCompositionEventArgs { }
     public delegate void TextCompositionEventHandler();
 }
@@ -59,6 +60,7 @@ namespace System.Windows.Media.Imaging
     public class BitmapEncoder { }
     public class BitmapFrame { }
     public class BitmapImage { }
+    public class BitmapPalette { }
     public class BitmapSizeOptions { }
     public class BitmapSource { }
     public class BmpBitmapEncoder { }
@@ -66,6 +68,10 @@ namespace System.Windows.Media.Imaging
     public class JpegBitmapEncoder { }
     public class PngBitmapEncoder { }
     public class RenderTargetBitmap { }
+}
+namespace System.Windows.Media.Media3D
+{
+    public class Visual3D { }
 }
 namespace System.Windows.Media
 {
@@ -82,6 +88,8 @@ namespace System.Windows.Media
     public class FormattedText { }
     public class GeneralTransform { }
     public class Geometry { }
+    public class GeometryCollection { }
+    public class GeometryGroup { }
     public class GradientBrush { }
     public enum GradientSpreadMethod { }
     public class GradientStop { }
@@ -93,6 +101,7 @@ namespace System.Windows.Media
     public class Pen { }
     public struct PixelFormat { }
     public class PixelFormats { }
+    public class RectangleGeometry { }
     public class RenderOptions { }
     public class ScaleTransform { }
     public class SolidColorBrush { }
@@ -119,6 +128,7 @@ namespace System.Windows
     public class FontStyles { }
     public struct FontWeight { }
     public class FontWeights { }
+    public class FreezableCollection<T> { }
     public interface IDataObject { }
     public interface IInputElement { }
     public class PresentationSource { }

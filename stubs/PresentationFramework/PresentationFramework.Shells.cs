@@ -12,6 +12,7 @@ namespace System.Windows.Controls.Primitives
 {
     public class ButtonBase { }
     public enum PlacementMode { }
+    public class Popup { }
     public class RangeBase { }
     public class Selector { }
     public class TextBoxBase { }
@@ -43,6 +44,7 @@ namespace System.Windows.Controls
     public class DataGridTextColumn { }
     public class DataTemplateSelector { }
     public class DatePicker { }
+    public class Decorator { }
     public enum Dock { }
     public class DockPanel { }
     public class Expander { }
@@ -61,6 +63,7 @@ namespace System.Windows.Controls
     public class PrintDialog { }
     public class ProgressBar { }
     public class RadioButton { }
+    public class RowDefinition { }
     public enum ScrollBarVisibility { }
     public class ScrollChangedEventArgs { }
     public delegate void ScrollChangedEventHandler();
@@ -102,15 +105,22 @@ namespace System.Windows.Data
 }
 namespace System.Windows.Documents
 {
+    public class FlowDocument { }
     public class Hyperlink { }
     public class Inline { }
     public class InlineCollection { }
     public class Run { }
     public class TextElementCollection<TextElementType> { }
+    public class TextPointer { }
+    public class TextRange { }
+}
+namespace System.Windows.Interop
+{
+    public class WindowInteropHelper { }
 }
 namespace System.Windows.Markup
 {
-    public interface IStyleConnector { }
+    public interface IStyleConnector { void Connect(int p0, object p1); }
     public class XamlDesignerSerializationManager { }
     public class XamlReader { }
     public class XamlWriter { }
@@ -134,10 +144,13 @@ namespace System.Windows
     public class FrameworkElement { }
     public class FrameworkElementFactory { }
     public class FrameworkPropertyMetadata { }
+    public enum FrameworkPropertyMetadataOptions { }
     public class FrameworkTemplate { }
     public struct GridLength { }
+    public enum GridUnitType { }
     public class HierarchicalDataTemplate { }
     public enum HorizontalAlignment { }
+    public class LogicalTreeHelper { }
     public class MessageBox { }
     public enum MessageBoxButton { }
     public enum MessageBoxImage { }
@@ -149,6 +162,7 @@ namespace System.Windows
     public class Setter { }
     public class SetterBase { }
     public class SetterBaseCollection { }
+    public enum ShutdownMode { }
     public class SizeChangedEventArgs { }
     public delegate void SizeChangedEventHandler();
     public class StartupEventArgs { }
@@ -162,4 +176,5 @@ namespace System.Windows
     public class WindowCollection { }
     public enum WindowStartupLocation { }
     public enum WindowState { }
+    public enum WindowStyle { }
 }
