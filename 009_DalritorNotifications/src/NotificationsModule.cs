@@ -1,5 +1,6 @@
 using Dalritor.Core;
 using Dalritor.Core.DataStruct;
+using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityTypeTriggers;
 using Dalritor.Core.DataStruct.Modules;
 using Dalritor.Core.DataStruct.Services;
@@ -19,9 +20,15 @@ namespace Dalritor.Notifications
 
 		private readonly INotificationQueueContextFactory _notificationQueueContextFactory;
 
-		public NotificationsModule(ISecurityService securityService, ITriggerActionFactory triggerActionFactory, INotificationRulesService notificationRulesService, INotificationExecuterService notificationExecuterService, INotificationQueueContextFactory notificationQueueContextFactory)
+		private readonly ITriggerFactory _triggerFactory;
+
+		private readonly IExpressionParsing _expressionParsing;
+
+		public NotificationsModule(ISecurityService securityService, ITriggerActionFactory triggerActionFactory, INotificationRulesService notificationRulesService, INotificationExecuterService notificationExecuterService, INotificationQueueContextFactory notificationQueueContextFactory, ITriggerFactory triggerFactory, IExpressionParsing expressionParsing)
 		: base(securityService)
 		{
+			_triggerFactory = triggerFactory;
+			_expressionParsing = expressionParsing;
 			_triggerActionFactory = triggerActionFactory;
 			_notificationRulesService = notificationRulesService;
 			_notificationExecuterService = notificationExecuterService;
@@ -48,6 +55,8 @@ namespace Dalritor.Notifications
 			// Registers the trigger action under its type name; the factory makes a new action per
 			// trigger, sharing the module's singleton services.
 			_triggerActionFactory.Register(SendNotificationAction.TypeName, (ITrigger trigger) => new SendNotificationAction(trigger, _notificationRulesService, _notificationExecuterService, _notificationQueueContextFactory), new TriggerActionInfo(SendNotificationAction.TypeName, "Trigger_action_SendNotification", "Отправка уведомления", typeof(SendNotificationAction)));
+			// Stored schedule triggers are restored through the trigger factory by this type name.
+			_triggerFactory.Register(ScheduleTrigger.TypeName, type => new ScheduleTrigger(type, _expressionParsing), new TriggerInfo(ScheduleTrigger.TypeName, "Trigger_event_schedule", "Расписание", typeof(ISqlAction)));
 		}
 	}
 }

@@ -104,7 +104,7 @@ namespace Dalritor.Tests.Notifications
             dataStructService.Setup(service => service.GetModel()).Returns(model);
             var factory = new DalritorModelEntityFactory(dataStructService.Object);
             new EntitiesModule(null, dataStructService.Object).RegisterEntityCreators(factory);
-            new NotificationsModule(null, null, null, null, null).RegisterEntityCreators(factory);
+            new NotificationsModule(null, null, null, null, null, null, null).RegisterEntityCreators(factory);
 
             var entityManager = new Mock<IEntityManager>();
             entityManager.Setup(manager => manager.CreateArray(It.IsAny<EntityType>(), It.IsAny<IEntity>(), It.IsAny<IRuntimePropertyInfo>()))
