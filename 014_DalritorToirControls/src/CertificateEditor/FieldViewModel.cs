@@ -6,6 +6,7 @@ using Dalritor.Core.DataStruct.Services;
 using Dalritor.Toir.Entities.FlexibleResource;
 using Dalritor.Toir.Entities.Models;
 using Dalritor.Wpf.Controls.Core;
+using Dalritor.Wpf.Controls.Converters;
 
 namespace Dalritor.Toir.Controls.CertificateEditor
 {

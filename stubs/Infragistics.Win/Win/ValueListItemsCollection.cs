@@ -5,18 +5,25 @@ namespace Infragistics.Win
 {
     public class ValueListItemsCollection : Collection<ValueListItem>
     {
+        /// <summary>Adds the item itself.</summary>
+        public new ValueListItem Add(ValueListItem item)
+        {
+            base.Add(item);
+            return item;
+        }
+
         /// <summary>Adds an item standing for the given value, shown with the value's text.</summary>
         public ValueListItem Add(object dataValue)
         {
             var item = new ValueListItem(dataValue);
-            Add(item);
+            base.Add(item);
             return item;
         }
 
         public void AddRange(ValueListItem[] items)
         {
             foreach (ValueListItem item in items)
-                Add(item);
+                base.Add(item);
         }
     }
 }
