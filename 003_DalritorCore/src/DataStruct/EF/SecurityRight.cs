@@ -14,5 +14,10 @@ namespace Dalritor.Core.DataStruct.EF
 
         [Key, Column(Order = 1), StringLength(100)]
         public string SOID { get; set; }
+
+        /// <summary>Allowed and denied rights (flags of SecurityRightTypes), as SqlSecurityDataManager reads and writes them.</summary>
+        public int Allowed { get; set; }
+
+        public int Denied { get; set; }
     }
 }
