@@ -24,6 +24,9 @@ namespace ICSharpCode.AvalonEdit.Document
         /// <summary>Raised after every change of the text.</summary>
         public event EventHandler TextChanged;
 
+        /// <summary>Raised after a change with its offset, the length removed and the length inserted (the caret follows it).</summary>
+        internal event Action<int, int, int> Replaced;
+
         public string Text
         {
             get => _text.ToString();
@@ -74,6 +77,7 @@ namespace ICSharpCode.AvalonEdit.Document
             _text.Remove(offset, length);
             _text.Insert(offset, text ?? string.Empty);
             _lineStarts = null;
+            Replaced?.Invoke(offset, length, (text ?? string.Empty).Length);
             TextChanged?.Invoke(this, EventArgs.Empty);
         }
 

@@ -31,6 +31,17 @@ namespace ICSharpCode.AvalonEdit.Editing
             }
         }
 
+        /// <summary>
+        /// Follows a change of the text: before the change the caret stays; inside the replaced text or at its
+        /// start it goes after the inserted text; after it, it moves by the change in length.
+        /// </summary>
+        internal void OnDocumentReplaced(int offset, int removedLength, int insertedLength)
+        {
+            if (_offset < offset)
+                return;
+            Offset = Math.Max(_offset - removedLength, offset) + insertedLength;
+        }
+
         public TextLocation Location
         {
             get => Document.GetLocation(Offset);

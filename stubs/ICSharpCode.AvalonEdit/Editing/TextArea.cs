@@ -18,6 +18,7 @@ namespace ICSharpCode.AvalonEdit.Editing
         {
             Caret = new Caret(this);
             TextView = new TextView();
+            _document.Replaced += Caret.OnDocumentReplaced;
         }
 
         public TextDocument Document
@@ -25,7 +26,9 @@ namespace ICSharpCode.AvalonEdit.Editing
             get => _document;
             set
             {
+                _document.Replaced -= Caret.OnDocumentReplaced;
                 _document = value ?? new TextDocument();
+                _document.Replaced += Caret.OnDocumentReplaced;
                 SelectionStart = 0;
                 SelectionLength = 0;
                 Caret.Offset = Math.Min(Caret.Offset, _document.TextLength);
