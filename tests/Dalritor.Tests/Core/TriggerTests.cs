@@ -140,35 +140,5 @@ namespace Dalritor.Tests.Core
 
             public ITriggersContext CreateContext() => _context;
         }
-
-        private class ModelOnlyDataStructService : IDataStructService
-        {
-            private readonly IModel _model;
-
-            public ModelOnlyDataStructService(IModel model)
-            {
-                _model = model;
-            }
-
-            public IModel GetModel() => _model;
-
-            public bool IsModelActual(IModel model) => model == _model;
-
-            public bool CheckIfModelActualAndTryToSafeRefresh(IModel model = null) => true;
-
-            public bool SaveModel(IModel model, string userName, IEnumerable<string> tags, DateTime now, out string message) => throw new NotSupportedException();
-
-            public void Start()
-            {
-            }
-
-            public void ReloadModel()
-            {
-            }
-
-            public IModel InitializeModel(IModelStorage modelStorage, bool useLocalCache = true) => _model;
-
-            public bool CheckNeedPSInDB() => false;
-        }
     }
 }
