@@ -10,6 +10,7 @@ using Dalritor.Core.Logging;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.Schema;
+using Dalritor.Core.Security.Data;
 
 namespace Dalritor.Core.DataStruct.StructureProvider
 {
@@ -175,14 +176,65 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                 "END");
         }
 
+        /// <summary>
+        /// dbo.HasRightShort, which QueryBuilder calls in the selects of types whose records have
+        /// rights of their own: the rows of the record in SecurityRightEntities for the user, the
+        /// all-users role and the user's roles are combined as SqlSecurityDataManager combines them
+        /// (a denial wins); the type's rights come in as the flag pair, (1, 0) when reading is
+        /// allowed by default and (0, 1) when it is denied by default.
+        /// </summary>
         protected override void ProvideSecurityStoredProcedures()
         {
-            throw new NotSupportedException("Хранимые процедуры проверки прав (dbo.HasRightShort и другие) в этой сборке не создаются.");
+            RecreateFunction("HasRightShort", $@"CREATE FUNCTION [dbo].[HasRightShort] (@userSid UNIQUEIDENTIFIER, @uid UNIQUEIDENTIFIER, @allowedByDefault BIT, @deniedByDefault BIT, @right INT)
+RETURNS BIT
+AS
+BEGIN
+	DECLARE @allowed INT, @denied INT;
+	SELECT @allowed = ISNULL(MAX(r.[Allowed] & 1) | MAX(r.[Allowed] & 2) | MAX(r.[Allowed] & 4), 0),
+		@denied = ISNULL(MAX(r.[Denied] & 1) | MAX(r.[Denied] & 2) | MAX(r.[Denied] & 4), 0)
+	FROM [dbo].[SecurityRightEntities] r
+	WHERE r.[SOID] = LOWER(CONVERT(NVARCHAR(36), @uid))
+		AND r.[SID] IN (SELECT LOWER(CONVERT(NVARCHAR(36), @userSid)) UNION ALL SELECT '{SecurityConstants.AllUserRoleSid}'
+			UNION ALL SELECT LOWER(CONVERT(NVARCHAR(36), ur.[SecurityRole_Id2])) FROM [dalritor].[Array_Roli_SysUser_SecurityRole] ur WHERE ur.[SysUser_Id1] = @userSid);
+	IF @allowedByDefault = 1 AND @deniedByDefault = 0
+		SET @allowed = @allowed | @right;
+	IF @right <> 0 AND (@allowed & ~@denied & @right) = @right
+		RETURN 1;
+	RETURN 0;
+END");
         }
 
+        /// <summary>
+        /// dbo.fn_addDuration adds the parts of a duration to a date from years down to seconds, as
+        /// the expression evaluator does; dbo.fn_trimOktmo cuts the groups of zeros (the whole
+        /// level) off the end of an OKTMO code, leaving the prefix of the codes under it.
+        /// </summary>
         protected override void ProvideUDF()
         {
-            throw new NotSupportedException("Пользовательские функции БД в этой сборке не создаются.");
+            RecreateFunction("fn_addDuration", @"CREATE FUNCTION [dbo].[fn_addDuration] (@date DATETIME2(7), @years INT, @months INT, @days INT, @hours INT, @minutes INT, @seconds INT)
+RETURNS DATETIME2(7)
+AS
+BEGIN
+	RETURN DATEADD(second, ISNULL(@seconds, 0), DATEADD(minute, ISNULL(@minutes, 0), DATEADD(hour, ISNULL(@hours, 0),
+		DATEADD(day, ISNULL(@days, 0), DATEADD(month, ISNULL(@months, 0), DATEADD(year, ISNULL(@years, 0), @date))))));
+END");
+            RecreateFunction("fn_trimOktmo", @"CREATE FUNCTION [dbo].[fn_trimOktmo] (@oktmo NVARCHAR(MAX))
+RETURNS NVARCHAR(MAX)
+AS
+BEGIN
+	WHILE LEN(@oktmo) IN (5, 8, 11) AND RIGHT(@oktmo, 3) = '000'
+		SET @oktmo = LEFT(@oktmo, LEN(@oktmo) - 3);
+	RETURN @oktmo;
+END");
+        }
+
+        private void RecreateFunction(string name, string createSql)
+        {
+            if (_sqlAdapter.Functions.ContainsKey("dbo." + name))
+            {
+                _sqlAdapter.RemoveFunction(_sqlAdapter.Functions["dbo." + name]);
+            }
+            _sqlAdapter.ExecuteNonQuery(createSql);
         }
 
         protected override void ProvideLargeObjectStructure()
@@ -190,9 +242,12 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             throw new NotSupportedException("Структура хранения больших объектов в этой сборке не создается.");
         }
 
+        /// <summary>
+        /// Nothing is created: the code writes history rows straight into the history schema when
+        /// an entity is saved (QueryBuilder) and says nowhere what such a job would transfer or when.
+        /// </summary>
         protected override void CreateDalritorHistoricalDataTransferJob()
         {
-            throw new NotSupportedException("Задание переноса исторических данных в этой сборке не создается.");
         }
     }
 }
