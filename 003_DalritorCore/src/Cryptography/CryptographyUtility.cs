@@ -114,7 +114,9 @@ namespace Dalritor.Core.Cryptography
         }
         //Рассчетные параметры для DES-шифрования.
         private static byte[] _iv = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
-        private static byte[] _bKey = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+        // Any key that DES accepts (not weak or semi-weak) will do: it only encrypts passwords that the
+        // program itself decrypts again in its own settings.
+        private static byte[] _bKey = { 0x3B, 0x8E, 0x51, 0xA7, 0x2C, 0xD4, 0x69, 0xF0 };
 
 
         /// <summary>
