@@ -382,7 +382,11 @@ namespace Dalritor.ExpressReport
             foreach (var dataSource in expressReport.DataSources)
             {
                 dataSource.Report = expressReport;
-                SetupTypeData(dataSource.TypeData, expressReport, new EntityTypeContext(model.GetEntityType(dataSource.TypeName)));
+                // A source whose type the model no longer has is left out, as the data set leaves it out.
+                var entityType = model.GetEntityType(dataSource.TypeName);
+                if (entityType == null)
+                    continue;
+                SetupTypeData(dataSource.TypeData, expressReport, new EntityTypeContext(entityType));
             }
             expressReport.Callers = expressReport.Parameters
                 .Select(parameter => new ExpressReportCallerParameter { ParameterKey = parameter.Key, CallFromObject = parameter.CallFromObject, Parameter = parameter })

@@ -3,80 +3,101 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
+using Dalritor.Core;
 using Dalritor.Core.Common;
+using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
-using Dalritor.Core.DataStruct.Activities.Validation;
 using Dalritor.Core.DataStruct.CustomModel;
-using Dalritor.Core.DataStruct.EntityFilter;
+using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.Services;
-using Dalritor.Core.Expressions;
-using Dalritor.Core.Logging;
+using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;
+using Dalritor.Core.QueryBuilder.SQLServer;
+using Dalritor.Core.Security;
 using Dalritor.ExpressReport;
 using DevExpress.XtraReports.UI;
 using Moq;
+using StructureMap;
 using Xunit;
 
 namespace Dalritor.Tests.ExpressReport
 {
     /// <summary>
-    /// ReportGenerator with ExpressReportCreator: the report definition and the rows of its data set
-    /// (what the entity manager reads) come from the test, and the report manager's part is a test
-    /// double that gives the definition and takes the generated report, an XtraReports stand-in.
+    /// ReportGenerator as the program's registry resolves it: the stored template, the model and the
+    /// database's answer to the select (a DataSet as SqlDataAdapter.Fill makes it) come from the test,
+    /// and the generated document is what the report file service is given.
     /// </summary>
-    public class ReportGeneratorTests
+    public class ReportGeneratorTests : IDisposable
     {
         private static readonly Guid TemplateUid = new Guid("6b1d4a8e-2f7c-4c55-9a0e-3f5d2b9c1e01");
 
-        private readonly Mock<IReportManager> _reportManager = new Mock<IReportManager>();
-        private readonly ExpressReportCreator _creator;
-        private readonly Dalritor.ExpressReport.ExpressReport _template;
+        private readonly Mock<IReportFileService> _files = new Mock<IReportFileService>();
+        private readonly Container _container;
 
         public ReportGeneratorTests()
         {
             var model = new Model(null, null, null);
             model.AddEntityType(new ValueEntityType(model, typeof(string).Name, typeof(string)));
             model.AddEntityType(new ValueEntityType(model, typeof(bool).Name, typeof(bool)));
+            model.AddEntityType(new ValueEntityType(model, typeof(int).Name, typeof(int)));
             var aircraft = new ReferenceModelEntityType("Aircraft");
             model.AddEntityType(aircraft);
             aircraft.AddProperty("Name", model.GetEntityType(typeof(string).Name), model.GetMaxMemberIdAndIncrement());
+            aircraft.AddProperty("Seats", model.GetEntityType(typeof(int).Name), model.GetMaxMemberIdAndIncrement());
 
-            var dataStructService = new Mock<IDataStructService>();
-            dataStructService.Setup(service => service.GetModel()).Returns(model);
-            var parsing = new ExpressionParsing(new TypedLogger<ExpressionParsing>(), new DalritorLexerFactory(), new DalritorExpressionParser());
-            var validator = new ExpressionValidator(null, null, dataStructService.Object);
-            var evaluator = new ExpressionEvaluator(dataStructService.Object, null, null, parsing, null, validator, null);
-
-            // The data set's rows: two aircraft.
-            var entityManager = new Mock<IEntityManager>();
-            entityManager.Setup(manager => manager.FillEntitiesDataSet(It.IsAny<DataSet>(), It.IsAny<RetrieveOptions>()))
-                .Callback<DataSet, RetrieveOptions>((dataSet, options) =>
+            // The database's answer to the select of the aircraft.
+            var sqlAdapter = new Mock<SqlServerAdapter>(Mock.Of<IDbConnectionManager>()) { CallBase = true };
+            sqlAdapter.Setup(adapter => adapter.ExecuteQueryToDataSet(It.IsAny<string>(), It.IsAny<IEnumerable<SqlStoredProcedureParameter>>()))
+                .Returns(() =>
                 {
-                    var table = dataSet.Tables[options.RootTableDisplayName];
-                    table.Rows.Add(1L, "RA-89001");
-                    table.Rows.Add(2L, "RA-89002");
-                })
-                .Returns(new List<BaseRetrieveOptions>());
-            _creator = new ExpressReportCreator(null, entityManager.Object, dataStructService.Object, parsing, evaluator, null, null,
-                new TypedLogger<ExpressReportCreator>(), validator, null);
+                    var answer = new DataSet();
+                    var table = answer.Tables.Add("Table");
+                    table.Columns.Add("UID", typeof(Guid));
+                    table.Columns.Add("Name", typeof(string));
+                    table.Columns.Add("Seats", typeof(int));
+                    table.Rows.Add(Guid.NewGuid(), "RA-89001", 98);
+                    table.Rows.Add(Guid.NewGuid(), "RA-89002", 98);
+                    table.Rows.Add(Guid.NewGuid(), "RA-96015", 262);
+                    return answer;
+                });
 
-            // The definition: a parameter, a data source of aircraft with their names, and a layout
-            // (bound to the report's data when it was designed) that prints the parameter once and
-            // then each aircraft's name.
-            _template = new Dalritor.ExpressReport.ExpressReport(entityManager.Object, evaluator, parsing, _creator, null, null) { UID = TemplateUid, Name = "Aircraft of the operator" };
-            _template.Parameters.Add(new ExpressReportParameter { Key = "cOperator", Name = "Operator" });
-            _template.RefreshParametersEntityType();
-            _template.DataSources.Add(new ExpressReportDataSource(_template)
+            var registry = (Registry)typeof(Wpf.Application.Application).GetMethod("CreateMainRegistry", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            registry.For<IDataStructService>().Use(new ModelOnlyDataStructService(model));
+            registry.For<ISqlAdapter>().Use(sqlAdapter.Object);
+            // The user, an administrator (the security services ask the directory and the database).
+            var security = Mock.Of<ISecurityService>(service => service.AuthenticationService.Identity == Mock.Of<ISecurityIdentity>()
+                && service.AuthorizationManager.IsAdmin(It.IsAny<ISecurityIdentity>()));
+            registry.For<ISecurityService>().Use(security);
+            registry.For<IAuthorizationService>().Use(Mock.Of<IAuthorizationService>());
+            registry.For<IEntityIconTable>().Use(Mock.Of<IEntityIconTable>(icons => icons.GetIconById(It.IsAny<int>()) == Mock.Of<IEntityIcon>()));
+            registry.For<IReportFileService>().Use(_files.Object);
+            var stored = new Report { UID = TemplateUid };
+            registry.For<IReportsContextFactory>().Use(Mock.Of<IReportsContextFactory>(factory =>
+                factory.CreateContext() == Mock.Of<IReportsContext>(context => context.FindReport(TemplateUid) == stored)));
+            _container = new Container(registry);
+
+            // The stored template: a parameter, the aircraft with their names and seats, a source of
+            // a type the model no longer has, and a layout that prints the parameter once and then
+            // each aircraft.
+            var manager = _container.GetInstance<IReportManager>();
+            stored.Name = "Aircraft of the operator";
+            stored.Parameters = manager.ConvertDataToXml(new List<ExpressReportParameter> { new ExpressReportParameter { Key = "cOperator", Name = "Operator" } });
+            stored.DataSources = manager.ConvertDataToXml(new List<ExpressReportDataSource>
             {
-                Name = "Aircraft",
-                TypeName = "Aircraft",
-                TypeData = { Properties = { new ExpressReportCommonProperty { Key = "Name", DataSourceEntityTypes = new EntityTypeContext(aircraft) } } }
+                new ExpressReportDataSource
+                {
+                    Name = "Aircraft", TypeName = "Aircraft",
+                    TypeData = { Properties = { new ExpressReportCommonProperty { Key = "Name" }, new ExpressReportCommonProperty { Key = "Seats" } } }
+                },
+                new ExpressReportDataSource { Name = "Helicopter", TypeName = "Helicopter" }
             });
             var header = new ReportHeaderBand();
             header.Controls.Add(Label("Parameters.parameter_Operator"));
             var detail = new DetailBand();
             detail.Controls.Add(Label("Aircraft.Name"));
+            detail.Controls.Add(Label("Aircraft.Seats"));
             var layout = new XtraReport { DataSource = new DataSet() };
             layout.Bands.Add(header);
             layout.Bands.Add(detail);
@@ -84,12 +105,11 @@ namespace Dalritor.Tests.ExpressReport
             {
                 layout.SaveLayoutToXml(stream);
                 stream.Position = 0;
-                _template.ReportLayout = new StreamReader(stream).ReadToEnd();
+                stored.ReportLayout = new StreamReader(stream).ReadToEnd();
             }
-
-            _reportManager.Setup(manager => manager.GetExpressReport(It.Is<IUniqueIdentifier>(uid => uid.AsGuid() == TemplateUid))).Returns(_template);
-            _reportManager.Setup(manager => manager.GetReportFileName(_template)).Returns("Fleet/Aurora");
         }
+
+        public void Dispose() => _container.Dispose();
 
         private static XRLabel Label(string dataMember)
         {
@@ -99,38 +119,29 @@ namespace Dalritor.Tests.ExpressReport
         }
 
         [Fact]
-        public void GeneratesTheReportOverTheDataSetWithTheParameterValueAndSavesIt()
+        public void GeneratesTheStoredReportWithTheParameterValueAndEveryRowAndSavesIt()
         {
-            var fileUid = Guid.NewGuid();
-            XtraReport generated = null;
-            _reportManager.Setup(manager => manager.SaveGeneratedReport(TemplateUid, It.IsAny<XtraReport>(), "Fleet/Aurora", "tester"))
-                .Callback<Guid, XtraReport, string, string>((template, report, name, user) => generated = report)
-                .Returns(fileUid);
+            var file = new ReportFile { UID = Guid.NewGuid() };
+            string[] lines = null;
+            _files.Setup(files => files.SaveReport(TemplateUid, "Aircraft of the operator", "prnx", "tester", It.IsAny<Stream>()))
+                .Callback<Guid, string, string, string, Stream>((template, name, extension, user, stream) =>
+                    lines = XDocument.Load(stream).Root.Elements("Line").Select(line => line.Value).ToArray())
+                .Returns(file);
 
-            var result = new ReportGenerator(_reportManager.Object, _creator).Generate(new UniqueIdentifierGuid(TemplateUid), "tester", null,
+            var result = _container.GetInstance<IReportGenerator>().Generate(new UniqueIdentifierGuid(TemplateUid), "tester", null,
                 template => new Dictionary<ExpressReportParameter, object> { { template.Parameters.Single(), "Aurora" } });
 
-            Assert.Equal(fileUid, result);
-            var parameter = Assert.IsType<ExtendedParameter>(Assert.Single(generated.Parameters));
-            Assert.Equal(("cOperator", "parameter_Operator", typeof(string), (object)"Aurora"), (parameter.Key, parameter.Name, parameter.Type, parameter.Value));
-            Assert.Equal("FleetAurora", generated.PrintingSystem.ExportOptions.PrintPreview.DefaultFileName);
-            Assert.Equal("Aircraft", generated.DataMember);
-            using (var stream = new MemoryStream())
-            {
-                generated.CreateDocument();
-                generated.PrintingSystem.SaveDocument(stream);
-                stream.Position = 0;
-                Assert.Equal(new[] { "Aurora", "RA-89001", "RA-89002" }, XDocument.Load(stream).Root.Elements("Line").Select(line => line.Value));
-            }
+            Assert.Equal(file.UID, result);
+            Assert.Equal(new[] { "Aurora", "RA-89001  98", "RA-89002  98", "RA-96015  262" }, lines);
         }
 
         [Fact]
         public void WithoutParameterValuesNothingIsGeneratedOrSaved()
         {
-            var result = new ReportGenerator(_reportManager.Object, _creator).Generate(new UniqueIdentifierGuid(TemplateUid), "tester", null, template => null);
+            var result = _container.GetInstance<IReportGenerator>().Generate(new UniqueIdentifierGuid(TemplateUid), "tester", null, template => null);
 
             Assert.Null(result);
-            _reportManager.Verify(manager => manager.SaveGeneratedReport(It.IsAny<Guid>(), It.IsAny<XtraReport>(), It.IsAny<string>(), It.IsAny<string>()), Times.Never());
+            _files.Verify(files => files.SaveReport(It.IsAny<Guid>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<Stream>()), Times.Never());
         }
     }
 }

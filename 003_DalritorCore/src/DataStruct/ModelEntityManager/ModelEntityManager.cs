@@ -448,7 +448,7 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
             foreach (var statement in statements)
             {
                 var table = _sqlAdapter.ExecuteQueryToDatatable(statement.Value.Write(_sqlAdapter), statement.Value.Parameters);
-                dataSet.Tables.Add(table);
+                dataSet.Tables[statement.Key.QueryStructureElement.GetTableKey()].Load(table.CreateDataReader());
             }
             return statements.Select(pair => pair.Key).ToList();
         }
