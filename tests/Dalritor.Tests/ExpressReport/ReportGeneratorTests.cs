@@ -9,8 +9,10 @@ using Dalritor.Core;
 using Dalritor.Core.Common;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
+using Dalritor.Core.DataStruct.Arrays;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EF;
+using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.QueryBuilder;
 using Dalritor.Core.QueryBuilder.Data;
@@ -35,6 +37,7 @@ namespace Dalritor.Tests.ExpressReport
 
         private readonly Mock<IReportFileService> _files = new Mock<IReportFileService>();
         private readonly Container _container;
+        private readonly Report _stored = new Report { UID = TemplateUid };
 
         public ReportGeneratorTests()
         {
@@ -46,20 +49,39 @@ namespace Dalritor.Tests.ExpressReport
             model.AddEntityType(aircraft);
             aircraft.AddProperty("Name", model.GetEntityType(typeof(string).Name), model.GetMaxMemberIdAndIncrement());
             aircraft.AddProperty("Seats", model.GetEntityType(typeof(int).Name), model.GetMaxMemberIdAndIncrement());
+            // The operator of an aircraft, a company with an array of staff.
+            var person = new ReferenceModelEntityType("Person");
+            model.AddEntityType(person);
+            person.AddProperty("Name", model.GetEntityType(typeof(string).Name), model.GetMaxMemberIdAndIncrement());
+            var company = new ReferenceModelEntityType("Company");
+            model.AddEntityType(company);
+            company.AddProperty("Name", model.GetEntityType(typeof(string).Name), model.GetMaxMemberIdAndIncrement());
+            model.AddEntityType(new ValueEntityType(model, ValueEntityType.ARRAY_TYPE, typeof(IArrayType<>)));
+            company.AddProperty("Staff", model.GetEntityType(ValueEntityType.ARRAY_TYPE), model.GetMaxMemberIdAndIncrement()).SetArrayElementType("Person");
+            aircraft.AddProperty("Operator", company, model.GetMaxMemberIdAndIncrement());
 
-            // The database's answer to the select of the aircraft.
+            // The database's answer to the select of the aircraft, and to the select of the staff of
+            // their operators (linked to the aircraft by their row numbers).
             var sqlAdapter = new Mock<SqlServerAdapter>(Mock.Of<IDbConnectionManager>()) { CallBase = true };
             sqlAdapter.Setup(adapter => adapter.ExecuteQueryToDataSet(It.IsAny<string>(), It.IsAny<IEnumerable<SqlStoredProcedureParameter>>()))
-                .Returns(() =>
+                .Returns((string sql, IEnumerable<SqlStoredProcedureParameter> parameters) =>
                 {
                     var answer = new DataSet();
                     var table = answer.Tables.Add("Table");
                     table.Columns.Add("UID", typeof(Guid));
                     table.Columns.Add("Name", typeof(string));
+                    if (sql.Contains(ExtendedDataSet.PROPERTY_REF_NUM))
+                    {
+                        table.Columns.Add(ExtendedDataSet.PROPERTY_REF_NUM, typeof(long));
+                        table.Rows.Add(Guid.NewGuid(), "Orlova", 1L);
+                        table.Rows.Add(Guid.NewGuid(), "Sokolov", 3L);
+                        return answer;
+                    }
                     table.Columns.Add("Seats", typeof(int));
-                    table.Rows.Add(Guid.NewGuid(), "RA-89001", 98);
-                    table.Rows.Add(Guid.NewGuid(), "RA-89002", 98);
-                    table.Rows.Add(Guid.NewGuid(), "RA-96015", 262);
+                    table.Columns.Add(ExtendedDataSet.PROPERTY_THIS_NUM, typeof(long));
+                    table.Rows.Add(Guid.NewGuid(), "RA-89001", 98, 1L);
+                    table.Rows.Add(Guid.NewGuid(), "RA-89002", 98, 2L);
+                    table.Rows.Add(Guid.NewGuid(), "RA-96015", 262, 3L);
                     return answer;
                 });
 
@@ -73,7 +95,7 @@ namespace Dalritor.Tests.ExpressReport
             registry.For<IAuthorizationService>().Use(Mock.Of<IAuthorizationService>());
             registry.For<IEntityIconTable>().Use(Mock.Of<IEntityIconTable>(icons => icons.GetIconById(It.IsAny<int>()) == Mock.Of<IEntityIcon>()));
             registry.For<IReportFileService>().Use(_files.Object);
-            var stored = new Report { UID = TemplateUid };
+            var stored = _stored;
             registry.For<IReportsContextFactory>().Use(Mock.Of<IReportsContextFactory>(factory =>
                 factory.CreateContext() == Mock.Of<IReportsContext>(context => context.FindReport(TemplateUid) == stored)));
             _container = new Container(registry);
@@ -133,6 +155,46 @@ namespace Dalritor.Tests.ExpressReport
 
             Assert.Equal(file.UID, result);
             Assert.Equal(new[] { "Aurora", "RA-89001  98", "RA-89002  98", "RA-96015  262" }, lines);
+        }
+
+        [Fact]
+        public void AnArrayBehindAReferenceLoadsIntoItsOwnTable()
+        {
+            _stored.DataSources = _container.GetInstance<IReportManager>().ConvertDataToXml(new List<ExpressReportDataSource>
+            {
+                new ExpressReportDataSource
+                {
+                    Name = "Fleet", TypeName = "Aircraft",
+                    TypeData = { Properties = { new ExpressReportCommonProperty { Key = "Name" }, new ExpressReportCommonProperty
+                    {
+                        Key = "Operator", TypeData = new ExpressReportTypeData { Properties = { new ExpressReportCommonProperty
+                        {
+                            Key = "Staff", RelationName = "__relation_1", TypeData = new ExpressReportTypeData { Properties = { new ExpressReportCommonProperty { Key = "Name" } } }
+                        } } }
+                    } } }
+                }
+            });
+            var detail = new DetailBand();
+            detail.Controls.Add(Label("__array_Fleet_Operator_Staff.Name"));
+            detail.Controls.Add(Label("__array_Fleet_Operator_Staff.__ref_UID_"));
+            var layout = new XtraReport { DataSource = new DataSet(), DataMember = "__array_Fleet_Operator_Staff" };
+            layout.Bands.Add(detail);
+            using (var stream = new MemoryStream())
+            {
+                layout.SaveLayoutToXml(stream);
+                stream.Position = 0;
+                _stored.ReportLayout = new StreamReader(stream).ReadToEnd();
+            }
+            string[] lines = null;
+            _files.Setup(files => files.SaveReport(TemplateUid, It.IsAny<string>(), "prnx", "tester", It.IsAny<Stream>()))
+                .Callback<Guid, string, string, string, Stream>((template, name, extension, user, stream) =>
+                    lines = XDocument.Load(stream).Root.Elements("Line").Select(line => line.Value).ToArray())
+                .Returns(new ReportFile { UID = Guid.NewGuid() });
+
+            _container.GetInstance<IReportGenerator>().Generate(new UniqueIdentifierGuid(TemplateUid), "tester", null,
+                template => new Dictionary<ExpressReportParameter, object> { { template.Parameters.Single(), "Aurora" } });
+
+            Assert.Equal(new[] { "Orlova  1", "Sokolov  3" }, lines);
         }
 
         [Fact]

@@ -135,8 +135,8 @@ namespace Dalritor.Core.QueryBuilder.Data
         }
 
         /// <summary>
-        /// Key of the table this node belongs to: the nearest array property name and catalog key,
-        /// prefixed by the key of the enclosing table.
+        /// Key of the table this node belongs to: the nearest array property name (after the reference
+        /// path above it) and catalog key, prefixed by the key of the enclosing table.
         /// </summary>
         public string GetTableKey()
         {
@@ -156,7 +156,7 @@ namespace Dalritor.Core.QueryBuilder.Data
                 }
                 else if (current is ArrayPropertyQueryStructureElement && !isArray)
                 {
-                    pathParts.Insert(0, (current as ArrayPropertyQueryStructureElement).Property.Name);
+                    pathParts.Insert(0, current.ParentStructureElement.GetCurrentAlias((current as ArrayPropertyQueryStructureElement).Property.Name));
                     isArray = true;
                 }
                 else
