@@ -123,15 +123,20 @@ namespace Dalritor.Tests.ExpressReport
             var layout = new XtraReport { DataSource = new DataSet() };
             layout.Bands.Add(header);
             layout.Bands.Add(detail);
+            stored.ReportLayout = Layout(layout);
+        }
+
+        public void Dispose() => _container.Dispose();
+
+        private static string Layout(XtraReport layout)
+        {
             using (var stream = new MemoryStream())
             {
                 layout.SaveLayoutToXml(stream);
                 stream.Position = 0;
-                stored.ReportLayout = new StreamReader(stream).ReadToEnd();
+                return new StreamReader(stream).ReadToEnd();
             }
         }
-
-        public void Dispose() => _container.Dispose();
 
         private static XRLabel Label(string dataMember)
         {
@@ -179,12 +184,7 @@ namespace Dalritor.Tests.ExpressReport
             detail.Controls.Add(Label("__array_Fleet_Operator_Staff.__ref_UID_"));
             var layout = new XtraReport { DataSource = new DataSet(), DataMember = "__array_Fleet_Operator_Staff" };
             layout.Bands.Add(detail);
-            using (var stream = new MemoryStream())
-            {
-                layout.SaveLayoutToXml(stream);
-                stream.Position = 0;
-                _stored.ReportLayout = new StreamReader(stream).ReadToEnd();
-            }
+            _stored.ReportLayout = Layout(layout);
             string[] lines = null;
             _files.Setup(files => files.SaveReport(TemplateUid, It.IsAny<string>(), "prnx", "tester", It.IsAny<Stream>()))
                 .Callback<Guid, string, string, string, Stream>((template, name, extension, user, stream) =>
