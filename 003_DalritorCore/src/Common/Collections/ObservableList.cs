@@ -1054,7 +1054,14 @@ namespace Dalritor.Core.Common.Collections
 				var items = _list.OrderBy(orderFunc).ToList();
 				_list.Clear();
 				_list.AddRange(items);
-				OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+				if (IsUpdating)
+				{
+					RememberReseting();
+				}
+				else
+				{
+					OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+				}
 				OnPropertyChanged(INDEXER_PROPERTY_NAME);
 			}
 		}
