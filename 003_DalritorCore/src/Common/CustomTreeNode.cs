@@ -109,10 +109,10 @@ namespace Dalritor.Core.Common
             {
                 var linkedNode = treeNode;
                 if (linkedNode.ParentNode != null)
-                    return linkedNode.LinkedObject.Equals (LinkedObject) &&
+                    return object.Equals (linkedNode.LinkedObject, LinkedObject) &&
                         linkedNode.ParentNode.Equals (_parentNode);
 
-                return linkedNode.LinkedObject.Equals (LinkedObject) &&
+                return object.Equals (linkedNode.LinkedObject, LinkedObject) &&
                             _parentNode == null;
             }
 
