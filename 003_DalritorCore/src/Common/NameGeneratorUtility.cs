@@ -23,13 +23,15 @@ namespace Dalritor.Core.Common
         /// <summary>
         /// Turns a caption into camel case: words split on spaces, first letter lowered, later
         /// words' first letters raised, then joined. Example: "Total sum" gives "totalSum". A
-        /// string of only spaces leaves no parts, so subParts[0] throws.
+        /// string of only spaces leaves no parts and gives an empty string.
         /// </summary>
         public static string GetConvertedName(string source)
         {
             if (string.IsNullOrEmpty(source))
                 return source;
             string[] subParts = source.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (subParts.Length == 0)
+                return string.Empty;
             var builder = subParts[0].Substring(0, 1).ToLower();
             subParts[0] = subParts[0].Substring(1);
             for (int j = 1; j < subParts.Length; j++)
