@@ -147,21 +147,21 @@ namespace Dalritor.Core.Common
             {
                 case TimePeriodTypeEnum.Month:
                     previousEndDate = periodStartDate.AddDays(-1);
-                    // AddMonths clamps to month end, so starts that are not on the 1st can drift.
-                    // Example: end 30 Apr gives 31 Mar.
-                    previousStartDate = previousEndDate.Value.AddMonths(-1).AddDays(+1);
+                    // Counting back from periodStartDate keeps a start on the 1st on the 1st.
+                    // Example: start 1 May gives 1 Apr.
+                    previousStartDate = periodStartDate.AddMonths(-1);
                     break;
                 case TimePeriodTypeEnum.Quarter:
                     previousEndDate = periodStartDate.AddDays(-1);
-                    previousStartDate = previousEndDate.Value.AddMonths(-3).AddDays(+1);
+                    previousStartDate = periodStartDate.AddMonths(-3);
                     break;
                 case TimePeriodTypeEnum.HalfYear:
                     previousEndDate = periodStartDate.AddDays(-1);
-                    previousStartDate = previousEndDate.Value.AddMonths(-6).AddDays(+1);
+                    previousStartDate = periodStartDate.AddMonths(-6);
                     break;
                 case TimePeriodTypeEnum.Year:
                     previousEndDate = periodStartDate.AddDays(-1);
-                    previousStartDate = previousEndDate.Value.AddYears(-1).AddDays(+1);
+                    previousStartDate = periodStartDate.AddYears(-1);
                     break;
                 case TimePeriodTypeEnum.All:
                     previousStartDate = null;
