@@ -259,24 +259,28 @@ namespace Dalritor.Core.Configuration
 
 		/// <summary>
 		/// Probes writability by creating and deleting a uniquely named file; a missing folder is
-		/// created first, and only UnauthorizedAccessException counts as not writable.
+		/// created first, and UnauthorizedAccessException or IOException counts as not writable.
 		/// </summary>
 		private static bool CanWriteToFolder(string folderPath)
 		{
 			if (string.IsNullOrEmpty(folderPath))
 				return false;
 
-			if (!Directory.Exists(folderPath))
-				Directory.CreateDirectory(folderPath);
-
 			var filePath = Path.Combine(folderPath, Guid.NewGuid().ToString());
 
 			try
 			{
+				if (!Directory.Exists(folderPath))
+					Directory.CreateDirectory(folderPath);
+
 				File.Create(filePath).Close();
 				File.Delete(filePath);
 			}
 			catch (UnauthorizedAccessException)
+			{
+				return false;
+			}
+			catch (IOException)
 			{
 				return false;
 			}
