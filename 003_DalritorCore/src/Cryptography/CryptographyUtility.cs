@@ -101,7 +101,7 @@ namespace Dalritor.Core.Cryptography
         {
             var disk =
                 new ManagementObject(String.Format("Win32_LogicalDisk.DeviceId=\"{0}\"",
-                                                                "C:"));
+                                                                discLetter));
             disk.Get();
             return disk["VolumeSerialNumber"].ToString();
         }
