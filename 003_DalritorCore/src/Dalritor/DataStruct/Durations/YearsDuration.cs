@@ -419,7 +419,7 @@ namespace Dalritor.DataStruct.Durations
             if (ReferenceEquals(this, other))
                 return true;
 
-            return _years == other._years && _months == other._months && _days == other._days;
+            return _years == other._years && _months == other._months && _days == other._days && _negative == other._negative;
         }
 
         public override bool Equals(object obj)
