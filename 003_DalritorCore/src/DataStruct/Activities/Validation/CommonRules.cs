@@ -138,18 +138,18 @@ namespace Dalritor.Core.DataStruct.Activities.Validation
         result = false; // Дробная часть превышает scale
       else
       {
-        temp = value;
-        // Divides until the value is at most 1, then shifts back by precision places. With
-        // precision 4 and value 123.45 this gives 0.12345 and then 1234.5, which still has a
-        // fraction, so the value fails.
-        for (; temp > decimal.One; temp /= (decimal) 10)
+        temp = decimal.Floor(value);
+        // Divides the integer part until it is below 1, then shifts back by precision minus scale
+        // places. With precision 4, scale 2 and value 123.45 this gives 0.123 and then 12.3,
+        // which still has a fraction, so the value fails.
+        for (; temp >= decimal.One; temp /= (decimal) 10)
         {
         }
 
-        for (int i = 0; i < precision; i++)
+        for (int i = 0; i < precision - scale; i++)
           temp *= (decimal) 10;
 
-        if (((temp - decimal.Floor(temp)) > decimal.Zero) || (temp < value))
+        if (((temp - decimal.Floor(temp)) > decimal.Zero) || (temp < decimal.Floor(value)))
           result = false; // Целая часть превышает (precision-scale)
       }
 
