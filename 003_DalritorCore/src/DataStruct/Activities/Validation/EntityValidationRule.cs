@@ -80,10 +80,11 @@ namespace Dalritor.Core.DataStruct.Activities.Validation
           result = false;
           if (!context.DeepScan)
             return false;
+          continue;
         }
 
-        // Only a parse that succeeds produces conditionExpression. With DeepScan, evaluation still
-        // proceeds after a failed parse.
+        // Only a parse that succeeds produces conditionExpression. With DeepScan, a failed parse
+        // moves on to the next check.
         object conditionValue = _expressionEvaluator.Evaluate(conditionExpression, entity, out string message);
         // A null result means the condition is not decided, so it is neither a pass nor a failure.
         if (conditionValue == null)
