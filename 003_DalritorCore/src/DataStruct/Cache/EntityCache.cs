@@ -30,9 +30,18 @@ namespace Dalritor.Core.DataStruct.Cache
 
             lock (_lock)
             {
-                // Dictionary.Add throws when the identifier is already present, even if its entry
-                // is dead.
-                _entitiesCache.Add(entity.GetUIDOrPredefinedUID(), new WeakReference(entity));
+                // A dead entry under the same identifier is replaced; a live one makes
+                // Dictionary.Add throw.
+                var key = entity.GetUIDOrPredefinedUID();
+                WeakReference existingRef;
+                if (_entitiesCache.TryGetValue(key, out existingRef) && !existingRef.IsAlive)
+                {
+                    _entitiesCache[key] = new WeakReference(entity);
+                }
+                else
+                {
+                    _entitiesCache.Add(key, new WeakReference(entity));
+                }
             }
         }
 
@@ -98,11 +107,11 @@ namespace Dalritor.Core.DataStruct.Cache
             {
                 // Keeps live entries only, re-keyed by each record's current UID. Two live records
                 // with the same UID make ToDictionary throw.
-                var oldValues = new List<WeakReference>(_entitiesCache.Values.Where(rec => rec.IsAlive));
+                var oldValues = _entitiesCache.Values.Select(rec => new { Ref = rec, Target = rec.Target as IEntity }).Where(p => p.Target != null).ToList();
 
-                // IsAlive was checked above, but the target can still be collected before this
-                // cast and then read as null.
-                _entitiesCache = new Dictionary<IUniqueIdentifier, WeakReference>(oldValues.ToDictionary(rec => ((IEntity)rec.Target).GetUIDOrPredefinedUID(), rec => rec));
+                // Each target is held strongly in the list above, so it cannot be collected
+                // before its UID is read.
+                _entitiesCache = new Dictionary<IUniqueIdentifier, WeakReference>(oldValues.ToDictionary(p => p.Target.GetUIDOrPredefinedUID(), p => p.Ref));
             }
         }
 
