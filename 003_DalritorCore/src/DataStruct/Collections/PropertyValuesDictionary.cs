@@ -279,7 +279,7 @@ namespace Dalritor.Core.DataStruct.Collections
             result.Merge(_currentValues);
             // Nested record lists are always included, even if unedited, because their items may
             // have changed inside.
-            result.Merge(_initialValues.Where(pair => pair.Value is IArrayType<IEntity>));
+            result.Merge(_initialValues.Where(pair => pair.Value is IArrayType<IEntity> && !_currentValues.ContainsKey(pair.Key)));
             return result;
         }
     }
