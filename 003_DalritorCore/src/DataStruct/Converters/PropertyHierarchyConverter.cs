@@ -50,7 +50,7 @@ namespace Dalritor.Core.DataStruct.Converters
         {
             if (!(value is string))
                 return value;
-            if (!(context.Instance is IOwnerProvider ownerProvider))
+            if (!(context?.Instance is IOwnerProvider ownerProvider))
                 return value;
             if (!(ownerProvider.GetOwner() is EntityType entityType))
                 return value;
