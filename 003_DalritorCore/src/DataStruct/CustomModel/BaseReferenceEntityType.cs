@@ -330,7 +330,12 @@ namespace Dalritor.Core.DataStruct.CustomModel
             // The list is cleared first, so the restored member list matches the snapshot exactly.
             // Meta property values are not restored here.
             Members.Clear();
+            if (_baseType != from._baseType)
+            {
+                _baseType?.RemoveChildType(this);
+            }
             _baseType = from._baseType;
+            _rank = _baseType == null ? 0 : _baseType.Rank + 1;
             _presentationExpression = from._presentationExpression;
             foreach (var i in from.Members)
                 Members.Add(i);
