@@ -104,15 +104,15 @@ namespace Dalritor.Core.DataStruct
         }
 
         /// <summary>
-        /// Sets the declaring type on this instance, not on the copy, before the copy takes its
+        /// Sets the declaring type on the copy, not on this instance, after the copy takes its
         /// members.
         /// </summary>
         public override IEntityMemberInfo Clone(EntityType owner)
         {
             var result = new ReferenceModelEntityType(Name);
-            if (owner != null)
-                DeclaringType = owner;
             result.CopyFrom(this);
+            if (owner != null)
+                result.DeclaringType = owner;
             return result;
         }
 

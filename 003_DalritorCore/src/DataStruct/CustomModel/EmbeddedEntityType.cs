@@ -33,15 +33,15 @@ namespace Dalritor.Core.DataStruct.CustomModel
         }
 
         /// <summary>
-        /// Sets the declaring type on this instance, not on the copy, before the copy takes its
+        /// Sets the declaring type on the copy, not on this instance, after the copy takes its
         /// members.
         /// </summary>
         public override IEntityMemberInfo Clone(EntityType owner)
         {
             var result = new EmbeddedEntityType(this.Name);
-            if (owner != null)
-                this.DeclaringType = owner;
             result.CopyFrom(this);
+            if (owner != null)
+                result.DeclaringType = owner;
             return result;
         }
 
