@@ -245,10 +245,10 @@ namespace Dalritor.Core.DataStruct.CustomModel
 					sb.AppendFormat(" {0} {1} {2} {3}", Resources.DiffMessage_From, OldValue, Resources.DiffMessage_To, NewValue);
 					break;
 				case DiffObjectType.BaseEntityType:
-					// Casts and dereferences both the old and the new base, so if either is null a
-					// NullReferenceException is thrown. Diffs with a null old base are the ones
-					// FilterDefault drops.
-					sb.AppendFormat(" {0} {1} {2} {3}", Resources.DiffMessage_From, ((EntityType)OldValue).GetCaption(), Resources.DiffMessage_To, ((EntityType)NewValue).GetCaption());
+					// Casts and dereferences the old base, so if it is null a NullReferenceException
+					// is thrown; a null new base is shown as empty. Diffs with a null old base are
+					// the ones FilterDefault drops.
+					sb.AppendFormat(" {0} {1} {2} {3}", Resources.DiffMessage_From, ((EntityType)OldValue).GetCaption(), Resources.DiffMessage_To, ((EntityType)NewValue)?.GetCaption());
 					break;
 				case DiffObjectType.MetaPropertyValue:
 					KeyValuePair<string, object> metaPair;
