@@ -192,11 +192,12 @@ namespace Dalritor.Core.DataStruct.CustomModel
 
         public override object Clone()
         {
-            // Passing BaseEntityType through the initializer runs the setter, so the clone gets
-            // the base's rank and is added to the base's child list.
+            // The base type and rank are copied directly, so the clone keeps the same base and
+            // rank but is not added to the base's child list.
             var result = new ValueEntityType(Model, Name, SystemType)
             {
-                BaseEntityType = _baseType
+                _baseType = _baseType,
+                _rank = _rank
             };
             CloneMembers(result);
 
