@@ -21,10 +21,12 @@ namespace Dalritor.Core.DataStruct.CustomModel.ValueEntityTypes
         #endregion Constructors
 
         /// <summary>
-        /// The raw result must be a boxed int; null or another type throws on the cast.
+        /// The raw result must be a boxed int or null; another type throws on the cast.
         /// </summary>
         public override IValueInDbProvider GetPropertyConvertedValue(object result, ModelEntity entity, IRuntimePropertyInfo property)
         {
+            if (result == null)
+                return null;
             return _fileTable.GetFileById((int)result);
 
         }
