@@ -207,8 +207,14 @@ namespace Dalritor.Core.DataStruct
                 // throws.
                 if (token == GetModel().CurrentVersion)
                 {
-                    ClearModel();
-                    LoadModel();
+                    var newModel = _modelStorage.SqlRestoreModel("Dalritor", !CompilationMode.IsDebug);
+                    Model oldModel;
+                    lock (_modelSync)
+                    {
+                        oldModel = _dalritorModel;
+                        _dalritorModel = newModel;
+                    }
+                    oldModel?.Dispose();
                     return;
                 }
 
