@@ -272,7 +272,7 @@ namespace Dalritor.Core.DataStruct.Editors.Expressions
             SetData(typeof(DateTimeAddTimeIntervalFunction), 2, DateType, ExpressionCategory.Function, DateType, TimeSpanType);
             SetData(typeof(DateTimeAddDurationFunction), 2, DateType, ExpressionCategory.Function, DateType, DurationType);
             SetData(typeof(DateTimeAddWorkdaysFunction), 2, DateType, ExpressionCategory.Function, DateType, NumberType);
-            SetData(typeof(DateTimeAddYearsDurationExpression), 2, DateType, ExpressionCategory.Function, DateType, EventDurationType);
+            SetData(typeof(DateTimeAddYearsDurationExpression), 2, DateType, ExpressionCategory.Function, DateType, YearsDurationType);
             SetData(typeof(DurationToSecondsExpression), 1, FloatType, ExpressionCategory.Function, HoursDurationType);
             SetData(typeof(DateTimeYearFunction), 1, IntType, ExpressionCategory.Function, DateType);
             SetData(typeof(DateTimeMonthFunction), 1, IntType, ExpressionCategory.Function, DateType);
