@@ -131,8 +131,9 @@ namespace Dalritor.Core.DataStruct.Editors.Expressions
                 result._typeCategory = ExpressionTypeCategory.Any;
             else if (a._typeCategory == ExpressionTypeCategory.Any)
             {
-                // Here only the types and flags of b are taken; b's category is not, so a b in an
-                // aggregate or DataType category comes out Regular.
+                // Here the types, flags and category of b are taken, so a b in an aggregate or
+                // DataType category keeps that category.
+                result._typeCategory = b._typeCategory;
                 foreach (var type in b._types)
                     result._types.Add(type);
 
@@ -145,6 +146,7 @@ namespace Dalritor.Core.DataStruct.Editors.Expressions
             }
             else if (b._typeCategory == ExpressionTypeCategory.Any)
             {
+                result._typeCategory = a._typeCategory;
                 foreach (var type in a._types)
                     result._types.Add(type);
 
@@ -412,6 +414,9 @@ namespace Dalritor.Core.DataStruct.Editors.Expressions
                 return false;
 
             if (this.PropertyDisabled != other.PropertyDisabled || this.ConstantDisabled != other.ConstantDisabled)
+                return false;
+
+            if (other.IsArray != this.IsArray || other.IsList != this.IsList || other.IsDataType != this.IsDataType)
                 return false;
 
             // The first nested kind both sides share decides the result alone, so direct types are
