@@ -28,9 +28,12 @@ namespace Dalritor.Core.DataStruct.EntityCollections
         public IDisposable Subscribe(IObserver<IEnumerable<EntityResult>> observer)
         {
             // A repeated subscription is stored once, but every call returns its own unsubscriber.
-            if (!_observers.Contains(observer))
-                _observers.Add(observer);
-            return new Unsubscriber<IEnumerable<EntityResult>>(_observers, observer);
+            lock (_forLock)
+            {
+                if (!_observers.Contains(observer))
+                    _observers.Add(observer);
+            }
+            return new Unsubscriber<IEnumerable<EntityResult>>(_observers, observer, _forLock);
         }
 
         private void TrackEntitiesLoading(IEnumerable<EntityResult> entities)
