@@ -136,7 +136,7 @@ namespace Dalritor.Core.DataStruct.EntityCollections
 
         public int GetCount()
         {
-            return _entities.Count;
+            return AdditionalFilter != null ? _entities.Count(entity => AdditionalFilter.IsSatisfy(entity, _expressionEvaluator)) : _entities.Count;
         }
 
         private RecordsPaging PagingToRecordsPaging(Paging paging)
