@@ -311,7 +311,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
                     var sortExpression = EntityPropertyExpression.EntityProperty(path);
                     //передавая expression в calculationtosql.expressiontosql, мы получаем полный квалифицированный путь для вычисления сортировки
                     var convertedStatement = calculationToSql.ExpressionToSql(sortExpression, newContext, out isCorrect,
-                        out resultType);
+                        out _);
 
                     if (!isCorrect) return null;
 
