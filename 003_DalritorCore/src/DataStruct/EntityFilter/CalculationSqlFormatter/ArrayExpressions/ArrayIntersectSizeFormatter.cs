@@ -21,8 +21,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
         public Dalritor.Core.QueryBuilder.Interfaces.SqlStatement Format(Expression expression, CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
         {
             // The result is the count of rows produced by joining the two arrays on UID.
-            resultType = typeof(bool);
-            var arrayExpression = expression as ArrayIntersectNotEmptyFunction;
+            resultType = typeof(int);
+            var arrayExpression = expression as ArrayIntersectSizeFunction;
             Type array1ResultType;
             var arr1 = calculationToSql.ExpressionToSql(arrayExpression.Array1, context, out isCorrect, out array1ResultType);
             if (!isCorrect)
