@@ -27,10 +27,10 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
             // The data is copied so the caller's dictionary is left unchanged.
             var newData = context.Data != null ? new Dictionary<string, object>(context.Data) : new Dictionary<string, object>();
             {
-                // Dictionary.Add throws if the copied data already contains these keys, for
-                // example when list functions are nested.
-                newData.Add("ConditionExpression", arrExpr.Condition);
-                newData.Add("Sorting", arrExpr.Sorting);
+                // Existing entries in the copied data, for example when list functions are
+                // nested, are replaced by this function's values.
+                newData["ConditionExpression"] = arrExpr.Condition;
+                newData["Sorting"] = arrExpr.Sorting;
             }
             // A ContainerType entry in the data replaces both the main type and the function type;
             // otherwise the caller's types are kept.
