@@ -75,14 +75,15 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
                 }
                 else
                 {
-                    // When views are off, both the table column and the view column are appended,
-                    // so the concatenation holds two values.
+                    // When views are off, the table column is used; otherwise the view column.
                     if (!retriever.UseViews)
                     {
                         sqlConcatFunc.ConcatingSqlStatements.Add(new SqlAliasableObject("model", retriever.MainType.Name, "UID"));
                     }
-
-                    sqlConcatFunc.ConcatingSqlStatements.Add(new SqlAliasableObject("model", "v" + retriever.MainType.Name, "UID"));
+                    else
+                    {
+                        sqlConcatFunc.ConcatingSqlStatements.Add(new SqlAliasableObject("model", "v" + retriever.MainType.Name, "UID"));
+                    }
                 }
 
                 sqlConcatFunc.ConcatingSqlStatements.Add(new SqlConstant("\">"));
@@ -96,8 +97,10 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
                     {
                         sqlConcatFunc.ConcatingSqlStatements.Add(new SqlAliasableObject("model", retriever.MainType.Name, "Name"));
                     }
-
-                    sqlConcatFunc.ConcatingSqlStatements.Add(new SqlAliasableObject("model", "v" + retriever.MainType.Name, "Name"));
+                    else
+                    {
+                        sqlConcatFunc.ConcatingSqlStatements.Add(new SqlAliasableObject("model", "v" + retriever.MainType.Name, "Name"));
+                    }
                 }
                 sqlConcatFunc.ConcatingSqlStatements.Add(new SqlConstant("</a>"));
                 return sqlConcatFunc;
