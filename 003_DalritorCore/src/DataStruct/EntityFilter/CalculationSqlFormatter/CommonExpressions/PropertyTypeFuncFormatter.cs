@@ -61,6 +61,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
                 // EntityTypeName; for example model.vDoc.UID becomes model.vDoc.EntityTypeName.
                 var res = calculationToSql.ExpressionToSql(new EntityPropertyExpression(func.Field + ".UID"),
                     context, out isCorrect, out resultType);
+                resultType = typeof(System.String);
 
                 if (res is SqlAliasableObject) 
                 {
