@@ -115,9 +115,9 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
                         Alias = currentQueryStructure.Alias + splitedFieldName.Last()
                     };
                     currentQueryStructure.AddChildElement(newLink);
-                    if (context.SelectQuery != null)
+                    if (currentProcessingContext.SelectQuery != null)
                     {
-                        var targetTable = context.SelectQuery.From.Tables[0];
+                        var targetTable = currentProcessingContext.SelectQuery.From.Tables[0];
 
                         var join = new SqlJoin()
                         {
