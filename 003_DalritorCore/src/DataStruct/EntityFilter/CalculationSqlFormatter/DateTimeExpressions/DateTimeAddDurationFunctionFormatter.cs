@@ -48,15 +48,15 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             {
                 // Without a select query the parts travel as stored procedure parameters named
                 // like "Field#SecondsNumber", and each is recorded in AllGeneratedParameters.
-                // Inside a query they are read as columns of the main alias, with any dots in the
-                // column prefix changed to '#'.
+                // Inside a query they are read as columns of the main alias, named with '.' like
+                // "Field.SecondsNumber", with any '#' in the column prefix changed to '.'.
                 if (context.SelectQuery == null)
                 {
                     statement = new SqlStoredProcedureParameter(property.FieldName + "#SecondsNumber");
                     context.AllGeneratedParameters.Add((SqlStoredProcedureParameter)statement);
                 }
                 else
-                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace(".", "#") : "") + property.FieldName + ".SecondsNumber");
+                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace("#", ".") : "") + property.FieldName + ".SecondsNumber");
                 parameters.Add(statement);
                 if (context.SelectQuery == null)
                 {
@@ -64,7 +64,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
                     context.AllGeneratedParameters.Add((SqlStoredProcedureParameter)statement);
                 }
                 else
-                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace(".", "#") : "") + property.FieldName + ".MinutesNumber");
+                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace("#", ".") : "") + property.FieldName + ".MinutesNumber");
                 parameters.Add(statement);
                 if (context.SelectQuery == null)
                 {
@@ -72,7 +72,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
                     context.AllGeneratedParameters.Add((SqlStoredProcedureParameter)statement);
                 }
                 else
-                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace(".", "#") : "") + property.FieldName + ".HoursNumber");
+                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace("#", ".") : "") + property.FieldName + ".HoursNumber");
                 parameters.Add(statement);
                 if (context.SelectQuery == null)
                 {
@@ -80,7 +80,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
                     context.AllGeneratedParameters.Add((SqlStoredProcedureParameter)statement);
                 }
                 else
-                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace(".", "#") : "") + property.FieldName + ".DaysNumber");
+                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace("#", ".") : "") + property.FieldName + ".DaysNumber");
                 parameters.Add(statement);
                 if (context.SelectQuery == null)
                 {
@@ -88,7 +88,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
                     context.AllGeneratedParameters.Add((SqlStoredProcedureParameter)statement);
                 }
                 else
-                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace(".", "#") : "") + property.FieldName + ".MonthsNumber");
+                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace("#", ".") : "") + property.FieldName + ".MonthsNumber");
                 parameters.Add(statement);
                 if (context.SelectQuery == null)
                 {
@@ -96,7 +96,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
                     context.AllGeneratedParameters.Add((SqlStoredProcedureParameter)statement);
                 }
                 else
-                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace(".", "#") : "") + property.FieldName + ".YearsNumber");
+                    statement = new SqlAliasableObject(context.MainAlias, (context.ColumnPrefix != null ? context.ColumnPrefix.Replace("#", ".") : "") + property.FieldName + ".YearsNumber");
                 parameters.Add(statement);
                 // The parts are collected from seconds up to years, so reversing them yields the
                 // years-first order that follows the date, matching the order used for the
