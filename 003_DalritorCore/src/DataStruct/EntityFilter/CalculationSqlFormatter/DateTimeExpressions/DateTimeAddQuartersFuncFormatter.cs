@@ -37,11 +37,11 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             var SqlObj = calculationToSql.ExpressionToSql(sqlExpr.FromDate, retriever, out isCorrect, out itemType);
             if (!isCorrect)
                 return null;
-            var defInterval = calculationToSql.ExpressionToSql((sqlExpr.DefaultInterval), retriever, out isCorrect, out itemType);
+            var defInterval = calculationToSql.ExpressionToSql(new MultyMulExpression(new Expression[] { sqlExpr.DefaultInterval, Expression.Constant(3) }), retriever, out isCorrect, out itemType);
             if (!isCorrect)
                 return null;
-            // A NULL product falls back to the default interval unscaled, so the default is taken
-            // as a number of months, not quarters.
+            // A NULL product falls back to the default interval, scaled the same way, so the default
+            // is also taken as a number of quarters.
             return new SqlDateAddFunction
             {
                 SqlObject = SqlObj,
