@@ -35,8 +35,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             var toDateSql = calculationToSql.ExpressionToSql(dateTimeYearsCountFuncExpr.ToDate, retriever, out isCorrect, out toDateResultType);
             if (!isCorrect) { return null; }
 
-            // Here the from-date is SqlObject and the to-date is SecondDate. This is the reverse
-            // of the span formatter's order.
+            // Here the from-date is SqlObject and the to-date is SecondDate, the same order as
+            // the span formatter.
             var sqlExpr = new SqlDateDiffFunction
             {
                 SqlObject = fromDateSql,

@@ -41,8 +41,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             {
                 OperandA = new SqlDateDiffFunction
                 {
-                    SqlObject = toDateSql,
-                    SecondDate = fromDateSql,
+                    SqlObject = fromDateSql,
+                    SecondDate = toDateSql,
                     DatePart = SqlDateParts.Year
                 },
                 OperandB = numOfSecondsInYear,
