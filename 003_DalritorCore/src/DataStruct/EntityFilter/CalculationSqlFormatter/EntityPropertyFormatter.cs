@@ -539,7 +539,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter
                     }
                     // The next segment is looked up on the data type of this one, so the path is
                     // walked one type at a time.
-                    functionType = functionType.GetProperty(propertyName).GetDataType();
+                    functionType = (functionType.GetProperty(propertyName) ?? context.Properties[i]).GetDataType();
                 }
             }
             return result;
