@@ -79,7 +79,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
             rowOuterQuery.Columns.Add(new SqlAliasableObject("_RowNum"));
             // Keeps only the row whose UID matches the current entity. If the entity is not in the
             // list, the subquery returns no row.
-            rowOuterQuery.Condition = SqlCondition.Equals(new SqlAliasableObject(childrenContext.MainAlias, "UID"), context.UidParameter);
+            rowOuterQuery.Condition = SqlCondition.Equals(new SqlAliasableObject("UID"), context.UidParameter);
 
             return rowOuterQuery.SurroundWithBracket();
         }
