@@ -68,6 +68,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
                     string nameColumn = aliasableObject.Alias;
                     return new SqlSelectQuery
                     {
+                        SurroundWithBrackets = true,
                         From = new SqlFromClause
                         {
                             SurroundWithBrackets = true,
