@@ -77,7 +77,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
                                },
                         },
                     };
-                    return result;
+                    return result.SurroundWithBracket();
                 }
                 else
                 {

@@ -48,7 +48,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
                         From = new SqlFromClause { SurroundWithBrackets = true, Tables = new SqlFromTableList { new SqlFromTable { Table = new SqlAliasableObject(subSelect, alias) } } },
                         Columns = new List<SqlStatement> { new SqlAggregateColumn { AggregatesFunction = SqlAggregates.SUM, ColumnDefinition = new SqlAliasableObject(new string[] { alias, externalAlias }) } }
                     };
-                    return newSelect;
+                    return newSelect.SurroundWithBracket();
                 }
                 else
                 {
