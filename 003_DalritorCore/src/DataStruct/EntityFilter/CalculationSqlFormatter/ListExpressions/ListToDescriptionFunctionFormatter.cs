@@ -63,6 +63,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
                 return null;
 
             context.RecursiveFunctions.AddRange(listContext.RecursiveFunctions);
+            context.AllGeneratedParameters.AddRange(listContext.AllGeneratedParameters);
 
             // STUFF with start 1 and the separator's length drops the leading separator. A
             // constant separator ", " gives length 2; a non-constant one is measured with LEN in
