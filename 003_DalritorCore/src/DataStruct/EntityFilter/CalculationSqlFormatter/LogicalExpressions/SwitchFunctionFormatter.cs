@@ -60,13 +60,15 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.LogicalE
                 }
 
                 // A boolean result that is itself a condition cannot stand as a CASE result, so it
-                // is folded into the WHEN condition and the branch yields the constant 1.
+                // is wrapped in a nested CASE that yields the constant 1 when it holds and 0 otherwise.
                 if (resultType == typeof(bool) && result is SqlConditionBase)
                 {
-                    // превращаем в выражение типа (выражение) and (<first>=<second> or <first>=<third> ...)
-                    conditions = conditions.And((SqlConditionBase) result);
-                    // говорим, что результат теперь равен 1
-                    result = new SqlConstant(1);
+                    // превращаем в выражение типа CASE WHEN (выражение) THEN 1 ELSE 0 END
+                    result = new SqlConditionCaseFunction
+                    {
+                        Else = new SqlConstant(0),
+                        Body = new Dictionary<SqlConditionBase, SqlStatement> { { (SqlConditionBase) result, new SqlConstant(1) } }
+                    };
                 }
                 items.Add(new Tuple<SqlConditionBase, SqlStatement>(conditions, result));
             }
