@@ -11,8 +11,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.MathExpr
     class MathPowerFuncFormatter : ISqlCalculationFormatter
     {
         /// <summary>
-        /// The first argument is the base and the second is the exponent. resultType ends up as the
-        /// exponent's type because both calls write it.
+        /// The first argument is the base and the second is the exponent. resultType is the
+        /// base's type.
         /// </summary>
         public SqlStatement Format(Expression expression,CalculationFormatterContext context, ICalculationToSql calculationToSql, out bool isCorrect, out Type resultType, bool convertToString = false)
         {
@@ -20,7 +20,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.MathExpr
             SqlStatement sqlStatement = calculationToSql.ExpressionToSql(function.Arguments[0], context,out isCorrect, out resultType, false);
             if (!isCorrect)
                 return null;
-            SqlStatement sqlStatement1 = calculationToSql.ExpressionToSql(function.Arguments[1], context,out isCorrect, out resultType, false);
+            SqlStatement sqlStatement1 = calculationToSql.ExpressionToSql(function.Arguments[1], context,out isCorrect, out Type exponentType, false);
             if (!isCorrect)
                 return null;
             return new SqlPowerFunction() { SqlObject = sqlStatement, Power = sqlStatement1 };
