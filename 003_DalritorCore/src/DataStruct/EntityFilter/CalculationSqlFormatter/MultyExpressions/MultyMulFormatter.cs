@@ -26,8 +26,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.MultyExp
                     return null;
                 formula = formula == null ? sqlArg.SurroundWithBracket() : formula.Multiply(sqlArg.SurroundWithBracket());
                 // The result type starts as int. After each operand is added it takes that
-                // operand's type unless the type is int or double, so the last such type wins.
-                if(outType != typeof(int) && outType != typeof(double))
+                // operand's type unless the type is int, so the last such type wins.
+                if(outType != typeof(int))
                 resultType = outType;
             }
             return formula;
