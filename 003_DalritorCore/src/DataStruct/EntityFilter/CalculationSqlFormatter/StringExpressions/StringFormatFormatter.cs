@@ -45,7 +45,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.StringEx
             if (!isCorrect)
                 return null;
 
-            resultType = typeof(bool);
+            resultType = typeof(string);
             // Both operands are bracketed so that compound SQL keeps its precedence inside the
             // function.
             return new SqlFormatFunction
