@@ -1471,7 +1471,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter
 			{
 				return Equal(constant, true);
 			}
-			else if (prop != null && entityType.GetProperty(prop.FieldName, null).PropertyType.SystemType == typeof(bool))
+			else if (prop != null && entityType.GetProperty(prop.FieldName, null)?.PropertyType.SystemType == typeof(bool))
 			{
 				return Equal(prop, true);
 			}
