@@ -111,16 +111,16 @@ namespace Dalritor.Core.DataStruct.EntityFilter
             }
             catch (DivideByZeroException)
             {
-                // With safeDivizionByZero on, division by zero yields null; defaultValue is not
-                // returned here despite its summary.
-                if (safeDivizionByZero) return null;
+                // With safeDivizionByZero on, division by zero yields defaultValue.
+                if (safeDivizionByZero) return defaultValue;
 
                 throw;
             }
-            catch
+            catch (Exception ex)
             {
-                // Any other exception is swallowed and returns null with an empty errorMessage, so
-                // callers cannot tell a failure apart from a null result.
+                // Any other exception returns null, and errorMessage carries its message so
+                // callers can tell a failure apart from a null result.
+                errorMessage = ex.Message;
                 return null;
             }
         }
