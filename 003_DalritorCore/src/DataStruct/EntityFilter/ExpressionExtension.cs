@@ -86,9 +86,9 @@ namespace Dalritor.Core.DataStruct.EntityFilter
             foreach (var propExp in expressions)
             {
                 // Matches the whole field or a dotted path below it, e.g. "A" renames "A.B" to
-                // "X.B" but not "AB". Replace swaps every occurrence, so "A.A" becomes "X.X".
+                // "X.B" but not "AB". Only the leading part is swapped, so "A.A" becomes "X.A".
                 if (propExp.FieldName == oldFieldName || propExp.FieldName.StartsWith(oldFieldName + "."))
-                    propExp.SetFieldName(propExp.FieldName.Replace(oldFieldName, newFieldName));
+                    propExp.SetFieldName(newFieldName + propExp.FieldName.Substring(oldFieldName.Length));
             }
         }
 
