@@ -33,7 +33,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions
         {
             // The result is a list whose type comes from the first argument, so the order of the
             // arguments matters for typing.
-            return ExpressionType.ArrayEntityType(Array1.GetExpressionType(typeContext, entityManager));
+            return Array1.GetExpressionType(typeContext, entityManager);
         }
 
         public override ExpressionType GetParameterExpressionType(int i, EntityTypeContext typeContext)
