@@ -553,7 +553,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions
         
         public override Expression Copy(params Expression[] args)
         {
-            return new ConstantExpression(args);
+            return new ConstantExpression(_value);
         }
     }
     
