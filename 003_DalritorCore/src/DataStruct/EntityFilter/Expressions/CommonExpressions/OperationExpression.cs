@@ -67,12 +67,6 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions
                 return intersection;
             }
 
-            if (value1Type.IsDataType && value2Type.IsDataType)
-            {
-                checkTypes = false;
-                return intersection;
-            }
-
             var number = ExpressionType.GetNumberType(typeContext.Model);
             // If both operands can be numeric, the number type is returned without a type check,
             // even when the exact intersection is empty.
@@ -81,6 +75,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions
                 // типы int и float несовместимы для некоторых operation, но вместе с тем range(int, float) не пустой.
                 checkTypes = false;
                 return number;
+            }
+
+            if (value1Type.IsDataType && value2Type.IsDataType)
+            {
+                checkTypes = true;
+                return intersection;
             }
 
             // In relaxed mode, entity types on one parent chain are accepted. The type with the
