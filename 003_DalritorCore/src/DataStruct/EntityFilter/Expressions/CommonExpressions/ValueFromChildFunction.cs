@@ -94,8 +94,10 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions
 
             if (Type?.Value is EntityType type && Property is EntityPropertyExpression expr)
             {
-                // Add throws if the same property is already in the result.
-                result.Add(type.GetProperty(expr.FieldName), TypeReferenceSite.Reference);
+                // Added only when the field is known and not already in the result.
+                var property = type.GetProperty(expr.FieldName);
+                if (property != null && !result.ContainsKey(property))
+                    result.Add(property, TypeReferenceSite.Reference);
             }
 
             return result;
