@@ -198,9 +198,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.LogicalExpressions
 
         public override object Clone()
         {
-            // Options is dereferenced directly, so a case whose first argument is not a list
-            // throws here even though the Option getter tolerates it.
-            return new CaseFunction((Expression)Options.Clone(), (Expression)Result.Clone());
+            // The first argument is cloned as it is, whether or not it is a list.
+            return new CaseFunction((Expression)Arguments[0].Clone(), (Expression)Result.Clone());
         }
 
         public override T Accept<T>(IVisitor<T> visitor)
