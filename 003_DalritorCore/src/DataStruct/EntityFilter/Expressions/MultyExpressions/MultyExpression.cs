@@ -225,7 +225,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.MultyExpressions
                 {
                     foreach (IRuntimePropertyInfo property in propertyExpression.GetPropertyPath(entityTypes.This).ToList())
                     {
-                        middleDict.Add(property, TypeReferenceSite.Expression);
+                        middleDict[property] = TypeReferenceSite.Expression;
                     }
                     // Because the merges keep entries distinct, a property that is both on a path
                     // and reported by the operand is recorded once.
