@@ -206,10 +206,9 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.RelationExpressions
 				if (!result.Contains(propertyInfo.PropertyType))
 				{
 					result.Add(propertyInfo.PropertyType);
-					// The nested call uses a new context for the referenced type, but it still
-					// reads this instance's Field, so the recursion resolves the same property
-					// again in that context.
-					InternalCollectUsedTypes(new EntityTypeContext(propertyInfo.PropertyType), result);
+					// The referenced type is walked in turn, so the types it references are
+					// collected as well.
+					FillReferancedTypes(propertyInfo.PropertyType, result);
 				}
 			}
 		}
