@@ -28,7 +28,7 @@ namespace Dalritor.Core.DataStruct
 
 			// Null elements are dropped by the link overload, so after this call the list no
 			// longer contains them.
-			var linkList = srcList.Select(obj => new ObjectLink(obj));
+			var linkList = srcList.Where(obj => obj != null).Select(obj => new ObjectLink(obj));
 			var sortedEntities = Sort(linkList, sortCatalogs).Select(objectLink => objectLink.LinkedObject);
 			// The result is a lazy query over the links, which already hold the objects, so
 			// clearing the source list before AddRange does not lose them.
@@ -311,21 +311,20 @@ namespace Dalritor.Core.DataStruct
 					: orderExpression;
 			if (!string.IsNullOrEmpty(metaOrderExpression))
 			{
-				var parts = metaOrderExpression.SplitAndTrim(";", "-");
-				for (var i = 0; i < parts.Length; i++)
+				foreach (var rule in metaOrderExpression.Split(';'))
 				{
-					// The parsed expression alternates field name and direction, so even indexes
-					// are field names. A name the type does not have is skipped, and its direction
-					// token goes with it. Example: "Name-Desc;Code" splits to [Name, Desc, Code],
-					// giving Name descending, then Code ascending.
-					if (i % 2 == 0 && type.GetProperty(parts[i]) != null)
+					var parts = rule.Split('-').Select(part => part.Trim()).Where(part => part.Length > 0).ToArray();
+					// Each rule holds a field name and an optional direction. A name the type does
+					// not have is skipped, and its direction token goes with it. Example:
+					// "Name-Desc;Code" gives Name descending, then Code ascending.
+					if (parts.Length > 0 && type.GetProperty(parts[0]) != null)
 					{
 						// A missing or unrecognised direction token falls back to ascending,
-						// including a field listed last with no direction after it.
-						SortDirection sortDirection = i + 1 < parts.Length && IsDescSortDirection(parts[i + 1])
+						// including a field listed with no direction after it.
+						SortDirection sortDirection = parts.Length > 1 && IsDescSortDirection(parts[1])
 							? SortDirection.Descending
 							: SortDirection.Ascending;
-						orderRules.Add(new CombinedEntityPropertyInfo(type, parts[i]), sortDirection);
+						orderRules.Add(new CombinedEntityPropertyInfo(type, parts[0]), sortDirection);
 					}
 				}
 			}

@@ -502,18 +502,19 @@ namespace Dalritor.Core.Expressions
                 if (listItemType == null)
                     return result;
 
-                // The split result alternates property name and sort marker, so only even indices
-                // are property names; for "Name;-;Date" they are indices 0 and 2.
-                var props = ((string)sortingExp.Value).SplitAndTrim(";", "-");
-                for (var i = 0; i < props.Length; i++)
+                // Each ";" entry holds a property name and an optional "-" sort marker, so only
+                // the first part of an entry is a property name; for "Name-Desc;Date" they are
+                // Name and Date.
+                foreach (var rule in ((string)sortingExp.Value).Split(';'))
                 {
-                    if (i % 2 != 0)
+                    var props = rule.SplitAndTrim("-");
+                    if (props.Length == 0)
                         continue;
 
-                    if (listItemType.GetProperty(props[i]) == null)
+                    if (listItemType.GetProperty(props[0]) == null)
                         result.Add(
                             new ExpressionError(ExpressionErrorSource.Semantic,
-                                $"Для операции {node.GetType().Name} в сортировке задано свойство {props[i]} которое отсутсвует в модели данных в типе {listItemType}",
+                                $"Для операции {node.GetType().Name} в сортировке задано свойство {props[0]} которое отсутсвует в модели данных в типе {listItemType}",
                                 node.Sorting.Position));
                 }
             }

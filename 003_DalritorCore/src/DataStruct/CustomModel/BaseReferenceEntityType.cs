@@ -55,19 +55,18 @@ namespace Dalritor.Core.DataStruct.CustomModel
                         {
                             return errors;
                         }
-                        // Split on ";" and "-" so entries alternate name, direction: even indexes
-                        // are property names and odd indexes are the sort direction. For example,
-                        // "Name-asc;Code-desc" gives ["Name","asc","Code","desc"], and only "Name"
-                        // and "Code" are looked up.
-                        var props = value.SplitAndTrim(";", "-");
-                        for(int i = 0; i < props.Length; i++)
+                        // Split on ";" into entries, each a property name with an optional "-"
+                        // and direction. For example, "Name-asc;Code" gives ["Name","asc"] and
+                        // ["Code"], and only "Name" and "Code" are looked up.
+                        foreach (var rule in value.Split(';'))
                         {
+                            var props = rule.SplitAndTrim("-");
                             // GetProperty also searches base types, so an inherited property is
                             // accepted as a sort key.
-                            if (i % 2 == 0 && EntityTypeExtension.GetProperty(et, props[i]) == null)
+                            if (props.Length > 0 && EntityTypeExtension.GetProperty(et, props[0]) == null)
                             {
                                 errors.Add(new ValidationModelResult(ValidationResultLevel.Error,
-                                    string.Format("Несуществующее свойство {0} в настройках сортировки", props[i]),
+                                    string.Format("Несуществующее свойство {0} в настройках сортировки", props[0]),
                                     new[] { "Модель", "Тип:" + et, "Метасвойство:" + ENTITY_ORDER_PROPERTY_NAME },
                                     et.Name));
                             }

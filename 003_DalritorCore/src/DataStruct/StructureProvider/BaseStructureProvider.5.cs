@@ -80,20 +80,20 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             if (!string.IsNullOrEmpty(clusteredIndexPropeties))
             {
                 var indexItems = new OrderedDictionary<IProperty, string>();
-                var splitPropertyes = clusteredIndexPropeties.SplitAndTrim(";", "-");
-                for (var i = 0; i < splitPropertyes.Length; i++)
+                foreach (var rule in clusteredIndexPropeties.Split(';'))
                 {
-                    // Even positions hold property names and odd positions hold their sort orders,
-                    // as in "Name-Asc;Code-Desc". Names that are not properties of the type are
+                    var splitPropertyes = rule.SplitAndTrim("-");
+                    // Each entry holds a property name and an optional sort order, as in
+                    // "Name-Asc;Code-Desc". Names that are not properties of the type are
                     // skipped.
-                    if (i % 2 == 0 && type.GetProperty(splitPropertyes[i]) != null)
+                    if (splitPropertyes.Length > 0 && type.GetProperty(splitPropertyes[0]) != null)
                     {
-                        var key = i + 1 < splitPropertyes.Length ? splitPropertyes[i + 1] : null;
-                        // If no order follows the last name, it defaults to Asc. Any value other
+                        var key = splitPropertyes.Length > 1 ? splitPropertyes[1] : null;
+                        // If no order follows a name, it defaults to Asc. Any value other
                         // than "Asc" gives DESC below.
                         if (string.IsNullOrEmpty(key))
                             key = "Asc";
-                        indexItems.Add(new CombinedEntityPropertyInfo(type, splitPropertyes[i]), key);
+                        indexItems.Add(new CombinedEntityPropertyInfo(type, splitPropertyes[0]), key);
                     }
                 }
 
