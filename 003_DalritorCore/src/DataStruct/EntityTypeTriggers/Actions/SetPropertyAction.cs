@@ -222,7 +222,7 @@ namespace Dalritor.Core.DataStruct.EntityTypeTriggers.Actions
                         MainType = entityType,
                         UseViews = true,
                         MainAlias = tableAlias,
-                        SelectQuery = options.Query,
+                        SelectQuery = query,
                         UidParameter = new SqlAliasableObject(new[] { tableAlias, "UID" }),
                         AllGeneratedParameters = new List<SqlStoredProcedureParameter>(),
                         Aliases = options.QueryStructureElement
