@@ -152,8 +152,8 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
         {
             if (!string.IsNullOrEmpty(referenceProperty))
             {
-                // Throws if the referenced property value is null.
-                return refEntity[referenceProperty].ToString();
+                // Gives null if the referenced property value is null.
+                return refEntity[referenceProperty]?.ToString();
             }
             if (UniqueFormula != null && !UniqueFormula.IsEmpty())
             {
@@ -169,8 +169,8 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
         }
 
         /// <summary>
-        /// Empties the first array along the path and writes it back. Any steps that are not arrays
-        /// are skipped without being walked into.
+        /// Empties the first array along the path and writes it back. Steps that are not arrays
+        /// are walked into to reach the owner of the array.
         /// </summary>
         public void ClearArrayValue(IEntity entity)
         {
@@ -185,8 +185,8 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
                 if (propertyInfo.IsArray)
                 {
                     var owner = value as IEntity;
-                    // value is replaced only at array steps, so a later array is read from the
-                    // result of the previous array step.
+                    // value is replaced at every step, so an array is read from the result of
+                    // the previous step.
                     value = propertyInfo.PropertyInfo.GetValue(owner);
 
                     var arrayValue = value as IArrayType<IEntity>;
@@ -197,6 +197,12 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
                         // Only the first non-null array is cleared.
                         break;
                     }
+                }
+                else
+                {
+                    value = propertyInfo.PropertyInfo.GetValue(value as IEntity);
+                    if (value == null)
+                        return;
                 }
             }
         }
