@@ -68,6 +68,8 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
         /// </summary>
         public object GetValue(IEntity entity)
         {
+            if (entity == null)
+                return null;
             var typeProperty = entity.EntityType.GetProperty(_propertyInfo.Name, true);
             var value = typeProperty.GetValue(entity);
             if (IsArray && value != null)
