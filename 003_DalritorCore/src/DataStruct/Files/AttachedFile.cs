@@ -55,11 +55,21 @@ namespace Dalritor.Core.DataStruct.Files
         {
             using (Stream stream = GetStream())
             {
-                // The whole file is read into memory; a single ReadAsync is assumed to fill it,
+                // The whole file is read into memory; reads repeat until it is filled or the stream ends,
                 // and files over int.MaxValue bytes are not supported.
                 byte[] value = new byte[stream.Length];
-                await stream.ReadAsync(value, 0, (int)stream.Length)
-                            .ConfigureAwait(false);
+                int offset = 0;
+                while (offset < value.Length)
+                {
+                    int read = await stream.ReadAsync(value, offset, value.Length - offset)
+                                           .ConfigureAwait(false);
+                    if (read == 0)
+                    {
+                        break;
+                    }
+
+                    offset += read;
+                }
 
                 return value;
             }
