@@ -66,7 +66,7 @@ namespace Dalritor.Core.DataStruct.Helpers
             // Oracle gets the text of the byte-array form, and every other storage gets the
             // lower-case UID text, so strings built for different storages do not match.
             if (storageType == StorageType.Oracle)
-                return uid.ToOracleByteArray().ToString();
+                return BitConverter.ToString(uid.ToOracleByteArray()).Replace("-", "");
             else
                 return uid.ToString().ToLower();
         }
