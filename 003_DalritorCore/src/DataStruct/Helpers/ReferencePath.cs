@@ -169,7 +169,13 @@ namespace Dalritor.Core.DataStruct.Helpers
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            int hash = 17;
+            foreach (var item in this)
+            {
+                hash = unchecked(hash * 31 + (item?.GetHashCode() ?? 0));
+            }
+
+            return hash;
         }
         #endregion
     }
