@@ -64,7 +64,7 @@ namespace Dalritor.Core.DataStruct.Meta
 			if (maxKeyLength <= 0)
 				return null;
 			else
-				return @"(\d{1," + maxKeyLength + @"}\" + separator + "*)+";
+				return @"(\d{1," + maxKeyLength + @"}\" + separator + @"+)*\d{1," + maxKeyLength + @"}\" + separator + "*";
 		}
 		#endregion
 	}
