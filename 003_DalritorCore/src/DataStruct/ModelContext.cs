@@ -235,9 +235,9 @@ namespace Dalritor.Core.DataStruct
 
         public int GetMaxMemberId()
         {
-            // Types and properties share an id space, so the max of both is taken. Max on an empty
-            // table throws in Entity Framework.
-            return Math.Max(_modelContext.EntityTypes.Max(it => it.Id), _modelContext.EntityProperties.Max(it => it.Id));
+            // Types and properties share an id space, so the max of both is taken. An empty
+            // table counts as 0.
+            return Math.Max(_modelContext.EntityTypes.Max(it => (int?)it.Id) ?? 0, _modelContext.EntityProperties.Max(it => (int?)it.Id) ?? 0);
 
         }
 
@@ -268,9 +268,9 @@ namespace Dalritor.Core.DataStruct
 
         public void FinishPS()
         {
-            // Picks the newest definition of any project, without the tag filter used by the other
+            // Picks the newest definition for the configured tags, like the other
             // queries.
-            var lastModelDefinition = _modelContext.ModelDefinitions.OrderByDescending(it => it.ModifiedAt).FirstOrDefault();
+            var lastModelDefinition = _modelContext.ModelDefinitions.Where(it => _tags.Any(t => it.Project.Contains(t))).OrderByDescending(it => it.ModifiedAt).FirstOrDefault();
             if (lastModelDefinition != null)
             {
                 lastModelDefinition.NeedPS = false; 
