@@ -64,11 +64,11 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 			IList<IEntity> result;
 
 			// maxRecord, refreshFromDb and loadReferencePropertyDisplayNames are not part of the
-			// key, so a cached list is returned whatever their values.
+			// key; limited or refreshing requests bypass the cache, otherwise a cached list is returned.
 			var cacheContext = new EntityManagerCacheContext(entityType, filter,
 				possibleChildTypes != null ? possibleChildTypes.GetHashCode() : 0);
 
-			bool useCaching = ShouldUseRequestCaching;
+			bool useCaching = ShouldUseRequestCaching && maxRecord < 0 && !refreshFromDb;
 			if (useCaching)
 			{
 				result = _requestCache.Get(cacheContext);
