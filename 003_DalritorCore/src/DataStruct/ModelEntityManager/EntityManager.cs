@@ -88,7 +88,7 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 		public T CreateEntity<T>(Action<T> valuesInitializer = null) where T : BaseDalritorModelEntity
 		{
 			EntityType entityType = GetEntityType<T>(_dataStructService.GetModel());
-			return (T) CreateEntity(entityType);
+			return (T) CreateEntity(entityType, valuesInitializer == null ? null : new Action<IEntity>(e => valuesInitializer((T) e)));
 		}
 
 		public abstract IArrayType<IEntity> CreateArray(EntityType entityType, IEntity owner, IRuntimePropertyInfo ownerProperty);
