@@ -69,14 +69,14 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 				Expression resultSubExpression;
 				// The value, the type and the property must all be runnable. The property path is
 				// resolved against the child type, not the outer one.
-				if (!InternalGetDatabaseFilter(func.Value, entityType, out resultSubExpression, out isFilterCannonWorkInDatabase))
+				if (!InternalGetDatabaseFilter(func.Value, entityType, out resultSubExpression, out isFilterCannonWorkInDatabase) || isFilterCannonWorkInDatabase)
 				{
 					result = new Expressions.CommonExpressions.ConstantExpression(true);
 					isFilterCannonWorkInDatabase = true;
 					return false;
 				}
 
-				if (!InternalGetDatabaseFilter(func.Type, entityType, out resultSubExpression, out isFilterCannonWorkInDatabase))
+				if (!InternalGetDatabaseFilter(func.Type, entityType, out resultSubExpression, out isFilterCannonWorkInDatabase) || isFilterCannonWorkInDatabase)
 				{
 					result = new Expressions.CommonExpressions.ConstantExpression(true);
 					isFilterCannonWorkInDatabase = true;
@@ -96,7 +96,7 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 					childEntytiType = entityType.Model.GetEntityType(typeName);
 				}
 
-				if (!InternalGetDatabaseFilter(func.Property, childEntytiType, out resultSubExpression, out isFilterCannonWorkInDatabase))
+				if (!InternalGetDatabaseFilter(func.Property, childEntytiType, out resultSubExpression, out isFilterCannonWorkInDatabase) || isFilterCannonWorkInDatabase)
 				{
 					result = new Expressions.CommonExpressions.ConstantExpression(true);
 					isFilterCannonWorkInDatabase = true;
@@ -116,7 +116,7 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 				{
 					Expression resultSubExpression;
 					if (!InternalGetDatabaseFilter(subExpression, entityType, out resultSubExpression,
-						out isFilterCannonWorkInDatabase))
+						out isFilterCannonWorkInDatabase) || isFilterCannonWorkInDatabase)
 					{
 						result = new Expressions.CommonExpressions.ConstantExpression(true);
 						isFilterCannonWorkInDatabase = true;
@@ -138,7 +138,7 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 				{
 					Expression resultSubExpression;
 					if (!InternalGetDatabaseFilter(subExpression, entityType, out resultSubExpression,
-						out isFilterCannonWorkInDatabase))
+						out isFilterCannonWorkInDatabase) || isFilterCannonWorkInDatabase)
 					{
 						result = new Expressions.CommonExpressions.ConstantExpression(true);
 						isFilterCannonWorkInDatabase = true;
