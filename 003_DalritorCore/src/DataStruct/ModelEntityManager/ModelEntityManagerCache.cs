@@ -45,7 +45,8 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 				WeakEntityCollection weakEntityCollection = this._cache.Get(context);
 				if (weakEntityCollection == null)
 					return (IList<IEntity>) null;
-				if (!weakEntityCollection.IsAlive)
+				IList<IEntity> collection = weakEntityCollection.Collection;
+				if (collection == null)
 				{
 					// Drops the dead entry at once so it does not hold one of the bounded slots.
 					this._cache.Remove(context);
@@ -53,7 +54,7 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 				}
 				// Returns a copy, so callers can change the list without altering the cached
 				// result.
-				return (IList<IEntity>) weakEntityCollection.Collection.ToList<IEntity>();
+				return (IList<IEntity>) collection.ToList<IEntity>();
 			}
 		}
 
