@@ -23,7 +23,7 @@ namespace Dalritor.Core.DataStruct
         /// </summary>
         public override bool Equals(object obj)
         {
-            return Value == null ? obj == null : Value.Equals(obj);
+            return ReferenceEquals(this, obj) || (Value == null ? obj == null : Value.Equals(obj));
         }
         public override int GetHashCode()
         {
