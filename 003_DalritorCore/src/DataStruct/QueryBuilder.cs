@@ -1641,7 +1641,7 @@ namespace Dalritor.Core.DataStruct
 
             // PageIndex wins over RecordOffset/RecordCount. For example, PageIndex 2 with PageSize
             // 20 gives offset 40 and count 20.
-            if (options.PageIndex != null)
+            if (options.PageIndex.HasValue && options.PageIndex.Value >= 0)
             {
                 result.RecordCount = options.PageSize;
                 result.RecordOffset = options.PageIndex.Value * options.PageSize;
@@ -2110,7 +2110,7 @@ namespace Dalritor.Core.DataStruct
                 innerSelect.Condition = innerSelect.Condition.And(SqlCondition.Equals(new SqlAliasableObject($"{ARRAY_STRING}{conditionElement.Alias}", $"{declaringEntityTypeName}_Id1"), new SqlAliasableObject(sqlSelectQuery.Into, options is RetrieveProperty ? options.QueryStructureElement.GetCurrentAlias() : THIS_UID)));
                 wrapperStatement.SortColumns.Add(new SqlSortColumn
                 {
-                    Column = new SqlAliasableObject(innerSelect.Into, ROW_NUMBER)
+                    Column = new SqlAliasableObject(sqlSelectQuery.Into, ROW_NUMBER)
                 });
                 if (innerSelect.SortColumns.Any())
                 {
