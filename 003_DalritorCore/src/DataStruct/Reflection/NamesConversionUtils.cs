@@ -45,7 +45,15 @@ namespace Dalritor.Core.DataStruct.Reflection
 			// segment grows up to the next dot.
 			while (start >= 0)
 			{
-				IRuntimePropertyInfo prop = getPropertyInfoDelegate(currentEntityType, propertyParamsString, i, start);
+				IRuntimePropertyInfo prop;
+				try
+				{
+					prop = getPropertyInfoDelegate(currentEntityType, propertyParamsString, i, start);
+				}
+				catch (FormatException)
+				{
+					prop = null;
+				}
 				if (prop != null)
 				{
 					result.Add(isSystem ? prop.Name : prop.GetCaption());
