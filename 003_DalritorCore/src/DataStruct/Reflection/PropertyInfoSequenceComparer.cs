@@ -35,7 +35,7 @@ namespace Dalritor.Core.DataStruct.Reflection
 				else
 					return 1;
 			else if (_categorySequence.IndexOf(categForX) == -1)
-				return 1;
+				return _categorySequence.IndexOf(categForY) == -1 ? String.CompareOrdinal(categForX, categForY) : 1;
 			else
 				return -1;
 		}
