@@ -199,7 +199,7 @@ namespace Dalritor.Core.DataStruct
         PageIndex = this.PageIndex,
         PageSize = this.PageSize,
         PossibleChildTypes = this.PossibleChildTypes,
-        Recursion = this.Recursion == null ? null : new RecursionDefinition { AnchorCondition = this.Recursion.AnchorCondition, RecursionExpression = this.Recursion.RecursionExpression },
+        Recursion = this.Recursion == null ? null : new RecursionDefinition { AnchorCondition = this.Recursion.AnchorCondition, RecursionExpression = this.Recursion.RecursionExpression, ChildTypes = this.Recursion.ChildTypes },
         RefreshFromDb = this.RefreshFromDb,
         Top = Top,
         AdditionalCalculatedValuesDefinition = this.AdditionalCalculatedValuesDefinition,
