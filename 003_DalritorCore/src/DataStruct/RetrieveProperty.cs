@@ -217,7 +217,7 @@ namespace Dalritor.Core.DataStruct
           parent = parent.ParentRetrievOptions;
         }
 
-        if (parent != null && ParentOptions.PossibleChildTypes != null)
+        if (parent != null && parent.PossibleChildTypes != null)
           foreach (var option in parent.PossibleChildTypes)
           {
             var prop = option.GetProperty(String.Join(".", parentPropertyNames));
