@@ -29,9 +29,10 @@ namespace Dalritor.Core.DataStruct.Services
         {
             get
             {
-                // Only the file name is kept from the code base URI, so the file is looked up
-                // relative to the current directory.
-                var assemblyFiles = Path.GetFileName(AppDomain.CurrentDomain.GetAssemblies().First(assm => assm.GetName().Name == "Dalritor.Core").GetName().CodeBase);
+                // The full local path is taken from the code base URI, so the file is looked up
+                // where the assembly was loaded from.
+                var codeBase = AppDomain.CurrentDomain.GetAssemblies().First(assm => assm.GetName().Name == "Dalritor.Core").GetName().CodeBase;
+                var assemblyFiles = string.IsNullOrEmpty(codeBase) ? codeBase : new Uri(codeBase).LocalPath;
                 // An empty name gives the default DateTime; a missing file gives the value
                 // File.GetLastWriteTime returns for absent files rather than an exception.
                 return !string.IsNullOrEmpty(assemblyFiles) ? File.GetLastWriteTime(assemblyFiles) : new DateTime();
