@@ -134,13 +134,20 @@ namespace Dalritor.Core.DataStruct.StandardEntities
 				}
 
 			// Toggling IsPlan touches both date pairs and the actual duration.
-			// Dliteljnostj_planovaya is not listed because the switch leaves it alone.
+			// Dliteljnostj_planovaya is listed because setting the plan finish recomputes it.
 			if (propInfoName == "IsPlan")
 			{
 				result.Add("PlanStartDate");
 				result.Add("PlanFinishDate");
 				result.Add("StartDate");
 				result.Add("FinishDate");
+				result.Add("Dliteljnostj_planovaya");
+				result.Add("Dliteljnostj_planovaya.DaysNumber");
+				result.Add("Dliteljnostj_planovaya.HoursNumber");
+				result.Add("Dliteljnostj_planovaya.MinutesNumber");
+				result.Add("Dliteljnostj_planovaya.MonthsNumber");
+				result.Add("Dliteljnostj_planovaya.SecondsNumber");
+				result.Add("Dliteljnostj_planovaya.YearsNumber");
 				result.Add("Duration");
 				result.Add("Duration.DaysNumber");
 				result.Add("Duration.HoursNumber");
