@@ -154,9 +154,9 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             }
                             else
                             {
-                                // Adds Interval MaxOccurrences times. A limit of 3 with Interval 2
-                                // gives StartDate plus 6 days.
-                                for (var i = 1; i <= MaxOccurrences; i++)
+                                // Adds Interval once per occurrence after StartDate. A limit of 3
+                                // with Interval 2 gives StartDate plus 4 days.
+                                for (var i = 1; i < MaxOccurrences; i++)
                                 {
                                     date = date.AddDays(Interval.Value);
                                 }
@@ -165,20 +165,24 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             break;
                         case RecurrenceFrequency.Weekly:
                             var daysBefore = 7 * Interval.Value;
-                            var startDate = StartDate.Value.AddDays(daysBefore);
-                            // Moves to the Monday of the week, since DayOfWeek counts Sunday as 0;
-                            // a Sunday goes forward one day.
-                            startDate = startDate.AddDays(1 - (int)startDate.DayOfWeek);
+                            var startDate = StartDate.Value;
+                            // Moves to the Monday of the week; DayOfWeek counts Sunday as 0, so
+                            // a Sunday goes back six days.
+                            startDate = startDate.AddDays(-(((int)startDate.DayOfWeek + 6) % DAYS_OF_WEEK_COUNT));
                             var nextWeek = startDate.AddDays(DAYS_OF_WEEK_COUNT);
                             var endDate = startDate;
                             var count = 0;
-                            for (; count < MaxOccurrences; startDate = startDate.AddDays(daysBefore), nextWeek = startDate.AddDays(DAYS_OF_WEEK_COUNT))
+                            for (; count < MaxOccurrences; startDate = startDate.AddDays(count > 0 ? daysBefore : DAYS_OF_WEEK_COUNT), nextWeek = startDate.AddDays(DAYS_OF_WEEK_COUNT))
                             {
-                                for (endDate = startDate; endDate <= nextWeek; endDate = endDate.AddDays(1))
+                                for (endDate = startDate < StartDate.Value ? StartDate.Value : startDate; endDate < nextWeek; endDate = endDate.AddDays(1))
                                 {
-                                    if (DaysOfWeek.GetSelectedDays().Cast<int>().Contains((int)endDate.DayOfWeek))
+                                    if (DaysOfWeek.IsEmpty || DaysOfWeek.GetSelectedDays().Cast<int>().Contains((int)endDate.DayOfWeek))
                                     {
                                         count++;
+                                        if (count >= MaxOccurrences)
+                                        {
+                                            break;
+                                        }
                                     }
                                 }
                             }
@@ -191,8 +195,13 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 int? occurenceOfDayInMonth = GetOccurenceOfDayInMonth();
                                 var currentMonth = date.AddDays(-date.Day + 1);
                                 // Needs exactly one selected weekday; Single() throws otherwise.
-                                currentMonth = currentMonth.AddDays(DAYS_OF_WEEK_COUNT - (int)DaysOfWeek.GetSelectedDays().Single() - 1);
+                                currentMonth = currentMonth.AddDays(((int)DaysOfWeek.GetSelectedDays().Single() - (int)currentMonth.DayOfWeek + DAYS_OF_WEEK_COUNT) % DAYS_OF_WEEK_COUNT);
                                 for (int i = 1; i < occurenceOfDayInMonth; i++)
+                                {
+                                    currentMonth = currentMonth.AddDays(DAYS_OF_WEEK_COUNT);
+                                }
+
+                                while (occurenceOfDayInMonth == null && currentMonth.AddDays(DAYS_OF_WEEK_COUNT).Month == currentMonth.Month)
                                 {
                                     currentMonth = currentMonth.AddDays(DAYS_OF_WEEK_COUNT);
                                 }
@@ -205,13 +214,18 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 date = date.AddDays(-date.Day);
                                 for (var i = 0; i < MaxOccurrences; i++)
                                 {
-                                    date = date.AddMonths(Interval.Value).AddDays(-date.Day + 1);
+                                    date = date.AddDays(-date.Day + 1).AddMonths(Interval.Value);
                                     if ((int)date.DayOfWeek != (int)DaysOfWeek.GetSelectedDays().Single())
                                     {
-                                        date = date.AddDays(DAYS_OF_WEEK_COUNT - (int)date.DayOfWeek);
+                                        date = date.AddDays(((int)DaysOfWeek.GetSelectedDays().Single() - (int)date.DayOfWeek + DAYS_OF_WEEK_COUNT) % DAYS_OF_WEEK_COUNT);
                                     }
 
                                     for (int k = 1; k < occurenceOfDayInMonth; k++)
+                                    {
+                                        date = date.AddDays(DAYS_OF_WEEK_COUNT);
+                                    }
+
+                                    while (occurenceOfDayInMonth == null && date.AddDays(DAYS_OF_WEEK_COUNT).Month == date.Month)
                                     {
                                         date = date.AddDays(DAYS_OF_WEEK_COUNT);
                                     }
@@ -270,7 +284,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                         date = date.AddYears(1);
                                     }
 
-                                    date = date.AddYears(i);
+                                    date = date.AddYears(i > 0 ? 1 : 0);
                                     date = date.AddMonths(MonthOfYear.Value - date.Month);
                                     date = date.AddDays(-date.Day + 1);
                                     if ((int)date.DayOfWeek > (int)DaysOfWeek.GetSelectedDays().Single())
@@ -295,7 +309,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                     date = date.AddYears(1);
                                 }
 
-                                date = date.AddYears(i);
+                                date = date.AddYears(i > 0 ? 1 : 0);
                                 date = date.AddMonths(MonthOfYear.Value - date.Month);
                                 date = date.AddDays(DayOfMonth.Value - date.Day);
                             }
@@ -344,6 +358,11 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                     {
                         var localDate = StartDate.Value;
 
+                        if (Interval.Value % DAYS_OF_WEEK_COUNT == 0 && !daysOfWeek.Contains(localDate.DayOfWeek))
+                        {
+                            yield break;
+                        }
+
                         var i = 0;
 
                         while (true)
@@ -369,10 +388,10 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                     }
                 case RecurrenceFrequency.Weekly:
                     {
-                        // The date is shifted by 1 - (int)DayOfWeek, giving the Monday of
-                        // StartDate's week, or the following day when StartDate is a Sunday (0).
+                        // The date is shifted back to the Monday of StartDate's week, six days
+                        // when StartDate is a Sunday (0).
                         // The time is dropped here and restored for each week below.
-                        DateTime weekStart = StartDate.Value.Date.AddDays(-(int)StartDate.Value.DayOfWeek + 1);
+                        DateTime weekStart = StartDate.Value.Date.AddDays(-(((int)StartDate.Value.DayOfWeek + 6) % DAYS_OF_WEEK_COUNT));
                         DateTime nextWeekStart = weekStart.AddDays(7);
 
                         var localDate = StartDate.Value;
@@ -511,7 +530,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
 
                         while (true)
                         {
-                            localDate = localDate.AddMonths(intervalValue).AddDays(-localDate.Day + 1);
+                            localDate = localDate.AddDays(-localDate.Day + 1).AddMonths(intervalValue);
                             if ((int)DaysOfWeek.GetSelectedDays().Single() == 0 && (int)localDate.DayOfWeek > 0)
                             {
                                 localDate = localDate.AddDays(DAYS_OF_WEEK_COUNT - (int)localDate.DayOfWeek);
@@ -666,7 +685,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                         // weekday again every year.
                         localDate = localDate.AddYears(monthShift);
 
-                        var count = 1;
+                        var count = 0;
                         while (true)
                         {
                             localDate = localDate.AddMonths(MonthOfYear.Value - localDate.Month);
@@ -730,7 +749,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             localDate = localDate.AddYears(1);
                         }
 
-                        var i = 1;
+                        var i = 0;
                         while (true)
                         {
                             localDate = localDate.AddMonths(MonthOfYear.Value - localDate.Month);
@@ -847,6 +866,11 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 }
                             }
 
+                            if (Interval.Value % DAYS_OF_WEEK_COUNT == 0 && !DaysOfWeek.GetSelectedDays().Cast<int>().Contains((int)localDate.DayOfWeek))
+                            {
+                                break;
+                            }
+
                             while (!DaysOfWeek.GetSelectedDays().Cast<int>().Contains((int)localDate.DayOfWeek))
                             {
                                 localDate = localDate.AddDays(Interval.Value);
@@ -864,7 +888,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                     {
                         var daysBefore = 7 * Interval.Value;
 
-                        var weekStart = StartDate.Value.AddDays(-(int)StartDate.Value.DayOfWeek + 1);
+                        var weekStart = StartDate.Value.AddDays(-(((int)StartDate.Value.DayOfWeek + 6) % DAYS_OF_WEEK_COUNT));
                         var nextWeek = weekStart.AddDays(7);
 
                         var matchDate = StartDate.Value;
@@ -874,7 +898,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                         var containsDayOfWeek = false;
                         for (; localDate < nextWeek; localDate = localDate.AddDays(1))
                         {
-                            if (DaysOfWeek.GetSelectedDays().Cast<int>().Contains((int)localDate.DayOfWeek))
+                            if (DaysOfWeek.IsEmpty || DaysOfWeek.GetSelectedDays().Cast<int>().Contains((int)localDate.DayOfWeek))
                             {
                                 containsDayOfWeek = true;
                                 break;
@@ -896,7 +920,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
 
                             for (localDate = weekStart; localDate < nextWeek; localDate = localDate.AddDays(1))
                             {
-                                if (DaysOfWeek.GetSelectedDays().Cast<int>().Contains((int)localDate.DayOfWeek))
+                                if (DaysOfWeek.IsEmpty || DaysOfWeek.GetSelectedDays().Cast<int>().Contains((int)localDate.DayOfWeek))
                                 {
                                     matchDate = localDate;
 
@@ -924,7 +948,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             nextWeek = weekStart.AddDays(7);
                         }
 
-                        if (matchDate >= beginDateWithoutTime && DaysOfWeek.GetSelectedDays().Cast<int>().Contains((int)matchDate.DayOfWeek))
+                        if (matchDate >= beginDateWithoutTime && (DaysOfWeek.IsEmpty || DaysOfWeek.GetSelectedDays().Cast<int>().Contains((int)matchDate.DayOfWeek)))
                         {
                             date = matchDate;
                         }
@@ -1002,7 +1026,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
 
                         while (true)
                         {
-                            localDate = localDate.AddMonths(intervalValue).AddDays(-localDate.Day + 1);
+                            localDate = localDate.AddDays(-localDate.Day + 1).AddMonths(intervalValue);
                             if ((int)DaysOfWeek.GetSelectedDays().Single() == 0 && (int)localDate.DayOfWeek > 0)
                             {
                                 localDate = localDate.AddDays(7 - (int)localDate.DayOfWeek);
@@ -1207,16 +1231,19 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 break;
                             }
 
-                            localDate = localDate.AddYears(1);
-                            count++;
-
                             if (MaxOccurrences != null && count >= MaxOccurrences.Value)
                             {
                                 break;
                             }
+
+                            localDate = localDate.AddYears(1);
+                            count++;
                         }
 
-                        date = localDate;
+                        if (localDate >= beginDateWithoutTime)
+                        {
+                            date = localDate;
+                        }
 
                         break;
                     }
@@ -1231,7 +1258,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             localDate = localDate.AddYears(1);
                         }
 
-                        var i = 1;
+                        var i = 0;
                         while (true)
                         {
                             localDate = localDate.AddMonths(MonthOfYear.Value - localDate.Month);
@@ -1248,15 +1275,18 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 break;
                             }
 
-                            localDate = localDate.AddYears(1);
-
                             if (MaxOccurrences != null && i >= MaxOccurrences.Value)
                             {
                                 break;
                             }
+
+                            localDate = localDate.AddYears(1);
                         }
 
-                        date = localDate;
+                        if (localDate >= beginDateWithoutTime && localDate.Day == DayOfMonth)
+                        {
+                            date = localDate;
+                        }
 
                         break;
                     }
