@@ -110,7 +110,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
         {
             var result = new List<DateTime>();
             DateTime? currentBeginDate = beginDate;
-            while (result.Count <= maxDateCount && currentBeginDate != null)
+            while (result.Count < maxDateCount && currentBeginDate != null)
             {
                 var date = GetNextDate(currentBeginDate.Value);
                 currentBeginDate = date;
