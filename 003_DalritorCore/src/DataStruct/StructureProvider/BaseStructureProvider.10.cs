@@ -125,7 +125,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
 
                 // With no string or date properties the full text becomes an empty string literal,
                 // so every branch of the union still has the same column list.
-                var fullTextStringExpression = new SqlCustomSql(stringProperties.Any() ? string.Join(" + ' ' + ", stringProperties) : "''");
+                var fullTextStringExpression = new SqlCustomSql(stringProperties.Any() ? string.Join(" + ' ' + ", stringProperties.Select(s => "ISNULL(" + s + ", '')")) : "''");
                 // Referenced names are concatenated with FOR XML PATH (''), which joins the rows
                 // of the union into one string with no separator; with no reference properties an
                 // empty string is used.
@@ -313,7 +313,9 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                 Logger.Error(Resources.ProvideStructureMessage_UnableToCreateViewForTypeWithRecursionDepth, type.GetCaption(), currentDepth);
                 // A failed create retries at depth + 4, so the second attempt always takes the
                 // simpler path that calls each function directly instead of expanding calculated
-                // properties; a second failure at depth 8 retries again with no upper limit.
+                // properties; a failure on that simpler path is rethrown.
+                if (currentDepth > 4)
+                    throw;
                 ProvideViewForEntityType(type, currentDepth + 4);
             }
 
