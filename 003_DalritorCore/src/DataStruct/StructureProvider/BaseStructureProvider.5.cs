@@ -40,11 +40,10 @@ namespace Dalritor.Core.DataStruct.StructureProvider
 
             foreach (var childType in type.GetChildTypes())
             {
-                // This is a break, not a skip. Scanning stops at the first child type that has a
-                // table-type type between itself and this type, so no later children are added
-                // either.
+                // A child type that has a table-type type between itself and this type is skipped,
+                // and scanning goes on with the later children.
                 if (!childType.GetBaseTypesAndSelf().Where(bt => bt.GetBaseTypes().Contains(type)).All(bt => !bt.IsTableType()))
-                    break;
+                    continue;
                 properties.AddRange(childType.GetProperties().SelectMany(GetAllPropertiesNamesIncludingEmbedded).ToList());
             }
             return properties;
