@@ -426,6 +426,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider {
 			// functions, so a function's callees normally exist in the adapter before it is built;
 			// the callee signature is read from the adapter below.
 			var sortedRecursiveCalls = recursiveCalls.OrderBy(x => x.Value.Count).ToList();
+			var requeuedInARow = 0;
 			while (sortedRecursiveCalls.Any()) {
 				var firstFunction = sortedRecursiveCalls.First();
 				sortedRecursiveCalls.Remove(firstFunction);
@@ -439,11 +440,12 @@ namespace Dalritor.Core.DataStruct.StructureProvider {
 					// clear names for entity types that got a new function in this call.
 					if (GetSqlAdapter().Functions.ContainsKey(@"model." + functionName)) continue;
 					function.Name = functionName;
-					// If the function calls itself under its final name, it is moved to the end of
-					// the queue and this entity type is skipped for now. When such an entry comes
-					// round again the same check repeats, so a function that always calls itself
-					// keeps the loop running with no other exit.
-					if (recursiveCalls[function].Any(x => x.Name == functionName)) {
+					// If the function calls another generated function that the adapter does not
+					// hold yet, it is moved to the end of the queue and this entity type is skipped
+					// for now. Calls to itself are handled below and do not requeue it. After a whole
+					// pass of the queue with nothing created, it is built as it is.
+					if (requeuedInARow <= sortedRecursiveCalls.Count && recursiveCalls[function].Any(x => x.Name != functionName && !GetSqlAdapter().Functions.ContainsKey(x.Scheme + "." + x.Name))) {
+						requeuedInARow++;
 						sortedRecursiveCalls.Add(firstFunction);
 						break;
 					}
@@ -468,6 +470,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider {
 					catch (ModelStorageException) {
 						Logger.Error(Resources.ProvideStructureMessage_UnableToCreateFormulaInTypeForProperty, currentProperty.GetCaption(), keyValuePair.GetCaption());
 					}
+					requeuedInARow = 0;
 				}
 			}
 
