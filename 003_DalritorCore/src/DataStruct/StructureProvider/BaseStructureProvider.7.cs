@@ -308,14 +308,16 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                                                                                                                     Length -
                                                                                                                 1)).
                                                                                               PropertyType;
-                    // FunctionType is the queried type for every branch. MainType is the common
-                    // type of the branch's group.
+                    // FunctionType is the queried type, or its prefixed property's type, for every
+                    // branch. MainType is the common type of the branch's group.
                     var context = new CalculationFormatterContext(GetSqlAdapter(), null,
                                                               _systemSettings, this)
                     {
                         Aliases = aliases,
                         ColumnPrefix = columnPrefix,
-                        FunctionType = lastEntityType,
+                        FunctionType = string.IsNullOrEmpty(columnPrefix)
+                                           ? lastEntityType
+                                           : lastEntityType.GetProperty(columnPrefix.Substring(0, columnPrefix.Length - 1)).PropertyType,
                         MainType = mainType,
                         MainAlias = mainTableAlias,
                         SelectQuery = query,
