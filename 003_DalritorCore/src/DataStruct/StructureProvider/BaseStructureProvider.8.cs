@@ -480,8 +480,8 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             GetSqlAdapter().CreateIndex(nonClusteredIndex);
 
             // Additional-entity tables have no _Id2 column, so the second lookup index is skipped
-            // for them. Value tables do reach the second index.
-            if (property.GetArrayElementType().IsAdditionalEntityType())
+            // for them. Value tables have no _Id2 column either, so they skip it too.
+            if (property.GetArrayElementType().IsAdditionalEntityType() || property.GetArrayElementType().IsValueEntityType())
             {
                 return;
             }
