@@ -112,13 +112,16 @@ namespace Dalritor.Core.DataStruct.StructureProvider
 			GetSqlAdapter().Refresh(); // Делаем всегда
 
 			status.Step = "Удаляем все функции и представления";
-			// These drops always run, so with fullProvide false the later steps still rebuild
+			// Functions and views are always dropped, so with fullProvide false the later steps still rebuild
 			// vObject, security procedures, functions and views, while tables, user types and
 			// delete procedures are left as they are.
 			DropAllFunctions();
 			DropAllViews();
-			DropAllDeleteProcedures();
-			DropAllUserTypes();
+			if (fullProvide)
+			{
+				DropAllDeleteProcedures();
+				DropAllUserTypes();
+			}
 
 			if (fullProvide)
 			{
@@ -317,7 +320,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
 				sb.AppendLine()
 					.AppendLine(@"begin try
     set @scriptText='")
-					.AppendLine(query.Item4.Write(GetSqlAdapter()))
+					.AppendLine(query.Item4.Write(GetSqlAdapter()).Replace("'", "''"))
 					.AppendLine(@"'
 
 	exec (@scriptText)
