@@ -49,6 +49,7 @@ namespace Dalritor.Core.DataStruct
 
 			lock (_sync)
 			{
+				if (result is System.DBNull) result = null;
 				_cache[name] = (string) result;
 				return (string) result;
 			}
