@@ -40,7 +40,15 @@ namespace Dalritor.Core.Document
 
                     // Each file opens before its log entry is added, so a failure leaves that
                     // document unlogged.
-                    await FileHelper.OpenOrExecuteFile(processingDoc.Content);
+                    try
+                    {
+                        await FileHelper.OpenOrExecuteFile(processingDoc.Content);
+                    }
+                    catch (System.ComponentModel.Win32Exception winEx)
+                    {
+                        _logger.Error("{0}:{1}", Resources.Document_PrintFileExceptionText, winEx.Message);
+                        continue;
+                    }
 
                     string message = LogMessage.GetMessage(processingDoc.Name, DocumentManagerActivityType.Print);
 
