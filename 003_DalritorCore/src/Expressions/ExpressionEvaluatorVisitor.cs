@@ -788,14 +788,13 @@ namespace Dalritor.Core.Expressions
         /// <returns>Значение после применения операции.</returns>
         public override object Visit(DateTimeAddBaseFunction node)
 		{
-			var interval = GetNotNullValue(node.Interval);
+			var interval = node.Interval?.Accept(this);
 			if (!_context.IsCorrect)
 			{
 				return null;
 			}
 
-			// GetNotNullValue never returns null while IsCorrect is true, so this fallback to the
-			// default interval is reached only after an error has been recorded.
+			// A missing or null interval falls back to the default interval.
 			if (interval == null)
 			{
 				interval = GetNotNullValue(node.DefaultInterval);
@@ -2979,7 +2978,7 @@ namespace Dalritor.Core.Expressions
 			}
 
 			//Преобразуем выражение равно в регулярное выражение и проверяем его на истиность
-			var regularExpression = operand2.Replace("%", "(\\w|\\s){0,}").Replace("_", "(\\w|\\s){1}");
+			var regularExpression = "^" + Regex.Escape(operand2).Replace("%", "(\\w|\\s){0,}").Replace("_", "(\\w|\\s){1}") + "$";
 			return Regex.IsMatch(operand1, regularExpression);
 		}
 
