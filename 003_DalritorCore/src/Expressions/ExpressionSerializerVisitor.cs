@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Dalritor.Core.Common;
@@ -174,13 +175,12 @@ namespace Dalritor.Core.Expressions
 
 		public override string Visit(ConstantExpression node)
 		{
-			// Numbers use the no-argument ToString, which follows the current culture. Under a
-			// comma-decimal culture, 1.5 prints as "1,5".
+			// Numbers are written with the invariant culture, so 1.5 always prints as "1.5".
 			if (node.Value is decimal)
-				return ((decimal)node.Value).ToString();
+				return ((decimal)node.Value).ToString(CultureInfo.InvariantCulture);
 
 			if (node.Value is double)
-				return ((double)node.Value).ToString();
+				return ((double)node.Value).ToString(CultureInfo.InvariantCulture);
 
 			// The "o" round-trip format keeps the full precision and the Kind, for example
 			// 2020-01-02T03:04:05.0000000Z for a UTC value.
