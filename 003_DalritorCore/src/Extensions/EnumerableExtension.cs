@@ -32,7 +32,7 @@ namespace Dalritor.Core.Extensions
             var checkAction = new Func<T, bool>(e => e != null);
             checkAction = additionalItemSetChecker == null
                 ? checkAction
-                : (e => checkAction(e) && additionalItemSetChecker(e));
+                : (e => e != null && additionalItemSetChecker(e));
 
             // A null source gives false without enumerating. Otherwise enumeration stops at the
             // first item that passes the check.
