@@ -99,9 +99,9 @@ namespace Dalritor.Core.Extensions
                 {
                     // Rewinds because the decoder has already read the stream.
                     stream.Position = 0;
-                    using (BinaryReader br = new BinaryReader(stream))
+                    using (BinaryReader br = new BinaryReader(stream, System.Text.Encoding.UTF8, true))
                     {
-                        // Disposing the reader also disposes the underlying stream.
+                        // Disposing the reader leaves the underlying stream open.
                         buffer = br.ReadBytes((Int32)stream.Length);
                     }
                 }
