@@ -31,11 +31,10 @@ namespace Dalritor.Core.Extensions
 
         public static void ReplaceAll<T>(this IList<T> list, T oldValue, T newValue)
         {
-            int index = list.IndexOf(oldValue);
-            while (index >= 0)
+            for (int index = 0; index < list.Count; index++)
             {
-                list[index] = newValue;
-                index = list.IndexOf(oldValue);
+                if (EqualityComparer<T>.Default.Equals(list[index], oldValue))
+                    list[index] = newValue;
             }
         }
 
