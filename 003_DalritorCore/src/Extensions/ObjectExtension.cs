@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Reflection;
 
@@ -47,19 +48,26 @@ namespace Dalritor.Core.Extensions
             // no null protection.
             if (expression.NodeType != ExpressionType.Lambda || expression.TailCall || memberExp == null) return expression.Compile().Invoke(subject);
             var result = (object)subject;
+            var chain = new Stack<MemberExpression>();
             while (memberExp != null)
             {
-                // Only property members are supported. For any other member kind the cast yields
-                // null and the call fails.
-                result = (memberExp.Member as PropertyInfo).GetValue(result, null);
-                // A null at any step ends the walk with default(TResult).
-                if (result == null) return default(TResult);
+                chain.Push(memberExp);
                 // The walk stops once the member is applied directly to the lambda parameter.
-                if (memberExp.Expression.NodeType == ExpressionType.Parameter) return (TResult)result;
+                if (memberExp.Expression.NodeType == ExpressionType.Parameter) break;
                 memberExp = memberExp.Expression as MemberExpression;
             }
 
-            return default(TResult);
+            if (memberExp == null) return default(TResult);
+            foreach (var step in chain)
+            {
+                // Only property members are supported. For any other member kind the cast yields
+                // null and the call fails.
+                result = (step.Member as PropertyInfo).GetValue(result, null);
+                // A null at any step ends the walk with default(TResult).
+                if (result == null) return default(TResult);
+            }
+
+            return (TResult)result;
         }
 
         /// <summary>
