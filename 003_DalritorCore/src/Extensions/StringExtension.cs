@@ -116,9 +116,8 @@ namespace Dalritor.Core.Extensions
             }
 
             // The empty segment after a trailing separator is not added, so "a,b," gives ["a",
-            // "b"], which reads back what SafeJoin writes. That segment is kept only when source
-            // starts with the separator.
-            if (sb.Length > 0 || (source.Length > 0 && source[0] == separator))
+            // "b"], which reads back what SafeJoin writes. That segment is never kept.
+            if (sb.Length > 0)
             {
                 result.Add(sb.ToString());
             }
@@ -196,7 +195,7 @@ namespace Dalritor.Core.Extensions
             var result = sourceString;
             foreach (var trimString in trimStrings)
             {
-                if (sourceString.EndsWith(trimString))
+                if (result.EndsWith(trimString))
                 {
                     result = result.Remove(result.Length - trimString.Length, trimString.Length);
                     result = TrimEnd(result, trimStrings);
@@ -263,7 +262,7 @@ namespace Dalritor.Core.Extensions
                             return false;
                         }
 
-                        currentString = currentString.Substring(currentString.IndexOf(item));
+                        currentString = currentString.Substring(currentString.IndexOf(item) + item.Length);
                     }
 
                     cleanPattern = cleanPattern.Substring(item.Length);
