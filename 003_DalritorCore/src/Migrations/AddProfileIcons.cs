@@ -20,7 +20,7 @@ declare @IconTypeId int;
 select @UserProfileBranchTypeId = [Id] from [dbo].[EntityTypes] where [Name]=N'UserProfileBranch';
 select @IconTypeId = [Id] from [dbo].[EntityTypes] where [Name]=N'Icon';
 
-if not exists(select 1 from [dbo].[EntityProperties] where [Name]=N'EntityIcon' and [DeclaringTypeId]=@UserProfileBranchTypeId)
+if not exists(select 1 from [dbo].[EntityProperties] where [Name]=N'Icon2' and [DeclaringTypeId]=@UserProfileBranchTypeId)
 begin
 
 declare @propertyId int;
