@@ -115,7 +115,7 @@ begin
            ,[IsDeleted]
            ,[EntityTypeId])
      VALUES
-           (N'DisplayName', @date, 'Состояние уведомления', @user, 0, @maxId)
+           (N'DisplayName', @date, N'Состояние уведомления', @user, 0, @maxId)
 
 	set @NotificationReadedInfoId = @maxId;
 	set @maxId = @maxId + 1;
@@ -161,7 +161,7 @@ begin
            ,[IsDeleted]
            ,[EntityTypeId])
      VALUES
-           (N'DisplayName', @date, 'Уведомление', @user, 0, @maxId)
+           (N'DisplayName', @date, N'Уведомление', @user, 0, @maxId)
 
 	set @typeId = @maxId;
 	set @maxId = @maxId + 1;

@@ -25,8 +25,8 @@ namespace Dalritor.Core.Migrations
            , 'System'
            , 'System'
            , getdate()
-           , 'Windows пользователи'
-           , 'Windows пользователи'
+           , N'Windows пользователи'
+           , N'Windows пользователи'
            , 74
            , getdate())  ");
         }

@@ -29,7 +29,7 @@ namespace Dalritor.Core.Migrations
         {
 			Sql(@"
 UPDATE [dbo].[CommandDescriptionSet]
-   SET [DisplayName] = 'Шаблоны отчетов'
+   SET [DisplayName] = N'Шаблоны отчетов'
  WHERE [Name] = 'ManageReports'
 
 GO

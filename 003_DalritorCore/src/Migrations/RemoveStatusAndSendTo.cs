@@ -26,7 +26,7 @@ select distinct Name, @date, @user, 1,  EntityTypeId from dbo.TypeMetaPropertyDe
 declare @modelVersion int;
 select @modelVersion = MAX([Version]) + 1 from [dbo].[ModelDefinition];
 
-insert into dbo.ModelDefinition (ModifiedAt, ModifiedBy, Description, Project, MajorVersion, MinorVersion, NeedPS, Version) values (@date, @user, 'Удаление SendTo и Status', 'Dalritor', 5, 1, 1, @modelVersion)
+insert into dbo.ModelDefinition (ModifiedAt, ModifiedBy, Description, Project, MajorVersion, MinorVersion, NeedPS, Version) values (@date, @user, N'Удаление SendTo и Status', 'Dalritor', 5, 1, 1, @modelVersion)
 go
 ALTER PROCEDURE [dbo].[WriteLogRecord]
 		(

@@ -11,9 +11,9 @@ namespace Dalritor.Core.Migrations
             Sql(@"
                 UPDATE [dbo].[CommandDescriptionSet]
                    SET [Name] = 'EditFile'
-                      ,[DisplayName] = 'Редактировать файл'
-                      ,[HintHeader] = 'Редактировать файл'
-                      ,[HintDescription] = 'Редактирование файла'
+                      ,[DisplayName] = N'Редактировать файл'
+                      ,[HintHeader] = N'Редактировать файл'
+                      ,[HintDescription] = N'Редактирование файла'
                  WHERE[Name] = 'CreateNewVersion'
             ");
             

@@ -7,7 +7,7 @@ namespace Dalritor.Core.Migrations
         public override void Up()
         {
             // Changes only the hint header; the display name stays as it was.
-            Sql("UPDATE [dbo].[CommandDescriptionSet] SET [HintHeader] = 'Список документов' WHERE[Name] = 'DocumentControl_Wpf'");
+            Sql("UPDATE [dbo].[CommandDescriptionSet] SET [HintHeader] = N'Список документов' WHERE[Name] = 'DocumentControl_Wpf'");
         }
         
         public override void Down()

@@ -45,7 +45,7 @@ GO
 IF OBJECT_ID('dbo.[DF_Report_UID]') IS NOT NULL 
     ALTER TABLE [dbo].[Report] DROP CONSTRAINT [DF_Report_UID]
 GO
-Update dbo.ListViewSettings set [IsDefault] = 1 where [Caption] = 'Стандартный просмотр'
+Update dbo.ListViewSettings set [IsDefault] = 1 where [Caption] = N'Стандартный просмотр'
 GO
 
 ");
