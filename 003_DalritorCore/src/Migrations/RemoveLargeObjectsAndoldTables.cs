@@ -62,8 +62,8 @@ begin
 DROP INDEX [IX_Document_missing_42893] ON [model].[Document]
 end
 
-delete from dbo.PropertyMetaPropertyDefinitions where EntityPropertyId = (select top 1 Id from dbo.EntityProperties where Name = 'Izobrazhenie_elementov'  )
-delete from dbo.PropertyMetaPropertyDefinitions where EntityPropertyId = (select top 1 Id from dbo.EntityProperties  
+delete from dbo.PropertyMetaPropertyDefinitions where EntityPropertyId in (select Id from dbo.EntityProperties where Name = 'Izobrazhenie_elementov'  )
+delete from dbo.PropertyMetaPropertyDefinitions where EntityPropertyId in (select Id from dbo.EntityProperties  
  where Name in ('AddAt', 'AddBy_ID', 'Content', 'DocNumber', 'DocType', 'DocVersion', 'FileName' ) and DeclaringTypeId = (select Top 1 Id from dbo.EntityTypes where Name = 'Document') )
 
 
