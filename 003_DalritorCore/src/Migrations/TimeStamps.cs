@@ -18,7 +18,7 @@ namespace Dalritor.Core.Migrations
                         Name = c.String(nullable: false, maxLength: 50),
                         Version = c.String(),
                         CreatedBy = c.String(maxLength: 50),
-                        CreatedAt = c.Int(nullable: false),
+                        CreatedAt = c.DateTime(nullable: false, precision: 7, storeType: "datetime2"),
                         Timestamp = c.Int(nullable: false),
                         Deleted = c.Boolean(nullable: false),
                     })
