@@ -65,7 +65,8 @@ namespace Dalritor.Core.Migrations
                         CreatedOn = c.DateTime(precision: 7, storeType: "datetime2"),
                         LastChangedBy = c.String(maxLength: 50),
                         LastChangedOn = c.DateTime(precision: 7, storeType: "datetime2"),
-                    });
+                    })
+                .PrimaryKey(t => t.ID);
             
             // ID has no default, so inserts must supply the GUID themselves.
             CreateTable(
@@ -80,7 +81,8 @@ namespace Dalritor.Core.Migrations
                         MimeType = c.String(maxLength: 255),
                         CreatedBy = c.String(maxLength: 50),
                         CreatedOn = c.DateTime(precision: 7, storeType: "datetime2"),
-                    });
+                    })
+                .PrimaryKey(t => t.ID);
             
         }
     }
