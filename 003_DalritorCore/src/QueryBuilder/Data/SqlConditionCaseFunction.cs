@@ -60,12 +60,11 @@ namespace Dalritor.Core.QueryBuilder.Data
                 if (statement is SqlIfFunction)
                 {
                     SqlIfFunction nested = statement as SqlIfFunction;
-                    // An IF inside a branch becomes "outer AND inner" for Then; its Else keeps the
-                    // outer condition alone, placed after so that it only applies when the inner
-                    // condition fails.
+                    // An IF inside a branch becomes "outer AND inner" for Then; its Else (NULL when
+                    // it has none) keeps the outer condition alone, placed after so that it only
+                    // applies when the inner condition fails.
                     newCase.Body.Add(new SqlConditionGroup(condition).And(nested.Condition), nested.Then);
-                    if (nested.Else != null)
-                        newCase.Body.Add(condition, nested.Else);
+                    newCase.Body.Add(condition, nested.Else ?? new SqlConstant(null));
                     replaced = true;
                 }
                 else if (statement is SqlConditionCaseFunction)
@@ -73,8 +72,7 @@ namespace Dalritor.Core.QueryBuilder.Data
                     SqlConditionCaseFunction nested = statement as SqlConditionCaseFunction;
                     foreach (var item in nested.Body)
                         newCase.Body.Add(new SqlConditionGroup(condition).And(item.Key), item.Value);
-                    if (nested.Else != null)
-                        newCase.Body.Add(condition, nested.Else);
+                    newCase.Body.Add(condition, nested.Else ?? new SqlConstant(null));
                     replaced = true;
                 }
                 else if (statement is SqlSwitchCaseFunction)
@@ -83,6 +81,8 @@ namespace Dalritor.Core.QueryBuilder.Data
                     foreach (var item in nested.Body)
                         newCase.Body.Add(new SqlConditionGroup(condition).
                             And(SqlCondition.Equals(item.Key, nested.Switch)), item.Value);
+                    // A switch has no Else, so an unmatched key yields NULL instead of reaching later branches.
+                    newCase.Body.Add(condition, new SqlConstant(null));
                     replaced = true;
                 }
                 else

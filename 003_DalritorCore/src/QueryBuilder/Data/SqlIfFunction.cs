@@ -49,10 +49,9 @@ namespace Dalritor.Core.QueryBuilder.Data
             {
                 SqlIfFunction nested = Then as SqlIfFunction;
                 // A nested IF in Then becomes "Condition AND inner" mapped to the inner Then; the
-                // inner Else maps to Condition alone, listed after it.
+                // inner Else (NULL when it has none) maps to Condition alone, listed after it.
                 newCase.Body.Add(new SqlConditionGroup(Condition).And(nested.Condition), nested.Then);
-                if (nested.Else != null)
-                    newCase.Body.Add(Condition, nested.Else);
+                newCase.Body.Add(Condition, nested.Else ?? new SqlConstant(null));
                 replaced = true;
             }
             else if (Then is SqlConditionCaseFunction)
@@ -60,8 +59,7 @@ namespace Dalritor.Core.QueryBuilder.Data
                 SqlConditionCaseFunction nested = Then as SqlConditionCaseFunction;
                 foreach (var item in nested.Body)
                     newCase.Body.Add(new SqlConditionGroup(Condition).And(item.Key), item.Value);
-                if (nested.Else != null)
-                    newCase.Body.Add(Condition, nested.Else);
+                newCase.Body.Add(Condition, nested.Else ?? new SqlConstant(null));
                 replaced = true;
             }
             else if (Then is SqlSwitchCaseFunction)
@@ -69,6 +67,8 @@ namespace Dalritor.Core.QueryBuilder.Data
                 SqlSwitchCaseFunction nested = Then as SqlSwitchCaseFunction;
                 foreach (var item in nested.Body)
                     newCase.Body.Add(new SqlConditionGroup(Condition).And(SqlCondition.Equals(item.Key, nested.Switch)), item.Value);
+                // A switch has no Else, so an unmatched key yields NULL instead of reaching Else.
+                newCase.Body.Add(Condition, new SqlConstant(null));
                 replaced = true;
             }
             else
