@@ -12,6 +12,7 @@ namespace Dalritor.Core.QueryBuilder.Data
         public delegate void CloseHandler();
         private readonly ISqlAdapter _adapter;
         private System.Data.Common.DbTransaction _transaction;
+        private readonly DbConnection _connection;
         private int _increment;
 
         public event CloseHandler OnClose;
@@ -20,6 +21,7 @@ namespace Dalritor.Core.QueryBuilder.Data
         {
             _adapter = adapter;
             _transaction = transaction;
+            _connection = transaction?.Connection;
             // Nesting depth starts at 1 for the owner. Each Increment adds a level, and only the
             // Commit at depth 1 reaches the database. For example, after two Increment calls the
             // depth is 3, so the first two Commits just step it down and the third commits.
@@ -243,10 +245,10 @@ namespace Dalritor.Core.QueryBuilder.Data
 
         private void Close()
         {
-            // Close runs before _transaction is cleared, so Transaction is never null here.
-            if (Transaction.Connection is { State: ConnectionState.Open })
+            // The connection is kept from construction, because a finished transaction no longer reports it.
+            if (_connection is { State: ConnectionState.Open })
             {
-                Transaction.Connection.Close();
+                _connection.Close();
             }
 
             // Listeners run after the connection is closed, on both commit and rollback, and only
