@@ -44,6 +44,16 @@ namespace Dalritor.Core.Security
             }
         }
 
+        private static UserPrincipal CreateUserTemplate(PrincipalContext context, bool onlyEnabled)
+        {
+            var template = new UserPrincipal(context);
+            if (onlyEnabled)
+            {
+                template.Enabled = true;
+            }
+            return template;
+        }
+
 
 
         /// <summary>
@@ -57,7 +67,7 @@ namespace Dalritor.Core.Security
             var result = new List<UserInfo>();
            
             using (var context = new PrincipalContext(ContextType.Domain, domain.Name))
-            using (var principalSearcher = new PrincipalSearcher(new UserPrincipal(context) { Enabled = onlyEnabled }))
+            using (var principalSearcher = new PrincipalSearcher(CreateUserTemplate(context, onlyEnabled)))
             {
 
                 result.AddRange(principalSearcher.FindAll()
