@@ -150,7 +150,7 @@ namespace Dalritor.Core.Security
 
         /// <summary>
         /// The LogOff call first clears the current principal, so principalToRemove is normally
-        /// null and the else branch is only reached if LogOff left the principal in place.
+        /// null and the else branch is only reached if LogOff left an authenticated principal in place.
         /// </summary>
         public void Authenticate(string userName, string password, bool nofitySystemAfterAuthentification = true)
         {
@@ -162,7 +162,7 @@ namespace Dalritor.Core.Security
             var securityIdentity = new SecurityIdentity(credential.UserName, true, contextToken.UID, "Dalritor.Security");
             var securityToken = new SecurityInfo(securityIdentity, contextToken);
             var principalToRemove = _principal;
-            if (!IsSecured())
+            if (!IsAuthenticated)
             {
                 ISecurityPrincipal principal = new SecurityPrincipal(handle, securityToken);
                 _principal = principal;
