@@ -153,7 +153,7 @@ namespace Dalritor.Core.Services
                 }
                 else
                 {
-                    rows.Add(string.Format("<tr>{0}</tr>", string.Format("<td>{0}</td>", propertyCaptionPrefix + pi.Caption) + string.Format("<td>{0}</td>", entity[propertyNamePrefix + pi.Name]?.ToString())));
+                    rows.Add(string.Format("<tr>{0}</tr>", string.Format("<td>{0}</td>", propertyCaptionPrefix + propertyInfo.Caption + "." + pi.Caption) + string.Format("<td>{0}</td>", entity[propertyNamePrefix + propertyInfo.Name + "." + pi.Name]?.ToString())));
                 }
             }
         }
