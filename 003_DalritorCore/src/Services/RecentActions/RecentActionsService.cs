@@ -68,6 +68,9 @@ namespace Dalritor.Core.Services.RecentActions
         /// <param name="icon">Иконка</param>
         public void LogAction(string actionTypeId, string actionHash, string actionParams, string displayName, ImageSource icon)
         {
+            if (!_loaded)
+                LoadRecentAction();
+
             // Taken before the id check and any change, so the event can report the list as it
             // was.
             var oldActions = _recentActions.ToArray();
@@ -128,7 +131,10 @@ namespace Dalritor.Core.Services.RecentActions
             {
                 // Each item is stamped with the current login; loading keeps only items with a
                 // matching login.
-                _recentActionsStorage.SaveItems(_recentActions.Select(a => new RecentActionInfo(a, currentUserName)));
+                _recentActionsStorage.SaveItems(_recentActionsStorage.LoadItems()
+                    .Where(i => i.UserLogin != currentUserName)
+                    .Concat(_recentActions.Select(a => new RecentActionInfo(a, currentUserName)))
+                    .ToArray());
             }
         }
 
