@@ -31,7 +31,7 @@ namespace Dalritor.Core
 
         /// <summary>
         /// Raw rows keyed by trigger UID (parameters, actions) or action UID (action parameters).
-        /// Each is loaded once, on the first cache miss, and Refresh does not reset them.
+        /// Each is loaded on a cache miss while it is null, and Refresh resets them to null.
         /// </summary>
         private IDictionary<Guid, List<TriggerParameter>> _triggerParameters;
         private IDictionary<Guid, List<TriggerAction>> _actions;
@@ -364,14 +364,18 @@ namespace Dalritor.Core
         }
 
         /// <summary>
-        /// Drops only the built per-type triggers. The raw rows in _triggers and the other
-        /// dictionaries stay loaded.
+        /// Drops the built per-type triggers and the raw rows in _triggers and the other
+        /// dictionaries, so the next read reloads them.
         /// </summary>
         public void Refresh()
         {
             lock (_forLock)
             {
                 _triggersCache.Clear();
+                _triggers = null;
+                _triggerParameters = null;
+                _actions = null;
+                _actionsParameters = null;
             }
         }
         #endregion
