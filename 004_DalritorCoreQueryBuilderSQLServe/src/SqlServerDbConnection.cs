@@ -60,10 +60,9 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
         {
             get
             {
-                // This locks the transaction map itself, not _transactionLock, so
-                // CloseAllConnections clearing the map under the other lock is not serialized with
-                // these accessors.
-                lock (_transactions)
+                // This takes _transactionLock, so CloseAllConnections clearing the map is
+                // serialized with these accessors.
+                lock (_transactionLock)
                 {
                     if (_transactions.TryGetValue(Thread.CurrentThread.ManagedThreadId, out DbTransaction dbTransaction))
                     {
@@ -75,7 +74,7 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
             }
             set
             {
-                lock (_transactions)
+                lock (_transactionLock)
                 {
                     // Setting null keeps an entry for the thread that holds null rather than
                     // removing it; the getter returns null either way.
