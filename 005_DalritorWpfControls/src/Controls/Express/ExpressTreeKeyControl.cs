@@ -93,13 +93,20 @@ namespace Dalritor.Wpf.Controls.Controls.Express
 
         protected virtual void RemoveNode(TreeListNode node)
         {
-            // The map entry goes first; the node is then removed from its parent's collection or
-            // from the root.
-            this.KeyToNodeMap.Remove(((T)node.Tag).Key);
+            // The map entries for the node and its descendants go first; the node is then removed
+            // from its parent's collection or from the root.
+            this.RemoveKeys(node);
             if (node.ParentNode != null)
                 node.ParentNode.Nodes.Remove(node);
             else
                 node.TreeList.Nodes.Remove(node);
+        }
+
+        private void RemoveKeys(TreeListNode node)
+        {
+            this.KeyToNodeMap.Remove(((T)node.Tag).Key);
+            foreach (TreeListNode child in node.Nodes)
+                this.RemoveKeys(child);
         }
     }
 }
