@@ -71,6 +71,9 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions
 
         private void cmbType_ValueChanged(object sender, EventArgs e)
         {
+            if (cmbType.SelectedItem == null)
+                return;
+
             var selectedType = (EntityType)cmbType.SelectedItem.DataValue;
 
             expression.EntityType = selectedType;
