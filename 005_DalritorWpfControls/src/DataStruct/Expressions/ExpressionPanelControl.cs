@@ -94,6 +94,7 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions
         {
             // index uses the same numbering as ActiveIndex: only ButtonBase controls are counted.
             var i = 0;
+            var position = 0;
             foreach (var control in expressionPanel.Controls)
             {
                 if (control is ButtonBase buttonBase)
@@ -104,9 +105,10 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions
                     }
                     i++;
                 }
+                position++;
             }
 
-            expressionPanel.Controls.RemoveAt(i);
+            expressionPanel.Controls.RemoveAt(position);
         }
 
         /// <summary>
