@@ -191,7 +191,7 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions
             // 
             // btnGetFilter
             // 
-            this.btnGetFilter.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.btnGetFilter.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top
             | System.Windows.Forms.AnchorStyles.Right)));
             this.btnGetFilter.ButtonStyle = Infragistics.Win.UIElementButtonStyle.WindowsVistaButton;
             this.btnGetFilter.Location = new System.Drawing.Point(483, 4);
