@@ -575,7 +575,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 			exprControl.DropDownExpanded += UpdatePropertyMenu;
 			// The toolbar is refreshed whenever anything is copied to the shared expression
 			// clipboard, so the paste list stays current.
-			ExpressionClipboard.DataAdded += (string text) => UpdateToolbar();
+			ExpressionClipboard.DataAdded += OnClipboardDataAdded;
 			if (!configurationService.ShowExpressionHelp)
 			{
 				helpPanel.Visible = false;
@@ -1699,6 +1699,11 @@ namespace Dalritor.Wpf.Controls.Expressions
 			}
 		}
 
+		private void OnClipboardDataAdded(string text)
+		{
+			UpdateToolbar();
+		}
+
 		private void OnPasteMenuItemClick(object sender, EventArgs e)
 		{
 			SetExpression(_expressionParsing.Parse((string)((ToolStripItem)sender).Tag));
@@ -1765,8 +1770,9 @@ namespace Dalritor.Wpf.Controls.Expressions
 				}
 				else if (code >= 0)
 				{
-					// The default argument list is rebuilt only when the argument count changes.
-					if (_functionArgList.Count != ExpressionHelper.GetCode(_currentExpression))
+					// The default argument list is rebuilt when the argument count changes, when it
+					// holds function-specific defaults, or when the new function needs its own.
+					if (_functionArgList.Count != ExpressionHelper.GetCode(_currentExpression) || _functionArgList.Any((Expression a) => !a.IsEmpty()) || _currentExpression.Type == typeof(InListFunction) || _currentExpression.Type == typeof(CreateArrayByConditionFunction))
 					{
 						_functionArgList.Clear();
 						for (int j = 0; j < ExpressionHelper.GetCode(_currentExpression); j++)
@@ -2909,6 +2915,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 			if (disposing)
 			{
 				exprControl.UnsubscribeEvents();
+				ExpressionClipboard.DataAdded -= OnClipboardDataAdded;
 				DisposeMenuItems(expressionContextMenu.Items);
 				DisposeMenuItems(sourcePropertyContextMenuStrip.Items);
 				DisposeMenuItems(destPropertyContextMenuStrip.Items);
