@@ -211,7 +211,7 @@ namespace Dalritor.ExpressReport
                         object val = parameters[obj.expressParamAndValue.Key];
                         // An entity value cannot be a report parameter type, so the parameter is
                         // given the entity's string form instead. A null value stays null.
-                        if (type == typeof(IEntity) || type.IsSubclassOf(typeof(IEntity)))
+                        if (typeof(IEntity).IsAssignableFrom(type))
                         {
                             type = typeof(string);
                             val = val?.ToString();
@@ -545,7 +545,7 @@ namespace Dalritor.ExpressReport
                     // Icons are stored by their integer value rather than as an object.
                     systemType = typeof(int);
                 }
-                if (systemType == typeof(IEntity) || systemType.IsSubclassOf(typeof(IEntity)))
+                if (typeof(IEntity).IsAssignableFrom(systemType))
                 {
                     systemType = typeof(string);
                 }
@@ -625,7 +625,7 @@ namespace Dalritor.ExpressReport
             // is missing.
             if (commonProperty != null)
             {
-                parentIdColumn = table.Columns.Add(commonProperty.Key + "_RowNum", typeof(long));
+                parentIdColumn = table.Columns.Contains(commonProperty.Key + "_RowNum") ? table.Columns[commonProperty.Key + "_RowNum"] : table.Columns.Add(commonProperty.Key + "_RowNum", typeof(long));
             }
             else
             {
