@@ -99,8 +99,8 @@ namespace Dalritor.ExpressReport
 			if (RecursionPaths.Count != originaTypeData.RecursionPaths.Count)
 				return true;
 
-			// Both sides are sorted by the same key so that list order alone is not seen as a
-			// change. If two items share a key, their pairing may follow list order, so a pure
+			// Except for Sort, whose list order is its priority, both sides are sorted by the same
+			// key so that list order alone is not seen as a change. If two items share a key, their pairing may follow list order, so a pure
 			// reorder can still count as a change.
 			var properties = Properties.OrderBy(p => p.Key).ToArray();
 			var originalProperties = originaTypeData.Properties.OrderBy(p => p.Key).ToArray();
@@ -112,8 +112,8 @@ namespace Dalritor.ExpressReport
 			if (childTypes.Where((t, i) => t.HasChanges(originalChildTypes[i])).Any())
 				return true;
 
-			var sort = Sort.OrderBy(s => s.PropertyName).ToArray();
-			var originalSort = originaTypeData.Sort.OrderBy(s => s.PropertyName).ToArray();
+			var sort = Sort.ToArray();
+			var originalSort = originaTypeData.Sort.ToArray();
 			if (sort.Where((t, i) => t.HasChanges(originalSort[i])).Any())
 				return true;
 
