@@ -86,7 +86,7 @@ namespace Dalritor.ExpressReport
 					currentTable = RelationNameData[currentTable].Value;
 				}
 
-				if (TableNameData[currentTable].ColumnsData.ContainsKey(fieldAccessor))
+				if (TableNameData.ContainsKey(currentTable) && TableNameData[currentTable].ColumnsData.ContainsKey(fieldAccessor))
 					return TableNameData[currentTable].ColumnsData[fieldAccessor];
 			}
 
