@@ -105,7 +105,9 @@ namespace Dalritor.ExpressReport
             if (paging != null)
             {
                 if (!sortings.IsSet())
-                    files = files.OrderBy(item => item.File.Name).Skip(paging.Offset ?? 0);
+                    files = files.OrderBy(item => item.File.Name);
+
+                files = files.Skip(paging.Offset ?? 0);
 
                 if (paging.Count != null)
                     files = files.Take(paging.Count.Value);
