@@ -67,8 +67,13 @@ namespace Dalritor.ExpressReport.Gui.ReportPreviewItemCreator
             foreach (var keyValuePair in Parameters.Where(p => p.Value != null && p.Value!= Expression.Empty))
             {
                 // The parameter is looked up by its name; when none matches, FirstOrDefault yields
-                // a default key.
-                dictionary[dictionary.FirstOrDefault(p => p.Key.Key == keyValuePair.Key).Key] = _expressionEvaluator.Evaluate(keyValuePair.Value, Entity, out _, null, null, null, false, true);
+                // a default key and the expression is skipped.
+                var parameterKey = dictionary.FirstOrDefault(p => p.Key.Key == keyValuePair.Key).Key;
+                if (parameterKey == null)
+                {
+                    continue;
+                }
+                dictionary[parameterKey] = _expressionEvaluator.Evaluate(keyValuePair.Value, Entity, out _, null, null, null, false, true);
             }
 
             var result = _expressReportCreator.CreateReport(expressReport, dictionary);
