@@ -103,16 +103,28 @@ namespace Dalritor.ExpressReport.Gui
                 _reportGenerateRecentActionService.LogAction(args, report.IconImageSource);
             }
 
-            var expressReport = _reportManager.GetExpressReport(report);
+            ExpressReport expressReport;
+            Dictionary<ExpressReportParameter, object> parameters;
+            string documentName;
+            try
+            {
+                expressReport = _reportManager.GetExpressReport(report);
 
-            // With no entity there is nothing to take defaults from, so parameters keep the values
-            // the express report already holds.
-            if(entity != null)
-                _reportManager.FillParametersDefaultValues(entity, expressReport);
+                // With no entity there is nothing to take defaults from, so parameters keep the values
+                // the express report already holds.
+                if(entity != null)
+                    _reportManager.FillParametersDefaultValues(entity, expressReport);
 
-            // A direct-call report opened for an entity skips the parameters dialog, but with no
-            // entity the dialog is still shown when askParameters is true.
-            var parameters = GetParameters(expressReport, out string documentName, askParameters && (entity == null || !report.IsDirectCall));
+                // A direct-call report opened for an entity skips the parameters dialog, but with no
+                // entity the dialog is still shown when askParameters is true.
+                parameters = GetParameters(expressReport, out documentName, askParameters && (entity == null || !report.IsDirectCall));
+            }
+            catch (Exception e)
+            {
+                _uiApplicationService.ShowMessage(GetErrorMessage(e.Message),
+                    Resources.BaseProcesses_GenerateReportCaption, ButtonsType.Ok, IconType.Error);
+                return;
+            }
             // Null means the user cancelled the parameters dialog; nothing is generated and no
             // message is shown.
             if (parameters == null)
