@@ -376,6 +376,7 @@ namespace Dalritor.ExpressReport.Gui.Administration
 
         private async Task<IEnumerable<string>> GetDepencies()
         {
+            var currentItem = CurrentItem;
             return await _longOperationExecutor.ExecuteTaskAsync(state =>
             {
                 // Set the culture on the thread running the delegate so the resource title and
@@ -385,7 +386,7 @@ namespace Dalritor.ExpressReport.Gui.Administration
                 state.Title = Resources.ReportListControl_DependenciesSearching;
 
                 return _dalritorDependencyService.GetDependencyProviders()
-                    .SelectMany(it => it.SearchDependencies(CurrentItem));
+                    .SelectMany(it => it.SearchDependencies(currentItem)).ToList();
             });
         }
     }
