@@ -76,15 +76,23 @@ namespace Dalritor.Notifications
         }
 
         /// <summary>
-        /// Runs the fill on the calling thread only if nobody has started it yet. If GetRule has
-        /// already started it on another thread, this returns at once and the caller may see _cache
-        /// still null.
+        /// Runs the fill on the calling thread if nobody has started it yet. If GetRule has
+        /// already started it on another thread, the cache is loaded here under the lock, so the
+        /// caller never sees _cache null.
         /// </summary>
         void RunFillCacheTaskSync()
         {
-            if (_fillCacheTask.Status == TaskStatus.Created)
+            lock (_forLock)
             {
-                _fillCacheTask.RunSynchronously();
+                if (_fillCacheTask.Status == TaskStatus.Created)
+                {
+                    _fillCacheTask.RunSynchronously();
+                }
+                if (_cache == null)
+                {
+                    _cache = _notificationRuleInfoContextFactory.CreateContext().GetAllRuleInfos().Select(Convert).ToList();
+                    _deletedRules = new List<NotificationRule>();
+                }
             }
         }
 
@@ -98,7 +106,7 @@ namespace Dalritor.Notifications
             await _fillCacheTask;
             lock (_forLock)
             {
-                _cache.Where(rule => rule.BodyReport?.UID == newReportView.UID).ForEach(rule => rule.BodyReport = newReportView);
+                _cache?.Where(rule => rule.BodyReport?.UID == newReportView.UID).ForEach(rule => rule.BodyReport = newReportView);
             }
         }
 
