@@ -139,7 +139,7 @@ namespace Dalritor.Notifications.Controls.NotificationRulesEditor
                 state.Title = "Поиск зависимостей";
                 state.Indeterminate = true;
                 return _dalritorDependencyService.GetDependencyProviders()
-                    .SelectMany(it => it.SearchDependencies(SelectedObject.Rule));
+                    .SelectMany(it => it.SearchDependencies(SelectedObject.Rule)).ToList();
             });
         }
 
