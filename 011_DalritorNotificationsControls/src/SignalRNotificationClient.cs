@@ -20,6 +20,7 @@ namespace Dalritor.Notifications.Controls
         private readonly IAuthenticationService _authenticationService;
         private readonly IConfigurationService _configurationService;
         private readonly ILogger _logger;
+        private bool _reserveClientStarted;
 
 
         public SignalRNotificationClient(TimerNotificationClient reserveNotificationClient,
@@ -35,6 +36,9 @@ namespace Dalritor.Notifications.Controls
         private void OnSignalRError(Exception obj)
         {
             _logger.Error(obj);
+            if (_reserveClientStarted)
+                return;
+            _reserveClientStarted = true;
             _reserveNotificationClient.NotificationsChanged += _reserveNotificationClient_NotificationsChanged;
             _reserveNotificationClient.Start();
         }
@@ -79,7 +83,10 @@ namespace Dalritor.Notifications.Controls
             var hubConnection = new HubConnection(_configurationService.SignalRConnectionString);
 
             var start = _configurationService.SignalRConnectionString.IndexOf("//") + "//".Length;
-            var end = _configurationService.SignalRConnectionString.IndexOf(":", start) - start;
+            var end = _configurationService.SignalRConnectionString.IndexOfAny(new[] { ':', '/' }, start);
+            if (end < 0)
+                end = _configurationService.SignalRConnectionString.Length;
+            end -= start;
 
             hubConnection.CookieContainer = new CookieContainer();
             hubConnection.CookieContainer.Add(new Cookie("BearerToken",
