@@ -223,12 +223,12 @@ namespace Dalritor.Toir.Algorithms.Plan
         public void SetZeroAssignedResource(IDetail planProcessDetail, DateTime planProcessDate)
         {
             // Throws KeyNotFoundException when the part has no assigned resources. An Apply item with
-            // the counter type's zero is appended to every counter class, and it is added at the
-            // end rather than at its sorted position, so the lookup sees it only if it falls after
-            // the existing items.
+            // the counter type's zero is added to every counter class at its sorted position by
+            // From, after any existing items with the same From.
             foreach (var cur in ResourceAssigned[planProcessDetail])
             {
-                cur.Value.Add(new ResourceItem
+                int nIndex = cur.Value.FindLastIndex(it => it.From <= planProcessDate);
+                cur.Value.Insert(nIndex + 1, new ResourceItem
                 {
                     Value = cur.Key.ValueType.Zero,
                     From = planProcessDate,
