@@ -24,7 +24,7 @@ namespace Dalritor.Toir.Algorithms.Resource
                 return false;
             if (x.CounterClass == null)
                 return y.CounterClass == null;
-            return x.CounterClass.Uid.Equals(y.CounterClass.Uid);
+            return y.CounterClass != null && x.CounterClass.Uid.Equals(y.CounterClass.Uid);
         }
 
         /// <summary>
