@@ -117,13 +117,18 @@ namespace Dalritor.Toir.Algorithms.Value
       // Days carry into months at 30 and months into years at 12. Example: 1y 8m 20d + 6m 15d
       // gives 35 days, which is 5 days and 1 month carried. That makes 15 months, which is 3
       // months and 1 year carried, for a total of 2y 3m 5d.
+      if (_value.Negative != _._value.Negative)
+      {
+        return Subtract(_.Negate());
+      }
+
       var months = _value.Months + _._value.Months;
       var days = _value.Days + _._value.Days;
       var movedDays = days % 30;
       var movedMonths = (days / 30);
       var recalcMonths = (months + movedMonths) % 12; // Пересчитали месяцы с учётом почти накопленных месяцев за счёт дней
       var movedYears = ((months + movedMonths) / 12); // Добрали накопившиеся месяцы до года
-      return new YearsDurationValue(new YearsDuration(_value.Years + _._value.Years + movedYears, recalcMonths, movedDays, false));
+      return new YearsDurationValue(new YearsDuration(_value.Years + _._value.Years + movedYears, recalcMonths, movedDays, _value.Negative));
     }
 
     /// <summary>
@@ -178,8 +183,8 @@ namespace Dalritor.Toir.Algorithms.Value
       // Both sides become days, with 30-day months and 360-day years. The difference is split back
       // into parts, and its sign goes to the flag. Example: 1y 2m 10d − 3m 20d = 430 − 110 = 320
       // days, which is 0y 10m 20d. Swapping the operands gives the same parts with the flag set.
-      var thisDays = _value.Years * 30 * 12 + _value.Months * 30 + _value.Days;
-      var otherDays = _._value.Years * 30 * 12 + _._value.Months * 30 + _._value.Days;
+      var thisDays = (_value.Years * 30 * 12 + _value.Months * 30 + _value.Days) * (_value.Negative ? -1 : 1);
+      var otherDays = (_._value.Years * 30 * 12 + _._value.Months * 30 + _._value.Days) * (_._value.Negative ? -1 : 1);
       var diff = thisDays - otherDays;
       var negative = false;
       if (diff < 0)
