@@ -220,9 +220,9 @@ namespace Dalritor.Toir.Controls.CertificateEditor
                 if (standardCertificate != null)
                 {
                     viewModel.SelectedItem = new StandartCertificateViewModel(standardCertificate);
-                    // With a template from the filter, the aircraft is non-null here because the
-                    // first condition requires both.
-                    viewModel.SelectedAircraft = new ItemViewModel<Aircraft>(aircraft);
+                    // With a template from the filter, the aircraft may still be null when only the
+                    // second condition held; the single aircraft on offer is then taken.
+                    viewModel.SelectedAircraft = aircraft != null ? new ItemViewModel<Aircraft>(aircraft) : viewModel.AircraftSource.First();
                 }
                 else
                 {
