@@ -12,11 +12,19 @@ namespace Dalritor.Toir.Controls.CountersAndResources
         /// </summary>
         public static readonly DependencyProperty EnabledProperty =
             DependencyProperty.Register(nameof(Enabled), typeof(bool), typeof(EditCountersAndResourcesControl),
-                new PropertyMetadata(false));
+                new PropertyMetadata(false, OnEnabledChanged));
+
+        private static void OnEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var control = (EditCountersAndResourcesControl) d;
+            if (control.GridControlView != null)
+                control.GridControlView.IsEnabled = (bool) e.NewValue;
+        }
 
         public EditCountersAndResourcesControl()
         {
             this.InitializeComponent();
+            this.GridControlView.IsEnabled = this.Enabled;
         }
 
         public bool Enabled
@@ -27,8 +35,8 @@ namespace Dalritor.Toir.Controls.CountersAndResources
             {
                 this.SetValue(EnabledProperty, value);
                 // The dependency property is set directly by SetValue when bound or styled,
-                // bypassing this setter, so the grid view is only disabled when the property is
-                // assigned from code.
+                // bypassing this setter; the property-changed callback keeps the grid view in step
+                // in that case too.
                 this.GridControlView.IsEnabled = value;
             }
         }
