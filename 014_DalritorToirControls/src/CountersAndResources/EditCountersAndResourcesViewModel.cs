@@ -200,13 +200,12 @@ namespace Dalritor.Toir.Controls.CountersAndResources
             var schetchik = CurrentItem.Counter as Schetchik;
             if (schetchik != null)
             {
+                var previousCounterClass = schetchik.CounterClass;
                 if (_entityCommandFactory.EntityEdit(new EntityEditCommandContext { Entity = schetchik, ShowDialog = true, NeedSave = false }) && CheckCounterIsUnique(schetchik))
                 {
                     _uiEntityManager.SaveEntity(schetchik);
-                    // This compares against CurrentItem.Counter, which is the same object as
-                    // schetchik. The result depends on whether CounterClass returns the same
-                    // instance on each read.
-                    if (!ReferenceEquals(schetchik.CounterClass, CurrentItem.Counter.CounterClass))
+                    // The class is compared with the one read before the dialog was shown.
+                    if (!ReferenceEquals(schetchik.CounterClass, previousCounterClass))
                     {
                         var counterViewModel = new CounterOrResourceViewModel(CounterAndResourceMap.CreateItem(schetchik, StandardToirObject, _resources), this, _uiApplicationService, _entityManager, _entityCommandFactory, _uiEntityManager);
                         _itemsSource.Remove(CurrentItem);
@@ -348,8 +347,8 @@ namespace Dalritor.Toir.Controls.CountersAndResources
                 {
                     var schetchik = (Schetchik) parentCounter.Counter;
                     // New counters are not added to the list until after the loop. The uniqueness
-                    // check therefore sees only rows already in the list, not counters picked
-                    // earlier in the same loop.
+                    // check therefore sees only rows already in the list, so counters picked
+                    // earlier in the same loop are checked separately.
                     var counter = _entityManager.CreateEntity<Schetchik>(null);
                     counter.Tipovoj_AiKI = StandardToirObject;
                     counter.Individualjnij_Ot_roditelya = "От родителя";
@@ -357,7 +356,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
                     counter.Uchitivatj_garantiyu = schetchik.Uchitivatj_garantiyu;
                     counter.Uchitivatj_PPR = schetchik.Uchitivatj_PPR;
                     counter.Uchitivatj_SNE = schetchik.Uchitivatj_SNE;
-                    if (!CheckCounterIsUnique(counter))
+                    if (!CheckCounterIsUnique(counter) || addedCounters.Any(added => ReferenceEquals(added.CounterClass, counter.CounterClass)))
                     {
                         continue;
                     }
