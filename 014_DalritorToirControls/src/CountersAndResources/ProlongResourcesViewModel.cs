@@ -529,7 +529,7 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 		private void DoRefresh()
 		{
 			UpdateDetails();
-			UpdateDetailViewModels();
+			Refresh();
 		}
 
 		#region Команда "Переключить отметки конвертации"
