@@ -481,15 +481,16 @@ namespace Dalritor.Toir.Controls.CustomGrids.CertificateListViewer
 
             if (_isAircraftSelectionAllowed)
             {
-                // Setting the property, not the field, to null raises the change notification.
-                // Because the value changes, the setter calls RefreshControl(false) again, which
-                // runs with a null previous aircraft. The backing field is then set directly below
-                // so that no further refresh is triggered.
-                SelectedAircraft = null;
+                // The field is cleared and the change notification raised by hand, so the setter
+                // does not start another refresh. The backing field is then set directly below,
+                // and its notification is raised just after.
+                _selectedAircraft = null;
+                OnPropertyChanged(nameof(SelectedAircraft));
                 AircraftsSource.ReplaceContents(_certificateListViewerController.GetAircrafts());
                 _selectedAircraft = AircraftsSource.Contains(prevSelectedAircraft)
                     ? prevSelectedAircraft
                     : AircraftsSource.FirstOrDefault();
+                OnPropertyChanged(nameof(SelectedAircraft));
             }
             else
             {
@@ -651,6 +652,7 @@ namespace Dalritor.Toir.Controls.CustomGrids.CertificateListViewer
             OnPropertyChanged(nameof(IsCurrentCertificateDelivered));
             DeleteCommand.OnCanExecuteChanged();
             EditCommand.OnCanExecuteChanged();
+            ViewCommand.OnCanExecuteChanged();
             RevertCertificateCommand.OnCanExecuteChanged();
             DeliverCertificateCommand.OnCanExecuteChanged();
         }
