@@ -944,12 +944,12 @@ namespace Dalritor.Toir.Controls.EditDetailStructure
         /// </summary>
         public bool CanBeRepaired
         {
-            // StandardToirObject is read here without a null check, unlike in
+            // A missing StandardToirObject is treated as not repairable, as in
             // CountersAndResourcesViewModelString and CanEditInitialDischarges.
             get
             {
                 var baseToirObject = ToirObject.StandardToirObject;
-                return baseToirObject.Remontoprigodnostj ?? false;
+                return baseToirObject?.Remontoprigodnostj ?? false;
             }
         }
         
