@@ -235,9 +235,10 @@ namespace Dalritor.Toir.Controls.EditDetailStructure.EditWorkSets
         {
             get
             {
-                // Number and work time are not compared here, so editing only those does not count
-                // as a change.
-                return Deleted || _workSet == null || 
+                // Number and work time are compared the same way Save writes them, so editing only
+                // those counts as a change.
+                return Deleted || _workSet == null || _workSet.Nomer != Number ||
+                    _workSet.Narabotka_znachenie != WorkTime?.ValueType.Converter.ConvertBack(WorkTime) ||
                     !((_workSet.EffectiveFinishDate == FinishDate) && (object)_workSet.Mesto_provedeniya == (object)Organization?.Organization && 
                     ((object)_workSet.Narabotka_vid_schetchika == (object)CounterClass?.Counter.Spravochnik_schetchikov));
             }
