@@ -450,6 +450,7 @@ namespace Dalritor.Toir.Controls.EditStandartDetailStructure
             var deleteEntitySuccess = EntityHelper.DeleteEntities(entities);
             if (!deleteEntitySuccess)
                 return;
+            _modifiedDetails.RemoveAll(d => entities.Contains(d));
 
             foreach (var si in selectedItems)
                 ((si.Parent == null ? ItemsSource : si.Parent.VisibleChildren)).Remove(si);
