@@ -148,7 +148,11 @@ namespace Dalritor.Toir.Controls.Helpers
                     continue;
                 }
                 yield return Tuple.Create(beg, pos);
-                beg = pos + staticPart.Length - 1;
+                beg = pos + staticPart.Length;
+            }
+            if (value != null && beg < value.Length)
+            {
+                yield return Tuple.Create(beg, value.Length - 1);
             }
         }
 
