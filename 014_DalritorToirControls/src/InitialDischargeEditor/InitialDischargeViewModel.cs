@@ -75,8 +75,8 @@ namespace Dalritor.Toir.Controls.InitialDischargeEditor
             _counter = counter;
             _ancestorsWithThatCounter = ancestorsWithThatCounter;
 
-            // When initialDischarge is null, the initial fields stay null. Members that read
-            // _initialDischarge.TotalSne or TotalPpr then assume a non-null entity.
+            // When initialDischarge is null, the initial fields stay null. The change indicators
+            // then compare with null; the save writes to the entity only in calculation mode.
             if (initialDischarge != null)
             {
                 _initialDischarge = initialDischarge;
@@ -234,7 +234,7 @@ namespace Dalritor.Toir.Controls.InitialDischargeEditor
         }
 
         public bool DoesInitialSneDischargeHaveChanges
-            => !CheckEqualityForBusinessLogic(_initialSneDischargeValue, _initialDischarge.TotalSne);
+            => !CheckEqualityForBusinessLogic(_initialSneDischargeValue, _initialDischarge?.TotalSne);
 
         public IValue InitialPprDischarge
         {
@@ -250,7 +250,7 @@ namespace Dalritor.Toir.Controls.InitialDischargeEditor
         }
 
         public bool DoesInitialPprDischargeHaveChanges
-            => !CheckEqualityForBusinessLogic(_initialPprDischargeValue, _initialDischarge.TotalPpr);
+            => !CheckEqualityForBusinessLogic(_initialPprDischargeValue, _initialDischarge?.TotalPpr);
 
         #endregion
 
