@@ -74,9 +74,9 @@ namespace Dalritor.Toir.Controls.SelectStandartCertificate
             get { return _selectedAircraft; }
             set
             {
-                // Only "SelectedAircraft" is raised here, so a binding on HasResult is not told
-                // when the aircraft alone changes.
-                SetPropertyValue(ref _selectedAircraft, value, "SelectedAircraft");
+                // HasResult is raised together with SelectedAircraft because it is computed from
+                // SelectedAircraft and has no backing field.
+                SetPropertyValue(ref _selectedAircraft, value, "SelectedAircraft", "HasResult");
                 // The reload runs on every assignment, even an unchanged one, and clears
                 // ItemsSource while SelectedItem keeps its old value.
                 ReloadItemsSource();
