@@ -28,7 +28,10 @@ namespace Dalritor.Toir.Controls.Specification
 
         public IEnumerator<string> GetEnumerator()
         {
-            return _owner.Alternatives.GetEnumerator();
+            var alternatives = _owner.Alternatives;
+            if (alternatives == null)
+                return ((IEnumerable<string>)new string[0]).GetEnumerator();
+            return alternatives.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
