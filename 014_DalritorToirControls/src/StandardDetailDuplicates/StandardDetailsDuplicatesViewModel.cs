@@ -221,6 +221,8 @@ namespace Dalritor.Toir.Controls.StandardDetailDuplicates
             foreach (var groupedDetail in groupedDetails)
             {
                 SqlTransaction trans = _sqlAdapter.OpenTransaction();
+                try
+                {
                 string conflictsInfo = "";                
                 // переносим ссылки на изделия в новое типовое состав при объединении
                 // изделий ТОиР
@@ -391,6 +393,13 @@ namespace Dalritor.Toir.Controls.StandardDetailDuplicates
                 }
                 // Commit is reached only if every sub-merge of this group reported no conflict.
                 trans.Commit();
+                }
+                catch (Exception ex)
+                {
+                    trans.Rollback();
+                    conflictsOutInfo += groupedDetail.First().EntityType.GetCaption() + ", имя группы " + groupedDetail.Key.Name + " : " + ex.Message + "\r\n";
+                    return;
+                }
             }
         }
 
