@@ -21,7 +21,8 @@ namespace Dalritor.Toir.Controls.UninstallAiki
 		{
 			// Closes the window only when the removal succeeded; a false result keeps the form
 			// open for corrections.
-			DialogResult = ((UninstallAikiViewModel)DataContext).DoUninstall();
+			if (((UninstallAikiViewModel)DataContext).DoUninstall() == true)
+				DialogResult = true;
 		}
 	}
 }
