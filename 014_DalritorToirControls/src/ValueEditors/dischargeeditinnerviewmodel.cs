@@ -87,7 +87,7 @@ namespace Dalritor.Toir.Controls.ValueEditors
 
         private Visibility _decimalVisibility;
 
-        private Visibility _decimal2Visibility;
+        private Visibility _decimal2Visibility = Visibility.Collapsed;
 
         private string _secondsLableText = "секунд";
 
@@ -692,7 +692,7 @@ namespace Dalritor.Toir.Controls.ValueEditors
         private static long ParseHours(string value)
         {
             long hours;
-            // Hours are the only part parsed with the UI culture, matching the culture used to
+            // Hours are parsed with the UI culture, matching the culture used to
             // display them.
             long.TryParse(value, NumberStyles.Number, Thread.CurrentThread.CurrentUICulture, out hours);
             return hours % INTEGER_PART_LENGTH_CUTTER;
@@ -701,14 +701,14 @@ namespace Dalritor.Toir.Controls.ValueEditors
         private static long ParseInteger(string value)
         {
             long integer;
-            long.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out integer);
+            long.TryParse(value, NumberStyles.Number, Thread.CurrentThread.CurrentUICulture, out integer);
             return integer % INTEGER_PART_LENGTH_CUTTER;
         }
 
         private static decimal ParseDecimal(string value)
         {
             decimal fractional;
-            decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out fractional);
+            decimal.TryParse(value, NumberStyles.Number, Thread.CurrentThread.CurrentUICulture, out fractional);
             // Only the integer part is reduced, and the sign and fractional digits are kept:
             // 1234567890.5 becomes 234567890.5.
             return fractional % 1000000000;
@@ -717,7 +717,7 @@ namespace Dalritor.Toir.Controls.ValueEditors
         private static decimal ParseDecimal2(string value)
         {
             decimal fractional;
-            decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out fractional);
+            decimal.TryParse(value, NumberStyles.Number, Thread.CurrentThread.CurrentUICulture, out fractional);
             // The value is reduced first and then rounded to two places with decimal.Round's
             // default banker's rounding, so 2.345 becomes 2.34.
             return decimal.Round(fractional % 1000000000, 2);
