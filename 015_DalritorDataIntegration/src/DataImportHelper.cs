@@ -189,8 +189,7 @@ where	[table_name] = @tableName
                 // that is shared by its Bazovij_element_orgstrukturi row and its Ogt row, and the
                 // base row is inserted first. An existing department has its Ogt fields
                 // overwritten, and only the audit columns of its base row are touched. In the Ogt
-                // insert, EntityTypeId is copied from any existing Ogt row that has one, not from
-                // @entityTypeId. When no such row exists yet, the value inserted is NULL.
+                // insert, EntityTypeId is taken from @entityTypeId, as in the base row.
                 SqlCommand insertCommand = new SqlCommand(@"declare @recordId uniqueidentifier = (select top(1) [UID] from [model].[Ogt] where [AlfaSalary_ID] = @id)
 declare @currentDateTime DateTime = getdate()
 
@@ -262,7 +261,7 @@ begin
 	    (
 	    @recordId					                    -- [UID]
 
-	    ,(select top(1) [EntityTypeId] from [model].[Ogt] where [EntityTypeId] is not null)	-- [EntityTypeId]
+	    ,@entityTypeId	-- [EntityTypeId]
 	    ,@parentId					                    -- [AlfaSalary_PARENT_ID]
 	    ,@id						                    -- [AlfaSalary_ID]
 	    ,@nameFull					                    -- [AlfaSalary_NAME_FULL]
@@ -290,7 +289,7 @@ end
                 foreach (AlfaSalaryDepart depart in departsData)
                 {
                     userNameParameter.Value = sysUserRepository.GetCurrentUser().UserName;
-                    parentIdParameter.Value = depart.ParentId;
+                    parentIdParameter.Value = (object)depart.ParentId ?? DBNull.Value;
                     idParameter.Value = depart.Id;
                     nameFullParameter.Value = depart.NameFull;
                     nameParameter.Value = depart.Name;
@@ -680,7 +679,7 @@ values
 
                             // The organisation name is truncated to the column length read before
                             // the loop.
-                            educationHistoryOrgParameter.Value = historyRecord.Org.Substring(0, Math.Min(historyRecord.Org.Length, educationOrgFieldMaxLength));
+                            educationHistoryOrgParameter.Value = (object)historyRecord.Org?.Substring(0, Math.Min(historyRecord.Org.Length, educationOrgFieldMaxLength)) ?? DBNull.Value;
 
                             educationHistorySerParameter.Value = historyRecord.Doc.Ser;
                             educationHistoryNameParameter.Value = historyRecord.Doc.Name;
@@ -895,8 +894,8 @@ values
                     int departId = (int)xmlElement.Element(XName.Get("ID"));
                     string departName = (string)xmlElement.Element(XName.Get("NAME"));
                     string departNameFull = (string)xmlElement.Element(XName.Get("NAME_FULL"));
-                    // The parent id is read through an int cast before it is widened to int?.
-                    int? departParentId = (int)xmlElement.Element(XName.Get("PARENT_ID"));
+                    // The parent id is read as int? and is null when the element is missing.
+                    int? departParentId = (int?)xmlElement.Element(XName.Get("PARENT_ID"));
 
                     crewDeparts.Add(new AlfaSalaryDepart(departId, departName, departNameFull, departParentId));
                 }
