@@ -226,6 +226,7 @@ DROP TABLE #hist;
             var resources = _entityManager.GetEntities<Resurs>(resourcesOptions)
                                           .Cast<IResource>()
                                           .Where(resource => resource.StandardDetail != null || resource.Detail != null ? true : LogActionTo($"Ресурс (UID={resource.Uid}) исключен, так как одновременно отсутсвуют значения в св-вах \"{"Tipovoj_AiKI"}\" и \"{"Realjnij_AiKI"}\""))
+                                          .Where(resource => resource.Detail == null || details.ContainsKey(resource.Detail.Uid))
                                           .Select(resource => new Deliver2Resource
                                                               {
                                                                   StandardDetail = resource.StandardDetail != null ? standardDetails[resource.StandardDetail.Uid] : null,
@@ -267,6 +268,8 @@ DROP TABLE #hist;
             // with SplitWhile.
             cache.MovementHistories = _entityManager.GetEntities<MovementHistory>(historyOptions)
                                                     .Where(history => history.ActionTarget != null ? true : LogActionTo($"История перемещения (UID={history.UID}) исключена, так как отсутсвует значение в св-ве \"{"Objekt_peremescheniya"}\""))
+                                                    .Where(history => details.ContainsKey(history.ActionTarget.Uid)
+                                                                      && (history.Mesto_ustanovki == null || details.ContainsKey(history.Mesto_ustanovki.Uid)))
                                                     .Select(history =>
                                                     {
                                                         var result = new Deliver2MovementHistory();
@@ -281,9 +284,9 @@ DROP TABLE #hist;
                                                             result.NewParent = details[history.Mesto_ustanovki.Uid];
                                                         }
 
-                                                        // This indexer throws if the moved object was
-                                                        // excluded from Details for lacking a standard
-                                                        // object.
+                                                        // Moved objects and new parents excluded from
+                                                        // Details for lacking a standard object were
+                                                        // skipped above.
                                                         result.Detail = details[history.ActionTarget.Uid];
 
                                                         result.PlacementInStandardStructure = history.PlacementInStandardStructure;
@@ -314,6 +317,7 @@ DROP TABLE #hist;
             cache.Processes = _entityManager.GetEntities<Nabor_rabot>(processOptions)
                                             .Cast<IProcess>()
                                             .Where(process => process.Detail != null ? true : LogActionTo($"Набор работ (UID={process.Uid}) исключен, так как отсутсвует значение в св-ве \"{"Objekt_remonta"}\""))
+                                            .Where(process => details.ContainsKey(process.Detail.Uid))
                                             .Select(process => new Deliver2Process
                                                                {
                                                                    Detail = details[process.Detail.Uid],
@@ -356,6 +360,7 @@ DROP TABLE #hist;
             // totals date depends on this order.
             cache.InitialWorkTimes = 
                 _entityManager.GetEntities<DannieRuchnie>(workTimesOptions)
+                              .Where(val => cache.Details.ContainsKey(val.Detail.Uid) && cache.Counters.ContainsKey(val.Counter.Uid))
                               .Select(val => CounterTotalValueToWrapper(val, cache))
                               .ToArray();
             #endregion
@@ -371,8 +376,8 @@ DROP TABLE #hist;
         {
             var wrapper = new Deliver2CounterTotalValue();
             wrapper.DateTime = totalValue.DateTime;
-            // Throws if the detail or counter is not in the stationary cache. Unlike the SQL path,
-            // this one does not skip such values.
+            // The caller skips values whose detail or counter is not in the stationary cache, as
+            // the SQL path does.
             wrapper.Detail = cache.Details[totalValue.Detail.Uid];
             // These wrappers do not come from a stored row, so they have no UID.
             wrapper.Uid = null;
@@ -553,6 +558,7 @@ DROP TABLE #hist;
                 return prevCache;
             }
             else if ((structureDate < prevCache.StructureDate)
+                    || (structureDate != null && prevCache.StructureDate == null)
                     || (totalValuesDate < prevCache.TotalValuesDate))
             {
                 //Кэш перемотан, так что для указанной даты нужен отдельный кэш.
