@@ -60,19 +60,16 @@ inner join @HistoricalDataTvp as source
 on target.[Rejs] = source.[Flight]
 	and target.[Realjnij_AiKI] = source.[Detail]
 	and target.[Schetchik] = source.[Counter]
-where
-       target.[Data]                 <> source.[DateTime]
-    or target.[Narabotka_SNE]        <> source.[TotalSne]
-    or target.[Narabotka_PPR]        <> source.[TotalPpr]
-    or target.[Narabotka_Garantiya]  <> source.[TotalGuarantee]
-    or target.[Ostatok_SNE]          <> source.[RemainderSne]
-    or target.[Ostatok_PPR]          <> source.[RemainderPpr]
-    or target.[Ostatok_Garantiya]    <> source.[RemainderGuarantee]
-    or target.[Resurs_Garantiya]     <> source.[Resurs_Garantiya]
-    or target.[Resurs_Do_1_remonta]  <> source.[Resurs_Do_1_remonta]
-    or target.[Resurs_Mezhremontnij] <> source.[Resurs_Mezhremontnij]
-    or target.[Resurs_Naznachennij]  <> source.[Resurs_Naznachennij]
-    or target.[Narabotka]            <> source.[Narabotka]
+where exists (
+    select target.[Data], target.[Narabotka_SNE], target.[Narabotka_PPR], target.[Narabotka_Garantiya],
+           target.[Ostatok_SNE], target.[Ostatok_PPR], target.[Ostatok_Garantiya],
+           target.[Resurs_Garantiya], target.[Resurs_Do_1_remonta], target.[Resurs_Mezhremontnij],
+           target.[Resurs_Naznachennij], target.[Narabotka]
+    except
+    select source.[DateTime], source.[TotalSne], source.[TotalPpr], source.[TotalGuarantee],
+           source.[RemainderSne], source.[RemainderPpr], source.[RemainderGuarantee],
+           source.[Resurs_Garantiya], source.[Resurs_Do_1_remonta], source.[Resurs_Mezhremontnij],
+           source.[Resurs_Naznachennij], source.[Narabotka])
 
 insert into [model].[Dannie_istoricheskie]
 (
@@ -163,18 +160,16 @@ from [model].[Dannie_aktualjnie] target
 inner join @ActualDataTvp as source
 on target.[Realjnij_AiKI] = source.[Detail]
 	and target.[Schetchik] = source.[Counter]
-where
-       target.[Data]                 <> source.[DateTime]
-    or target.[Narabotka_SNE]        <> source.[TotalSne]
-    or target.[Narabotka_PPR]        <> source.[TotalPpr]
-    or target.[Narabotka_Garantiya]  <> source.[TotalGuarantee]
-    or target.[Ostatok_SNE]          <> source.[RemainderSne]
-    or target.[Ostatok_PPR]          <> source.[RemainderPpr]
-    or target.[Ostatok_Garantiya]    <> source.[RemainderGuarantee]
-    or target.[Resurs_Garantiya]     <> source.[Resurs_Garantiya]
-    or target.[Resurs_Do_1_remonta]  <> source.[Resurs_Do_1_remonta]
-    or target.[Resurs_Mezhremontnij] <> source.[Resurs_Mezhremontnij]
-    or target.[Resurs_Naznachennij]  <> source.[Resurs_Naznachennij]
+where exists (
+    select target.[Data], target.[Narabotka_SNE], target.[Narabotka_PPR], target.[Narabotka_Garantiya],
+           target.[Ostatok_SNE], target.[Ostatok_PPR], target.[Ostatok_Garantiya],
+           target.[Resurs_Garantiya], target.[Resurs_Do_1_remonta], target.[Resurs_Mezhremontnij],
+           target.[Resurs_Naznachennij]
+    except
+    select source.[DateTime], source.[TotalSne], source.[TotalPpr], source.[TotalGuarantee],
+           source.[RemainderSne], source.[RemainderPpr], source.[RemainderGuarantee],
+           source.[Resurs_Garantiya], source.[Resurs_Do_1_remonta], source.[Resurs_Mezhremontnij],
+           source.[Resurs_Naznachennij])
 
 insert into [model].[Dannie_aktualjnie]
 (
