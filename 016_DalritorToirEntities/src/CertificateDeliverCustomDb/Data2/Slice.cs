@@ -109,7 +109,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb.Data2
         {
             // The scan starts at _start and moves forward. Left keeps the leading run of items
             // that pass the filter.
-            for (var i = _start; i < _source.Count; i++)
+            for (var i = _start; i <= _end; i++)
             {
                 if (!filter(_source[i]))
                 {
@@ -122,10 +122,10 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb.Data2
             }
 
             // No item failed, so every remaining item goes to left.
-            left = new Slice<T>(_source, _start, _source.Count - 1);
+            left = new Slice<T>(_source, _start, _end);
             // Right starts one past the last item and ends before it starts, so it is empty. For a
-            // source of 5 items, right is 5..4.
-            right = new Slice<T>(_source, _source.Count, _source.Count - 1);
+            // slice ending at 4, right is 5..4.
+            right = new Slice<T>(_source, _end + 1, _end);
         }
 
         /// <summary>
