@@ -6,6 +6,7 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.AggregateExpressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.DateTimeExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
@@ -81,6 +82,43 @@ namespace Dalritor.Tests.QueryBuilder
 
             Assert.False(isCorrect);
             Assert.Null(sql);
+        }
+
+        [Fact]
+        public void ArrayIntersectSizeIsACountOfTheSharedRows()
+        {
+            var size = new ArrayIntersectSizeFunction(AllOrders(), AllOrders());
+
+            var sql = _calculationToSql.ExpressionToSql(size, CreateContext(), out bool isCorrect, out Type resultType);
+
+            Assert.True(isCorrect);
+            Assert.Equal(typeof(int), resultType);
+            Assert.Matches("^SELECT COUNT\\(\"\\*\"\\) FROM \\(SELECT .* AS ain1 INNER JOIN \\(SELECT .* AS ain2 ", Regex.Replace(sql.Write(_adapter), @"\s+", " "));
+        }
+
+        [Fact]
+        public void SpanFunctionsCountFromTheFirstDateToTheSecond()
+        {
+            var from = new ConstantExpression(new DateTime(2020, 1, 1));
+
+            var years = _calculationToSql.ExpressionToSql(new DateTimeYearsCountSpanFunction(from, new DateTimeNowFunction()), CreateContext(), out bool yearsCorrect, out Type yearsType);
+            var days = _calculationToSql.ExpressionToSql(new DateTimeDayCountSpanFunction(from, new DateTimeNowFunction()), CreateContext(), out bool daysCorrect, out Type daysType);
+
+            Assert.True(yearsCorrect && daysCorrect);
+            Assert.Matches("DATEDIFF\\(year, CAST\\(\\(N'[^']*2020[^']*'\\) AS datetime2\\) , GETDATE\\(\\) \\) \\* 31536000", Regex.Replace(years.Write(_adapter), @"\s+", " "));
+            Assert.Matches("DATEDIFF\\(d, CAST\\(\\(N'[^']*2020[^']*'\\) AS datetime2\\) , GETDATE\\(\\) \\) \\* 86400", Regex.Replace(days.Write(_adapter), @"\s+", " "));
+        }
+
+        [Fact]
+        public void AddQuartersTakesTheDefaultIntervalInQuartersToo()
+        {
+            // AddQuarters(Now(), 1, 2): both the interval and its default are quarters of 3 months.
+            var add = new DateTimeAddQuartersFunction(new DateTimeNowFunction(), new ConstantExpression(1), new ConstantExpression(2));
+
+            var sql = _calculationToSql.ExpressionToSql(add, CreateContext(), out bool isCorrect, out Type resultType);
+
+            Assert.True(isCorrect);
+            Assert.Equal("DATEADD(month, ISNULL(((1) * (3)), ((2) * (3))), GETDATE() )", Regex.Replace(sql.Write(_adapter), @"\s+", " ").Trim());
         }
     }
 }
