@@ -10,6 +10,8 @@ using Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.DateTimeExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.LogicalExpressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.MultyExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.RelationExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Utilities;
@@ -69,6 +71,24 @@ namespace Dalritor.Tests.QueryBuilder
             Assert.Contains("( YEAR( GETDATE() )) >= (2020)", sql);
             Assert.Matches("\\(SELECT COUNT\\(\"t\\w+\"\\.\"UID\"\\) FROM \"model\"\\.\"vOrder\" AS t\\w+ WITH \\(NOLOCK\\) \\) > \\(0\\)", sql);
             Assert.Contains(") AND (", sql);
+        }
+
+        [Fact]
+        public void SwitchCaseWhoseResultIsAConditionGivesFalseWhenTheConditionFails()
+        {
+            // Switch(Length(ObjectType()), Case 5: Year(Now()) >= 2020, Default: true)
+            var expression = new SwitchFunction(new StringLengthFunction(new ObjectTypeFunction()),
+                new MultyListExpression(new CaseFunction(new MultyListExpression(new ConstantExpression(5)),
+                    new MoreOrEqualOpExpression(new DateTimeYearFunction(new DateTimeNowFunction()), new ConstantExpression(2020)))),
+                new ConstantExpression(true));
+
+            var sql = _calculationToSql.ExpressionToSql(expression, CreateContext(), out bool isCorrect, out Type resultType);
+
+            Assert.True(isCorrect);
+            var text = Regex.Replace(sql.Write(_adapter), @"\s+", " ");
+            // The year test stays inside the branch of length 5: when it fails the branch gives 0
+            // rather than falling through to the default.
+            Assert.Equal("( CASE WHEN ((( LEN((@EntityTypeName))) = 5)) THEN (( CASE WHEN ((( YEAR( GETDATE() )) >= (2020))) THEN (1) ELSE (0) END )) ELSE (1) END )", text);
         }
 
         [Fact]
