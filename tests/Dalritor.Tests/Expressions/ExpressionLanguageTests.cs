@@ -8,6 +8,7 @@ using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.MathExpressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.MultyExpressions;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Expressions;
 using Dalritor.Core.Logging;
@@ -106,6 +107,18 @@ namespace Dalritor.Tests.Expressions
             var errors = new List<ExpressionError>();
             _parsing.Parse("[Weight] > 1", new EntityTypeContext(_equipment), ExpressionType.GetBooleanType(_model), errors, _validator);
             Assert.Equal(ExpressionErrorSource.Semantic, Assert.Single(errors).Source);
+        }
+
+        [Fact]
+        public void SumOverAPathThatPassesOneReferenceTwiceListsItsProperties()
+        {
+            // MultyAdd(Owner.Owner.Price, 1): the path holds Owner twice.
+            var expression = new MultyAddExpression(new EntityPropertyExpression("Owner.Owner.Price"), new ConstantExpression(1m));
+
+            var used = expression.GetUsedProperties(new EntityTypeContext(_equipment), null);
+
+            Assert.Contains(_equipment.GetProperty("Owner"), used.Keys);
+            Assert.Contains(_equipment.GetProperty("Price"), used.Keys);
         }
 
         [Fact]
