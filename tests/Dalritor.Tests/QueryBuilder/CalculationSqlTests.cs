@@ -92,6 +92,20 @@ namespace Dalritor.Tests.QueryBuilder
         }
 
         [Fact]
+        public void AnIfWithoutElseInACaseBranchYieldsNullInsteadOfFallingThroughToTheNextBranch()
+        {
+            // CASE WHEN x = 1 THEN IF(y = 1, 1) WHEN z = 1 THEN 2 ELSE 3 END: with x = 1 and y = 0 the
+            // result is NULL, so the flattened CASE must stop at x = 1.
+            var caseFunction = new SqlConditionCaseFunction { Else = new SqlConstant(3) };
+            caseFunction.Body.Add(new SqlCondition("x", SqlRelationOperators.Equal, "1"), new SqlIfFunction(new SqlCondition("y", SqlRelationOperators.Equal, "1"), new SqlConstant(1)));
+            caseFunction.Body.Add(new SqlCondition("z", SqlRelationOperators.Equal, "1"), new SqlConstant(2));
+
+            var sql = Regex.Replace(_adapter.Write(caseFunction.Optimize()), @"\s+", " ");
+
+            Assert.Equal("( CASE WHEN (((x = 1)) AND (y = 1)) THEN (1) WHEN ((x = 1)) THEN (null) WHEN ((z = 1)) THEN (2) ELSE (3) END )", sql);
+        }
+
+        [Fact]
         public void PropertyListThatIsNotAListOfPropertiesIsNotConvertible()
         {
             // The third argument of ListToDescription must list the properties; a single constant
