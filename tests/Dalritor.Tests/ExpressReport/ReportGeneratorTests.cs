@@ -198,6 +198,45 @@ namespace Dalritor.Tests.ExpressReport
         }
 
         [Fact]
+        public void AReferenceWithTwoCatalogsGeneratesTheReport()
+        {
+            _stored.DataSources = _container.GetInstance<IReportManager>().ConvertDataToXml(new List<ExpressReportDataSource>
+            {
+                new ExpressReportDataSource
+                {
+                    Name = "Fleet", TypeName = "Aircraft",
+                    TypeData = { Properties = { new ExpressReportCommonProperty { Key = "Name" }, new ExpressReportCommonProperty
+                    {
+                        Key = "Operator", TypeData = new ExpressReportTypeData
+                        {
+                            Properties = { new ExpressReportCommonProperty { Key = "Name" } },
+                            Catalogs =
+                            {
+                                new ExpressReportCatalog { Name = "Pilots", TypeName = "Person", RelationName = "__relation_1", TypeData = new ExpressReportTypeData() },
+                                new ExpressReportCatalog { Name = "Engineers", TypeName = "Person", RelationName = "__relation_2", TypeData = new ExpressReportTypeData() }
+                            }
+                        }
+                    } } }
+                }
+            });
+            var detail = new DetailBand();
+            detail.Controls.Add(Label("Fleet.Name"));
+            var layout = new XtraReport { DataSource = new DataSet(), DataMember = "Fleet" };
+            layout.Bands.Add(detail);
+            _stored.ReportLayout = Layout(layout);
+            string[] lines = null;
+            _files.Setup(files => files.SaveReport(TemplateUid, It.IsAny<string>(), "prnx", "tester", It.IsAny<Stream>()))
+                .Callback<Guid, string, string, string, Stream>((template, name, extension, user, stream) =>
+                    lines = XDocument.Load(stream).Root.Elements("Line").Select(line => line.Value).ToArray())
+                .Returns(new ReportFile { UID = Guid.NewGuid() });
+
+            _container.GetInstance<IReportGenerator>().Generate(new UniqueIdentifierGuid(TemplateUid), "tester", null,
+                template => new Dictionary<ExpressReportParameter, object> { { template.Parameters.Single(), "Aurora" } });
+
+            Assert.Equal(new[] { "RA-89001", "RA-89002", "RA-96015" }, lines);
+        }
+
+        [Fact]
         public void WithoutParameterValuesNothingIsGeneratedOrSaved()
         {
             var result = _container.GetInstance<IReportGenerator>().Generate(new UniqueIdentifierGuid(TemplateUid), "tester", null, template => null);
