@@ -48,6 +48,33 @@ namespace Dalritor.Tests.NotificationControls
             Assert.True(polled.Wait(TimeSpan.FromSeconds(30)));
         }
 
+        [Fact]
+        public void AServerAddressWithoutAPortIsAcceptedAndTheTimerClientTakesOver()
+        {
+            var polled = new ManualResetEventSlim();
+            var repository = new Mock<INotificationMessageRepository>();
+            repository.Setup(r => r.GetFreshNotificationsForCurrentUser(It.IsAny<DateTime>()))
+                .Returns(() =>
+                {
+                    polled.Set();
+                    return new NotificationMessage[0];
+                });
+            var principal = new Mock<ISecurityPrincipal>();
+            principal.Setup(p => p.Identity).Returns(new GenericIdentity("user"));
+            var authentication = new Mock<IAuthenticationService>();
+            authentication.Setup(a => a.Principal).Returns(principal.Object);
+            var configuration = new Mock<IConfigurationService>();
+            // The default port of http: nothing listens there on this machine.
+            configuration.Setup(c => c.SignalRConnectionString).Returns("http://127.0.0.1/");
+            DalritorJwtFormatSettings.Default[nameof(DalritorJwtFormatSettings.SecurityKey)] = Convert.ToBase64String(new byte[32]);
+
+            var client = new SignalRNotificationClient(new TimerNotificationClient(repository.Object, Logger<TimerNotificationClient>()),
+                authentication.Object, Logger<SignalRNotificationClient>(), configuration.Object);
+            client.Start();
+
+            Assert.True(polled.Wait(TimeSpan.FromSeconds(30)));
+        }
+
         private static ITypedLogger<T> Logger<T>()
         {
             var logger = new Mock<ITypedLogger<T>>();
