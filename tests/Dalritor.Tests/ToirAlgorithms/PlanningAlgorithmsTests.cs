@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Dalritor.DataStruct.Durations;
 using Dalritor.Toir.Algorithms.Plan;
 using Dalritor.Toir.Algorithms.Resource;
 using Dalritor.Toir.Algorithms.Value;
@@ -118,6 +119,17 @@ namespace Dalritor.Tests.ToirAlgorithms
             var cost = FomulaCalculator.CalculateFormula(inputs, "[Ostatok_stoimosti] / [Ostatok_resursa] * [Korrektirovka_narabotki]");
 
             Assert.Equal(50m, cost);
+        }
+
+        [Fact]
+        public void ACalendarResourceCutBackByAPeriodShrinks()
+        {
+            // A life of 1 year, corrected by minus 2 months, leaves 10 months.
+            var life = new YearsDurationValue(new YearsDuration(1, 0, 0));
+            var cut = new YearsDurationValue(new YearsDuration(0, 2, 0, true));
+
+            Assert.Equal(new YearsDurationValue(new YearsDuration(0, 10, 0)), life.Add(cut));
+            Assert.Equal(new YearsDurationValue(new YearsDuration(1, 2, 0)), life.Subtract(cut));
         }
 
         [Fact]
