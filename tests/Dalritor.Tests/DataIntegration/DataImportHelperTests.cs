@@ -65,12 +65,25 @@ namespace Dalritor.Tests.DataIntegration
             Assert.Equal(_shownMessage, (string)result.Root.Element("ResultMessage"));
         }
 
+        [Fact]
+        public void ATopDepartmentWithoutAParentGoesOnToTheDatabase()
+        {
+            File.WriteAllBytes(_file, Windows1251.GetBytes(
+                "<?xml version=\"1.0\" encoding=\"cp1251\"?><DEPARTS><DEPART><ID>1</ID><NAME>Цех</NAME><NAME_FULL>Цех ТО ВС</NAME_FULL></DEPART></DEPARTS>"));
+            // No SQL Server here: the connection of the first query cannot open.
+            _db.Setup(d => d.GetConnectionForUsings()).Returns(new SqlConnection());
+
+            Import(departs: true);
+
+            _db.Verify(d => d.GetConnectionForUsings(), Times.Once);
+        }
+
         public void Dispose()
         {
             File.Delete(_file);
         }
 
-        private void Import()
+        private void Import(bool departs = false)
         {
             _ui.Setup(u => u.ShowMessage(It.IsAny<string>(), It.IsAny<string>(), ButtonsType.Ok, It.IsAny<IconType>(), It.IsAny<string>()))
                 .Callback<string, string, ButtonsType, IconType, string>((message, caption, buttons, icon, extra) =>
@@ -83,6 +96,12 @@ namespace Dalritor.Tests.DataIntegration
                 .Callback<string, string, string, Stream>((name, extension, mime, content) => _attachedFiles.Add(((MemoryStream)content).ToArray()))
                 .Returns(Mock.Of<IAttachedFile>());
 
+            if (departs)
+            {
+                DataImportHelper.ImportCrewDepartsDataFromAlfaSalary(_file, _ui.Object, _db.Object, LogEntityManager(), Mock.Of<ISysUserRepository>(),
+                    Mock.Of<ISecurityService>(), Mock.Of<IModel>(), Mock.Of<IUIEntityManager>(), fileTable.Object);
+                return;
+            }
             DataImportHelper.ImportCrewPostsDataFromAlfaSalary(_file, _ui.Object, _db.Object, LogEntityManager(), Mock.Of<ISysUserRepository>(),
                 Mock.Of<ISecurityService>(), Mock.Of<IModel>(), Mock.Of<IUIEntityManager>(), fileTable.Object);
         }
