@@ -150,5 +150,12 @@ namespace Dalritor.Tests.Expressions
 
             Assert.Equal(9, Evaluate(ParseAndValidate(text, ExpressionType.GetNumberType(_model))));
         }
+
+        [Fact]
+        public void LikeMatchesTheWholeStringOnly()
+        {
+            Assert.Equal(false, Evaluate(ParseAndValidate("\"abc\" Like \"b\"", ExpressionType.GetBooleanType(_model))));
+            Assert.Equal(true, Evaluate(ParseAndValidate("\"abc\" Like \"a%\"", ExpressionType.GetBooleanType(_model))));
+        }
     }
 }
