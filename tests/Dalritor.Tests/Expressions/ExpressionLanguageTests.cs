@@ -157,5 +157,24 @@ namespace Dalritor.Tests.Expressions
             Assert.Equal(false, Evaluate(ParseAndValidate("\"abc\" Like \"b\"", ExpressionType.GetBooleanType(_model))));
             Assert.Equal(true, Evaluate(ParseAndValidate("\"abc\" Like \"a%\"", ExpressionType.GetBooleanType(_model))));
         }
+
+        [Fact]
+        public void SerializedDecimalParsesBackUnderACommaDecimalCulture()
+        {
+            var infoService = new ExpressionsInfoService(new ModelOnlyDataStructService(_model));
+            infoService.Initialize();
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+            try
+            {
+                var text = new MulOpExpression(new ConstantExpression(1.5m), new ConstantExpression(2)).Accept(new ExpressionSerializerVisitor(infoService));
+
+                Assert.Equal(3m, Convert.ToDecimal(Evaluate(ParseAndValidate(text, ExpressionType.GetNumberType(_model)))));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
