@@ -138,6 +138,26 @@ namespace Dalritor.Tests.ExpressReport
             }
         }
 
+        private string[] GenerateWith(ExpressReportDataSource source, string dataMember, params string[] fields)
+        {
+            _stored.DataSources = _container.GetInstance<IReportManager>().ConvertDataToXml(new List<ExpressReportDataSource> { source });
+            var detail = new DetailBand();
+            foreach (var field in fields)
+                detail.Controls.Add(Label(field));
+            var layout = new XtraReport { DataSource = new DataSet(), DataMember = dataMember };
+            layout.Bands.Add(detail);
+            _stored.ReportLayout = Layout(layout);
+            string[] lines = null;
+            _files.Setup(files => files.SaveReport(TemplateUid, It.IsAny<string>(), "prnx", "tester", It.IsAny<Stream>()))
+                .Callback<Guid, string, string, string, Stream>((template, name, extension, user, stream) =>
+                    lines = XDocument.Load(stream).Root.Elements("Line").Select(line => line.Value).ToArray())
+                .Returns(new ReportFile { UID = Guid.NewGuid() });
+
+            _container.GetInstance<IReportGenerator>().Generate(new UniqueIdentifierGuid(TemplateUid), "tester", null,
+                template => new Dictionary<ExpressReportParameter, object> { { template.Parameters.Single(), "Aurora" } });
+            return lines;
+        }
+
         private static XRLabel Label(string dataMember)
         {
             var label = new XRLabel();
@@ -165,8 +185,7 @@ namespace Dalritor.Tests.ExpressReport
         [Fact]
         public void AnArrayBehindAReferenceLoadsIntoItsOwnTable()
         {
-            _stored.DataSources = _container.GetInstance<IReportManager>().ConvertDataToXml(new List<ExpressReportDataSource>
-            {
+            var lines = GenerateWith(
                 new ExpressReportDataSource
                 {
                     Name = "Fleet", TypeName = "Aircraft",
@@ -177,22 +196,8 @@ namespace Dalritor.Tests.ExpressReport
                             Key = "Staff", RelationName = "__relation_1", TypeData = new ExpressReportTypeData { Properties = { new ExpressReportCommonProperty { Key = "Name" } } }
                         } } }
                     } } }
-                }
-            });
-            var detail = new DetailBand();
-            detail.Controls.Add(Label("__array_Fleet_Operator_Staff.Name"));
-            detail.Controls.Add(Label("__array_Fleet_Operator_Staff.__ref_UID_"));
-            var layout = new XtraReport { DataSource = new DataSet(), DataMember = "__array_Fleet_Operator_Staff" };
-            layout.Bands.Add(detail);
-            _stored.ReportLayout = Layout(layout);
-            string[] lines = null;
-            _files.Setup(files => files.SaveReport(TemplateUid, It.IsAny<string>(), "prnx", "tester", It.IsAny<Stream>()))
-                .Callback<Guid, string, string, string, Stream>((template, name, extension, user, stream) =>
-                    lines = XDocument.Load(stream).Root.Elements("Line").Select(line => line.Value).ToArray())
-                .Returns(new ReportFile { UID = Guid.NewGuid() });
-
-            _container.GetInstance<IReportGenerator>().Generate(new UniqueIdentifierGuid(TemplateUid), "tester", null,
-                template => new Dictionary<ExpressReportParameter, object> { { template.Parameters.Single(), "Aurora" } });
+                },
+                "__array_Fleet_Operator_Staff", "__array_Fleet_Operator_Staff.Name", "__array_Fleet_Operator_Staff.__ref_UID_");
 
             Assert.Equal(new[] { "Orlova  1", "Sokolov  3" }, lines);
         }
@@ -200,8 +205,7 @@ namespace Dalritor.Tests.ExpressReport
         [Fact]
         public void AReferenceWithTwoCatalogsGeneratesTheReport()
         {
-            _stored.DataSources = _container.GetInstance<IReportManager>().ConvertDataToXml(new List<ExpressReportDataSource>
-            {
+            var lines = GenerateWith(
                 new ExpressReportDataSource
                 {
                     Name = "Fleet", TypeName = "Aircraft",
@@ -217,21 +221,8 @@ namespace Dalritor.Tests.ExpressReport
                             }
                         }
                     } } }
-                }
-            });
-            var detail = new DetailBand();
-            detail.Controls.Add(Label("Fleet.Name"));
-            var layout = new XtraReport { DataSource = new DataSet(), DataMember = "Fleet" };
-            layout.Bands.Add(detail);
-            _stored.ReportLayout = Layout(layout);
-            string[] lines = null;
-            _files.Setup(files => files.SaveReport(TemplateUid, It.IsAny<string>(), "prnx", "tester", It.IsAny<Stream>()))
-                .Callback<Guid, string, string, string, Stream>((template, name, extension, user, stream) =>
-                    lines = XDocument.Load(stream).Root.Elements("Line").Select(line => line.Value).ToArray())
-                .Returns(new ReportFile { UID = Guid.NewGuid() });
-
-            _container.GetInstance<IReportGenerator>().Generate(new UniqueIdentifierGuid(TemplateUid), "tester", null,
-                template => new Dictionary<ExpressReportParameter, object> { { template.Parameters.Single(), "Aurora" } });
+                },
+                "Fleet", "Fleet.Name");
 
             Assert.Equal(new[] { "RA-89001", "RA-89002", "RA-96015" }, lines);
         }

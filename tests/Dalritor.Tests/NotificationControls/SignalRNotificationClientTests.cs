@@ -25,31 +25,17 @@ namespace Dalritor.Tests.NotificationControls
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
 
-            var polled = new ManualResetEventSlim();
-            var repository = new Mock<INotificationMessageRepository>();
-            repository.Setup(r => r.GetFreshNotificationsForCurrentUser(It.IsAny<DateTime>()))
-                .Returns(() =>
-                {
-                    polled.Set();
-                    return new NotificationMessage[0];
-                });
-            var principal = new Mock<ISecurityPrincipal>();
-            principal.Setup(p => p.Identity).Returns(new GenericIdentity("user"));
-            var authentication = new Mock<IAuthenticationService>();
-            authentication.Setup(a => a.Principal).Returns(principal.Object);
-            var configuration = new Mock<IConfigurationService>();
-            configuration.Setup(c => c.SignalRConnectionString).Returns("http://127.0.0.1:" + port);
-            DalritorJwtFormatSettings.Default[nameof(DalritorJwtFormatSettings.SecurityKey)] = Convert.ToBase64String(new byte[32]);
-
-            var client = new SignalRNotificationClient(new TimerNotificationClient(repository.Object, Logger<TimerNotificationClient>()),
-                authentication.Object, Logger<SignalRNotificationClient>(), configuration.Object);
-            client.Start();
-
-            Assert.True(polled.Wait(TimeSpan.FromSeconds(30)));
+            Assert.True(TimerClientPollsAfterStartWith("http://127.0.0.1:" + port));
         }
 
         [Fact]
         public void AServerAddressWithoutAPortIsAcceptedAndTheTimerClientTakesOver()
+        {
+            // The default port of http: nothing listens there on this machine.
+            Assert.True(TimerClientPollsAfterStartWith("http://127.0.0.1/"));
+        }
+
+        private static bool TimerClientPollsAfterStartWith(string address)
         {
             var polled = new ManualResetEventSlim();
             var repository = new Mock<INotificationMessageRepository>();
@@ -64,15 +50,14 @@ namespace Dalritor.Tests.NotificationControls
             var authentication = new Mock<IAuthenticationService>();
             authentication.Setup(a => a.Principal).Returns(principal.Object);
             var configuration = new Mock<IConfigurationService>();
-            // The default port of http: nothing listens there on this machine.
-            configuration.Setup(c => c.SignalRConnectionString).Returns("http://127.0.0.1/");
+            configuration.Setup(c => c.SignalRConnectionString).Returns(address);
             DalritorJwtFormatSettings.Default[nameof(DalritorJwtFormatSettings.SecurityKey)] = Convert.ToBase64String(new byte[32]);
 
             var client = new SignalRNotificationClient(new TimerNotificationClient(repository.Object, Logger<TimerNotificationClient>()),
                 authentication.Object, Logger<SignalRNotificationClient>(), configuration.Object);
             client.Start();
 
-            Assert.True(polled.Wait(TimeSpan.FromSeconds(30)));
+            return polled.Wait(TimeSpan.FromSeconds(30));
         }
 
         private static ITypedLogger<T> Logger<T>()
