@@ -124,6 +124,10 @@ namespace Dalritor.Toir.Entities.Controllers.BaseElementOfRealToirObjectStructur
                     // An element with no actual data still appears in the list, with its counter
                     // fields and flags left unset.
                     FillAikiModelWithourActualData(ref newModel, aikiObject);
+                    if (aikiObject.ObjectClass != null)
+                    {
+                        newModel.ClassCode = aikiObject.ObjectClass.ClassCode;
+                    }
                     result.Add(newModel);
                 }
                 else
