@@ -145,11 +145,11 @@ namespace Dalritor.Toir.Entities.Controllers.CertificateListViewer
 						{
 							var currentFlight = certFlights.First().Cast<PoleRealjnojSpravki>()
 								.FirstOrDefault(f => f.StandardField == standartField);
-							if (currentFlight != null)
+							if (currentFlight != null || certFlights.Skip(1).Any())
 							{
-								// The running total starts from the first flight's value. Later
-								// flights without the field are skipped.
-								summSost = currentFlight.Value;
+								// The running total starts from the first flight's value, if it has
+								// the field. Later flights without the field are skipped.
+								summSost = currentFlight != null ? currentFlight.Value : null;
 								foreach (var fly in certFlights.Skip(1))
 								{
 									var workFly = fly.Cast<PoleRealjnojSpravki>().FirstOrDefault(f => f.StandardField == standartField);
