@@ -193,10 +193,10 @@ namespace Dalritor.Toir.Entities.Controllers.EditDetailStructure
                     var associatedPlace = owner.OccupiedPlacesInfo.Places.Except(checkedPlaces).First(p => p.StructureNode == ancestorWhichIsAlternative.Node);
                     result.RealDetail = associatedPlace.OccupiedBy;
                     result.IsVacant = result.RealDetail == null;
-                    if (result.RealDetail != null)
+                    if (node.NodeType == NodeType.Real)
                     {
-                        // Only occupied places are claimed, so a vacant place can still match
-                        // later nodes.
+                        // Every place matched by a real node is claimed, vacant or occupied, so
+                        // later nodes match the next place. Fake nodes have no place of their own.
                         checkedPlaces.Add(associatedPlace);
                     }
                 }
