@@ -190,6 +190,7 @@ namespace Dalritor.Toir.Entities.Controllers.Financials
 
             nextPeriod = _entityManager.CreateEntity<OtchetnijPeriod>();
             nextPeriod.Data_nachala = nextStartPeriodDate.Value;
+            nextPeriod.Data_okonchaniya = nextEndPeriodDate;
             nextPeriod.Tip = period.Tip;
             nextPeriod.Stadiya = AccountingPeriodStagesData.GetDescription(AccountingPeriodStages.Open);
 
