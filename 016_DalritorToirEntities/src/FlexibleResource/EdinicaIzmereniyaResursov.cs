@@ -129,7 +129,7 @@ namespace Dalritor.Toir.Entities.FlexibleResource
 
             public static object ItemsSource
             {
-                get { return new {HOURS_MINUTES, HOURS_MINUTES_SECONDS, DECIMAL, DECIMAL2, INTEGER, YEARS_MONTHS_DAYS}; }
+                get { return new[] {HOURS_MINUTES, HOURS_MINUTES_SECONDS, DECIMAL, DECIMAL2, INTEGER, YEARS_MONTHS_DAYS}; }
             }
         }
 
