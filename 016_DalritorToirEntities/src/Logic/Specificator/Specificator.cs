@@ -353,7 +353,8 @@ namespace Dalritor.Toir.Entities.Logic.Specificator
 
             // Old records are deleted before the new ones are saved. If saving fails after this
             // point, the aircraft is left without installed details.
-            ChunkedDeleteEntities(movementHistoryItems.Concat<IEntity>(allInstalledDetails));
+            if (!ChunkedDeleteEntities(movementHistoryItems.Concat<IEntity>(allInstalledDetails)))
+                throw new AircraftSpecificationException("Не удалось удалить существующий состав ВС");
             if (startedSavingEntitiesCallback != null)
                 startedSavingEntitiesCallback();
 
