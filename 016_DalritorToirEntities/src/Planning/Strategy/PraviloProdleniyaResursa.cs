@@ -160,7 +160,7 @@ namespace Dalritor.Toir.Entities.Planning.Strategy
 							if (isPrevProcessExists || resourceContext.GetBeforeFirstRepairResource(date, counterClass, detail, out resourceEndDate) == null)
 								currentResource = resourceContext.GetBetweenRepairsResource(date, counterClass, detail, out resourceEndDate);
 							else
-								currentResource = resourceContext.GetBetweenRepairsResource(date, counterClass, detail, out resourceEndDate);
+								currentResource = resourceContext.GetBeforeFirstRepairResource(date, counterClass, detail, out resourceEndDate);
 							break;
 						case ResourceKind.Assigned:
 							currentResource = resourceContext.GetAssignedResource(date, counterClass, detail, out resourceEndDate);
