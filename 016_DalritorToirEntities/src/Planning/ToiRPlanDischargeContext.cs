@@ -344,18 +344,20 @@ namespace Dalritor.Toir.Entities.Planning {
 
                         // Outside every utilisation period: before the first period the counter
                         // jumps with a zero increment to the first period start; in a gap between
-                        // periods it jumps to the next start; after the last period nothing more
-                        // can be projected.
+                        // periods it jumps to the next start; an earlier next process date stops
+                        // the jump there; after the last period nothing more can be projected.
                         if (!isInterval)
                         if (dateCurrent < start[0]) {
-                            dischargeInfo.AddDischarge(dischargeInfo.CounterClass.ValueType.Zero, start[0]);
-                            dateCurrent = start[0];
+                            var target = dateNext < start[0] ? dateNext : start[0];
+                            dischargeInfo.AddDischarge(dischargeInfo.CounterClass.ValueType.Zero, target);
+                            dateCurrent = target;
                         } else {
                             bool isSet = false;
                             for (int i = 0; i < start.Count - 1; i++)
                                 if (dateCurrent < start[i + 1] && dateCurrent > end[i]) {
-                                    dischargeInfo.AddDischarge(dischargeInfo.CounterClass.ValueType.Zero, start[i + 1]);
-                                    dateCurrent = start[i + 1];
+                                    var target = dateNext < start[i + 1] ? dateNext : start[i + 1];
+                                    dischargeInfo.AddDischarge(dischargeInfo.CounterClass.ValueType.Zero, target);
+                                    dateCurrent = target;
                                     isSet = true;
                                     break;
                                 }
@@ -494,16 +496,19 @@ namespace Dalritor.Toir.Entities.Planning {
                            _lastDischargePointDate[newNextPlanInformation.CounterClass]) {
                     _lastDischargePointDate[newNextPlanInformation.CounterClass] = newNextPlanInformation.Date;
                 }
+
+                _firstDischargePointDate[newNextPlanInformation.CounterClass] =
+                    _orderedDischargePointDates[newNextPlanInformation.CounterClass][0].Date;
             }
 
-            // Keys use the full date value as given, not its Date part, so it can only match a
-            // constructor key on the same day if its time of day is midnight.
-            if (!_processes.ContainsKey(newNextPlanInformation.Date)) {
-                _processes.Add(newNextPlanInformation.Date,
+            // Keys use the Date part of the given date, so they match the constructor keys for the
+            // same day whatever the time of day.
+            if (!_processes.ContainsKey(newNextPlanInformation.Date.Date)) {
+                _processes.Add(newNextPlanInformation.Date.Date,
                     new System.Collections.Generic.List<Dalritor.Toir.Algorithms.Plan.ISingleProcessInformation>());
             }
 
-            _processes[newNextPlanInformation.Date].Add(newNextPlanInformation);
+            _processes[newNextPlanInformation.Date.Date].Add(newNextPlanInformation);
         }
 
         /// <summary>
