@@ -654,7 +654,7 @@ namespace Dalritor.Toir.Entities.Planning
           right |= (EntityFilter.Expression) listContainsFunction;
         }
       }
-      EntityFilter.Expression filterExpression1 = right.And(EntityFilter.Expression.Equal(EntityFilter.Expression.EntityProperty("Staliya"), "Автоматический"));
+      EntityFilter.Expression filterExpression1 = EntityFilter.Expression.And(right, EntityFilter.Expression.Equal(EntityFilter.Expression.EntityProperty("Staliya"), "Автоматический"));
       try
       {
         ((SqlQueryBase) this._queryBuilder.GetDeleteEntitiesQuery(this._dataStructService.GetModel().GetEntityType("Nabor_rabot"), filterExpression1)).Execute((IDbExecutor) this._sqlAdapter);
