@@ -821,7 +821,7 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
             var result = new List<StandardDetailWithPlacement>();
             var processed = new HashSet<StandardToirObjectWrapper>();
             var backLinks = standardStructureInfo.AllStructureLinksWrapped
-                .Where(link => link.Parent != null)
+                .Where(link => link.Parent != null && link.Child.Entity != null)
                 .GetBacklinks(link => link.Parent);
             
             var queue = new Queue<Tuple<StandardToirObjectWrapper, StructureLinkWrapper>>();

@@ -197,7 +197,7 @@ namespace Dalritor.Toir.Entities.Logic.Specificator
             if (alterableToirObject.Entity.IsFake() && !alterableToirObject.Entity.IsSystem())
             {
                 var alternativeItemsPlaces = standardStructureInfo.AllStructureLinksWrapped
-                    .Where(link => link.Parent == alterableToirObject)
+                    .Where(link => link.Parent == alterableToirObject && link.Child.Entity != null)
                     .ToArray();
                 var result = new List<AlternativeInfo>();
                 foreach (var item in alternativeItemsPlaces)
