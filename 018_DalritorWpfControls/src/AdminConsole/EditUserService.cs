@@ -59,6 +59,7 @@ namespace Dalritor.Wpf.Controls.AdminConsole
             SysUser newSysUser = _entityManager.CreateEntity<SysUser>();
             bool result;
             SysUser sysUserWithTempId;
+            UserInfo createdUserInfo = null;
             do
             {
                 // NeedSave is false because the entity is only a form buffer; the account is
@@ -77,7 +78,13 @@ namespace Dalritor.Wpf.Controls.AdminConsole
                     {
                         // Group must be set by the dialog's validation, otherwise Group.UID throws
                         // and the error is shown as a message.
-                        userInfo = _sysUserRepository.CreateUser(newSysUser.UserName, newSysUser.Name, newSysUser.Email, newSysUser.Group.UID, newSysUser.SecretQuestion, newSysUser.SecretAnswer, false, true, newSysUser.IsActive ?? false, false, false);
+                        // An account created by an earlier attempt is reused so that only the
+                        // remaining steps are repeated.
+                        if (createdUserInfo == null)
+                        {
+                            createdUserInfo = _sysUserRepository.CreateUser(newSysUser.UserName, newSysUser.Name, newSysUser.Email, newSysUser.Group.UID, newSysUser.SecretQuestion, newSysUser.SecretAnswer, false, true, newSysUser.IsActive ?? false, false, false);
+                        }
+                        userInfo = createdUserInfo;
                         // The password is applied only after the account exists, since the call
                         // needs the new UID.
                         _authenticationManager.ChangePassword(userInfo.UID, newSysUser.PasswordHash);
