@@ -243,6 +243,8 @@ namespace Dalritor.Wpf.Controls.AdminConsole
             return;
          }
 
+         RefreshRoles(true);
+
          // Логгируем это дело
          foreach (var role in rolesToDeleteList)
          {
