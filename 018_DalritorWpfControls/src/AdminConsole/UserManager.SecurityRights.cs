@@ -79,9 +79,12 @@ namespace Dalritor.Wpf.Controls.AdminConsole
             set
             {
                 SetPropertyValue(ref _currentNode, value, nameof(CurrentNode));
-                // Assumes a non-null value; group nodes built for a shared Group name carry no
-                // SecurityObject, so selecting one passes null on to the authorization calls.
-                RefreshRightInfoGrid(value.SecurityObject);
+                // Group nodes built for a shared Group name carry no SecurityObject, and the
+                // selection may be cleared; neither has rights to show, so the grid is hidden.
+                if (value?.SecurityObject == null)
+                    SecurityRightsInfo = null;
+                else
+                    RefreshRightInfoGrid(value.SecurityObject);
             }
         }
 
