@@ -315,6 +315,8 @@ namespace Dalritor.Wpf.Controls.AdminConsole
             return;
          }
 
+         SecurityDemand(SecurityObject.SecuritySO, SecurityRightTypes.Write);
+
          var selectedRole = SelectedRoles.First();
          List<SysUser> users = _sysUserRepository.GetUsers().ToList();
          // Only users not already in the role are offered.

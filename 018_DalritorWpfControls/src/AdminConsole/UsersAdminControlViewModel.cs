@@ -213,7 +213,7 @@ namespace Dalritor.Wpf.Controls.AdminConsole
             DomainUsersListViewModel viewModel = new DomainUsersListViewModel
             {
                 Source = new ObservableCollection<UserInfoViewModel>(
-                    users.Select(user => new UserInfoViewModel(user)))
+                    (users ?? new UserInfo[0]).Select(user => new UserInfoViewModel(user)))
             };
 
             DomainUsersListControl control = new DomainUsersListControl { DataContext = viewModel };
@@ -330,6 +330,8 @@ namespace Dalritor.Wpf.Controls.AdminConsole
                 return;
             }
 
+            RefreshUsers();
+
             foreach (UserInfo userInfo in list)
             {
                 string message = LogMessage.GetMessage(userInfo.Login, UserManagerActivityType.DeleteUser);
@@ -408,6 +410,8 @@ namespace Dalritor.Wpf.Controls.AdminConsole
         {
             if (SelectedUsers.Count() != 1)
                 return;
+
+            SecurityDemand(SecurityObject.SecuritySO, SecurityRightTypes.Manage);
 
             SysUser seusUser = SelectedUsers.First();
 
