@@ -100,12 +100,17 @@ namespace Dalritor.Wpf.Controls.CommandFactories
                 var layoutControl = _editorFormFactory.GetEditorForm(entity, editControl, false, form);
                 var viewModel = (LayoutControlViewModel)layoutControl.DataContext;
                 var editViewModel = _editorFormFactory.GetEditorViewModel(entity, controlId, caption, null, viewModel, FormDataType.Desktop, false, false);
-                // Both desktopForm and oldFormValue are captured locals and nothing shown
-                // reassigns desktopForm after this point, so as written this comparison does not
-                // detect a later form change on the entity.
+                // The handler re-reads the entity's form, normalised the same way as above, and
+                // compares it with oldFormValue to detect a later form change on the entity.
                 viewModel.EntityChanged += (sender, e) =>
                 {
-                    if (desktopForm != oldFormValue)
+                    var newFormValue = entity.Form;
+                    Guid newFormGuid;
+                    if (Guid.TryParse(newFormValue, out newFormGuid))
+                    {
+                        newFormValue = null;
+                    }
+                    if (newFormValue != oldFormValue)
                     {
                         // Closing before reopening matters: ShowDesktop only builds a new control
                         // when IsControlShowed is false, otherwise it just activates the old tab.
