@@ -643,7 +643,7 @@ namespace Dalritor.Wpf.Controls.Commands.EntityAppCommandProviders
         {
             var dataContext = _currentDataService.GetCurrentData()?.DocumentContext;
 
-            if (dataContext != null)
+            if (dataContext != null && (dataContext.Entities.Any(e => !e.IsNew) && _dataStructService.GetModel().GetEntityType("Document").CanAddData(_securityService)))
             {
                 _documentCommandFactory.AddDocument(new EntityEditCommandContext
                 {
@@ -963,7 +963,7 @@ namespace Dalritor.Wpf.Controls.Commands.EntityAppCommandProviders
         {
             var documentContext = _currentDataService.GetCurrentData()?.DocumentContext;
 
-            if (documentContext != null)
+            if (documentContext != null && _dataStructService.GetModel().GetEntityType("Document").CanAddData(_securityService) && documentContext.SelectedDocuments != null)
             {
                 var dataContext = new EntityEditCommandContext
                 {
@@ -1072,9 +1072,8 @@ namespace Dalritor.Wpf.Controls.Commands.EntityAppCommandProviders
             if (context == null)
                 return;
 
-            // The type-level log takes priority whenever the context has a type. Note that this
-            // checks any type, not only business types.
-            if (context.EntityType != null)
+            // The type-level log takes priority whenever the context has a business type.
+            if (context.EntityType?.IsBusinessEntityType() == true)
                 _entityTypeCommandFactory.ShowEntityTypeLog(context.EntityType);
             else
                 _entityCommandFactory.ShowEntityLog(context.GetOnlyOneLoadedEntity());
