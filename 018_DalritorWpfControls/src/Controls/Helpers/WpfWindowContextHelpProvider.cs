@@ -150,9 +150,11 @@ namespace Dalritor.Wpf.Controls.Controls.Helpers
                 }
                 else
                 {
-                    // Walks up the visual tree recursively until a file name is found or the
-                    // root's parent is null.
-                    return FindFilename(VisualTreeHelper.GetParent(sender));
+                    // Walks up the visual tree (the logical tree for content elements) recursively
+                    // until a file name is found or the root's parent is null.
+                    return FindFilename(sender is Visual || sender is System.Windows.Media.Media3D.Visual3D
+                        ? VisualTreeHelper.GetParent(sender)
+                        : LogicalTreeHelper.GetParent(sender));
                 }
             }
 
