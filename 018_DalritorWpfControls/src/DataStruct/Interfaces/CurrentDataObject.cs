@@ -197,13 +197,13 @@ namespace Dalritor.Wpf.Controls.DataStruct.Interfaces
 
             if (this.DocumentContext != null)
             {
-                // Unlike GetLoadedEntity, this throws when SelectedDocuments is null.
-                return this.DocumentContext.SelectedDocuments.FirstOrDefault();
+                // Like GetLoadedEntity, this returns null when SelectedDocuments is null.
+                return this.DocumentContext.SelectedDocuments?.FirstOrDefault();
             }
 
             if (this.EntityListContext != null)
             {
-                return this.EntityListContext.Selected.FirstOrDefault();
+                return this.EntityListContext.Selected?.FirstOrDefault();
             }
 
             if (this.FormContext != null)
