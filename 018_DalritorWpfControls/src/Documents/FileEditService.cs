@@ -83,11 +83,10 @@ namespace Dalritor.Wpf.Controls.Documents
 
             public void OnNext(IAttachedFile newFile)
             {
-                // Observers are called under the lock, so an observer that disposes its own
-                // subscription from OnNext removes from the list being enumerated and makes the
-                // loop throw.
+                // Observers are called under the lock, over a copy of the list, so an observer may
+                // dispose its own subscription from OnNext.
                 lock (_lock)
-                    foreach (var s in _subscriptions)
+                    foreach (var s in _subscriptions.ToArray())
                         s.Observer.OnNext(newFile);
             }
 

@@ -38,7 +38,7 @@ namespace Dalritor.Core.DataStruct.EntityCollections
 
         private void TrackEntitiesLoading(IEnumerable<EntityResult> entities)
         {
-            foreach (var observer in _observers)
+            foreach (var observer in _observers.ToArray())
             {
                 if (entities == null)
                     observer.OnError(new Exception());

@@ -99,9 +99,9 @@ namespace Dalritor.Wpf.Controls.DataStruct.Interfaces
             // The field is set before observers are notified, so GetCurrentData inside OnNext
             // already returns the new value.
             this._currentData = currentDataObject;
-            // Observers are notified before the UI service; if an observer subscribes or
-            // unsubscribes during OnNext, the enumeration throws.
-            foreach (var observer in this._observers)
+            // Observers are notified before the UI service; a copy of the list is enumerated, so an
+            // observer may subscribe or unsubscribe during OnNext.
+            foreach (var observer in this._observers.ToArray())
             {
                 observer.OnNext(currentDataObject);
             }
