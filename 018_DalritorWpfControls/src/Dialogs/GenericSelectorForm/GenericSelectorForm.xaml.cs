@@ -12,7 +12,7 @@ namespace Dalritor.Wpf.Controls.Dialogs.GenericSelectorForm
         /// <summary>
         /// Row handle reported when the double click does not land on a data row.
         /// </summary>
-        private const int InvalidRowHandle = -999997;
+        private const int InvalidRowHandle = GridControl.InvalidRowHandle;
 
         public GenericSelectorForm()
         {
