@@ -171,6 +171,10 @@ namespace Dalritor.Wpf.Controls.Documents
                     {
                         _openFiles.Add(fileData.TempFilePath, fileData);
                     }
+                    else
+                    {
+                        fileData = _openFiles[fileData.TempFilePath];
+                    }
 
                     // Создание FileSystemWatcher для слежения за временным файлом
                     var fileWatcher = new FileSystemWatcher
@@ -221,6 +225,10 @@ namespace Dalritor.Wpf.Controls.Documents
                 { 
                     NotifyDocumentChanged(fullPath);
                 }
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("{0}", ex);
             }
             finally
             {
@@ -282,7 +290,9 @@ namespace Dalritor.Wpf.Controls.Documents
 
                 // The unsaved copy becomes the new baseline, so the next comparison is against
                 // this version rather than the stored one.
-                _openFiles[sourceFileFullPath] = new DocumentTempFileData(sourceFileFullPath, unsavedFile, fileCreationDateTime);
+                var nextFileData = new DocumentTempFileData(sourceFileFullPath, unsavedFile, fileCreationDateTime);
+                nextFileData.Subscribe(sourceFile);
+                _openFiles[sourceFileFullPath] = nextFileData;
             }
         }
     }
