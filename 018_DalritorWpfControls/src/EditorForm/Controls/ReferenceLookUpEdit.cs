@@ -268,6 +268,11 @@ namespace Dalritor.Wpf.Controls.EditorForm.Controls
 
         void ReferenceLookUpEdit_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
         {
+            if (EditorViewModel == null)
+            {
+                return;
+            }
+
             // Same reload rule as when the popup opens, except the deferred-load half applies only
             // when the editor is editable. Typing can then trigger a load before the popup is
             // first opened.
@@ -351,7 +356,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.Controls
 
         void Editor_PopupOpened(object sender, RoutedEventArgs routedEventArgs)
         {
-            if (!(GetGridControl() is DalritorWpfGrid grid))
+            if (EditorViewModel == null || !(GetGridControl() is DalritorWpfGrid grid))
             {
                 return;
             }
