@@ -24,7 +24,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.Design
         private static void ShowSettingsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var control = d as EntitiesGridDesign;
-            var wpfGrid = control.GridContainer.Children[0] as EntitiesGrid;
+            var wpfGrid = control.GridContainer.Children.Count > 0 ? control.GridContainer.Children[0] as EntitiesGrid : null;
             if(wpfGrid == null)
                 return;
             wpfGrid.SettingsPanel.Visibility = (bool)e.NewValue? Visibility.Visible : Visibility.Collapsed;
@@ -95,6 +95,8 @@ namespace Dalritor.Wpf.Controls.EditorForm.Design
             if (listViewSettings?.PredefinedViewer != null)
             {
                 var wpfControl = control.CreateWpfControl(listViewSettings.PredefinedViewer);
+                if (wpfControl == null)
+                    return;
                 // NaN sizes let the viewer size itself automatically, and the stretch settings
                 // make it fill the container whatever size it declares.
                 wpfControl.Height = double.NaN;
@@ -113,6 +115,9 @@ namespace Dalritor.Wpf.Controls.EditorForm.Design
             // is null when the panel's DataContext is not the design view model.
             wpfGrid.MainEntitiesGridControl.DataContext = control.ViewModel;
             control.GridContainer.Children.Add(wpfGrid);
+            wpfGrid.SettingsPanel.Visibility = (bool)control.GetValue(ShowSettingsProperty) ? Visibility.Visible : Visibility.Collapsed;
+            var currentGridViewStyle = control.GetValue(GridViewStyleProperty);
+            GridViewStyleChanged(control, new DependencyPropertyChangedEventArgs(GridViewStyleProperty, currentGridViewStyle, currentGridViewStyle));
         }
 
         private static void SetStandardGridViewBindings(DataViewBase view)
