@@ -28,13 +28,16 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
 		public override void SetType(FrameworkElement editor, EntityType entityType)
 		{
 			// The choice list comes from the declared enum type; if the type is the bare Enum
-			// class rather than a concrete enum, GetValues throws.
-			var values = Enum.GetValues(entityType.SystemType);
-
-			var comboBoxEdit = editor as ComboBoxEdit;
-			if (comboBoxEdit != null)
+			// class rather than a concrete enum, the list is left to SetValue.
+			if (entityType.SystemType.IsEnum)
 			{
-				comboBoxEdit.ItemsSource = values;
+				var values = Enum.GetValues(entityType.SystemType);
+
+				var comboBoxEdit = editor as ComboBoxEdit;
+				if (comboBoxEdit != null)
+				{
+					comboBoxEdit.ItemsSource = values;
+				}
 			}
 
 			base.SetType(editor, entityType);
