@@ -71,10 +71,10 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
                     // clamped to ±999. Metadata limits wider than that are narrowed, and narrower
                     // ones are kept.
                     int wholePartLength = PrecisionMetaProperty.GetPrecision(metaPropertyProvider) - PrecisionMetaProperty.GetScale(metaPropertyProvider);
-                    var maxForPrecision = Math.Pow(10, wholePartLength) - 1;
-                    var max1 = Math.Min(max, Convert.ToDecimal(maxForPrecision));
+                    var maxForPrecision = wholePartLength > 28 ? decimal.MaxValue : Convert.ToDecimal(Math.Pow(10, wholePartLength) - 1);
+                    var max1 = Math.Min(max, maxForPrecision);
                     spinEdit.MaxValue = max1;
-                    var min1 = Math.Max(min, Convert.ToDecimal(-maxForPrecision));
+                    var min1 = Math.Max(min, -maxForPrecision);
                     spinEdit.MinValue = min1;
                     var scale = PrecisionMetaProperty.GetScale(metaPropertyProvider);
                     // Scale 0 uses the "d" mask; any other scale appends its value to "g", as in
