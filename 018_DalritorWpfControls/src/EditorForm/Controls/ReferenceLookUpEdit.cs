@@ -402,7 +402,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.Controls
                         // A token editor whose value is not an IList is taken to be a sequence of
                         // EntityViewModel and copied into a list; any other value type throws
                         // here.
-                        grid.SelectedItems = ((IEnumerable<EntityViewModel>)value).ToList();
+                        grid.SelectedItems = ((IEnumerable<EntityViewModel>)value)?.ToList();
                     }
                 }
                 else

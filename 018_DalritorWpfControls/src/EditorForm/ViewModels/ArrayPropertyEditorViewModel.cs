@@ -34,7 +34,8 @@ namespace Dalritor.Wpf.Controls.EditorForm.ViewModels
 
                     // The editor's value is expected to be a sequence of EntityViewModel; the
                     // current selection is passed to the picker so it opens pre-selected.
-                    var entityViewModels = (IEnumerable<EntityViewModel>) edit.EditValue;
+                    var entityViewModels = (IEnumerable<EntityViewModel>) edit.EditValue ??
+                                           Enumerable.Empty<EntityViewModel>();
 
                     var result =
                         entityCommandFactory.SelectEntitiesFromList(
