@@ -221,6 +221,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                 textEditor.Text[textEditor.CaretOffset - 2] != '"')
             {
                 textEditor.TextArea.PerformTextInput("\"");
+                textEditor.CaretOffset = textEditor.CaretOffset - 1;
             }
 
             _foldingStrategy.UpdateFoldings(_foldingManager, textEditor.Document);
@@ -241,14 +242,18 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
             };
 
             var data = ViewModel.GetCompletionWindowData(predictionItems);
-            // With no data the window is created but never shown, and the field keeps that unshown
-            // window.
+            // With no data the window is created but never shown; it is closed and the field cleared.
             if (data.Count > 0)
             {
                 _completionWindow.CompletionList.CompletionData.AddRange(data);
 
                 _completionWindow.Show();
                 _completionWindow.Closed += (o, args) => _completionWindow = null;
+            }
+            else
+            {
+                _completionWindow.Close();
+                _completionWindow = null;
             }
         }
 
