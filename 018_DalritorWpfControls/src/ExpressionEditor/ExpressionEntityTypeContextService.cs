@@ -339,6 +339,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                         if (resulted == ProcessResult.Match)
                         {
                             tokens.Apply(clonedTokens);
+                            stack.AddRange(transitionStack);
                             // After one alternative matches, every alternative is retried as long
                             // as one matches, which makes the block repeat one or more times
                             // before leaving through the end state.
@@ -356,14 +357,12 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                                     {
                                         initialSucceeded = true;
                                         tokens.Apply(clonedTokensInner);
-                                        stack.AddRange(transitionStack);
                                         stack.AddRange(transitionInnerStack);
                                         break;
                                     }
 
                                     if (resulted == ProcessResult.Break)
                                     {
-                                        stack.AddRange(transitionStack);
                                         stack.AddRange(transitionInnerStack);
                                         return resulted;
                                     }
