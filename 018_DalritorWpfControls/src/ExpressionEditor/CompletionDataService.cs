@@ -263,7 +263,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                                         {
                                             EntityType cd = contextStack.Peek().Container;
                                             if (!String.IsNullOrEmpty(expression))
-                                                cd = cd.GetProperty(expression)?.GetDataType(); ;
+                                                cd = cd?.GetProperty(expression)?.GetDataType(); ;
 
                                             if (cd == null)
                                                 continue;

@@ -195,7 +195,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                 }
                 else
                 {
-                  var parentProperty = entityTypeContextStack.Peek().Container.GetProperty(propertyName);
+                  var parentProperty = entityTypeContextStack.Peek().Container?.GetProperty(propertyName);
                   if (parentProperty != null)
                   {
                     return GetToolTipForProperty(parentProperty);
