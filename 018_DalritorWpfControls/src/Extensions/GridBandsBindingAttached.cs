@@ -38,6 +38,16 @@ namespace Dalritor.Wpf.Controls.Extensions
                 typeof(GridBandsBindingAttached),
                 new PropertyMetadata(null));
 
+        private static readonly DependencyProperty BandsSourceHandlerProperty =
+            DependencyProperty.RegisterAttached("BandsSourceHandler",
+                typeof(System.Collections.Specialized.NotifyCollectionChangedEventHandler),
+                typeof(GridBandsBindingAttached), new PropertyMetadata(null));
+
+        private static readonly DependencyProperty BandColumnsSourceHandlerProperty =
+            DependencyProperty.RegisterAttached("BandColumnsSourceHandler",
+                typeof(System.Collections.Specialized.NotifyCollectionChangedEventHandler),
+                typeof(GridBandsBindingAttached), new PropertyMetadata(null));
+
         /// <summary>
         /// 取得 BandsSourceProperty
         /// </summary>
@@ -73,6 +83,13 @@ namespace Dalritor.Wpf.Controls.Extensions
                 return;
             }
 
+            if (e.OldValue is System.Collections.Specialized.INotifyCollectionChanged oldBandsCollection &&
+                d.GetValue(BandsSourceHandlerProperty) is System.Collections.Specialized.NotifyCollectionChangedEventHandler oldBandsHandler)
+            {
+                oldBandsCollection.CollectionChanged -= oldBandsHandler;
+                d.ClearValue(BandsSourceHandlerProperty);
+            }
+
             // Clearing the source to null leaves the existing bands in place rather than removing
             // them.
             var bandsSource = e.NewValue as IList;
@@ -91,9 +108,8 @@ namespace Dalritor.Wpf.Controls.Extensions
             // list of 5 recreates 6 bands.
             if (e.NewValue is System.Collections.Specialized.INotifyCollectionChanged notifyCollection)
             {
-                // This handler is never removed, so replacing the source keeps the old collection
-                // wired to this grid.
-                notifyCollection.CollectionChanged += (sender, args) =>
+                // This handler is removed when the source is replaced.
+                System.Collections.Specialized.NotifyCollectionChangedEventHandler bandsHandler = (sender, args) =>
                 {
                     if (sender is IList)
                     {
@@ -103,6 +119,8 @@ namespace Dalritor.Wpf.Controls.Extensions
                             d.GetValue(BandGeneratorStyleProperty) as Style);
                     }
                 };
+                notifyCollection.CollectionChanged += bandsHandler;
+                d.SetValue(BandsSourceHandlerProperty, bandsHandler);
             }
         }
 
@@ -170,6 +188,13 @@ namespace Dalritor.Wpf.Controls.Extensions
                 return;
             }
 
+            if (e.OldValue is System.Collections.Specialized.INotifyCollectionChanged oldColumnsCollection &&
+                d.GetValue(BandColumnsSourceHandlerProperty) is System.Collections.Specialized.NotifyCollectionChangedEventHandler oldColumnsHandler)
+            {
+                oldColumnsCollection.CollectionChanged -= oldColumnsHandler;
+                d.ClearValue(BandColumnsSourceHandlerProperty);
+            }
+
             // A null source keeps the existing columns untouched.
             var columnsSource = e.NewValue as IList;
             if (columnsSource == null)
@@ -187,8 +212,8 @@ namespace Dalritor.Wpf.Controls.Extensions
             if (e.NewValue is System.Collections.Specialized.INotifyCollectionChanged notifyCollection)
             {
                 // Any collection change rebuilds every column of the band; the subscription is
-                // never detached.
-                notifyCollection.CollectionChanged += (sender, args) =>
+                // detached when the source is replaced.
+                System.Collections.Specialized.NotifyCollectionChangedEventHandler columnsHandler = (sender, args) =>
                 {
                     if (sender is IList)
                     {
@@ -196,6 +221,8 @@ namespace Dalritor.Wpf.Controls.Extensions
                             d.GetValue(BandColumnGeneratorStyleProperty) as Style);
                     }
                 };
+                notifyCollection.CollectionChanged += columnsHandler;
+                d.SetValue(BandColumnsSourceHandlerProperty, columnsHandler);
             }
         }
 
