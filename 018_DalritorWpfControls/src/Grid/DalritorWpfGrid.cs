@@ -200,8 +200,7 @@ namespace Dalritor.Wpf.Controls.Grid
         protected virtual void GridViewStyleChangedCallback(DependencyPropertyChangedEventArgs e)
         {
             // ChangeView runs first and sets the flag; clearing it afterwards lets the next style
-            // change through. If the flag was already set by ApplyListViewSettings, this call is
-            // skipped and the flag is reset.
+            // change through.
             ChangeView((GridViewStyle)e.NewValue);
             _changeViewHandled = false;
         }
@@ -210,8 +209,8 @@ namespace Dalritor.Wpf.Controls.Grid
         {
             lock (_viewLock)
             {
-                // Skips a second switch for a style change already handled by
-                // ApplyListViewSettings, which calls ChangeView just after setting GridViewStyle.
+                // Skips the switch while the flag is set; each caller clears it right after its
+                // call.
                 if (_changeViewHandled)
                 {
                     return;
@@ -651,6 +650,7 @@ namespace Dalritor.Wpf.Controls.Grid
             // The style is set first, then ChangeView runs directly, so the casts below find a
             // view of the right kind even if the property change did not switch it.
             ChangeView(listView.ViewType);
+            _changeViewHandled = false;
             // Stops the columns created below, with their saved sort indexes, from triggering a
             // server refresh.
             _initialSortingCounter++;
