@@ -324,16 +324,16 @@ namespace Dalritor.Wpf.Controls.Grid
     {
       BorderBrush = ((SolidColorBrush) dataBarFormat.BorderBrush)?.Color, 
       BorderBrushNegative = ((SolidColorBrush) dataBarFormat.BorderBrushNegative)?.Color, 
-      Fill = ConvertDataBarFormatBrush(dataBarFormat.Fill),
-      FillNegative = ConvertDataBarFormatBrush(dataBarFormat.FillNegative)
+      Fill = dataBarFormat.Fill is null ? null : ConvertDataBarFormatBrush(dataBarFormat.Fill),
+      FillNegative = dataBarFormat.FillNegative is null ? null : ConvertDataBarFormatBrush(dataBarFormat.FillNegative)
     };
 
     public static DevExpress.Xpf.Core.ConditionalFormatting.DataBarFormat Convert(DataBarFormat dalritorDataBarFormat) => new DevExpress.Xpf.Core.ConditionalFormatting.DataBarFormat
     {
       BorderBrush = dalritorDataBarFormat.BorderBrush is null ? null : new SolidColorBrush(dalritorDataBarFormat.BorderBrush.Value),
       BorderBrushNegative = dalritorDataBarFormat.BorderBrushNegative is null ? null : new SolidColorBrush(dalritorDataBarFormat.BorderBrushNegative.Value),
-      Fill = ConvertBackDataBarFormatBrush(dalritorDataBarFormat.Fill),
-      FillNegative = ConvertBackDataBarFormatBrush(dalritorDataBarFormat.FillNegative)
+      Fill = dalritorDataBarFormat.Fill is null ? null : ConvertBackDataBarFormatBrush(dalritorDataBarFormat.Fill),
+      FillNegative = dalritorDataBarFormat.FillNegative is null ? null : ConvertBackDataBarFormatBrush(dalritorDataBarFormat.FillNegative)
     };
 
     public static DataBarFormatCondition Convert(DevExpress.Xpf.Grid.DataBarFormatCondition dataBarFormatCondition)
