@@ -37,7 +37,7 @@ namespace Dalritor.Wpf.Controls.Grid
 
         /// <summary>
         /// Only a TableView is wired. Setting None detaches the handler and any other mode attaches
-        /// it. Setting the same non-None mode twice attaches it twice.
+        /// it. A change between non-None modes leaves it attached once.
         /// </summary>
         private static void OnModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -49,6 +49,7 @@ namespace Dalritor.Wpf.Controls.Grid
                 view.PreviewMouseLeftButtonUp -= OnPreviewMouseLeftButtonUp;
                 return;
             }
+            view.PreviewMouseLeftButtonUp -= OnPreviewMouseLeftButtonUp;
             view.PreviewMouseLeftButtonUp += OnPreviewMouseLeftButtonUp;
         }
 
