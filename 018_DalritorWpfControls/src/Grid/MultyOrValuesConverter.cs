@@ -17,10 +17,11 @@ namespace Dalritor.Wpf.Controls.Grid
                 throw new ArgumentException("Число параметров должно быть больше одного.", "values");
 
             bool returnValue = false;
-            // Every value must be a bool; any other object throws InvalidCastException.
-            foreach (bool value in values)
+            // Only bool values take part; any other object is ignored.
+            foreach (object value in values)
             {
-                returnValue |= value;
+                if (value is bool)
+                    returnValue |= (bool)value;
             }
 
             // The result is inverted: any true value collapses the target.
