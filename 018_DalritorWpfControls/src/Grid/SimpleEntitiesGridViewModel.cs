@@ -336,7 +336,7 @@ namespace Dalritor.Wpf.Controls.Grid {
                                                                                                                // still queued on the dispatcher returns early
                                                                                                                // instead of appending the same tail twice.
                                                                                                                _entityCollection = null;
-                                                                                                               if (_isVisibleToUser && fabricatedCollectionsToAdd.Count > 0) {
+                                                                                                               if (fabricatedCollectionsToAdd.Count > 0) {
                                                                                                                    _itemsSource.BeginUpdate();
                                                                                                                    _itemsSource.AddRange(
                                                                                                                        fabricatedCollectionsToAdd.Select(
@@ -395,7 +395,7 @@ namespace Dalritor.Wpf.Controls.Grid {
             }
             else {
                 lock (_forLock) {
-                    foreach (var e in _itemsSource) {
+                    foreach (var e in _itemsSource ?? Enumerable.Empty<EntityViewModel>()) {
                         e.UpdateView();
                     }
                 }
