@@ -22,10 +22,21 @@ namespace Dalritor.Wpf.Controls.Helpers
 		{
 			if (d is UIElement element)
 			{
-				// Removes every input binding on the element, including ones set elsewhere, before
-				// adding the double-click binding. A null command leaves the element with no
-				// bindings.
-				element.InputBindings.Clear();
+				// Removes the double-click binding added for the previous command, leaving bindings
+				// set elsewhere in place, before adding the double-click binding. A null command
+				// leaves the element with no double-click binding.
+				if (e.OldValue is ICommand oldCommand)
+				{
+					for (int i = element.InputBindings.Count - 1; i >= 0; i--)
+					{
+						if (element.InputBindings[i] is MouseBinding binding && binding.Command == oldCommand
+							&& binding.MouseAction == MouseAction.LeftDoubleClick)
+						{
+							element.InputBindings.RemoveAt(i);
+							break;
+						}
+					}
+				}
 				if (e.NewValue is ICommand command)
 					element.InputBindings.Add(new MouseBinding(command, new MouseGesture(MouseAction.LeftDoubleClick)));
 			}
