@@ -140,10 +140,11 @@ namespace Dalritor.Wpf.Controls.Helpers {
 
             PrintDialog PrtDlg = new PrintDialog { UserPageRangeEnabled = true };
 
-            // Capabilities are read from the default queue and ticket before the dialog is shown.
+            // Capabilities are read from the queue and ticket chosen in the dialog.
+            bool? shown = PrtDlg.ShowDialog();
             PrintCapabilities pc = PrtDlg.PrintQueue.GetPrintCapabilities(PrtDlg.PrintTicket);
 
-            if (PrtDlg.ShowDialog() == true && pc.PageImageableArea != null) {
+            if (shown == true && pc.PageImageableArea != null) {
                 // The smaller ratio keeps the aspect: a 1000x500 control on a 750x1000 area gives
                 // min(0.75, 2) = 0.75.
                 double scale = System.Math.Min(pc.PageImageableArea.ExtentWidth / printControl.ActualWidth,
