@@ -29,10 +29,13 @@ namespace Dalritor.Wpf.Controls.ModalDialog
             var vm = GetViewModel();
             if (vm != null && vm.DalritorDialogResult == DalritorDialogResult.Cancel)
             {
-                // OnCancel returning false vetoes the close, but OnClose below still runs even
-                // when the window stays open.
+                // OnCancel returning false vetoes the close, and OnClose below is then skipped
+                // because the window stays open.
                 if (!vm.OnCancel())
+                {
                     e.Cancel = true;
+                    return;
+                }
             }
             vm?.OnClose();
         }
