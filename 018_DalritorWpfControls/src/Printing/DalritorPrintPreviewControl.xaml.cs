@@ -91,6 +91,11 @@ namespace Dalritor.Wpf.Controls.Printing
                     // dispatcher.
                     uiDispatcher.BeginInvoke(new Action(() =>
                     {
+                        // A report built for a view model that is no longer the DataContext is not shown.
+                        if (!ReferenceEquals(ViewModel, viewModel))
+                        {
+                            return;
+                        }
                         Viewer.DocumentSource = link;
                         // This reads the ViewModel property again on the UI thread, not the
                         // captured copy, so it uses the DataContext that is current at that
