@@ -22,8 +22,7 @@ namespace Dalritor.Wpf.Controls.Printing
         /// <param name="format"></param>
         public override void Export(ExportFormat? format)
         {
-            // A null format falls back to the document's default export format; f is also used as
-            // the file extension below.
+            // A null format falls back to the document's default export format.
             var f = format ?? this.Document.DefaultExportFormat;
 
             // Указать для сохраняемых документов начальную рабочую директорию.
@@ -55,16 +54,17 @@ namespace Dalritor.Wpf.Controls.Printing
                 }
 
                 var tmpFileName = fileName;
-                // The extension is the enum name of the format, so an Xlsx export of "Report" in
-                // C:\Out becomes C:\Out\Report.Xlsx.
-                var path        = dirPath + $"{Path.DirectorySeparatorChar}{tmpFileName}.{f}";
+                var ext         = Path.GetExtension(optionsViewModel.FileName);
+                // The extension is the one of the chosen file, so an export of "Report.xlsx" in
+                // C:\Out becomes C:\Out\Report.xlsx.
+                var path        = dirPath + $"{Path.DirectorySeparatorChar}{tmpFileName}{ext}";
                 var i           = 1;
-                // A numeric suffix is added until the name is free, for example "Report.Xlsx",
-                // then "Report (1).Xlsx", then "Report (2).Xlsx", so existing files are never
+                // A numeric suffix is added until the name is free, for example "Report.xlsx",
+                // then "Report (1).xlsx", then "Report (2).xlsx", so existing files are never
                 // overwritten.
                 while(File.Exists(path)) {
                     tmpFileName = string.Format("{0} ({1})", fileName, i);
-                    path = dirPath + $"{Path.DirectorySeparatorChar}{tmpFileName}.{f}";
+                    path = dirPath + $"{Path.DirectorySeparatorChar}{tmpFileName}{ext}";
                     i++;
                 }
 
