@@ -234,8 +234,8 @@ namespace Dalritor.Wpf.Controls.PropertyGridControl
             };
 
             // This replaces the instance with a fully loaded copy looked up by UID. If no record
-            // matches, Entity becomes null.
-            _entity = Entity.EntityManager.GetEntities(retrieveOptions).FirstOrDefault();
+            // matches, the current instance is kept.
+            _entity = Entity.EntityManager.GetEntities(retrieveOptions).FirstOrDefault() ?? _entity;
         }
 
         public void Refresh()
