@@ -738,7 +738,7 @@ namespace Dalritor.Wpf.Controls.Security
             string error = null;
             foreach (var security in securityInfos)
             {
-                if (security.State == ObjectSecurityInfoState.Unchanged || security.State == ObjectSecurityInfoState.Changed)
+                if (security.State == ObjectSecurityInfoState.Unchanged || security.State == ObjectSecurityInfoState.Changed || security.State == ObjectSecurityInfoState.Added)
                 {
                     foreach (var o in _objects)
                     {
@@ -796,7 +796,7 @@ namespace Dalritor.Wpf.Controls.Security
                 {
                     foreach (var security in securityInfo)
                     {
-                        if (security.State == ObjectSecurityInfoState.Unchanged || security.State == ObjectSecurityInfoState.Changed)
+                        if (security.State == ObjectSecurityInfoState.Unchanged || security.State == ObjectSecurityInfoState.Changed || security.State == ObjectSecurityInfoState.Added)
                         {
                             string error;
                             foreach (var o in objs)
