@@ -28,7 +28,7 @@ namespace Dalritor.Wpf.Controls.TagsSelector
 			// throws. AdditionalTags is split on ';', so "a;b" adds "a" and "b", and "a;;b" also
 			// adds an empty tag.
 			return ((Selection as IEnumerable<object> ?? Enumerable.Empty<object>()).Cast<string>())
-				.Union(AdditionalTags?.Split(';') ?? new string[0]).Distinct();
+				.Union(string.IsNullOrEmpty(AdditionalTags) ? new string[0] : AdditionalTags.Split(';')).Distinct();
 		}
 
 		public object Selection
