@@ -293,7 +293,7 @@ namespace Dalritor.Wpf.Controls.Tree
                 }
                 else if (RootNodes.Contains(node))
                 {
-                    Refresh(true, RefreshFormDb.No);
+                    RefreshNodes();
                 }
 
                 return true;
