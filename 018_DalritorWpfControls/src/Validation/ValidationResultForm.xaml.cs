@@ -47,7 +47,7 @@ namespace Dalritor.Wpf.Controls.Validation
 						SortIndex = n + 1,
 						VisibleIndex = n,
 						Header = n == 0 ? "Радел" : "Уточнение" + (vm.MaxGroupsLength > 2 ? $" {n.ToString(CultureInfo.InvariantCulture)}" : string.Empty),
-						UnboundType = UnboundColumnType.Integer,
+						UnboundType = UnboundColumnType.String,
 						MinWidth = 150
 					};
 
