@@ -60,7 +60,8 @@ namespace Dalritor.Wpf.Controls
         {
             var appServiceCommands = _appCommandService.GetCommands().ToArray();
             CreateContextMenu(barItems,
-                commands.Select(cmdName => appServiceCommands.SingleOrDefault(cmd => cmd.Name == cmdName)).ToList());
+                commands.Select(cmdName => appServiceCommands.SingleOrDefault(cmd => cmd.Name == cmdName))
+                    .Where(cmd => cmd != null).ToList());
         }
 
         /// <summary>
