@@ -183,7 +183,7 @@ namespace Dalritor.Wpf.Controls.AppCommands
                     res.Add(new BrokenEntitiesDeleteAppCommand(descr, _securityService, _dataStructService, _sqlAdapter, _logService, _longOperationExecutor, _uiService));
                 }
             }
-            if (_securityService.IsSecurityAllowed(SecurityObject.ProfilesEditorSO, SecurityRightTypes.Execute, false))
+            if (_securityService.IsSecurityAllowed(SecurityObject.FindBrokenEntitiesSO, SecurityRightTypes.Execute, false))
             {
                 var descr = _commandsConfigurationService.GetCommandDescription("DeleteIncompleteEntities");
                 if (descr != null)
