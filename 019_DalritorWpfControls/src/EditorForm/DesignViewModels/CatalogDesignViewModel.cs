@@ -351,7 +351,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.DesignViewModels
 
         public override string GetDisplayName()
         {
-            // Throws when no record type is set.
+            // GetCaption gives an empty caption when no record type is set.
             return $"Список: '{EntityType.GetCaption()}'";
         }
 
