@@ -167,9 +167,9 @@ namespace Dalritor.Wpf.Controls.EditorForm.ItemCreators
                 result.Filter = e.Xml.GetAttribute("Filter");
 
                 var parentPropertyName = e.Xml.GetAttribute("ParentProperty");
-                // If EntityType resolved to null here, this GetProperty call is made on null, so a
-                // ParentProperty attribute needs a known type.
-                if (!parentPropertyName.IsNullOrWhiteSpace())
+                // If EntityType resolved to null here, a ParentProperty attribute is skipped, since
+                // it needs a known type.
+                if (result.EntityType != null && !parentPropertyName.IsNullOrWhiteSpace())
                 {
                     result.ParentProperty = result.EntityType.GetProperty(parentPropertyName);
                 }
