@@ -52,12 +52,13 @@ namespace Dalritor.Wpf.Controls.ImportExport.DataProviders
                     foreach (DataRow info in access.GetSchema("Tables").Rows)
                         if (((string)info["TABLE_TYPE"]).Contains("TABLE"))
                         {
-                            var resultDataTable = new DataTable((string)info["TABLE_NAME"]);
+                            var schemaName = (string)info["TABLE_SCHEMA"];
+                            var resultDataTable = new DataTable((string)info["TABLE_NAME"], schemaName);
                             resultDataSet.Tables.Add(resultDataTable);
 
                             // Doubling "]" escapes the name inside the brackets, so a table named
                             // "a]b" becomes [a]]b].
-                            var adapter = new SqlDataAdapter($"select * from [{resultDataTable.TableName.Replace("]", "]]")}]", access);
+                            var adapter = new SqlDataAdapter($"select * from [{schemaName.Replace("]", "]]")}].[{resultDataTable.TableName.Replace("]", "]]")}]", access);
                             adapter.Fill(resultDataTable);
 
                             foreach (DataColumn column in resultDataTable.Columns)
