@@ -23,8 +23,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
 
         /// <summary>
         /// Two entities match if they share a UID, otherwise only if every key property matches.
-        /// With no key properties both counts are 0, so any two entities without a shared UID
-        /// compare equal.
+        /// With no key properties only a shared UID or the same entity matches.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -36,6 +35,9 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
             {
                 return true;
             }
+
+            if (!_propertyInfos.Any(propertyInfo => propertyInfo.IsKey))
+                return ReferenceEquals(Entity, comparableEntity.Entity);
 
             return
                 _propertyInfos.Where(propertyInfo => propertyInfo.IsKey)
@@ -98,11 +100,11 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
                         hash = (hash * 397) ^ value.GetHashCode();
                 }
             }
-            // Without key properties the reference hash is used, so although Equals treats such
-            // entities as equal, hash-based collections will rarely put them together.
+            // Without key properties Equals matches only by UID, so the UID (or the predefined
+            // one) is hashed.
             return _propertyInfos.Any(property => property.IsKey)
                        ? hash
-                       : base.GetHashCode();
+                       : EntityHelper.GetUIDOrPredefinedUIDString(Entity).GetHashCode();
         }
     }
 
