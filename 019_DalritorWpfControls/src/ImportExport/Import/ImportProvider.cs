@@ -319,6 +319,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
                     }
                     // Применяем фильтр создания объектов
                     importOptions.EntitiesRepository.Settings.Filter.ApplyTo(entity);
+                    message = null;
                     // Id properties sort first (-1 before 1) so the identifier is set before other
                     // values that may depend on it; OrderBy is stable, so the rest keep their map
                     // order.
@@ -343,7 +344,13 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
                         if (!string.IsNullOrEmpty(message))
                         {
                             ImportExceptionHandler(rowIndex, entity, message);
+                            break;
                         }
+                    }
+
+                    if (!string.IsNullOrEmpty(message))
+                    {
+                        continue;
                     }
 
                     //Расчитываем формулы
