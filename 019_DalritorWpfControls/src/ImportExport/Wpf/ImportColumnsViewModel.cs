@@ -88,6 +88,8 @@ namespace Dalritor.Wpf.Controls.ImportExport.Wpf
 		private ImportOptions GetImportOptions()
 		{
 			var propertyMap = new Dictionary<ImportPropertyInfo, DataColumn>();
+			foreach (var p in _allProperties)
+				propertyMap[p.ImportPropertyInfo] = null;
 			// Empty cells and the placeholder are skipped; a property mapped twice keeps the last
 			// column.
 			for (int i = 0; i < _headerTable.Columns.Count; i++)
