@@ -44,11 +44,11 @@ namespace Dalritor.Wpf.Controls.ImportExport.Wpf
 		/// </summary>
 		public override BaseDataProvider GetDataProvider()
 		{
-			_connectionStringBuilder.DataSource = Server;
-			_connectionStringBuilder.InitialCatalog = Database;
+			_connectionStringBuilder.DataSource = Server ?? string.Empty;
+			_connectionStringBuilder.InitialCatalog = Database ?? string.Empty;
 			_connectionStringBuilder.IntegratedSecurity = IsWindowsAuthentication;
-			_connectionStringBuilder.UserID = UserName;
-			_connectionStringBuilder.Password = Password;
+			_connectionStringBuilder.UserID = UserName ?? string.Empty;
+			_connectionStringBuilder.Password = Password ?? string.Empty;
 
 			return new SqlDataProvider(_connectionStringBuilder.ConnectionString, _configurationService);
 		}
