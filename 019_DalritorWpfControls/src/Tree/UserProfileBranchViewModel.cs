@@ -187,12 +187,15 @@ namespace Dalritor.Wpf.Controls.Tree
 				OnPropertyChanged(nameof(IsChanged));
 
 				// A child type that the new parent no longer allows is cleared. The child setter
-				// then resets the name, sub-catalog, list view and icon as well.
-				if (LinkChildEntityType != null)
+				// then resets the name, sub-catalog and list view; the icon is cleared here.
+				if (!string.IsNullOrEmpty(Branch.TypeChild))
 				{
 					var types = GetChildTypes();
-					if (types == null || !types.Contains(LinkChildEntityType.Type))
+					if (types == null || !types.Any(t => t.Name == Branch.TypeChild))
+					{
 						LinkChildEntityType = null;
+						Icon = null;
+					}
 				}
 			}
 		}
