@@ -529,8 +529,8 @@ namespace Dalritor.Wpf.Controls.TypeEditors.FormEditor
         }
 
         /// <summary>
-        /// Rebuilds the available list and its names, then replaces the form with the standard one.
-        /// The list is unchanged from before, so only the names are re-registered.
+        /// Empties the available list and registers the item names again, then replaces the form
+        /// with the standard one. That form places every item, so none is left available.
         /// </summary>
         private void GenerateStandardStructure_OnItemClick(object sender, ItemClickEventArgs e)
         {
