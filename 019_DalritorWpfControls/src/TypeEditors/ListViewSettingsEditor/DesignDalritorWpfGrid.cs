@@ -596,6 +596,14 @@ namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
 					break;
 
 				case NotifyCollectionChangedAction.Reset:
+					foreach (var bandedColumn in _dataContextToGridColumnDict.Values)
+					{
+						if (bandedColumn.ParentBand is GridControlBand parentBand)
+						{
+							parentBand.Columns.Remove(bandedColumn);
+						}
+					}
+
 					Columns.BeginUpdate();
 					Columns.Clear();
 					Columns.EndUpdate();
