@@ -303,6 +303,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
                 {
                     AddReadOnlyListViewSettingsEditorViewModel(listViewVm.ListViewSettings.EntityType, listViewVm);
                 }
+                OnListViewSettingsListForm_CurrentItemChanged();
             }
         }
 
