@@ -34,24 +34,24 @@ namespace Dalritor.Wpf.Controls.TypeEditors.MetapropertyEditor.Converters
         {
             var fields = new OrderedDictionary<IProperty, string>();
 
-            // Splitting on both ";" and "-" makes the parts alternate: property name at even
-            // positions, sort direction at odd ones.
-            string[] splitedArray = clusteredIndexDefinition.SplitAndTrim(new[] { ";", "-" });
+            // Splitting on ";" gives one field per part; each part is then split on "-" into
+            // property name and optional sort direction.
+            string[] splitedArray = clusteredIndexDefinition.SplitAndTrim(new[] { ";" });
             for (var i = 0; i < splitedArray.Length; i++)
             {
-                // Names the entity type does not know are skipped together with their direction,
-                // because the index keeps moving in steps of one.
-                if (i % 2 == 0 && _entityType.GetProperty(splitedArray[i]) != null)
+                string[] parts = splitedArray[i].SplitAndTrim(new[] { "-" });
+                // Names the entity type does not know are skipped together with their direction.
+                if (parts.Length > 0 && _entityType.GetProperty(parts[0]) != null)
                 {
-                    // A trailing name with no direction after it defaults to ascending.
-                    string sortInfo = i + 1 < splitedArray.Length ? splitedArray[i + 1] : null;
+                    // A name with no direction after it defaults to ascending.
+                    string sortInfo = parts.Length > 1 ? parts[1] : null;
                     if (string.IsNullOrEmpty(sortInfo))
                     {
                         sortInfo = "Asc";
                     }
                     // A property named twice is added twice; whether that throws depends on
                     // OrderedDictionary.
-                    fields.Add(new CombinedEntityPropertyInfo(_entityType, splitedArray[i]), sortInfo);
+                    fields.Add(new CombinedEntityPropertyInfo(_entityType, parts[0]), sortInfo);
                 }
             }
             return fields;
