@@ -128,17 +128,21 @@ namespace Dalritor.Wpf.Controls.TypeEditors.TriggersEditor
                 // Property is also raised because it is derived from EntityPropertyName.
                 SetPropertyValue(ref _entityPropertyName, value, nameof(EntityPropertyName), nameof(Property));
                 // The element type list is rebuilt on every change, including clearing it to
-                // empty, but ArrayElementTypeName is not reset and may then name a type that is no
-                // longer in the list.
+                // empty, and ArrayElementTypeName is reset when it is no longer in the list.
                 ArrayRefEntityTypes.Clear();
+                var keepElementType = false;
                 if (!string.IsNullOrEmpty(_entityPropertyName))
                 {
                     // Lists the array's element type together with all its child types, so the
                     // user can narrow the search to a subtype.
                     var type = MetaPropertyHelper.GetArrayElementType(Property.GetFinalPropertyInfo());
-                    ArrayRefEntityTypes.AddRange(type.GetChildTypesAndSelf().
+                    var types = type.GetChildTypesAndSelf().ToList();
+                    keepElementType = types.Any(it => it.Name == _arrayElementTypeName);
+                    ArrayRefEntityTypes.AddRange(types.
                         Select(it => new GenericItemInfo<string>(it.DisplayName, it.Name)));
                 }
+                if (!keepElementType)
+                    ArrayElementTypeName = null;
             }
         }
 
