@@ -150,7 +150,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.TriggersEditor
                 // as unchanged.
                 if (UseForChildTypes != null || Trigger.UseForChildTypes != null && !Trigger.UseForChildTypes.Empty())
                 {
-                    if (string.Join(";", UseForChildTypes?.Split(';').OrderBy(it => it)) !=
+                    if (string.Join(";", UseForChildTypes?.Split(";", StringSplitOptions.RemoveEmptyEntries).OrderBy(it => it) ?? Enumerable.Empty<string>()) !=
                         string.Join(";", Trigger.UseForChildTypes.OrderBy(it => it)))
                     {
                         return true;
