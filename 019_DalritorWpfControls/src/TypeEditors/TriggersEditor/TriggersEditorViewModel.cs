@@ -549,7 +549,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.TriggersEditor
             foreach (TriggerViewModel trigger in _currentTriggers)
                 trigger.CommitChanges();
 
-            _triggersService.UpdateTriggersForType(EntityType, Triggers.Select(t => t.GetTrigger()), UserRepository.GetCurrentUser().UserName, tags, now);
+            _triggersService.UpdateTriggersForType(EntityType, _currentTriggers.Select(t => t.GetTrigger()), UserRepository.GetCurrentUser().UserName, tags, now);
         }
 
         /// <summary>
