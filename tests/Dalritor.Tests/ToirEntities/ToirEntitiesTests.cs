@@ -7,12 +7,15 @@ using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities;
+using Dalritor.Core.Logging;
 using Dalritor.Core.Security;
 using Dalritor.Toir.Algorithms.Value;
 using Dalritor.Toir.Entities;
 using Dalritor.Toir.Entities.CertificateDeliverCustomDb;
 using Dalritor.Toir.Entities.Commands;
+using Dalritor.Toir.Entities.Controllers.Financials;
 using Dalritor.Toir.Entities.Exceptions;
+using Dalritor.Toir.Entities.Financials;
 using Dalritor.Toir.Entities.Lite;
 using Dalritor.Toir.Entities.Models;
 using Dalritor.Toir.Entities.ToirObjectStructure;
@@ -26,7 +29,8 @@ namespace Dalritor.Tests.ToirEntities
     /// <summary>
     /// Rules of the maintenance entities part that run without a database: the module's command rights, a
     /// command's availability, the delivery of a flight certificate to the counters, the inheritance of
-    /// resources along the standard structure and the structure error on an undefined "fake" flag.
+    /// resources along the standard structure, the structure error on an undefined "fake" flag and the end
+    /// date of a generated accounting period.
     /// </summary>
     public class ToirEntitiesTests
     {
@@ -142,6 +146,31 @@ namespace Dalritor.Tests.ToirEntities
 
             standardObject.Fake = true;
             Assert.True(standardObject.IsFake());
+        }
+
+        [Fact]
+        public void TheNextAccountingPeriodIsStoredWithItsEndDate()
+        {
+            var model = new Model(null, null, null);
+            model.AddEntityType(new ValueEntityType(model, "DateTime", typeof(DateTime)));
+            model.AddEntityType(new ValueEntityType(model, "String", typeof(string)));
+            var periodType = new ReferenceModelEntityType(OtchetnijPeriod.Type);
+            model.AddEntityType(periodType);
+            foreach (var name in new[] { "Data_nachala", "Data_okonchaniya", "Tip", "Stadiya" })
+                periodType.AddProperty(name, model.GetEntityType(name.StartsWith("Data") ? "DateTime" : "String"), model.GetMaxMemberIdAndIncrement());
+            var creator = new EntityCreator<OtchetnijPeriod>(model);
+            var period = (OtchetnijPeriod)creator.CreateEntity(periodType, null);
+            period.Data_nachala = new DateTime(2024, 1, 1);
+            period.Tip = TimePeriodTypes.GetPeriodDescription(TimePeriodTypeEnum.Month);
+            var entityManager = new Mock<IEntityManager>();
+            entityManager.Setup(m => m.GetEntities(It.IsAny<RetrieveOptions<OtchetnijPeriod>>())).Returns(new List<OtchetnijPeriod>());
+            entityManager.Setup(m => m.CreateEntity(It.IsAny<Action<OtchetnijPeriod>>())).Returns(() => (OtchetnijPeriod)creator.CreateEntity(periodType, null));
+
+            new FinancialsController2(Mock.Of<ISecurityService>(), entityManager.Object, new ModelOnlyDataStructService(model), Mock.Of<ITypedLogger<FinancialsController2>>())
+                .GenerateNextPeriod(period, out var next);
+
+            Assert.Equal(new DateTime(2024, 2, 1), next.Data_nachala);
+            Assert.Equal(new DateTime(2024, 2, 29), next.Data_okonchaniya);
         }
 
         private static string Parent(string soid)
