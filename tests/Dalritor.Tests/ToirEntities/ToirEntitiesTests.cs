@@ -9,6 +9,8 @@ using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.DataStruct.StandardEntities;
 using Dalritor.Core.Logging;
 using Dalritor.Core.Security;
+using Dalritor.Tests.ToirAlgorithms;
+using Dalritor.Toir.Algorithms.Plan;
 using Dalritor.Toir.Algorithms.Value;
 using Dalritor.Toir.Entities;
 using Dalritor.Toir.Entities.CertificateDeliverCustomDb;
@@ -18,6 +20,7 @@ using Dalritor.Toir.Entities.Exceptions;
 using Dalritor.Toir.Entities.Financials;
 using Dalritor.Toir.Entities.Lite;
 using Dalritor.Toir.Entities.Models;
+using Dalritor.Toir.Entities.Planning;
 using Dalritor.Toir.Entities.ToirObjectStructure;
 using Dalritor.Toir.Interfaces.Entity;
 using Dalritor.Toir.Interfaces.Manager;
@@ -29,8 +32,8 @@ namespace Dalritor.Tests.ToirEntities
     /// <summary>
     /// Rules of the maintenance entities part that run without a database: the module's command rights, a
     /// command's availability, the delivery of a flight certificate to the counters, the inheritance of
-    /// resources along the standard structure, the structure error on an undefined "fake" flag and the end
-    /// date of a generated accounting period.
+    /// resources along the standard structure, the structure error on an undefined "fake" flag, the end
+    /// date of a generated accounting period and the usage projected from the plan points.
     /// </summary>
     public class ToirEntitiesTests
     {
@@ -171,6 +174,28 @@ namespace Dalritor.Tests.ToirEntities
 
             Assert.Equal(new DateTime(2024, 2, 1), next.Data_nachala);
             Assert.Equal(new DateTime(2024, 2, 29), next.Data_okonchaniya);
+        }
+
+        [Fact]
+        public void APlanPointAddedBeforeAllOthersStartsTheInterpolationFromItself()
+        {
+            var hours = new TestCounterClass("Налёт, ч", DecimalValue.ValueType);
+            var rule = Mock.Of<IPlanningStrategy>();
+            var context = new ToiRPlanDischargeContext(Mock.Of<IPlanningObject>(), new List<ISingleProcessInformation>(), null, null, new DateTime(2024, 1, 1));
+            PlanProcessInformation Point(int day, decimal delta) => new PlanProcessInformation
+            {
+                CounterClass = hours, Date = new DateTime(2024, 1, day), PlanDischargeSneDelta = new DecimalValue(delta),
+                MainInformation = new PlanProcessInnerInformation { Rule = rule }
+            };
+            context.AddPlanProcessInformation(Point(21, 40), true);
+            context.AddPlanProcessInformation(Point(11, 10), true);
+            var usage = new CounterClassDischargeInfo
+                { CounterClass = hours, DateTime = new DateTime(2024, 1, 1), IncrementSne = DecimalValue.ValueType.Zero, TotalSne = new DecimalValue(0) };
+
+            // 10 h over the first 10 days, then 30 h over the 10 days up to the later point.
+            context.ModifyPlanDischargeOnDateUntilCondition(usage, (info, date) => date < new DateTime(2024, 1, 21));
+
+            Assert.Equal(40m, ((DecimalValue)usage.TotalSne).Value);
         }
 
         private static string Parent(string soid)
