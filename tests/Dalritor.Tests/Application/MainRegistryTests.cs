@@ -18,14 +18,14 @@ namespace Dalritor.Tests.Application
         [Fact]
         public void EveryClassTheMainRegistryNamesGetsEachConstructorArgumentFromTheContainer()
         {
-            // As Main joins them: every part's registry, then the product information.
+            // As Main joins them: every project's registry, then the product information.
             var registry = (Registry)typeof(Wpf.Application.Application)
                 .GetMethod("CreateMainRegistry", BindingFlags.NonPublic | BindingFlags.Static)
                 .Invoke(null, null);
             registry.For<IProductInfoService>().Use<ProductInfoService>();
             using (var container = new Container(registry))
             {
-                // The expression editor wraps part 005's editor, registered under the name it asks for.
+                // The expression editor wraps Dalritor.Wpf.Controls.ExpressionEditor's editor, registered under the name it asks for.
                 Assert.Equal(typeof(DalritorExpressionEditorFactory), container.Model.DefaultTypeFor<IExpressionEditorFactory>());
                 Assert.Equal(typeof(ExpressionEditorFactory),
                     container.Model.Find<IExpressionEditorFactory>("oldExpressionEditorFactory").ReturnedType);

@@ -19,7 +19,7 @@ namespace Dalritor.Tests.ReportWizard
     /// <summary>
     /// The report wizard's data source editor (with the data page it is built on) over a model of
     /// flights and aircraft: the chosen type and fields, a reference followed to the fields of the
-    /// entity it points to, become the data source that part 006 builds the report's data set from.
+    /// entity it points to, become the data source that Dalritor.ExpressReport builds the report's data set from.
     /// </summary>
     public class ReportWizardTests
     {
