@@ -69,7 +69,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors
         OK,
         Warning,
         Error,
-        // The names below are the ones the notification rules page (011) uses: without messages, with
+        // The names below are the ones the notification rules page (Dalritor.Notifications.Controls.Administration) uses: without messages, with
         // messages to confirm, with an error-level message.
         Success = OK,
         Information = Warning,
