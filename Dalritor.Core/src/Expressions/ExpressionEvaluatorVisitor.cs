@@ -397,9 +397,9 @@ namespace Dalritor.Core.Expressions
 		/// <returns>Результат вычисления.</returns>
 		public override object Visit(ArrayIntersectFunction node)
 		{
-			var list11 = SafeGetValue(node.Array1) as IArrayType<IEntity>;
-			var list22 = SafeGetValue(node.Array2) as IArrayType<IEntity>;
-			if (list11 == null || list22 == null)
+			var array1 = SafeGetValue(node.Array1) as IArrayType<IEntity>;
+			var array2 = SafeGetValue(node.Array2) as IArrayType<IEntity>;
+			if (array1 == null || array2 == null)
 			{
 				// If either side fails or is not an entity array, no element type is passed on.
 				return node.EvaluateIntersection(null, null);
@@ -409,13 +409,13 @@ namespace Dalritor.Core.Expressions
 
 			// The element type of the result is the more general of the two element types. If
 			// neither type is derived from the other, the method throws.
-			if (list11.EntityType.SelfOrInheritsFrom(list22.EntityType))
+			if (array1.EntityType.SelfOrInheritsFrom(array2.EntityType))
 			{
-				itemType = list22.EntityType;
+				itemType = array2.EntityType;
 			}
-			else if (list22.EntityType.SelfOrInheritsFrom(list11.EntityType))
+			else if (array2.EntityType.SelfOrInheritsFrom(array1.EntityType))
 			{
-				itemType = list11.EntityType;
+				itemType = array1.EntityType;
 			}
 			else
 			{
@@ -424,8 +424,8 @@ namespace Dalritor.Core.Expressions
 
 			// Both inputs are turned into sets, so duplicates are removed, and the result keeps
 			// the order of the first array.
-			var hashSet1 = new HashSet<IEntity>(list11);
-			var hashSet2 = new HashSet<IEntity>(list22);
+			var hashSet1 = new HashSet<IEntity>(array1);
+			var hashSet2 = new HashSet<IEntity>(array2);
 
 			return node.EvaluateIntersection(hashSet1.Where(hashSet2.Contains), itemType);
 		}
