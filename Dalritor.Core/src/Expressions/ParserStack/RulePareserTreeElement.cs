@@ -19,7 +19,7 @@ namespace Dalritor.Core.Expressions.ParserStack
             RuleStartState = ruleStartState;
         }
 
-        public int RuleId => ((ATNState)RuleStartState).ruleIndex;
+        public int RuleId => RuleStartState.ruleIndex;
 
 
         public void AddElement(BasePareserTreeElement element)

@@ -97,12 +97,12 @@ namespace Dalritor.Core.QueryBuilder.Data
 
         public SqlSelectResult Select(SqlSelectQuery query)
         {
-            return ((IDbExecutor)_adapter).Select(query);
+            return _adapter.Select(query);
         }
 
         public SqlSelectResult Select(IEnumerable<SqlSelectQuery> queries)
         {
-            return ((IDbExecutor)_adapter).Select(queries);
+            return _adapter.Select(queries);
         }
 
         public bool Exists(SqlExistsQuery query)
@@ -112,12 +112,12 @@ namespace Dalritor.Core.QueryBuilder.Data
 
         public SqlSelectResult Insert(SqlInsertQuery query)
         {
-            return ((IDbExecutor)_adapter).Insert(query);
+            return _adapter.Insert(query);
         }
 
         public void Insert(SqlInsertFromQuery query)
         {
-            ((IDbExecutor)_adapter).Insert(query);
+            _adapter.Insert(query);
         }
 
         public void Update(SqlUpdateQuery query)
@@ -127,7 +127,7 @@ namespace Dalritor.Core.QueryBuilder.Data
 
         public void Delete(SqlDeleteQuery query)
         {
-            ((IDbExecutor)_adapter).Delete(query);
+            _adapter.Delete(query);
         }
 
         public void Refresh()
@@ -137,7 +137,7 @@ namespace Dalritor.Core.QueryBuilder.Data
 
         public void Delete(SqlDeleteStoredProcedure query)
         {
-            ((IDbExecutor)_adapter).Delete(query);
+            _adapter.Delete(query);
         }
 
         public SqlTable GetTable(string schema, string name)
@@ -240,7 +240,7 @@ namespace Dalritor.Core.QueryBuilder.Data
 
         public SqlSelectResult Select(SqlUnionQuery query)
         {
-            return ((IDbExecutor)_adapter).Select(query);
+            return _adapter.Select(query);
         }
 
         private void Close()
