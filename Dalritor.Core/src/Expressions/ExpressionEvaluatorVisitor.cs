@@ -3046,7 +3046,7 @@ namespace Dalritor.Core.Expressions
                 return (string)value;
             }
 
-			var val = value is DateTime ? (DateTime)value : default(DateTime);
+			var dateTimeValue = value is DateTime ? (DateTime)value : default(DateTime);
 			if (value is DateTime)
 			{
 				// If the property is not set to show the time, a date is printed in the short date
@@ -3054,27 +3054,27 @@ namespace Dalritor.Core.Expressions
 				// culture.
 				if ((prop != null) && !prop.GetShowDateTime())
 				{
-					return val.ToString(@"d");
+					return dateTimeValue.ToString(@"d");
 				}
 
-				return val.ToString(@"G");
+				return dateTimeValue.ToString(@"G");
 			}
 
-			var val2 = value is bool ? (bool)value : false;
+			var boolValue = value is bool ? (bool)value : false;
 			if (value is bool)
 			{
-				if (!val2)
+				if (!boolValue)
 				{
 					return Resources.Expressions_False;
 				}
 				return Resources.Expressions_True;
 			}
 
-			var val3 = value is double ? (double)value : 0;
+			var doubleValue = value is double ? (double)value : 0;
 			if (value is double)
 			{
 				// A double always gets four decimal places; for example, 2.5 gives "2.5000".
-				return val3.ToString("#0.0000");
+				return doubleValue.ToString("#0.0000");
 			}
 
 			return value.ToString();
@@ -3110,16 +3110,16 @@ namespace Dalritor.Core.Expressions
 				return string.Empty;
 			}
 
-			var val = value is DateTime ? (DateTime)value : default(DateTime);
+			var dateTimeValue = value is DateTime ? (DateTime)value : default(DateTime);
 			if (value is DateTime)
 			{
-				return val.ToString(format);
+				return dateTimeValue.ToString(format);
 			}
 
-			var val2 = value is double ? (double)value : default(double);
+			var doubleValue = value is double ? (double)value : default(double);
 			if (value is double)
 			{
-				return val2.ToString(format);
+				return doubleValue.ToString(format);
 			}
 
 			// Only DateTime and double values use the format string. Every other value gets a
