@@ -848,9 +848,9 @@ namespace Dalritor.Core.DataTree.TreeLoaders.CatalogTreeLoader
 
                 case CatalogTreeNodeType.FictiveSubCatalog:
 
-                    var branch2 = EntityManager.GetEntity<UserProfileBranch>(nodeId.RuleId);
+                    var fictiveCatalogBranch = EntityManager.GetEntity<UserProfileBranch>(nodeId.RuleId);
 
-                    var fictiveCatalogParentEntity = branch2.IsRoot == true
+                    var fictiveCatalogParentEntity = fictiveCatalogBranch.IsRoot == true
                                                   ? null
                                                   : EntityManager.GetEntity(
                                                                      nodeId.EntityId,
@@ -858,12 +858,12 @@ namespace Dalritor.Core.DataTree.TreeLoaders.CatalogTreeLoader
 
                     // The last path level picks the grouping level whose folder this is. An empty
                     // path makes the index -1.
-                    var fictiveCatalog = _propertyHierarchyConverter.FromString(UserProfileHelper.GetChildLinkEntityType(branch2, model), branch2.FictiveSubCatalog)[nodeId.FictiveCatalogPath.Count
+                    var fictiveCatalog = _propertyHierarchyConverter.FromString(UserProfileHelper.GetChildLinkEntityType(fictiveCatalogBranch, model), fictiveCatalogBranch.FictiveSubCatalog)[nodeId.FictiveCatalogPath.Count
                                                                                                                                                - 1];
 
-                    var fictiveCatalogFilter = GetFilter(branch2, nodeId, fictiveCatalogParentEntity);
+                    var fictiveCatalogFilter = GetFilter(fictiveCatalogBranch, nodeId, fictiveCatalogParentEntity);
 
-                    var fictiveCatalogEntitySubtypeName = nodeId.EntitySubTypeName ?? branch2.TypeChild;
+                    var fictiveCatalogEntitySubtypeName = nodeId.EntitySubTypeName ?? fictiveCatalogBranch.TypeChild;
                     var fictiveCatalogEntityType = model.GetEntityType(fictiveCatalogEntitySubtypeName);
 
                     var value = nodeId.FictiveCatalogPath[nodeId.FictiveCatalogPath.Count - 1].Value;
@@ -876,7 +876,7 @@ namespace Dalritor.Core.DataTree.TreeLoaders.CatalogTreeLoader
                           : value is UniqueIdentifierGuid uid
                               ? EntityManager.GetEntity(uid,
                                                   MetaPropertyHelper.GetPropertyType(
-                                                      UserProfileHelper.GetChildLinkEntityType(branch2, model)
+                                                      UserProfileHelper.GetChildLinkEntityType(fictiveCatalogBranch, model)
                                                           .GetProperty(fictiveCatalog.PropertyName)))
                                                   .ToString()
                               : value.ToString();
@@ -891,8 +891,8 @@ namespace Dalritor.Core.DataTree.TreeLoaders.CatalogTreeLoader
                                    Entity = fictiveCatalogParentEntity,
                                    IconId = GetFictiveCatalogIconId(fictiveCatalog),
                                    HasChildren = null,
-                                   UserProfile = branch2.Profile,
-                                   UserProfileBranch = branch2
+                                   UserProfile = fictiveCatalogBranch.Profile,
+                                   UserProfileBranch = fictiveCatalogBranch
                                };
 
                 default:
