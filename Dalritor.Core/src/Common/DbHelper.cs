@@ -21,8 +21,7 @@ namespace Dalritor.Core.Common
                 return null;
             }
 
-            var result = (Guid) source;
-            return result;
+            return (Guid) source;
         }
 
         /// <summary>
@@ -37,8 +36,7 @@ namespace Dalritor.Core.Common
                 return null;
             }
 
-            var result = (int) source;
-            return result;
+            return (int) source;
         }
 
         /// <summary>
@@ -53,8 +51,7 @@ namespace Dalritor.Core.Common
                 return null;
             }
 
-            var result = (long) source;
-            return result;
+            return (long) source;
         }
 
         /// <summary>
@@ -69,8 +66,7 @@ namespace Dalritor.Core.Common
                 return null;
             }
 
-            var result = (byte[]) source;
-            return result;
+            return (byte[]) source;
         }
 
         /// <summary>
@@ -85,8 +81,7 @@ namespace Dalritor.Core.Common
                 return null;
             }
 
-            var result = (decimal) source;
-            return result;
+            return (decimal) source;
         }
 
         /// <summary>
@@ -101,8 +96,7 @@ namespace Dalritor.Core.Common
                 return null;
             }
 
-            var result = (DateTime) source;
-            return result;
+            return (DateTime) source;
         }
 
         /// <summary>
@@ -117,8 +111,7 @@ namespace Dalritor.Core.Common
                 return null;
             }
 
-            var result = (string) source;
-            return result;
+            return (string) source;
         }
 
         /// <summary>

@@ -70,8 +70,7 @@ namespace Dalritor.Core.Common
         {
             get
             {
-                var minScreen = Screen.AllScreens.OrderBy(screen => screen.Bounds.Width).First();
-                return minScreen;
+                return Screen.AllScreens.OrderBy(screen => screen.Bounds.Width).First();
             }
         }
 

@@ -542,8 +542,7 @@ namespace Dalritor.Core.Expressions
 		/// <returns>Погашающий атом.</returns>
 		public override object Visit(CurrentUserFunction node)
 		{
-			var user = SecurityHelper.GetCurrentUser(_securityService, _entityManager, _dataStructService.GetModel());
-			return user;
+			return SecurityHelper.GetCurrentUser(_securityService, _entityManager, _dataStructService.GetModel());
 		}
 
 		/// <summary>
@@ -564,8 +563,7 @@ namespace Dalritor.Core.Expressions
 		public override object Visit(EnumConstantExpression node)
 		{
 			// The stored value is converted back to the node's enum type.
-			var res = Enum.ToObject(node.EnumType, node.Value);
-			return res;
+			return Enum.ToObject(node.EnumType, node.Value);
 		}
 
 		/// <summary>
