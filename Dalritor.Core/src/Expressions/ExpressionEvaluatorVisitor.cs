@@ -2776,7 +2776,7 @@ namespace Dalritor.Core.Expressions
 				return null;
 			}
 
-			var arg3 = node.Arguments[2].Accept(this);
+			var delimiter = node.Arguments[2].Accept(this);
 			if (!_context.IsCorrect)
 			{
 				return null;
@@ -2795,7 +2795,7 @@ namespace Dalritor.Core.Expressions
 			}
 
 			// A null delimiter is appended as an empty string.
-			return (arg1.ToString() + arg3 + arg2);
+			return (arg1.ToString() + delimiter + arg2);
 		}
 
 		/// <summary>
