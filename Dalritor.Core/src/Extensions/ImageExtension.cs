@@ -133,7 +133,7 @@ namespace Dalritor.Core.Extensions
             return bytes;
         }
 
-        public static Bitmap BitmapSourceToBitmap2(this BitmapSource srs)
+        public static Bitmap BitmapSourceToBitmap(this BitmapSource srs)
         {
             int width = srs.PixelWidth;
             int height = srs.PixelHeight;

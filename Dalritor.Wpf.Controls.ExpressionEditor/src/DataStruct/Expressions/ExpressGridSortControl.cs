@@ -53,9 +53,9 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions
             Image image;
             // -1 gets the down image and every other value gets the up image.
             if ((int)rowCellCustomDrawEventArgs.CellValue == -1)
-                image = ImageExtension.BitmapSourceToBitmap2((BitmapSource)ImageResourceHelper.GetImage("Image/new_dalritor/down_16.png", "Dalritor.Common.Resource"));
+                image = ImageExtension.BitmapSourceToBitmap((BitmapSource)ImageResourceHelper.GetImage("Image/new_dalritor/down_16.png", "Dalritor.Common.Resource"));
             else
-                image = ImageExtension.BitmapSourceToBitmap2((BitmapSource)ImageResourceHelper.GetImage("Image/new_dalritor/up_16.png", "Dalritor.Common.Resource"));
+                image = ImageExtension.BitmapSourceToBitmap((BitmapSource)ImageResourceHelper.GetImage("Image/new_dalritor/up_16.png", "Dalritor.Common.Resource"));
 
             // Centers the image in the cell. For example, a 100×20 cell at (0,0) with a 16×16
             // image draws at (42,2).

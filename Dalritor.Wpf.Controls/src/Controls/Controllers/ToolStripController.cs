@@ -218,7 +218,7 @@ namespace Dalritor.Wpf.Controls.Controls.Controllers
                 toolStripItem.Text = command.Description;
                 // Icon must be a BitmapSource here; a different ImageSource type makes this cast
                 // throw.
-                toolStripItem.Image = ((System.Windows.Media.Imaging.BitmapSource) command.Icon).BitmapSourceToBitmap2();
+                toolStripItem.Image = ((System.Windows.Media.Imaging.BitmapSource) command.Icon).BitmapSourceToBitmap();
                 toolStripItem.ImageTransparentColor = Color.Magenta;
                 toolStripItem.DisplayStyle = ToolStripItemDisplayStyle.Image;
                 toolStripItem.Click += tool_Click;
@@ -248,7 +248,7 @@ namespace Dalritor.Wpf.Controls.Controls.Controllers
                 toolStripDropDownItem.Text = commandItem.Caption;
                 if (commandItem.Icon is System.Windows.Media.Imaging.BitmapSource)
                 {
-                    toolStripDropDownItem.Image = (commandItem.Icon as System.Windows.Media.Imaging.BitmapSource).BitmapSourceToBitmap2();
+                    toolStripDropDownItem.Image = (commandItem.Icon as System.Windows.Media.Imaging.BitmapSource).BitmapSourceToBitmap();
                     toolStripDropDownItem.ImageTransparentColor = Color.Magenta;
                 }
                 items.Add(toolStripDropDownItem);

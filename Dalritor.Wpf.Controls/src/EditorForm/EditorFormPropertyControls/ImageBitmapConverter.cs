@@ -56,7 +56,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
 
 			var bitmap = value as BitmapImage;
 			if (bitmap != null) 
-				return bitmap.BitmapSourceToBitmap2();
+				return bitmap.BitmapSourceToBitmap();
 
 			var bytes = value as byte[];
 			if (bytes != null) 
