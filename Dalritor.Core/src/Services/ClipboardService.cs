@@ -101,9 +101,9 @@ namespace Dalritor.Core.Services
                 result.Add(string.Format("<tr>{0}</tr>", string.Join("", values)));
             }
             List<string> header = new List<string>();
-            foreach (ListViewSettingsProperty property2 in properties)
+            foreach (ListViewSettingsProperty property in properties)
             {
-                header.Add(string.Format("<th>{0}</th>", property2.Header));
+                header.Add(string.Format("<th>{0}</th>", property.Header));
             }
             // The header row comes first, then data rows separated by CRLF; the plain-text form
             // joins entity display strings with ';'.
