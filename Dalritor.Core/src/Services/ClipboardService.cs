@@ -96,18 +96,18 @@ namespace Dalritor.Core.Services
                 List<string> values = new List<string>();
                 foreach (ListViewSettingsProperty property in properties)
                 {
-                    values.Add(string.Format("<td>{0}</td>", entity[property.PropertyInfo]?.ToString()));
+                    values.Add(string.Format(CELLSTRING, entity[property.PropertyInfo]?.ToString()));
                 }
-                result.Add(string.Format("<tr>{0}</tr>", string.Join("", values)));
+                result.Add(string.Format(ROWSTRING, string.Join("", values)));
             }
             List<string> header = new List<string>();
             foreach (ListViewSettingsProperty property in properties)
             {
-                header.Add(string.Format("<th>{0}</th>", property.Header));
+                header.Add(string.Format(HEADERSTRING, property.Header));
             }
             // The header row comes first, then data rows separated by CRLF; the plain-text form
             // joins entity display strings with ';'.
-            DataObject dataObject = ClipboardHelper.CreateDataObject(string.Format("<table>{0}</table>", string.Format("<tr>{0}</tr>", string.Join("", header)) + string.Join("\r\n", result)), string.Join(";", entities.Select((IEntity it) => it.ToString())));
+            DataObject dataObject = ClipboardHelper.CreateDataObject(string.Format(TABLESTRING, string.Format(ROWSTRING, string.Join("", header)) + string.Join("\r\n", result)), string.Join(";", entities.Select((IEntity it) => it.ToString())));
             ListArrayType constArray = new ListArrayType(commnoType);
             constArray.AddRange(entities);
             // Several entities are stored as one array constant; GetEntities recognises it by the
@@ -133,10 +133,10 @@ namespace Dalritor.Core.Services
                 }
                 else
                 {
-                    rows.Add(string.Format("<tr>{0}</tr>", string.Format("<td>{0}</td>", propertyInfo.Caption) + string.Format("<td>{0}</td>", entity[propertyInfo]?.ToString())));
+                    rows.Add(string.Format(ROWSTRING, string.Format(CELLSTRING, propertyInfo.Caption) + string.Format(CELLSTRING, entity[propertyInfo]?.ToString())));
                 }
             }
-            return string.Format("<table>{0}</table>", "<tr><th>Свойство</th><th>Значение</th></tr>" + string.Join("\r\n", rows));
+            return string.Format(TABLESTRING, "<tr><th>Свойство</th><th>Значение</th></tr>" + string.Join("\r\n", rows));
         }
 
         private void PrepareSubProperties(string propertyCaptionPrefix, string propertyNamePrefix, IRuntimePropertyInfo propertyInfo, List<string> rows, IEntity entity)
@@ -153,7 +153,7 @@ namespace Dalritor.Core.Services
                 }
                 else
                 {
-                    rows.Add(string.Format("<tr>{0}</tr>", string.Format("<td>{0}</td>", propertyCaptionPrefix + propertyInfo.Caption + "." + pi.Caption) + string.Format("<td>{0}</td>", entity[propertyNamePrefix + propertyInfo.Name + "." + pi.Name]?.ToString())));
+                    rows.Add(string.Format(ROWSTRING, string.Format(CELLSTRING, propertyCaptionPrefix + propertyInfo.Caption + "." + pi.Caption) + string.Format(CELLSTRING, entity[propertyNamePrefix + propertyInfo.Name + "." + pi.Name]?.ToString())));
                 }
             }
         }
