@@ -45,91 +45,91 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             // Add clustered index for array's table
             var clusteredIndexName = "CIX_" + arrayNameShort;
             var clusteredIndexNameShort = CreateOrGetMappingIfNameIsLong(clusteredIndexName, "CIX_");
-            SqlTable sqlTable1;
+            SqlTable arrayTable;
             // Existence is checked against the adapter's cached tables by short name. The else
             // branch relies on this test to find exactly one match with First.
             if (GetSqlAdapter().Tables.All(pair => pair.Value.Name != arrayNameShort))
             {
                 // Create table in database
-                sqlTable1 = new SqlTable { Name = arrayNameShort, Scheme = DALRITOR_SCHEMA };
+                arrayTable = new SqlTable { Name = arrayNameShort, Scheme = DALRITOR_SCHEMA };
                 // UID gets a generated default, so inserts that leave it out still get a unique
                 // row key for the primary key.
-                sqlTable1.Columns.Add(new SqlColumn
+                arrayTable.Columns.Add(new SqlColumn
                 {
                     Name = "UID",
                     DataType = SqlDataTypes.Uniqueidentifier,
                     Nullable = false,
                     SqlDataType = GetSqlAdapter().GetScriptNameForSqlType(SqlDataTypes.Uniqueidentifier),
                     DefaultValue = GetDefaultValueForType(SqlDataTypes.Uniqueidentifier),
-                    Table = sqlTable1
+                    Table = arrayTable
                 });
 
                 // This is the owning entity's id. It is not nullable because every row belongs to
                 // one parent, and both the clustered and lookup indexes lead with it.
-                sqlTable1.Columns.Add(new SqlColumn
+                arrayTable.Columns.Add(new SqlColumn
                 {
                     Name = $"{property.DeclaringType.Name}_Id1",
                     DataType = SqlDataTypes.Uniqueidentifier,
                     Nullable = false,
                     SqlDataType = GetSqlAdapter().GetScriptNameForSqlType(SqlDataTypes.Uniqueidentifier),
-                    Table = sqlTable1
+                    Table = arrayTable
                 });
 
-                sqlTable1.Columns.Add(new SqlColumn
+                arrayTable.Columns.Add(new SqlColumn
                 {
                     SqlDataType = GetSqlAdapter().GetScriptNameForSqlType(SqlDataTypes.DateTime).ToUpper(),
                     DataType = SqlDataTypes.DateTime,
                     Name = "CreatedAt",
                     Nullable = true,
-                    Table = sqlTable1
+                    Table = arrayTable
                 });
 
-                sqlTable1.Columns.Add(new SqlColumn
+                arrayTable.Columns.Add(new SqlColumn
                 {
                     Name = "CreatedBy",
                     SqlDataType = GetSqlAdapter().GetScriptNameForSqlType(SqlDataTypes.String, 50).ToUpper(),
                     DataType = SqlDataTypes.String,
                     Length = 50,
-                    Table = sqlTable1
+                    Table = arrayTable
                 });
 
                 // Only additional-entity element types carry modification audit columns. Plain
                 // values and entity links are only ever created.
                 if (property.GetArrayElementType().IsAdditionalEntityType())
                 {
-                    sqlTable1.Columns.Add(new SqlColumn
+                    arrayTable.Columns.Add(new SqlColumn
                     {
                         SqlDataType = GetSqlAdapter().GetScriptNameForSqlType(SqlDataTypes.DateTime).ToUpper(),
                         DataType = SqlDataTypes.DateTime,
                         Name = "ModifiedAt",
                         Nullable = true,
-                        Table = sqlTable1
+                        Table = arrayTable
                     });
 
-                    sqlTable1.Columns.Add(new SqlColumn
+                    arrayTable.Columns.Add(new SqlColumn
                     {
                         Name = "ModifiedBy",
                         SqlDataType = GetSqlAdapter().GetScriptNameForSqlType(SqlDataTypes.String, 50).ToUpper(),
                         DataType = SqlDataTypes.String,
                         Length = 50,
-                        Table = sqlTable1
+                        Table = arrayTable
                     });
                 }
 
                 // The table must exist before the key is added. The key is created here for a new
                 // table but is dropped and rebuilt as nonclustered further down.
-                GetSqlAdapter().CreateTable(sqlTable1);
+                GetSqlAdapter().CreateTable(arrayTable);
 
                 //
                 // Create primary key
                 //
                 var pk = new SqlPrimaryKey
                 {
-                    Table = sqlTable1,
+                    Table = arrayTable,
                     Name = primaryKeyNameShort,
                     Columns =
                     {
-                        sqlTable1.GetColumnByName("UID")
+                        arrayTable.GetColumnByName("UID")
                     }
                 };
 
@@ -144,12 +144,12 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                 //
                 // Update table
                 //
-                sqlTable1 = GetSqlAdapter().Tables.First(t => t.Value.Name == arrayNameShort).Value;
+                arrayTable = GetSqlAdapter().Tables.First(t => t.Value.Name == arrayNameShort).Value;
 
                 // Older tables may lack audit columns. Each is added nullable, because existing
                 // rows have no value for it. Names are compared case-insensitively because the
                 // database names may differ in case.
-                if (sqlTable1.Columns.All(row => row.Name.ToLower() != "createdby"))
+                if (arrayTable.Columns.All(row => row.Name.ToLower() != "createdby"))
                 {
                     var column = new SqlColumn
                     {
@@ -158,15 +158,15 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                         Length = 50,
                         Name = "CreatedBy",
                         Nullable = true,
-                        Table = sqlTable1
+                        Table = arrayTable
                     };
                     // The column is added to the cached table as well, so later GetColumnByName
                     // calls in this run can see it.
-                    sqlTable1.Columns.Add(column);
+                    arrayTable.Columns.Add(column);
                     GetSqlAdapter().CreateColumn(column);
                 }
 
-                if (sqlTable1.Columns.All(row => row.Name.ToLower() != "createdat"))
+                if (arrayTable.Columns.All(row => row.Name.ToLower() != "createdat"))
                 {
                     var column = new SqlColumn
                     {
@@ -174,15 +174,15 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                         DataType = SqlDataTypes.DateTime,
                         Name = "CreatedAt",
                         Nullable = true,
-                        Table = sqlTable1
+                        Table = arrayTable
                     };
-                    sqlTable1.Columns.Add(column);
+                    arrayTable.Columns.Add(column);
                     GetSqlAdapter().CreateColumn(column);
                 }
 
                 if (property.GetArrayElementType().IsAdditionalEntityType())
                 {
-                    if (sqlTable1.Columns.All(row => row.Name.ToLower() != "modifiedby"))
+                    if (arrayTable.Columns.All(row => row.Name.ToLower() != "modifiedby"))
                     {
                         var column = new SqlColumn
                         {
@@ -191,13 +191,13 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                             Length = 50,
                             Name = "ModifiedBy",
                             Nullable = true,
-                            Table = sqlTable1
+                            Table = arrayTable
                         };
-                        sqlTable1.Columns.Add(column);
+                        arrayTable.Columns.Add(column);
                         GetSqlAdapter().CreateColumn(column);
                     }
 
-                    if (sqlTable1.Columns.All(row => row.Name.ToLower() != "modifiedat"))
+                    if (arrayTable.Columns.All(row => row.Name.ToLower() != "modifiedat"))
                     {
                         var column = new SqlColumn
                         {
@@ -205,9 +205,9 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                             DataType = SqlDataTypes.DateTime,
                             Name = "ModifiedAt",
                             Nullable = true,
-                            Table = sqlTable1
+                            Table = arrayTable
                         };
-                        sqlTable1.Columns.Add(column);
+                        arrayTable.Columns.Add(column);
                         GetSqlAdapter().CreateColumn(column);
                     }
                 }
@@ -220,11 +220,11 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                 // Embedded values
                 if (property.GetArrayElementType().IsValueEntityType())
                 {
-                    if (sqlTable1.GetColumnByName("Value") == null)
+                    if (arrayTable.GetColumnByName("Value") == null)
                     {
                         // Type, precision, scale and length come from the array property itself,
                         // not from the element type.
-                        var columnName = GetSqlFieldType(property);
+                        var sqlType = GetSqlFieldType(property);
                         var precision = property.GetPrecision();
                         var scale = property.GetScale();
                         var length = property.GetMaxLength();
@@ -233,19 +233,19 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                         {
                             Name = "Value",
                             Nullable = true,
-                            DataType = GetSqlAdapter().GetTypeFromName(columnName),
-                            SqlDataType = columnName.ToUpper(),
+                            DataType = GetSqlAdapter().GetTypeFromName(sqlType),
+                            SqlDataType = sqlType.ToUpper(),
                             Length = length,
                             Precision = precision,
                             Scale = scale,
-                            Table = sqlTable1
+                            Table = arrayTable
                         };
 
-                        sqlTable1.Columns.Add(column);
+                        arrayTable.Columns.Add(column);
                         GetSqlAdapter().CreateColumn(column);
                     }
                 }
-                else if (sqlTable1.GetColumnByName(property.GetArrayElementType().Name + "_Id2") == null) // Related Entity
+                else if (arrayTable.GetColumnByName(property.GetArrayElementType().Name + "_Id2") == null) // Related Entity
                 {
                     var column = new SqlColumn
                     {
@@ -253,10 +253,10 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                         Nullable = true,
                         DataType = SqlDataTypes.Uniqueidentifier,
                         SqlDataType = GetSqlAdapter().GetScriptNameForSqlType(SqlDataTypes.Uniqueidentifier),
-                        Table = sqlTable1
+                        Table = arrayTable
                     };
 
-                    sqlTable1.Columns.Add(column);
+                    arrayTable.Columns.Add(column);
                     GetSqlAdapter().CreateColumn(column);
                 }
             }
@@ -272,7 +272,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                         // plain, calculated and persisted form is renamed first. This stops a
                         // duplicate column from being created.
                         ProvideEmbeddedArrayPropertyInfoColumnName(prop, "", arrayNameShort);
-                        var columnName = GetSqlFieldType(prop);
+                        var sqlType = GetSqlFieldType(prop);
                         var precision = prop.GetPrecision();
                         var scale = prop.GetScale();
                         var length = prop.GetMaxLength();
@@ -285,21 +285,21 @@ namespace Dalritor.Core.DataStruct.StructureProvider
 							// column at all.
 							var propName = !prop.IsSaveCalculatedProperty() ? prop.Name : prop.Name + PERSISTENT_POSTFIX;
 							// Column does not exist in DB
-							if (sqlTable1.GetColumnByName(propName) == null) 
+							if (arrayTable.GetColumnByName(propName) == null) 
 							{
 								var column = new SqlColumn
 								{
 									Name = propName,
 									Nullable = true,
-									DataType = GetSqlAdapter().GetTypeFromName(columnName),
-									SqlDataType = columnName.ToUpper(),
+									DataType = GetSqlAdapter().GetTypeFromName(sqlType),
+									SqlDataType = sqlType.ToUpper(),
 									Length = length,
 									Precision = precision,
 									Scale = scale,
-									Table = sqlTable1
+									Table = arrayTable
 								};
 
-								sqlTable1.Columns.Add(column);
+								arrayTable.Columns.Add(column);
 								GetSqlAdapter().CreateColumn(column);
 							}
 						}
@@ -362,12 +362,12 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                 //
                 var pk = new SqlPrimaryKey
                 {
-                    Table = sqlTable1,
+                    Table = arrayTable,
                     Name = primaryKeyNameShort,
                     IsNonClustered = true,
                     Columns =
                     {
-                        sqlTable1.GetColumnByName("UID")
+                        arrayTable.GetColumnByName("UID")
                     }
                 };
 
@@ -404,18 +404,18 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                         IsClustered = true,
                         IsUnique = false,
                         Name = clusteredIndexNameShort,
-                        Table = sqlTable1,
+                        Table = arrayTable,
                         Scheme = DALRITOR_SCHEMA,
                         Items =
                             {
                                 new SqlIndexItem
                                 {
-                                    Column = sqlTable1.GetColumnByName($"{property.DeclaringType.Name}_Id1"),
+                                    Column = arrayTable.GetColumnByName($"{property.DeclaringType.Name}_Id1"),
                                     Order = IndexOrders.ASC
                                 },
                                 new SqlIndexItem
                                 {
-                                    Column = sqlTable1.GetColumnByName($"{property.GetArrayElementType().Name}_Id2")
+                                    Column = arrayTable.GetColumnByName($"{property.GetArrayElementType().Name}_Id2")
                                 }
                             }
                     };
@@ -429,18 +429,18 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                         IsClustered = true,
                         IsUnique = false,
                         Name = clusteredIndexNameShort,
-                        Table = sqlTable1,
+                        Table = arrayTable,
                         Scheme = DALRITOR_SCHEMA,
                         Items =
                             {
                                 new SqlIndexItem
                                 {
-                                    Column = sqlTable1.GetColumnByName($"{property.DeclaringType.Name}_Id1"),
+                                    Column = arrayTable.GetColumnByName($"{property.DeclaringType.Name}_Id1"),
                                     Order = IndexOrders.ASC
                                 },
                                 new SqlIndexItem
                                 {
-                                    Column = sqlTable1.GetColumnByName("UID")
+                                    Column = arrayTable.GetColumnByName("UID")
                                 }
                             }
                     };
@@ -466,12 +466,12 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                 IsUnique = false,
                 Name = indexNameShort,
                 Scheme = DALRITOR_SCHEMA,
-                Table = sqlTable1,
+                Table = arrayTable,
                 Items =
                     {
                         new SqlIndexItem
                         {
-                            Column = sqlTable1.GetColumnByName($"{property.DeclaringType.Name}_Id1"),
+                            Column = arrayTable.GetColumnByName($"{property.DeclaringType.Name}_Id1"),
                             Order = IndexOrders.ASC
                         }
                     }
@@ -500,12 +500,12 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                 IsUnique = false,
                 Name = indexNameShort,
                 Scheme = DALRITOR_SCHEMA,
-                Table = sqlTable1,
+                Table = arrayTable,
                 Items =
                     {
                         new SqlIndexItem
                         {
-                            Column = sqlTable1.GetColumnByName($"{property.GetArrayElementType().Name}_Id2"),
+                            Column = arrayTable.GetColumnByName($"{property.GetArrayElementType().Name}_Id2"),
                             Order = IndexOrders.ASC
                         }
                     }
@@ -522,7 +522,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
         {
             // This assumes the side table already exists in the adapter's cache.
             // ProvideArrayPropertyInfo creates it before calling here.
-            var sqlTable2 = GetSqlAdapter().Tables.First(t => t.Value.Name == arrayNameShort).Value;
+            var arrayTable = GetSqlAdapter().Tables.First(t => t.Value.Name == arrayNameShort).Value;
             columnPrefix = columnPrefix + embProperty.Name + ".";
             var properties = embProperty.PropertyType.GetProperties(true).Where(p => !SystemPropertiesNames.Contains(p.Name));
             foreach (var prop in properties)
@@ -534,35 +534,35 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                     if (!prop.IsCalculatedProperty() || prop.IsSaveCalculatedProperty())
 					{
 
-						var columnName = GetSqlFieldType(prop);
+						var sqlType = GetSqlFieldType(prop);
 						var precision = prop.GetPrecision();
 						var scale = prop.GetScale();
 						var length = prop.GetMaxLength();
 						// !prop.IsSaveCalculatedProperty() - true - old behaivour
 						// !prop.IsSaveCalculatedProperty() - false - column name = column name + "_Persistent"
 						var propName = !prop.IsSaveCalculatedProperty() ? columnPrefix + prop.Name : columnPrefix + prop.Name + PERSISTENT_POSTFIX;
-						if (sqlTable2.GetColumnByName(propName) == null)
+						if (arrayTable.GetColumnByName(propName) == null)
 						{
 							var column = new SqlColumn
 							{
 								Name = propName,
 								Nullable = true,
-								DataType = GetSqlAdapter().GetTypeFromName(columnName),
-								SqlDataType = columnName.ToUpper(),
+								DataType = GetSqlAdapter().GetTypeFromName(sqlType),
+								SqlDataType = sqlType.ToUpper(),
 								Length = length,
 								Precision = precision,
 								Scale = scale,
-								Table = sqlTable2
+								Table = arrayTable
 							};
-							sqlTable2.Columns.Add(column);
+							arrayTable.Columns.Add(column);
 							GetSqlAdapter().CreateColumn(column);
 						}
 					}
-					else if (sqlTable2.GetColumnByName(columnPrefix + prop.Name) != null)
+					else if (arrayTable.GetColumnByName(columnPrefix + prop.Name) != null)
 					{
-						var scColumn = sqlTable2.GetColumnByName(columnPrefix + prop.Name);
+						var scColumn = arrayTable.GetColumnByName(columnPrefix + prop.Name);
 						GetSqlAdapter().RemoveColumn(scColumn);
-						sqlTable2.Columns.Remove(scColumn);
+						arrayTable.Columns.Remove(scColumn);
 					}
                 }
                 else
@@ -582,13 +582,13 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             if (property.IsArrayTypeProperty() || property.IsEmbeddedProperty()) return;
             if (property.IsCalculatedProperty())
             {
-                var sqlTable2 = GetSqlAdapter().Tables.First(t => t.Value.Name == tableName).Value;
+                var arrayTable = GetSqlAdapter().Tables.First(t => t.Value.Name == tableName).Value;
                 var columnName = columnPrefix + property.Name;
-                if (sqlTable2.GetColumnByName(columnName) == null)
+                if (arrayTable.GetColumnByName(columnName) == null)
                 {
                     return;
                 }
-                var col = sqlTable2.GetColumnByName(columnName);
+                var col = arrayTable.GetColumnByName(columnName);
                 // The cached column gets its new name before RenameColumn is called. The old name
                 // is passed along separately so the database rename can find the existing column.
                 col.Name = columnName + PERSISTENT_POSTFIX;
@@ -596,13 +596,13 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             }
             else
             {
-                var sqlTable2 = GetSqlAdapter().Tables.First(pair => pair.Value.Name == tableName).Value;
+                var arrayTable = GetSqlAdapter().Tables.First(pair => pair.Value.Name == tableName).Value;
                 var columnName = columnPrefix + property.Name + PERSISTENT_POSTFIX;
-                if (sqlTable2.GetColumnByName(columnName) == null)
+                if (arrayTable.GetColumnByName(columnName) == null)
                 {
                     return;
                 }
-                var col = sqlTable2.GetColumnByName(columnName);
+                var col = arrayTable.GetColumnByName(columnName);
                 // This is the reverse case: a property that is no longer calculated takes back its
                 // plain column name.
                 col.Name = columnPrefix + property.Name;
