@@ -399,7 +399,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                 // tables have no _Id2, so they cluster by (parent id, UID) instead.
                 if (!property.GetArrayElementType().IsAdditionalEntityType() && !property.GetArrayElementType().IsValueEntityType())
                 {
-                    var clusteredIndex1 = new SqlIndex
+                    var clusteredIndex = new SqlIndex
                     {
                         IsClustered = true,
                         IsUnique = false,
@@ -420,11 +420,11 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                             }
                     };
 
-                    GetSqlAdapter().CreateIndex(clusteredIndex1);
+                    GetSqlAdapter().CreateIndex(clusteredIndex);
                 }
                 else
                 {
-                    var clusteredIndex2 = new SqlIndex
+                    var clusteredIndex = new SqlIndex
                     {
                         IsClustered = true,
                         IsUnique = false,
@@ -445,7 +445,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                             }
                     };
 
-                    GetSqlAdapter().CreateIndex(clusteredIndex2);
+                    GetSqlAdapter().CreateIndex(clusteredIndex);
                 }
             }
 

@@ -280,7 +280,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
 
             var groupExpression = expressionContainer.First().Value;
 
-            var result1 = new SqlConditionCaseFunction();
+            var caseFunction = new SqlConditionCaseFunction();
 
             foreach (var item in groupExpression)
             {
@@ -349,11 +349,11 @@ namespace Dalritor.Core.DataStruct.StructureProvider
 
                     expression = ResolveOrderByProblems(expression);
 
-                    foreach (var item1 in context.RecursiveFunctions)
+                    foreach (var recursiveFunction in context.RecursiveFunctions)
                     {
-                        var prefixToAdd = item1.ParametersPrefix;
-                        item1.Parameters = new ExtendableList<SqlStatement>();
-                        ProvideRecursiveFunctionParameters(GetSqlAdapter().Functions[item1.Scheme + "." + item1.Name], prefixToAdd, item1);
+                        var prefixToAdd = recursiveFunction.ParametersPrefix;
+                        recursiveFunction.Parameters = new ExtendableList<SqlStatement>();
+                        ProvideRecursiveFunctionParameters(GetSqlAdapter().Functions[recursiveFunction.Scheme + "." + recursiveFunction.Name], prefixToAdd, recursiveFunction);
                     }
                 }
                 // A group of several types tests EntityTypeId IN (...). A single type uses "=".
@@ -372,7 +372,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                         SqlRelationOperators.In,
                         conditionParameter.SurroundWithBracket(), false);
 
-                    result1.Body.Add(condition, expression);
+                    caseFunction.Body.Add(condition, expression);
                 }
                 else
                 {
@@ -380,14 +380,14 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                         SqlRelationOperators.Equal,
                         new SqlConstant(item.Value.First().Id), false);
 
-                    result1.Body.Add(condition, expression);
+                    caseFunction.Body.Add(condition, expression);
                 }
             }
 
             if (inserValueIntoQuery)
-                query.Columns.Add(new SqlAliasableObject(result1.Optimize().SurroundWithBracket(), columnPrefix + property.Name));
+                query.Columns.Add(new SqlAliasableObject(caseFunction.Optimize().SurroundWithBracket(), columnPrefix + property.Name));
             // The CASE has no ELSE, so rows whose type is not in any group get NULL.
-            return result1.SurroundWithBracket();
+            return caseFunction.SurroundWithBracket();
         }
 
         /// <summary>
@@ -557,37 +557,37 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             }
 
             //Колонка должна уже быть создана
-            var column1 = table.GetColumnByName(columnPrefix + propertyPersistentName);
+            var persistentColumn = table.GetColumnByName(columnPrefix + propertyPersistentName);
             // The stored type is compared in upper case, the same case GetSqlFieldType produces,
             // so a difference in case alone does not trigger a retype.
-            var oldSqlDataType = column1.SqlDataType;
-            var oldDataType = column1.DataType;
+            var oldSqlDataType = persistentColumn.SqlDataType;
+            var oldDataType = persistentColumn.DataType;
             if (oldSqlDataType == sqlType.ToUpper())
                 return;
 
-            column1.SqlDataType = sqlType.ToUpper();
-            column1.DataType = GetSqlAdapter().GetTypeFromName(sqlType);
+            persistentColumn.SqlDataType = sqlType.ToUpper();
+            persistentColumn.DataType = GetSqlAdapter().GetTypeFromName(sqlType);
             // If the retype fails, the model is reset to the old type so it still matches the
             // database. The failure is only logged.
             try
             {
-                GetSqlAdapter().ChangeColumnType(column1);
+                GetSqlAdapter().ChangeColumnType(persistentColumn);
             }
             catch (System.Data.SqlClient.SqlException e)
             {
                 Logger.Error(Resources.ProvideStructureMessage_UnableToCastPropertyType,
                     property.GetCaption(),
                     property.ReflectedType.GetCaption(), sqlType, e.Message);
-                column1.SqlDataType = oldSqlDataType;
-                column1.DataType = oldDataType;
+                persistentColumn.SqlDataType = oldSqlDataType;
+                persistentColumn.DataType = oldDataType;
             }
             catch (Dalritor.Core.QueryBuilder.ModelStorageException e)
             {
                 Logger.Error(Resources.ProvideStructureMessage_UnableToCastPropertyType,
                     property.GetCaption(),
                     property.ReflectedType.GetCaption(), sqlType, e.Message);
-                column1.SqlDataType = oldSqlDataType;
-                column1.DataType = oldDataType;
+                persistentColumn.SqlDataType = oldSqlDataType;
+                persistentColumn.DataType = oldDataType;
             }
 
             // String columns outside 1..800 are reported but still created. A length of 0 or less

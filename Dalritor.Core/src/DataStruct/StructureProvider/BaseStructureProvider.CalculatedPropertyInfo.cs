@@ -295,7 +295,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider {
 					var recalcExpressionString = recalcVariant.Key;
 					var recalcType = Helpers.EntityTypeHelper.GetCommonType(recalcVariant.Value);
 					SqlFunction additionalChild;
-					var additionalChild2 = new List<SqlFunctionRecursiveCall>();
+					var additionalRecursiveCalls = new List<SqlFunctionRecursiveCall>();
 
 					if (recalcExpressionString == "@") {
 						SqlStatement functionBody;
@@ -373,7 +373,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider {
 						var generalPropertyType = (string.IsNullOrEmpty(currentPrefix)) ? recalcType : recalcType.GetProperty(currentPrefix.Substring(0, currentPrefix.Length - 1)).PropertyType;
 						var currentPropertyType = string.IsNullOrEmpty(currentPrefix) ? entityTypeVariants.Key : recalcType.GetProperty(currentPrefix.Substring(0, currentPrefix.Length - 1)).PropertyType;
 						bool calculationSuccess;
-						additionalChild = _calculationToSql.ExpressionToSql(knownExpression, generalPropertyType, currentPropertyType, GetSqlAdapter(), properties, currentPrefix, out calculationSuccess, out additionalChild2, createMethods, this);
+						additionalChild = _calculationToSql.ExpressionToSql(knownExpression, generalPropertyType, currentPropertyType, GetSqlAdapter(), properties, currentPrefix, out calculationSuccess, out additionalRecursiveCalls, createMethods, this);
 						if (!calculationSuccess) {
 							Logger.Error(Resources.ProvideStructureMessage_UnableToConvertPropertyInType, currentProperty.GetCaption(), currentPropertyType.GetCaption());
 							return false;
@@ -404,7 +404,7 @@ namespace Dalritor.Core.DataStruct.StructureProvider {
 					// В главный case нужно добавить необходимые параметры, которых ещё нет
 					additionalFunction.Parameters.AddRange(additionalChild.Parameters.Where(x => additionalFunction.Parameters.All(y => y.Name != x.Name)));
 					// Передадим свойства из формулы в родительскую формулу
-					entityTypeChildrenRerefences.AddRange(additionalChild2);
+					entityTypeChildrenRerefences.AddRange(additionalRecursiveCalls);
 				}
 
 				// The switch function is registered for the type at the root of the subtree. It

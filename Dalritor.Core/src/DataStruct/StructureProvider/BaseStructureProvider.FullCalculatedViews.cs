@@ -91,10 +91,10 @@ namespace Dalritor.Core.DataStruct.StructureProvider
 
                 // Drops the last temporary view left by the trial loop, so no temporary view
                 // outlives this method.
-                var oldView2 = GetSqlAdapter().Views.Select(pair => pair.Value).FirstOrDefault(v => v.Name == ("v" + type.Name + "_FullCalcTemp"));
-                if (oldView2 != null)
+                var oldTempView = GetSqlAdapter().Views.Select(pair => pair.Value).FirstOrDefault(v => v.Name == ("v" + type.Name + "_FullCalcTemp"));
+                if (oldTempView != null)
                 {
-                    GetSqlAdapter().RemoveView(oldView2);
+                    GetSqlAdapter().RemoveView(oldTempView);
                 }
             }
 
@@ -104,10 +104,10 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             }
 
             //Remove old view
-            var oldViewP = GetSqlAdapter().Views.Select(pair => pair.Value).FirstOrDefault(v => v.Name == ("v" + type.Name + FULL_CALC_POSTFIX));
+            var oldFullCalcView = GetSqlAdapter().Views.Select(pair => pair.Value).FirstOrDefault(v => v.Name == ("v" + type.Name + FULL_CALC_POSTFIX));
             // An existing full-calculation view in any other schema is left untouched, and nothing
             // else is built for this type.
-            if (oldViewP != null && oldViewP.Scheme != REGULAR_SCHEMA) // do not replace a view outside the regular schema
+            if (oldFullCalcView != null && oldFullCalcView.Scheme != REGULAR_SCHEMA) // do not replace a view outside the regular schema
             {
                 return;
             }
@@ -157,9 +157,9 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             // The old view is dropped only after the new query is fully built, right before
             // creation. If creation then fails, the type has no full-calculation view until the
             // retry succeeds.
-            if (oldViewP != null)
+            if (oldFullCalcView != null)
             {
-                GetSqlAdapter().RemoveView(oldViewP);
+                GetSqlAdapter().RemoveView(oldFullCalcView);
             }
 
             try

@@ -56,10 +56,10 @@ namespace Dalritor.Core.DataStruct.StructureProvider
 
                     //у нас свойство пути может лежать в третьем типе, но если мы попробуем соорудить индекс с ним, то в представлении
                     //будет колонка, котрая лежит не только в базовом типе, но и в потомках, которая будет игнорироваться при создании индекса
-                    var type1 = type.GetBaseTypesAndSelf(true).Reverse().First(baseType => baseType.GetProperty(path[0], true) != null && baseType.HasPhysicalTable());
+                    var propertyTableType = type.GetBaseTypesAndSelf(true).Reverse().First(baseType => baseType.GetProperty(path[0], true) != null && baseType.HasPhysicalTable());
                     var allOk = true;
 
-                    if (!orderTypes.Contains(type1)) orderTypes.Add(type1);
+                    if (!orderTypes.Contains(propertyTableType)) orderTypes.Add(propertyTableType);
                     // An index can cover only one table, so sort rules that fall on different
                     // tables cancel the whole sort index.
                     if (orderTypes.Count > 1) allOk = false;
@@ -268,13 +268,13 @@ namespace Dalritor.Core.DataStruct.StructureProvider
             GetColumnsForEntityTypePersistentView(type.BaseEntityType, sqlQuery, ref i, filterProperties, addSystemProperties);
             ++i;
 
-            var pair1 = GetSqlAdapter().Tables.First(pair2 => pair2.Value.Name == type.Name);
+            var derivedTablePair = GetSqlAdapter().Tables.First(pair2 => pair2.Value.Name == type.Name);
 
-            SqlTable table1 = pair1.Value;
+            SqlTable derivedTable = derivedTablePair.Value;
 
-            scheme = table1.Scheme;
+            scheme = derivedTable.Scheme;
 
-            foreach (SqlColumn columnRow in table1.Columns.OrderBy(col => col.Name))
+            foreach (SqlColumn columnRow in derivedTable.Columns.OrderBy(col => col.Name))
             {
                 // UID and EntityTypeId are left out of derived tables because the base table
                 // supplies them; system properties are added only from the base table.
