@@ -2807,18 +2807,18 @@ ALTER TABLE {GetQuotedObjectName( col.Table.Scheme )}.{GetQuotedObjectName( col.
 
         public override DateTime? GetDbSyncTimeForNode( Int32 nodeCode )
         {
-            DateTime dt = GetSafeScalar<DateTime>( "SELECT max([LastSync]) FROM [Activity]" );
+            DateTime lastSync = GetSafeScalar<DateTime>( "SELECT max([LastSync]) FROM [Activity]" );
             // When no sync time is stored, the last activity of this node is used instead.
-            if( dt == new DateTime() )
+            if( lastSync == new DateTime() )
             {
                 // The node code is formatted with at least four digits, for example 7 as "0007".
-                DateTime dt1 = GetSafeScalar<DateTime>( $"SELECT max([LastActivity]) FROM [Activity] where NodeCode = {nodeCode:0000}" );
+                DateTime lastActivity = GetSafeScalar<DateTime>( $"SELECT max([LastActivity]) FROM [Activity] where NodeCode = {nodeCode:0000}" );
                 // Neither value present means the node was never synced or active.
-                if( dt1 == new DateTime() )
+                if( lastActivity == new DateTime() )
                     return null;
-                return dt1;
+                return lastActivity;
             }
-            return dt;
+            return lastSync;
         }
 
         #region Получение EntityTypeName
