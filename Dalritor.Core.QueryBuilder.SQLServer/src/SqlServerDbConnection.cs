@@ -30,18 +30,18 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
         {
             get
             {
-                int transactionId = Thread.CurrentThread.ManagedThreadId;
+                int threadId = Thread.CurrentThread.ManagedThreadId;
                 Tuple<DbConnection, int> transactionItem;
 
                 lock (_transactionLock)
                 {
-                    if (!_transactionConnections.TryGetValue(transactionId, out transactionItem))
+                    if (!_transactionConnections.TryGetValue(threadId, out transactionItem))
                     {
                         // The connection is created but not opened here; callers open it. A thread
                         // without an entry gets a new one, so the first call after
                         // CloseAllConnections builds a fresh connection.
                         transactionItem = Tuple.Create(GetConnection(_connectionString), 0);
-                        _transactionConnections.Add(transactionId, transactionItem);
+                        _transactionConnections.Add(threadId, transactionItem);
                     }
                 }
 
