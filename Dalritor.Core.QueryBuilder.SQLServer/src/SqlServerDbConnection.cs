@@ -53,7 +53,7 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
         /// Reads ConnectTimeout from the connection string, so the command timeout follows the
         /// login timeout (15 seconds when the string does not set one).
         /// </summary>
-        public int SqlCommandTimeout => ((DbConnectionStringBuilder) GetConnectionStringBuilder(_connectionString) as
+        public int SqlCommandTimeout => (GetConnectionStringBuilder(_connectionString) as
                                             SqlConnectionStringBuilder).ConnectTimeout;
 
         public DbTransaction CurrentTransaction
