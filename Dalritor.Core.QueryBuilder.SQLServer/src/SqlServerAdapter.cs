@@ -1412,8 +1412,7 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
         public override String Write( SqlConvertFunction function )
         {
             // The operand is bracketed so that compound expressions convert as a whole.
-            String sql = $" CONVERT({this.Write( function.Type )}, {this.Write( function.SqlObject.SurroundWithBracket())}) ";
-            return sql;
+            return $" CONVERT({this.Write( function.Type )}, {this.Write( function.SqlObject.SurroundWithBracket())}) ";
         }
 
         /// <inheritdoc />
