@@ -148,7 +148,7 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                 case 2601:
                     string relationName = ""; 
                     string errorMessage = internalException.Message;
-                    var someotherValuesDict = new Dictionary<string, string>(); 
+                    var duplicateKeyValues = new Dictionary<string, string>(); 
                     // Splitting on both double and single quotes yields the quoted parts of the
                     // message: element 1 is taken as the index name, element 3 as the table, and
                     // element 4 as the text holding the bracketed values.
@@ -179,19 +179,19 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                             {
                                 // The server prints a null key value as "<NULL>"; it is stored as
                                 // a real null. Add throws if the same column name appears twice.
-                                someotherValuesDict.Add( indexcolumnsnames[i], splited[i] == "<NULL>" ? null : splited[i] );
+                                duplicateKeyValues.Add( indexcolumnsnames[i], splited[i] == "<NULL>" ? null : splited[i] );
                             }
 
                             // The table-specific message is used only when at least one
                             // column/value pair was recovered; otherwise the server message stays.
-                            if(someotherValuesDict.Any())
+                            if(duplicateKeyValues.Any())
                             {
                                 errorMessage = GetDuplicateKeyMessage( table );
                             }
                         }
                     }
 
-                    return new EntityManagerDuplicateKeyException( errorMessage, internalException, relationName, someotherValuesDict );
+                    return new EntityManagerDuplicateKeyException( errorMessage, internalException, relationName, duplicateKeyValues );
                 // Errors 10054 and 1231 are both reported as a broken connection.
                 case 10054:
                 case 1231:
