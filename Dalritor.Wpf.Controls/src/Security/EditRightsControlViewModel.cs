@@ -354,17 +354,17 @@ namespace Dalritor.Wpf.Controls.Security
                     for (var i = 0; i < securities.Length - 1; i++)
                     {
                         var allowed = securities[i].PersonalRight.Allowed[rightType] || securities[i].InheritedRight.Allowed[rightType];
-                        var allowed2 = securities[i + 1].PersonalRight.Allowed[rightType] || securities[i + 1].InheritedRight.Allowed[rightType];
+                        var nextAllowed = securities[i + 1].PersonalRight.Allowed[rightType] || securities[i + 1].InheritedRight.Allowed[rightType];
 
                         var denied = securities[i].PersonalRight.Denied[rightType] || securities[i].InheritedRight.Denied[rightType];
-                        var denied2 = securities[i + 1].PersonalRight.Denied[rightType] || securities[i + 1].InheritedRight.Denied[rightType];
+                        var nextDenied = securities[i + 1].PersonalRight.Denied[rightType] || securities[i + 1].InheritedRight.Denied[rightType];
 
-                        if (!mixedAllowed && allowed != allowed2)
+                        if (!mixedAllowed && allowed != nextAllowed)
                         {
                             mixedAllowed = true;
                         }
 
-                        if (!mixedDenied && denied != denied2)
+                        if (!mixedDenied && denied != nextDenied)
                         {
                             mixedDenied = true;
                         }
@@ -427,19 +427,19 @@ namespace Dalritor.Wpf.Controls.Security
                         }
                         else
                         {
-                            var combo1 = new SecurityRightCombo();
-                            combo1.Allowed.Add(SecurityRightTypes.No);
-                            combo1.Denied.Add(SecurityRightTypes.No);
+                            var newCombo = new SecurityRightCombo();
+                            newCombo.Allowed.Add(SecurityRightTypes.No);
+                            newCombo.Denied.Add(SecurityRightTypes.No);
                             if (mixedAllowed)
                             {
-                                combo1.Allowed.Add(rightType);
+                                newCombo.Allowed.Add(rightType);
                             }
 
                             if (mixedDenied)
                             {
-                                combo1.Denied.Add(rightType);
+                                newCombo.Denied.Add(rightType);
                             }
-                            _mixedCombos.Add(securities[0].Sid, combo1);
+                            _mixedCombos.Add(securities[0].Sid, newCombo);
                         }
                     }
                 }
@@ -447,7 +447,7 @@ namespace Dalritor.Wpf.Controls.Security
                 RightItemViewModel item = null;
                 if (!recreateItems)
                 {
-                    item = RightsGridItemsSource.FirstOrDefault(item1 => item1.RightTypes == rightType);
+                    item = RightsGridItemsSource.FirstOrDefault(rightItem => rightItem.RightTypes == rightType);
                 }
                 if (item == null)
                 {
