@@ -119,11 +119,11 @@ namespace Dalritor.Wpf.Controls.Tree
                     }
                     // The command's CanExecute only allows catalog nodes, so GetObject is expected
                     // to return an entity repository here.
-                    var context1 = new ViewEntityListContext((IEntitiesRepository<IEntity>)CurrentNode.GetObject(), context, settings)
+                    var listContext = new ViewEntityListContext((IEntitiesRepository<IEntity>)CurrentNode.GetObject(), context, settings)
                                       {
                                           LogRecentAction = true
                                       };
-                    entitiesCommandFactory.NewViewEntityList(context1, null);
+                    entitiesCommandFactory.NewViewEntityList(listContext, null);
                 },
                 () => CurrentNode is CatalogTreeNodeViewModel || CurrentNode is FictiveSubCatalogTreeNodeViewModel);
 
