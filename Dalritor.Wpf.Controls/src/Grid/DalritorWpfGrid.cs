@@ -746,13 +746,13 @@ namespace Dalritor.Wpf.Controls.Grid
                                 isTopLevel = false;
                             }
 
-                            var parentBands1 = parentBands.ToArray();
+                            var createdBands = parentBands.ToArray();
                             parentBands.Clear();
 
                             // Next level is every band whose parent was made in this pass; the
                             // loop ends when a level has no children.
                             parentBands.AddRange(listView.Bands.Where(
-                                b => parentBands1.Any(pb => pb.Id == b.ParentBandId)));
+                                b => createdBands.Any(pb => pb.Id == b.ParentBandId)));
                         }
                     }
                 }
