@@ -131,10 +131,10 @@ namespace Dalritor.Wpf.Controls.EditorForm.Controls
                 // editor itself.
                 button.SetBinding(ButtonInfo.CommandParameterProperty, "Value");
                 button.CommandParameter = this;
-                var button2 = Buttons.FirstOrDefault(b => b.Name == "EditValue");
+                var editButton = Buttons.FirstOrDefault(b => b.Name == "EditValue");
                 // The add button goes just before the edit button when that exists, otherwise
                 // first, so add stays to the left of edit.
-                Buttons.Insert(button2 != null ? Buttons.IndexOf(button2) : 0, button);
+                Buttons.Insert(editButton != null ? Buttons.IndexOf(editButton) : 0, button);
                 
             }
             else
