@@ -24,11 +24,11 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
 		/// Replaces the default binding with one bound to the image source through a converter, so
 		/// both Image and byte[] values can be shown.
 		/// </summary>
-		protected override void SetBinding(FrameworkElement editor, IRuntimePropertyInfo property, EditorLayoutViewModel viewModel1, string prefix = "")
+		protected override void SetBinding(FrameworkElement editor, IRuntimePropertyInfo property, EditorLayoutViewModel parentViewModel, string prefix = "")
 		{
 			// A child view model scoped to the prefixed property name becomes the editor's
 			// DataContext, so "Value" resolves to this property.
-			var viewModel = new EditorLayoutViewModel(viewModel1, prefix + property.Name);
+			var viewModel = new EditorLayoutViewModel(parentViewModel, prefix + property.Name);
 			editor.DataContext = viewModel;
 			editor.SetBinding(ImageEdit.SourceProperty,
 							  new Binding("Value")
