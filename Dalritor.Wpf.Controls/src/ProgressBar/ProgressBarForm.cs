@@ -33,15 +33,15 @@ namespace Dalritor.Wpf.Controls.ProgressBar
         /// </summary>
         private void ProgressBarForm_OnLoaded(object sender, RoutedEventArgs e)
         {
-            FrameworkElement element = LayoutHelper.FindElement(this,
+            FrameworkElement closeButton = LayoutHelper.FindElement(this,
                 (FrameworkElement frameworkElement) => Equals(frameworkElement?.Name, ButtonParts.PART_CloseButton.ToString()));
-            element.Width = 0;
-            element.Height = 0;
+            closeButton.Width = 0;
+            closeButton.Height = 0;
             // Zero size plus disabled keeps the part in the template but unreachable.
-            element.IsEnabled = false;
-            FrameworkElement element2 = LayoutHelper.FindElement(this,
+            closeButton.IsEnabled = false;
+            FrameworkElement minimizedPart = LayoutHelper.FindElement(this,
                 (FrameworkElement frameworkElement) => Equals(frameworkElement?.Name, OtherParts.PART_Minimized.ToString()));
-            element2.Visibility = Visibility.Collapsed;
+            minimizedPart.Visibility = Visibility.Collapsed;
         }
 
         /// <summary>
