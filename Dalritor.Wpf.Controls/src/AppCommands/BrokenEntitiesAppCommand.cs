@@ -67,8 +67,8 @@ namespace Dalritor.Wpf.Controls.AppCommands
                 return;
             }
             
-            // Only the script text is kept; sb2 collects descriptions that are not used after the
-            // loop.
+            // Only the script text is kept; brokenEntitiesDescription collects descriptions that are
+            // not used after the loop.
             string result = await _longOperationExecutor.ExecuteTaskAsync(status =>
                                                                       {
                                                                           status.Title = OPERATION_TITLE;
@@ -76,14 +76,14 @@ namespace Dalritor.Wpf.Controls.AppCommands
                                                                           var sb = new StringBuilder();
                                                                           sb.AppendLine("-- Обнуление записей данных сущностей, у которых в БД есть ссылки на несуществующие объекты");
                                                                           sb.AppendLine();
-                                                                          var sb2 = new StringBuilder();
+                                                                          var brokenEntitiesDescription = new StringBuilder();
 
                                                                           foreach (var type in _dataStructService.GetModel().GetEntityTypes().Where(t => t.HasPhysicalTable()))
                                                                           {
                                                                               // Scans each type through its model view, starting
                                                                               // with itself as the original type and with
                                                                               // inheritance resolved per property.
-                                                                              ProcessType(type, type, $"[model].[v{type.Name}]", isInherited: null, brokenEntitiesDescription: sb2, sqlScriptText: sb);
+                                                                              ProcessType(type, type, $"[model].[v{type.Name}]", isInherited: null, brokenEntitiesDescription: brokenEntitiesDescription, sqlScriptText: sb);
                                                                           }
                                                                           return sb.ToString();
                                                                       });

@@ -75,13 +75,13 @@ namespace Dalritor.Wpf.Controls.AppCommands
                 var sb = new StringBuilder();
                 sb.AppendLine("-- Удаление сущностей, у которых в БД есть ссылки на несуществующие объекты");
                 sb.AppendLine();
-                var sb2 = new StringBuilder();
+                var brokenEntitiesDescription = new StringBuilder();
 
                 // Every type with a physical table is scanned, so one broken row can be found
                 // again through a related type and get duplicate delete lines.
                 foreach (var type in _dataStructService.GetModel().GetEntityTypes().Where(t => t.HasPhysicalTable()))
                 {
-                    ProcessType(type, type,  isInherited: null, brokenEntitiesDescription: sb2, sqlScriptText: sb);
+                    ProcessType(type, type,  isInherited: null, brokenEntitiesDescription: brokenEntitiesDescription, sqlScriptText: sb);
                 }
                 return sb.ToString();
             });
