@@ -124,14 +124,14 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                         // lexeme child ends the walk with the rule's own text.
                         if (r.Elements.Count == 1)
                         {
-                            if (r.Elements[0] is RulePareserTreeElement r1)
+                            if (r.Elements[0] is RulePareserTreeElement childRule)
                             {
                                 current = r.Elements[0];
                                 currentInfo = _expressionsInfoService.GetWithAnyLexemMatchingOrSupporting(current as RulePareserTreeElement);
                             }
                             else
                             {
-                                if (r.Elements[0] is LexemPareserTreeElement l1)
+                                if (r.Elements[0] is LexemPareserTreeElement childLexem)
                                 {
                                     // Identifier-path and member-access rules name a property, not
                                     // an entity type, so they are tagged for
@@ -171,9 +171,9 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                                 return null;
                             }
 
-                            if (current is RulePareserTreeElement r1)
+                            if (current is RulePareserTreeElement childRule)
                             {
-                                currentInfo = _expressionsInfoService.GetWithAnyLexemMatchingOrSupporting(r1);
+                                currentInfo = _expressionsInfoService.GetWithAnyLexemMatchingOrSupporting(childRule);
                             }
                         }
                         else
@@ -321,7 +321,7 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                 }
                 // Loopback states are reached only through their loop entry, so arriving here
                 // directly is treated as an error.
-                case StarLoopbackState s1:
+                case StarLoopbackState loopbackState:
                 {
                     throw new ArgumentOutOfRangeException();
                 }
@@ -382,9 +382,9 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                 {
                     return ls.nonGreedy ? Process(ls.Transitions[0].target, tokens, stack) : Process(ls.Transitions[1].target, tokens, stack);
                 }
-                case BasicState bs1:
+                case BasicState basicState:
                 {
-                    var transition = bs1.Transitions[0];
+                    var transition = basicState.Transitions[0];
                     // An epsilon transition consumes nothing but may enter a sub-rule. After a
                     // rule transition matches, the walk resumes at its follow state in the calling
                     // rule.
