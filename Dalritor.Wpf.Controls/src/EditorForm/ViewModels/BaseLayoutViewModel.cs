@@ -115,8 +115,8 @@ namespace Dalritor.Wpf.Controls.EditorForm.ViewModels
                     return _isReadOnly.Value;
                 }
 
-                string error2;
-                var evalResult = ExpressionEvaluatorInstance.Evaluate(IsReadOnlyExpression, Entity, out error2);
+                string evaluationError;
+                var evalResult = ExpressionEvaluatorInstance.Evaluate(IsReadOnlyExpression, Entity, out evaluationError);
                 // A result that is not a bool, including null from a failed evaluation, counts as
                 // not read-only.
                 return (evalResult is bool && (bool) evalResult);
@@ -144,8 +144,8 @@ namespace Dalritor.Wpf.Controls.EditorForm.ViewModels
                     return _isVisible.Value;
                 }
 
-                string error2;
-                var evalResult = ExpressionEvaluatorInstance.Evaluate(IsVisibleExpression, Entity, out error2);
+                string evaluationError;
+                var evalResult = ExpressionEvaluatorInstance.Evaluate(IsVisibleExpression, Entity, out evaluationError);
                 // A result that is not a bool counts as hidden.
                 return (evalResult is bool && (bool) evalResult);
             }
@@ -173,8 +173,8 @@ namespace Dalritor.Wpf.Controls.EditorForm.ViewModels
                     return !_isVisible.Value;
                 }
 
-                string error2;
-                var evalResult = ExpressionEvaluatorInstance.Evaluate(IsVisibleExpression, Entity, out error2);
+                string evaluationError;
+                var evalResult = ExpressionEvaluatorInstance.Evaluate(IsVisibleExpression, Entity, out evaluationError);
                 return !(evalResult is bool) || !(bool) evalResult;
             }
         }
@@ -249,8 +249,8 @@ namespace Dalritor.Wpf.Controls.EditorForm.ViewModels
                     return "";
                 }
 
-                string error2;
-                return (string)ExpressionEvaluatorInstance.Evaluate(ExpressionLabel, Entity, out error2);
+                string error;
+                return (string)ExpressionEvaluatorInstance.Evaluate(ExpressionLabel, Entity, out error);
             }
         }
     }

@@ -44,8 +44,8 @@ namespace Dalritor.Wpf.Controls.EditorForm.ViewModels
                     return _labelText;
                 }
                 
-                string error2;
-                return (string)ExpressionEvaluatorInstance.Evaluate(LabelTextExpression, Entity, out error2);
+                string evaluationError;
+                return (string)ExpressionEvaluatorInstance.Evaluate(LabelTextExpression, Entity, out evaluationError);
 
             }
         }
