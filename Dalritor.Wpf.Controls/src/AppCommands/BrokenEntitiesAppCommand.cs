@@ -221,7 +221,7 @@ where [UID] = '{arrayRowUID}';";
             // "<name>_Persistent" column.
             if(originalType == null && property.IsCalculatedProperty())
                 currentPropertyName += "_Persistent";
-            string propertyTypeName = $"[model].[v{((EntityType)property.PropertyType).Name}]";
+            string propertyTypeName = $"[model].[v{property.PropertyType.Name}]";
 
             string refUIDName = currentPropertyName;
             

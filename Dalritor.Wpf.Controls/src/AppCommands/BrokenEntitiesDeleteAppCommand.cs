@@ -124,7 +124,7 @@ namespace Dalritor.Wpf.Controls.AppCommands
             var doPropertyTypeArray = GetTableParentsAndChildren(originalType).ToArray();
 
             string currentPropertyName = propertyPrefix + property.Name;
-            string propertyTypeName = $"[model].[v{((EntityType)property.PropertyType).Name}]";
+            string propertyTypeName = $"[model].[v{property.PropertyType.Name}]";
             
             string sqlQuery = $@"
 select t.[UID], t.[Name], t.[{currentPropertyName}]
