@@ -240,7 +240,7 @@ namespace Dalritor.Wpf.Controls.CommandFactories
       var parentControl = this._uiApplicationService.GetCurrentActiveControl() as IRefreshableControl;
       var title = $"{(allowEdit ? "Редактирование" : "Просмотр")} группы сущностей типа \"{type}\"";
       var viewModel = new EntityEditControlViewModel(entity, title, allowEdit, parentControl, this._uiApplicationService,
-        this._expressionEvaluator, this._expressionParsing, (LayoutControlViewModel)((FrameworkElement)form).DataContext, this._uiEntityManager,
+        this._expressionEvaluator, this._expressionParsing, (LayoutControlViewModel)form.DataContext, this._uiEntityManager,
           this._expressionConverter, FormDataType.Form, this._expressionValidator, !isLinkEntity & allowEdit, !isLinkEntity & allowEdit, null, 
         () =>
         {
@@ -268,7 +268,7 @@ namespace Dalritor.Wpf.Controls.CommandFactories
         });
       
       control.DataContext = viewModel;
-      ((DependencyObject) form).SetValue(System.Windows.Controls.Grid.RowProperty, 1);
+      form.SetValue(System.Windows.Controls.Grid.RowProperty, 1);
       control.LayoutContainer.Children.Add(form);
 
       var buttons = !isLinkEntity & allowEdit ? ButtonsType.YesNo : ButtonsType.Close;
