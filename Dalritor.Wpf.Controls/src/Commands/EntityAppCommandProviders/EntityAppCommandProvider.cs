@@ -509,7 +509,7 @@ namespace Dalritor.Wpf.Controls.Commands.EntityAppCommandProviders
                 var dialogResult = _uiApplicationService.ShowWpfDialog(dialog);
 
                 if (dialogResult ?? false)
-                    linkEntityType = (((TypeChoosingViewModel)dialog.DataContext).SelectedType as EntityTypeViewModel).Type;
+                    linkEntityType = ((TypeChoosingViewModel)dialog.DataContext).SelectedType.Type;
                 else
                     return;
             }
@@ -693,7 +693,7 @@ namespace Dalritor.Wpf.Controls.Commands.EntityAppCommandProviders
                             var dialogResult = _uiApplicationService.ShowWpfDialog(dialog);
 
                             if (dialogResult ?? false)
-                                entityType = (((TypeChoosingViewModel)dialog.DataContext).SelectedType as EntityTypeViewModel).Type;
+                                entityType = ((TypeChoosingViewModel)dialog.DataContext).SelectedType.Type;
                             else
                                 return;
                         }
