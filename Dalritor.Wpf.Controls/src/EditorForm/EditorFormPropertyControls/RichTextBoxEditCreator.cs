@@ -66,7 +66,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
         }
         public override object GetValue(FrameworkElement editor)
         {
-            return (string)((editor as RichEditViewer)).RichEdit.RtfText;
+            return ((editor as RichEditViewer)).RichEdit.RtfText;
         }
     }
 }

@@ -84,7 +84,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.ViewModels
                 .SelectMany(it =>
                 {
                     // Each trigger runs against a one-item list holding only the form entity.
-                    var actionResults = ((IOnRuntimeTrigger)it).RunTriggerActions(Entity.EntityType, new List<IEntity>() { Entity }, ExpressionEvaluatorInstance, _entityManager);
+                    var actionResults = it.RunTriggerActions(Entity.EntityType, new List<IEntity>() { Entity }, ExpressionEvaluatorInstance, _entityManager);
                     var result = actionResults.OfType<IPropertyChangeActionResult>().Select(r => r.PropertyName);
                     return result;
                 }).Distinct().ToList();
