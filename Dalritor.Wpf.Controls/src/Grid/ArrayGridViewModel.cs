@@ -89,7 +89,7 @@ namespace Dalritor.Wpf.Controls.Grid
         public override ListViewSettings ListViewSettings { get; }
 
         /// <inheritdoc />
-        public override EntityType EntityType => (EntityType)Array.OwnerProperty.GetDataType();
+        public override EntityType EntityType => Array.OwnerProperty.GetDataType();
 
         /// <inheritdoc />
         public IArrayType<IEntity> Array { get; }

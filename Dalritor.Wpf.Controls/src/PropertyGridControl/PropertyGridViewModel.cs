@@ -186,7 +186,7 @@ namespace Dalritor.Wpf.Controls.PropertyGridControl
             {
                 // A field is readable only if both the record's type and the field's own type
                 // grant Read.
-                var isReadAllowed = _isReadAllowed && securityService.IsSecurityAllowed(((IEntityPropertyInfo)Entity.EntityType.GetProperty(prop.Name)).PropertyType, SecurityRightTypes.Read);
+                var isReadAllowed = _isReadAllowed && securityService.IsSecurityAllowed(Entity.EntityType.GetProperty(prop.Name).PropertyType, SecurityRightTypes.Read);
                 return new DynamicPropertyDescriptor(this, prop.Name, GetPopertyTypeForPropertyGrid(prop), isReadAllowed, securityService, GetAttributes(prop));
             });
 
