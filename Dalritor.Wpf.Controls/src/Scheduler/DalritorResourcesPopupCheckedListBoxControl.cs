@@ -127,7 +127,7 @@ namespace Dalritor.Wpf.Controls.Scheduler
 			IsActive = true;
 			// Takes the scheduler from Settings, which AssignToEditCore filled, because
 			// OnSchedulerControlChanged is skipped while the control is inactive.
-			Controller.InnerControlOwner = ((DalritorResourcesPopupCheckedListBoxControlSettings)Settings).SchedulerControl;
+			Controller.InnerControlOwner = Settings.SchedulerControl;
 		}
 
 		private void OnEditValueChanged(object sender, EditValueChangedEventArgs e)
