@@ -1,4 +1,3 @@
-using System.Security.Principal;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.Security;
 using Dalritor.Wpf.Controls.AdminConsole;
@@ -19,7 +18,7 @@ namespace Dalritor.Wpf.Controls.Security
                 IAuthenticationManager manager = securityService.AuthenticationManager;
                 IAuthenticationService authenticationService = securityService.AuthenticationService;
                 // The user is looked up by the name of the current authentication identity.
-                var user = manager.GetUser(((IIdentity)authenticationService.Identity).Name);
+                var user = manager.GetUser(authenticationService.Identity.Name);
                 editUserService.ChangePassword(user, true);
             }, () =>
             {
