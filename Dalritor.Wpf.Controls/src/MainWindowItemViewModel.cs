@@ -173,7 +173,7 @@ namespace Dalritor.Wpf.Controls
 		/// <summary>
 		/// Получить контрол содержимого элемента
 		/// </summary>
-	    public object Control => Content is WindowsFormsHost ? (object)((WindowsFormsHost)Content).Child : Content;
+	    public object Control => Content is WindowsFormsHost ? ((WindowsFormsHost)Content).Child : Content;
 
 	    #region Команды
 
