@@ -16,8 +16,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
     {
         public override FrameworkElement CreateControl(EditorLayoutViewModel viewModel)
         {
-            var editor = new PopupCalcEdit();
-            return editor;
+            return new PopupCalcEdit();
         }
 
         public override string Name =>

@@ -18,8 +18,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
     {
         public override FrameworkElement CreateControl(EditorLayoutViewModel viewModel)
         {
-            var editor = new PopupImageEdit();
-            return editor;
+            return new PopupImageEdit();
         }
 
         public override string Name =>

@@ -13,8 +13,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
     {
         public override FrameworkElement CreateControl(EditorLayoutViewModel viewModel)
         {
-            var editor = new TextEdit();
-            return editor;
+            return new TextEdit();
         }
 
         public override string Name =>
