@@ -16,8 +16,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
     {
         public override FrameworkElement CreateControl(EditorLayoutViewModel viewModel)
         {
-            var editor = new SpinEdit();
-            return editor;
+            return new SpinEdit();
         }
 
         /// <summary>
@@ -72,10 +71,8 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
                     // ones are kept.
                     int wholePartLength = PrecisionMetaProperty.GetPrecision(metaPropertyProvider) - PrecisionMetaProperty.GetScale(metaPropertyProvider);
                     var maxForPrecision = wholePartLength > 28 ? decimal.MaxValue : Convert.ToDecimal(Math.Pow(10, wholePartLength) - 1);
-                    var max1 = Math.Min(max, maxForPrecision);
-                    spinEdit.MaxValue = max1;
-                    var min1 = Math.Max(min, -maxForPrecision);
-                    spinEdit.MinValue = min1;
+                    spinEdit.MaxValue = Math.Min(max, maxForPrecision);
+                    spinEdit.MinValue = Math.Max(min, -maxForPrecision);
                     var scale = PrecisionMetaProperty.GetScale(metaPropertyProvider);
                     // Scale 0 uses the "d" mask; any other scale appends its value to "g", as in
                     // "g2".
