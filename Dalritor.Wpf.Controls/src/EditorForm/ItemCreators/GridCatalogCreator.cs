@@ -138,8 +138,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.ItemCreators
             // element is returned without them.
             if (element is FrameworkElement frameworkElement)
             {
-                var viewModel = frameworkElement as FrameworkElement;
-                var provider = viewModel.DataContext as ICurrentDataProvider;
+                var provider = frameworkElement.DataContext as ICurrentDataProvider;
 
                 if (provider != null)
                 {
@@ -151,7 +150,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.ItemCreators
                     };
                 }
 
-                var baseEntitiesGridViewModel = viewModel.DataContext as BaseEntitiesGridViewModel;
+                var baseEntitiesGridViewModel = frameworkElement.DataContext as BaseEntitiesGridViewModel;
                 if (baseEntitiesGridViewModel != null)
                 {
                     var showGridSettingsStr = e["ShowGridSettings"];
