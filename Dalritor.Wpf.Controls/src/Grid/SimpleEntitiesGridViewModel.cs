@@ -229,8 +229,7 @@ namespace Dalritor.Wpf.Controls.Grid {
 
         public override IList<EntityViewModel> ItemsSource {
             get {
-                IList<EntityViewModel> result = _itemsSource;
-                return result;
+                return _itemsSource;
             }
         }
 

@@ -112,8 +112,7 @@ namespace Dalritor.Wpf.Controls.RecentActions
             if (lastSearchEntityAction == null)
                 return null;
 
-            SearchEntityContext context = RestoreSearchEntityContext(lastSearchEntityAction);
-            return context;
+            return RestoreSearchEntityContext(lastSearchEntityAction);
         }
 
         private SearchEntityContext RestoreSearchEntityContext(IRecentAction action)

@@ -85,8 +85,7 @@ namespace Dalritor.Wpf.Controls.EditorForm.ViewModels
                 {
                     // Each trigger runs against a one-item list holding only the form entity.
                     var actionResults = it.RunTriggerActions(Entity.EntityType, new List<IEntity>() { Entity }, ExpressionEvaluatorInstance, _entityManager);
-                    var result = actionResults.OfType<IPropertyChangeActionResult>().Select(r => r.PropertyName);
-                    return result;
+                    return actionResults.OfType<IPropertyChangeActionResult>().Select(r => r.PropertyName);
                 }).Distinct().ToList();
         }
 
