@@ -195,28 +195,28 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                                             return null;
                                         if (contextStack.Peek() == null)
                                             continue;
-                                        EntityType typeVr = contextStack.Peek().This;
+                                        EntityType contextType = contextStack.Peek().This;
                                         if (!String.IsNullOrEmpty(expression))
-                                            typeVr = typeVr.GetProperty(expression)?.GetDataType(); ;
+                                            contextType = contextType.GetProperty(expression)?.GetDataType(); ;
 
-                                        if (typeVr == null)
+                                        if (contextType == null)
                                             continue;
 
-                                        FillComplitionDataWithProperties(completionData, typeVr, currentType);
+                                        FillComplitionDataWithProperties(completionData, contextType, currentType);
                                         break;
                                     case RulesStackCollector.THIS_PROPERTY:
                                         {
                                             // Stack.Peek throws on an empty stack, so these
                                             // branches depend on the context service returning at
                                             // least one context.
-                                            EntityType typeVr2 = contextStack.Peek().This;
+                                            EntityType thisContextType = contextStack.Peek().This;
                                             if (!String.IsNullOrEmpty(expression))
-                                                typeVr2 = typeVr2.GetProperty(expression)?.GetDataType(); ;
+                                                thisContextType = thisContextType.GetProperty(expression)?.GetDataType(); ;
 
-                                            if (typeVr2 == null)
+                                            if (thisContextType == null)
                                                 continue;
 
-                                            FillComplitionDataWithProperties(completionData, typeVr2, currentType);
+                                            FillComplitionDataWithProperties(completionData, thisContextType, currentType);
                                             break;
                                         }
                                     case RulesStackCollector.ENTITY_LINK_PROPERTY:
@@ -364,9 +364,9 @@ namespace Dalritor.Wpf.Controls.ExpressionEditor
                                     var options = new RetrieveOptions(type) { Filter = filter, PossibleChildTypes = type.GetChildTypesAndSelf(), LoadAllProperties = false }; 
                                     options.AddPropertyToLoad(PropertyNames.NAME);
                                     options.AddPropertyToLoad(PropertyNames.ENTITY_ICON);
-                                    foreach (IEntity xVr1 in _entityManager.GetEntities(options))
+                                    foreach (IEntity entity in _entityManager.GetEntities(options))
                                     {
-                                        completionData.Add(new EntityCompletionData(xVr1,true));
+                                        completionData.Add(new EntityCompletionData(entity,true));
                                     }
                                 }
                             }
