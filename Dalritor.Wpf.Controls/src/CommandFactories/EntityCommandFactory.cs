@@ -590,7 +590,7 @@ namespace Dalritor.Wpf.Controls.CommandFactories
         {
             var result = true;
 
-            var processFlag = false;
+            var isReadOnly = false;
 
             // Editing is refused when the type's prohibit flags contain Edit, whatever the user's
             // rights are.
@@ -598,12 +598,12 @@ namespace Dalritor.Wpf.Controls.CommandFactories
 
             result &= (prohibitAttribute & ProhibitFlags.Edit) != ProhibitFlags.Edit;
 
-            processFlag |= entity.IsReadOnly(_expressionEvaluator, _expressionParsing);
+            isReadOnly |= entity.IsReadOnly(_expressionEvaluator, _expressionParsing);
 
             // All conditions must hold: the Edit security right, not read-only by expression, not
             // deleted, and not prohibited by the type.
             return _securityService.IsSecurityAllowed(entity, SecurityRightTypes.Edit) &&
-                    !processFlag && !entity.IsDeleted &&
+                    !isReadOnly && !entity.IsDeleted &&
                     result;
         }
 
