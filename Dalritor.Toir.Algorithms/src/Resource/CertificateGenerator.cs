@@ -26,11 +26,11 @@ namespace Dalritor.Toir.Algorithms.Resource
                 {
                     // An increment counter always adds one increment field.
                     case CounterType.Increment:
-                        var x1 = toirManager.CreateStandardCertificateField(certificate, counter.CounterClass,
+                        var incrementField = toirManager.CreateStandardCertificateField(certificate, counter.CounterClass,
                             WorkCertificateFieldType.Increment, standardDetailPlacement,
                             null,
                             true);
-                        fields.Add(x1);
+                        fields.Add(incrementField);
                         break;
 
                     // A total counter adds up to two fields, total SNE and total PPR, each only when
@@ -39,19 +39,19 @@ namespace Dalritor.Toir.Algorithms.Resource
                     case CounterType.Total:
                         if (counter.CountSne)
                         {
-                            var x2 = toirManager.CreateStandardCertificateField(certificate, counter.CounterClass,
+                            var totalSneField = toirManager.CreateStandardCertificateField(certificate, counter.CounterClass,
                                 WorkCertificateFieldType.TotalSne, standardDetailPlacement,
                                 null, true);
-                            fields.Add(x2);
+                            fields.Add(totalSneField);
                         }
 
                         if (counter.CountPpr)
                         {
-                            var x3 = toirManager.CreateStandardCertificateField(certificate, counter.CounterClass,
+                            var totalPprField = toirManager.CreateStandardCertificateField(certificate, counter.CounterClass,
                                 WorkCertificateFieldType.TotalPpr, standardDetailPlacement,
                                 null,
                                 true);
-                            fields.Add(x3);
+                            fields.Add(totalPprField);
                         }
 
                         break;
