@@ -64,9 +64,9 @@ namespace Dalritor.Toir.Entities.Planning
         // Planning never starts in the past; earlier start dates are clamped to today.
         if (startDateTime < DateTime.Today)
           startDateTime = DateTime.Today;
-        string str1 = string.Format("Запущено планирование для типа \"{0}\" с фильтром \"{1}\" c {2:dd.MM.yy} до {3:dd.MM.yy}", (object) planningType.DisplayName, (object) filterExpression, (object) startDateTime, (object) endDateTime);
-        update.Step = str1;
-        this._logger.Info(str1);
+        string startMessage = string.Format("Запущено планирование для типа \"{0}\" с фильтром \"{1}\" c {2:dd.MM.yy} до {3:dd.MM.yy}", (object) planningType.DisplayName, (object) filterExpression, (object) startDateTime, (object) endDateTime);
+        update.Step = startMessage;
+        this._logger.Info(startMessage);
         IPlanningStrategy packetingRule = this.GetPacketingRule();
         update.Step = "Удаляем все планируемые процессы, связанные с объектами ТОиР";
         this._logger.Info("Удаляем все планируемые процессы, связанные с объектами ТОиР");
@@ -76,21 +76,21 @@ namespace Dalritor.Toir.Entities.Planning
         update.Step = "Извлекаем объекты ТОиР, для которых будем выполнять планирование";
         this._logger.Info("Извлекаем объекты ТОиР, для которых будем выполнять планирование");
         // Null means no top-level object was found, as opposed to an empty list after filtering.
-        List<IPlanningObject> list = this.GetPlanningObjects(planningType, filterExpression, createPlanForChildObjects, startDateTime)?.ToList<IPlanningObject>();
-        if (list == null)
+        List<IPlanningObject> planningObjects = this.GetPlanningObjects(planningType, filterExpression, createPlanForChildObjects, startDateTime)?.ToList<IPlanningObject>();
+        if (planningObjects == null)
         {
           this._logger.Warn("Не удалось поднять ни одного объекта, по которому возможно планирование. Возможно, что планирование запускалось на агрегатах, находящихся в составе ВС, что не поддерживается системой. Планирование завершено.");
           return;
         }
-        if (!list.Any<IPlanningObject>())
+        if (!planningObjects.Any<IPlanningObject>())
         {
           this._logger.Warn("Не удалось поднять ни одного объекта планирования. Планирование завершено.");
           return;
         }
         update.Indeterminate = false;
-        update.SetRange(0, list.Count);
+        update.SetRange(0, planningObjects.Count);
         int completedCount = 0;
-        foreach (IPlanningObject planningObject in list)
+        foreach (IPlanningObject planningObject in planningObjects)
         {
           update.Step = "Обработка объекта: " + planningObject.Root.Name;
           this._logger.Info("Обработка объекта: " + planningObject.Root.Name);
@@ -115,7 +115,7 @@ namespace Dalritor.Toir.Entities.Planning
             // work, or when an assigned resource is zero.
             while (chainStartDate < endDateTime)
             {
-              bool flag = false;
+              bool assignedResourceIsZero = false;
               foreach (ICounterClass counterClass in resourceManagerContext.GetAllCounterClassesForDetail(planningObject.Root))
               {
                 DateTime dateTime;
@@ -125,16 +125,16 @@ namespace Dalritor.Toir.Entities.Planning
                 if (assignedResource != null && assignedResource.IsZero())
                 {
                   this._logger.Info(string.Format("Дальнейшее планирование по объекту {0} проводиться не будет, так как назначенный ресурс по счетчику {1} равен 0, что означает, что объект ТОиР должен быть утилизирован.", (object) planningObject.Root, (object) counterClass.Name));
-                  flag = true;
+                  assignedResourceIsZero = true;
                   break;
                 }
               }
-              if (flag)
+              if (assignedResourceIsZero)
                 break;
               // Clones let the search below advance counters and discharge on copies; only
               // processes actually created change the real contexts.
-              IResourceManagerContext resourceManagerContext1 = (IResourceManagerContext) ((ICloneable) resourceManagerContext).Clone();
-              IPlanDischargeContext planDischargeContext1 = (IPlanDischargeContext) ((ICloneable) planDischargeContext).Clone();
+              IResourceManagerContext resourceManagerContextCopy = (IResourceManagerContext) ((ICloneable) resourceManagerContext).Clone();
+              IPlanDischargeContext planDischargeContextCopy = (IPlanDischargeContext) ((ICloneable) planDischargeContext).Clone();
               update.Step = string.Format("Обработка объекта: {0}; планирование от даты {1}", (object) planningObject.Root.Name, (object) chainStartDate);
               this._logger.Info(string.Format("Обработка объекта: {0}; планирование от даты {1}", (object) planningObject.Root.Name, (object) chainStartDate));
               // The search window shrinks to the earliest date found so far, so later rules need
@@ -144,22 +144,22 @@ namespace Dalritor.Toir.Entities.Planning
               foreach (IDetail detail in planningObject.Details)
               {
                 this._logger.Trace(string.Format("Обработка объекта: {0}; поиск процессов от даты {1}", (object) detail.Name, (object) chainStartDate));
-                List<ISingleProcessInformation> source = new List<ISingleProcessInformation>();
+                List<ISingleProcessInformation> detailProcesses = new List<ISingleProcessInformation>();
                 foreach (IGrouping<RulePriorityAndCompatibility, IPlanningStrategy> rule in (IEnumerable<IGrouping<RulePriorityAndCompatibility, IPlanningStrategy>>) planningObject.Rules[detail])
                 {
-                  List<ISingleProcessInformation> informationForCurrentRule = PlanningHelper.GetNextPlanProcessInformation(rule, chainStartDate, planDischargeContext1, detail, chainEndDate, resourceManagerContext1, this._logger);
+                  List<ISingleProcessInformation> informationForCurrentRule = PlanningHelper.GetNextPlanProcessInformation(rule, chainStartDate, planDischargeContextCopy, detail, chainEndDate, resourceManagerContextCopy, this._logger);
                   if (informationForCurrentRule != null && informationForCurrentRule.Any<ISingleProcessInformation>())
                   {
                     // Rules are assumed to return their processes sorted by date, so the first
                     // entry is taken as the earliest.
                     if (informationForCurrentRule.First<ISingleProcessInformation>().Date < chainEndDate)
                       chainEndDate = informationForCurrentRule.First<ISingleProcessInformation>().Date;
-                    source.AddRange((IEnumerable<ISingleProcessInformation>) informationForCurrentRule);
+                    detailProcesses.AddRange((IEnumerable<ISingleProcessInformation>) informationForCurrentRule);
                   }
                 }
-                if (source.Any<ISingleProcessInformation>())
+                if (detailProcesses.Any<ISingleProcessInformation>())
                 {
-                  List<ISingleProcessInformation> earliestProcesses = this.GetEarliestProcesses(source);
+                  List<ISingleProcessInformation> earliestProcesses = this.GetEarliestProcesses(detailProcesses);
                   toirProcessInformations.AddRange((IEnumerable<ISingleProcessInformation>) earliestProcesses);
                 }
               }
@@ -174,14 +174,14 @@ namespace Dalritor.Toir.Entities.Planning
               chainStartDate = creatingProcesses.First<ISingleProcessInformation>().Date;
               this._logger.Trace(string.Format("Будут запланированы процесс(ы) на дату {0}", (object) chainStartDate));
               List<ISingleProcessInformation> singleProcessInformationList = new List<ISingleProcessInformation>();
-              foreach (ISingleProcessInformation processInformation1 in creatingProcesses)
+              foreach (ISingleProcessInformation creatingProcess in creatingProcesses)
               {
                 // A process matched to an existing process or request is only recorded in the
                 // resource context and not created again; unmatched ones go on to be created.
-                if (processInformation1?.MainInformation.Rule.Matches(processInformation1, (IEnumerable<ISingleProcessInformation>) processInformations, resourceManagerContext) != null)
-                  resourceManagerContext.AddPlanProcessInformation(processInformation1);
+                if (creatingProcess?.MainInformation.Rule.Matches(creatingProcess, (IEnumerable<ISingleProcessInformation>) processInformations, resourceManagerContext) != null)
+                  resourceManagerContext.AddPlanProcessInformation(creatingProcess);
                 else
-                  singleProcessInformationList.Add(processInformation1);
+                  singleProcessInformationList.Add(creatingProcess);
               }
               // When every computed process was matched, the date is moved one day forward;
               // otherwise the same date would be found again and the loop would never end.
@@ -235,26 +235,26 @@ namespace Dalritor.Toir.Entities.Planning
     {
       // The station is computed per process from its rule, detail and date, so processes on the
       // same date may still go to different stations.
-      IEnumerable<List<IPlanProcessInformation>> source = creatingProcesses.GroupBy<ISingleProcessInformation, IStation>((Func<ISingleProcessInformation, IStation>) (it => it.MainInformation.Rule.GetProcessExecutionStation(it.Detail, planDischargeContext, it.Date))).Select<IGrouping<IStation, ISingleProcessInformation>, List<IPlanProcessInformation>>((Func<IGrouping<IStation, ISingleProcessInformation>, List<IPlanProcessInformation>>) (it => this.AggregateProcessesByDetail(it.ToList<ISingleProcessInformation>())));
-      List<IPlanProcessInformation> processInformationList1 = new List<IPlanProcessInformation>();
-      foreach (List<IPlanProcessInformation> processInformationList2 in source)
+      IEnumerable<List<IPlanProcessInformation>> stationGroups = creatingProcesses.GroupBy<ISingleProcessInformation, IStation>((Func<ISingleProcessInformation, IStation>) (it => it.MainInformation.Rule.GetProcessExecutionStation(it.Detail, planDischargeContext, it.Date))).Select<IGrouping<IStation, ISingleProcessInformation>, List<IPlanProcessInformation>>((Func<IGrouping<IStation, ISingleProcessInformation>, List<IPlanProcessInformation>>) (it => this.AggregateProcessesByDetail(it.ToList<ISingleProcessInformation>())));
+      List<IPlanProcessInformation> repackedProcesses = new List<IPlanProcessInformation>();
+      foreach (List<IPlanProcessInformation> stationProcesses in stationGroups)
       {
-        IPlanProcessInformation processInformation1 = processInformationList2.First<IPlanProcessInformation>();
-        if (processInformationList2.Count == 1)
-          processInformationList1.Add(processInformation1);
+        IPlanProcessInformation firstProcess = stationProcesses.First<IPlanProcessInformation>();
+        if (stationProcesses.Count == 1)
+          repackedProcesses.Add(firstProcess);
         else if (defaultPacketProcess != null)
         {
           this._logger.Trace("Выполняется пакетирование процессов");
-          PlanProcessInformation processInformation2 = this.CreatePacketProcess(processInformation1.Date, planDischargeContext, planningObject, defaultPacketProcess, processInformationList2.ToList<IPlanProcessInformation>());
-          processInformationList1.Add((IPlanProcessInformation) processInformation2);
+          PlanProcessInformation packetProcess = this.CreatePacketProcess(firstProcess.Date, planDischargeContext, planningObject, defaultPacketProcess, stationProcesses.ToList<IPlanProcessInformation>());
+          repackedProcesses.Add((IPlanProcessInformation) packetProcess);
         }
         else
         {
-          foreach (IPlanProcessInformation processInformation3 in processInformationList2)
-            processInformationList1.Add(processInformation3);
+          foreach (IPlanProcessInformation process in stationProcesses)
+            repackedProcesses.Add(process);
         }
       }
-      return processInformationList1;
+      return repackedProcesses;
     }
 
     /// <summary>
@@ -267,14 +267,14 @@ namespace Dalritor.Toir.Entities.Planning
       {
         LoadAllProperties = true
       });
-      PraviloDobavleniyaRabotKDrugimRabotam processPredefined1 = (PraviloDobavleniyaRabotKDrugimRabotam) null;
+      PraviloDobavleniyaRabotKDrugimRabotam packetingRule = (PraviloDobavleniyaRabotKDrugimRabotam) null;
       if (entities.Count == 0)
         this._logger.Error("Не найдено ни одного процесса пакетирования по-умолчанию");
       else if (entities.Count > 1)
         this._logger.Error("Найдено более одного процесса пакетирования по-умолчанию");
       else
-        processPredefined1 = entities.First<PraviloDobavleniyaRabotKDrugimRabotam>();
-      return (IPlanningStrategy) processPredefined1;
+        packetingRule = entities.First<PraviloDobavleniyaRabotKDrugimRabotam>();
+      return (IPlanningStrategy) packetingRule;
     }
 
     /// <summary>
@@ -439,16 +439,16 @@ namespace Dalritor.Toir.Entities.Planning
       // Grouping by parent lets each root find its components; the group with a null key holds the
       // roots.
       List<IGrouping<IDetail, ModelEntityManager.EntityResult>> detailGroups = entitiesEx.Entities.GroupBy<ModelEntityManager.EntityResult, IDetail>((Func<ModelEntityManager.EntityResult, IDetail>) (it => ((IDetail) it.Entity).Parent)).ToList<IGrouping<IDetail, ModelEntityManager.EntityResult>>();
-      IGrouping<IDetail, ModelEntityManager.EntityResult> source = detailGroups.FirstOrDefault<IGrouping<IDetail, ModelEntityManager.EntityResult>>((Func<IGrouping<IDetail, ModelEntityManager.EntityResult>, bool>) (it => it.Key == null));
+      IGrouping<IDetail, ModelEntityManager.EntityResult> rootGroup = detailGroups.FirstOrDefault<IGrouping<IDetail, ModelEntityManager.EntityResult>>((Func<IGrouping<IDetail, ModelEntityManager.EntityResult>, bool>) (it => it.Key == null));
       IEnumerable<PlanningObject> planningObjects;
-      if (source == null)
+      if (rootGroup == null)
       {
         planningObjects = (IEnumerable<PlanningObject>) null;
       }
       else
       {
         // Selection is lazy, so planning objects are built each time the result is enumerated.
-        planningObjects = source.Select<ModelEntityManager.EntityResult, PlanningObject>((Func<ModelEntityManager.EntityResult, PlanningObject>) (e =>
+        planningObjects = rootGroup.Select<ModelEntityManager.EntityResult, PlanningObject>((Func<ModelEntityManager.EntityResult, PlanningObject>) (e =>
         {
           this._logger.Trace(string.Format("Обработка состава объекта {0}", (object) e.Entity));
           return new PlanningObject(e, dannieCatalog, (IEnumerable<IGrouping<IDetail, ModelEntityManager.EntityResult>>) detailGroups, this._logger, parametersStartDateTime);
@@ -471,7 +471,7 @@ namespace Dalritor.Toir.Entities.Planning
       bool createPlanForChildObjects,
       DateTime startDate)
     {
-      IList<PraviloPoMezhremontnomuResursu> entities1 = this._entityManager.GetEntities<PraviloPoMezhremontnomuResursu>(new RetrieveOptions<PraviloPoMezhremontnomuResursu>(this._dataStructService.GetModel())
+      IList<PraviloPoMezhremontnomuResursu> repairRules = this._entityManager.GetEntities<PraviloPoMezhremontnomuResursu>(new RetrieveOptions<PraviloPoMezhremontnomuResursu>(this._dataStructService.GetModel())
       {
         Filter = EntityFilter.Expression.And(new EntityFilter.Expression[2]
         {
@@ -487,16 +487,16 @@ namespace Dalritor.Toir.Entities.Planning
       PraviloPoMezhremontnomuResursu defaultRepairProcess = (PraviloPoMezhremontnomuResursu) null;
       // For default rules, none found logs an error and leaves null; several found logs a warning
       // and uses the first.
-      if (entities1.Count == 0)
+      if (repairRules.Count == 0)
         this._logger.Error("Не найдено ни одного ремонта по-умолчанию");
-      else if (entities1.Count > 1)
+      else if (repairRules.Count > 1)
       {
         this._logger.Warn("Найдено более одного ремонта по-умолчанию");
-        defaultRepairProcess = entities1.First<PraviloPoMezhremontnomuResursu>();
+        defaultRepairProcess = repairRules.First<PraviloPoMezhremontnomuResursu>();
       }
       else
-        defaultRepairProcess = entities1.First<PraviloPoMezhremontnomuResursu>();
-      IList<PraviloPoMezhremontnomuResursu> entities2 = this._entityManager.GetEntities<PraviloPoMezhremontnomuResursu>(new RetrieveOptions<PraviloPoMezhremontnomuResursu>(this._dataStructService.GetModel())
+        defaultRepairProcess = repairRules.First<PraviloPoMezhremontnomuResursu>();
+      IList<PraviloPoMezhremontnomuResursu> removeRules = this._entityManager.GetEntities<PraviloPoMezhremontnomuResursu>(new RetrieveOptions<PraviloPoMezhremontnomuResursu>(this._dataStructService.GetModel())
       {
         Filter = EntityFilter.Expression.And(new EntityFilter.Expression[2]
         {
@@ -510,18 +510,18 @@ namespace Dalritor.Toir.Entities.Planning
         LoadAllProperties = true
       });
       PraviloPoMezhremontnomuResursu defaultRemoveProcess = (PraviloPoMezhremontnomuResursu) null;
-      if (entities2.Count == 0)
+      if (removeRules.Count == 0)
         this._logger.Error("Не найдено ни одной замены по-умолчанию");
-      else if (entities2.Count > 1)
+      else if (removeRules.Count > 1)
       {
         this._logger.Warn("Найдено более одной замены по-умолчанию");
-        defaultRemoveProcess = entities2.First<PraviloPoMezhremontnomuResursu>();
+        defaultRemoveProcess = removeRules.First<PraviloPoMezhremontnomuResursu>();
       }
       else
-        defaultRemoveProcess = entities2.First<PraviloPoMezhremontnomuResursu>();
+        defaultRemoveProcess = removeRules.First<PraviloPoMezhremontnomuResursu>();
       // Disposal defaults are rules by assigned resource with the same class filter as
       // replacement; the rule type alone tells them apart.
-      IList<PraviloPoNaznachennomuResursu> entities3 = this._entityManager.GetEntities<PraviloPoNaznachennomuResursu>(new RetrieveOptions<PraviloPoNaznachennomuResursu>(this._dataStructService.GetModel())
+      IList<PraviloPoNaznachennomuResursu> utilizationRules = this._entityManager.GetEntities<PraviloPoNaznachennomuResursu>(new RetrieveOptions<PraviloPoNaznachennomuResursu>(this._dataStructService.GetModel())
       {
         Filter = EntityFilter.Expression.And(new EntityFilter.Expression[2]
         {
@@ -535,15 +535,15 @@ namespace Dalritor.Toir.Entities.Planning
         LoadAllProperties = true
       });
       PraviloPoNaznachennomuResursu defaultUtilizationProcess = (PraviloPoNaznachennomuResursu) null;
-      if (entities3.Count == 0)
+      if (utilizationRules.Count == 0)
         this._logger.Error("Не найдено ни одной утилизации по-умолчанию");
-      else if (entities3.Count > 1)
+      else if (utilizationRules.Count > 1)
       {
         this._logger.Warn("Найдено более одной утилизации по-умолчанию");
-        defaultUtilizationProcess = entities3.First<PraviloPoNaznachennomuResursu>();
+        defaultUtilizationProcess = utilizationRules.First<PraviloPoNaznachennomuResursu>();
       }
       else
-        defaultUtilizationProcess = entities3.First<PraviloPoNaznachennomuResursu>();
+        defaultUtilizationProcess = utilizationRules.First<PraviloPoNaznachennomuResursu>();
       EntityType entityType = BaseDalritorModelEntity.GetEntityType<BaseRealToirObject>(this._dataStructService.GetModel());
       RetrieveOptions trudoemkostRuleCatalog = new RetrieveOptions(entityType)
       {
@@ -599,10 +599,10 @@ namespace Dalritor.Toir.Entities.Planning
       }
       ModelEntityManager.EntitiesResult entitiesEx = this._entityManager.GetEntitiesEx(trudoemkostRuleCatalog);
       List<IGrouping<IDetail, ModelEntityManager.EntityResult>> detailGroups = entitiesEx.Entities.GroupBy<ModelEntityManager.EntityResult, IDetail>((Func<ModelEntityManager.EntityResult, IDetail>) (it => ((IDetail) it.Entity).Parent)).ToList<IGrouping<IDetail, ModelEntityManager.EntityResult>>();
-      IGrouping<IDetail, ModelEntityManager.EntityResult> source = detailGroups.FirstOrDefault<IGrouping<IDetail, ModelEntityManager.EntityResult>>((Func<IGrouping<IDetail, ModelEntityManager.EntityResult>, bool>) (it => it.Key == null));
+      IGrouping<IDetail, ModelEntityManager.EntityResult> rootGroup = detailGroups.FirstOrDefault<IGrouping<IDetail, ModelEntityManager.EntityResult>>((Func<IGrouping<IDetail, ModelEntityManager.EntityResult>, bool>) (it => it.Key == null));
       // Only roots become planning objects; the result is lazy and is built once when the caller
       // materializes it.
-      return source == null ? (IEnumerable<IPlanningObject>) null : source.Select<ModelEntityManager.EntityResult, IPlanningObject>((Func<ModelEntityManager.EntityResult, IPlanningObject>) (e =>
+      return rootGroup == null ? (IEnumerable<IPlanningObject>) null : rootGroup.Select<ModelEntityManager.EntityResult, IPlanningObject>((Func<ModelEntityManager.EntityResult, IPlanningObject>) (e =>
       {
         this._logger.Trace(string.Format("Обработка состава объекта {0}", (object) e.Entity));
         return (IPlanningObject) new PlanningObject(e, ruleCatalog, dannieCatalog, (IEnumerable<IGrouping<IDetail, ModelEntityManager.EntityResult>>) detailGroups, defaultRepairProcess, defaultRemoveProcess, defaultUtilizationProcess, this._logger, startDate);
@@ -654,10 +654,10 @@ namespace Dalritor.Toir.Entities.Planning
           right |= (EntityFilter.Expression) listContainsFunction;
         }
       }
-      EntityFilter.Expression filterExpression1 = EntityFilter.Expression.And(right, EntityFilter.Expression.Equal(EntityFilter.Expression.EntityProperty("Staliya"), "Автоматический"));
+      EntityFilter.Expression deleteFilter = EntityFilter.Expression.And(right, EntityFilter.Expression.Equal(EntityFilter.Expression.EntityProperty("Staliya"), "Автоматический"));
       try
       {
-        ((SqlQueryBase) this._queryBuilder.GetDeleteEntitiesQuery(this._dataStructService.GetModel().GetEntityType("Nabor_rabot"), filterExpression1)).Execute((IDbExecutor) this._sqlAdapter);
+        ((SqlQueryBase) this._queryBuilder.GetDeleteEntitiesQuery(this._dataStructService.GetModel().GetEntityType("Nabor_rabot"), deleteFilter)).Execute((IDbExecutor) this._sqlAdapter);
       }
       catch (Exception ex)
       {
