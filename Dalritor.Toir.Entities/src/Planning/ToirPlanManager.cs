@@ -64,7 +64,7 @@ namespace Dalritor.Toir.Entities.Planning
         // Planning never starts in the past; earlier start dates are clamped to today.
         if (startDateTime < DateTime.Today)
           startDateTime = DateTime.Today;
-        string startMessage = string.Format("Запущено планирование для типа \"{0}\" с фильтром \"{1}\" c {2:dd.MM.yy} до {3:dd.MM.yy}", (object) planningType.DisplayName, (object) filterExpression, (object) startDateTime, (object) endDateTime);
+        string startMessage = string.Format("Запущено планирование для типа \"{0}\" с фильтром \"{1}\" c {2:dd.MM.yy} до {3:dd.MM.yy}", planningType.DisplayName, filterExpression, startDateTime, endDateTime);
         update.Step = startMessage;
         this._logger.Info(startMessage);
         IPlanningStrategy packetingRule = this.GetPacketingRule();
@@ -100,17 +100,17 @@ namespace Dalritor.Toir.Entities.Planning
             // object and the loop continues with the next one.
             this._entityManager.StartUpdateProcess();
             DateTime chainStartDate = startDateTime;
-            update.Step = string.Format("Обработка объекта: {0}; извлекаем информацию о существующих процессах", (object) planningObject.Root.Name);
-            this._logger.Info(string.Format("Обработка объекта: {0}; извлекаем информацию о существующих процессах", (object) planningObject.Root.Name));
+            update.Step = string.Format("Обработка объекта: {0}; извлекаем информацию о существующих процессах", planningObject.Root.Name);
+            this._logger.Info(string.Format("Обработка объекта: {0}; извлекаем информацию о существующих процессах", planningObject.Root.Name));
             List<ISingleProcessInformation> processInformations = this.GetProcessesInformationForObject(planningObject).ToList<ISingleProcessInformation>();
-            update.Step = string.Format("Обработка объекта: {0}; извлекаем информацию о ресурсах", (object) planningObject.Root.Name);
-            this._logger.Info(string.Format("Обработка объекта: {0}; извлекаем информацию о ресурсах", (object) planningObject.Root.Name));
+            update.Step = string.Format("Обработка объекта: {0}; извлекаем информацию о ресурсах", planningObject.Root.Name);
+            this._logger.Info(string.Format("Обработка объекта: {0}; извлекаем информацию о ресурсах", planningObject.Root.Name));
             IResourceManagerContext resourceManagerContext = this._resourceManager.GetContext(planningObject);
-            update.Step = string.Format("Обработка объекта: {0}; извлекаем информацию о плановых наработках", (object) planningObject.Root.Name);
-            this._logger.Info(string.Format("Обработка объекта: {0}; извлекаем информацию о плановых наработках", (object) planningObject.Root.Name));
+            update.Step = string.Format("Обработка объекта: {0}; извлекаем информацию о плановых наработках", planningObject.Root.Name);
+            this._logger.Info(string.Format("Обработка объекта: {0}; извлекаем информацию о плановых наработках", planningObject.Root.Name));
             IPlanDischargeContext planDischargeContext = this.GetPlanDischargeContext(planningObject, processInformations, startDateTime, endDateTime);
-            update.Step = string.Format("Обработка объекта: {0}; планирование", (object) planningObject.Root.Name);
-            this._logger.Info(string.Format("Обработка объекта: {0}; планирование", (object) planningObject.Root.Name));
+            update.Step = string.Format("Обработка объекта: {0}; планирование", planningObject.Root.Name);
+            this._logger.Info(string.Format("Обработка объекта: {0}; планирование", planningObject.Root.Name));
             // Each pass plans one date; the loop ends at the end date, when no detail has further
             // work, or when an assigned resource is zero.
             while (chainStartDate < endDateTime)
@@ -124,7 +124,7 @@ namespace Dalritor.Toir.Entities.Planning
                 // it must be disposed of; a null resource does not stop it.
                 if (assignedResource != null && assignedResource.IsZero())
                 {
-                  this._logger.Info(string.Format("Дальнейшее планирование по объекту {0} проводиться не будет, так как назначенный ресурс по счетчику {1} равен 0, что означает, что объект ТОиР должен быть утилизирован.", (object) planningObject.Root, (object) counterClass.Name));
+                  this._logger.Info(string.Format("Дальнейшее планирование по объекту {0} проводиться не будет, так как назначенный ресурс по счетчику {1} равен 0, что означает, что объект ТОиР должен быть утилизирован.", planningObject.Root, counterClass.Name));
                   assignedResourceIsZero = true;
                   break;
                 }
@@ -135,15 +135,15 @@ namespace Dalritor.Toir.Entities.Planning
               // processes actually created change the real contexts.
               IResourceManagerContext resourceManagerContextCopy = (IResourceManagerContext) ((ICloneable) resourceManagerContext).Clone();
               IPlanDischargeContext planDischargeContextCopy = (IPlanDischargeContext) ((ICloneable) planDischargeContext).Clone();
-              update.Step = string.Format("Обработка объекта: {0}; планирование от даты {1}", (object) planningObject.Root.Name, (object) chainStartDate);
-              this._logger.Info(string.Format("Обработка объекта: {0}; планирование от даты {1}", (object) planningObject.Root.Name, (object) chainStartDate));
+              update.Step = string.Format("Обработка объекта: {0}; планирование от даты {1}", planningObject.Root.Name, chainStartDate);
+              this._logger.Info(string.Format("Обработка объекта: {0}; планирование от даты {1}", planningObject.Root.Name, chainStartDate));
               // The search window shrinks to the earliest date found so far, so later rules need
               // not look past it.
               DateTime chainEndDate = endDateTime;
               List<ISingleProcessInformation> toirProcessInformations = new List<ISingleProcessInformation>();
               foreach (IDetail detail in planningObject.Details)
               {
-                this._logger.Trace(string.Format("Обработка объекта: {0}; поиск процессов от даты {1}", (object) detail.Name, (object) chainStartDate));
+                this._logger.Trace(string.Format("Обработка объекта: {0}; поиск процессов от даты {1}", detail.Name, chainStartDate));
                 List<ISingleProcessInformation> detailProcesses = new List<ISingleProcessInformation>();
                 foreach (IGrouping<RulePriorityAndCompatibility, IPlanningStrategy> rule in (IEnumerable<IGrouping<RulePriorityAndCompatibility, IPlanningStrategy>>) planningObject.Rules[detail])
                 {
@@ -154,13 +154,13 @@ namespace Dalritor.Toir.Entities.Planning
                     // entry is taken as the earliest.
                     if (informationForCurrentRule.First<ISingleProcessInformation>().Date < chainEndDate)
                       chainEndDate = informationForCurrentRule.First<ISingleProcessInformation>().Date;
-                    detailProcesses.AddRange((IEnumerable<ISingleProcessInformation>) informationForCurrentRule);
+                    detailProcesses.AddRange(informationForCurrentRule);
                   }
                 }
                 if (detailProcesses.Any<ISingleProcessInformation>())
                 {
                   List<ISingleProcessInformation> earliestProcesses = this.GetEarliestProcesses(detailProcesses);
-                  toirProcessInformations.AddRange((IEnumerable<ISingleProcessInformation>) earliestProcesses);
+                  toirProcessInformations.AddRange(earliestProcesses);
                 }
               }
               if (!toirProcessInformations.Any<ISingleProcessInformation>())
@@ -172,7 +172,7 @@ namespace Dalritor.Toir.Entities.Planning
               // Next pass starts from this date, not the day after, so other work due the same day
               // can still be found.
               chainStartDate = creatingProcesses.First<ISingleProcessInformation>().Date;
-              this._logger.Trace(string.Format("Будут запланированы процесс(ы) на дату {0}", (object) chainStartDate));
+              this._logger.Trace(string.Format("Будут запланированы процесс(ы) на дату {0}", chainStartDate));
               List<ISingleProcessInformation> singleProcessInformationList = new List<ISingleProcessInformation>();
               foreach (ISingleProcessInformation creatingProcess in creatingProcesses)
               {
@@ -194,7 +194,7 @@ namespace Dalritor.Toir.Entities.Planning
               {
                 // New processes are added to the known list so later iterations match against them
                 // instead of creating duplicates.
-                processInformations.AddRange((IEnumerable<ISingleProcessInformation>) singleProcessInformationList);
+                processInformations.AddRange(singleProcessInformationList);
                 List<IPlanProcessInformation> processInformationList = this.RePackProcesses(singleProcessInformationList, planDischargeContext, packetingRule, planningObject);
                 if (processInformationList.Any<IPlanProcessInformation>())
                 {
@@ -246,7 +246,7 @@ namespace Dalritor.Toir.Entities.Planning
         {
           this._logger.Trace("Выполняется пакетирование процессов");
           PlanProcessInformation packetProcess = this.CreatePacketProcess(firstProcess.Date, planDischargeContext, planningObject, defaultPacketProcess, stationProcesses.ToList<IPlanProcessInformation>());
-          repackedProcesses.Add((IPlanProcessInformation) packetProcess);
+          repackedProcesses.Add(packetProcess);
         }
         else
         {
@@ -267,14 +267,14 @@ namespace Dalritor.Toir.Entities.Planning
       {
         LoadAllProperties = true
       });
-      PraviloDobavleniyaRabotKDrugimRabotam packetingRule = (PraviloDobavleniyaRabotKDrugimRabotam) null;
+      PraviloDobavleniyaRabotKDrugimRabotam packetingRule = null;
       if (entities.Count == 0)
         this._logger.Error("Не найдено ни одного процесса пакетирования по-умолчанию");
       else if (entities.Count > 1)
         this._logger.Error("Найдено более одного процесса пакетирования по-умолчанию");
       else
         packetingRule = entities.First<PraviloDobavleniyaRabotKDrugimRabotam>();
-      return (IPlanningStrategy) packetingRule;
+      return packetingRule;
     }
 
     /// <summary>
@@ -367,7 +367,7 @@ namespace Dalritor.Toir.Entities.Planning
               {
                 if (parent == planProcessInformation.Detail)
                 {
-                  dictionary[planProcessInformation.Detail].AddRange((IEnumerable<ISingleProcessInformation>) keyValuePair.Value);
+                  dictionary[planProcessInformation.Detail].AddRange(keyValuePair.Value);
                   detailList.Add(keyValuePair.Key);
                   break;
                 }
@@ -443,14 +443,14 @@ namespace Dalritor.Toir.Entities.Planning
       IEnumerable<PlanningObject> planningObjects;
       if (rootGroup == null)
       {
-        planningObjects = (IEnumerable<PlanningObject>) null;
+        planningObjects = null;
       }
       else
       {
         // Selection is lazy, so planning objects are built each time the result is enumerated.
         planningObjects = rootGroup.Select<ModelEntityManager.EntityResult, PlanningObject>((Func<ModelEntityManager.EntityResult, PlanningObject>) (e =>
         {
-          this._logger.Trace(string.Format("Обработка состава объекта {0}", (object) e.Entity));
+          this._logger.Trace(string.Format("Обработка состава объекта {0}", e.Entity));
           return new PlanningObject(e, dannieCatalog, (IEnumerable<IGrouping<IDetail, ModelEntityManager.EntityResult>>) detailGroups, this._logger, parametersStartDateTime);
         }));
       }
@@ -484,7 +484,7 @@ namespace Dalritor.Toir.Entities.Planning
         }),
         LoadAllProperties = true
       });
-      PraviloPoMezhremontnomuResursu defaultRepairProcess = (PraviloPoMezhremontnomuResursu) null;
+      PraviloPoMezhremontnomuResursu defaultRepairProcess = null;
       // For default rules, none found logs an error and leaves null; several found logs a warning
       // and uses the first.
       if (repairRules.Count == 0)
@@ -509,7 +509,7 @@ namespace Dalritor.Toir.Entities.Planning
         }),
         LoadAllProperties = true
       });
-      PraviloPoMezhremontnomuResursu defaultRemoveProcess = (PraviloPoMezhremontnomuResursu) null;
+      PraviloPoMezhremontnomuResursu defaultRemoveProcess = null;
       if (removeRules.Count == 0)
         this._logger.Error("Не найдено ни одной замены по-умолчанию");
       else if (removeRules.Count > 1)
@@ -534,7 +534,7 @@ namespace Dalritor.Toir.Entities.Planning
         }),
         LoadAllProperties = true
       });
-      PraviloPoNaznachennomuResursu defaultUtilizationProcess = (PraviloPoNaznachennomuResursu) null;
+      PraviloPoNaznachennomuResursu defaultUtilizationProcess = null;
       if (utilizationRules.Count == 0)
         this._logger.Error("Не найдено ни одной утилизации по-умолчанию");
       else if (utilizationRules.Count > 1)
@@ -589,7 +589,7 @@ namespace Dalritor.Toir.Entities.Planning
       // component link downward, so components are loaded even when they do not match the filter.
       if (createPlanForChildObjects)
       {
-        trudoemkostRuleCatalog.Filter = (EntityFilter.Expression) null;
+        trudoemkostRuleCatalog.Filter = null;
         trudoemkostRuleCatalog.Recursion = new RetrieveOptions.RecursionDefinition()
         {
           AnchorCondition = filterExpression,
@@ -604,7 +604,7 @@ namespace Dalritor.Toir.Entities.Planning
       // materializes it.
       return rootGroup == null ? (IEnumerable<IPlanningObject>) null : rootGroup.Select<ModelEntityManager.EntityResult, IPlanningObject>((Func<ModelEntityManager.EntityResult, IPlanningObject>) (e =>
       {
-        this._logger.Trace(string.Format("Обработка состава объекта {0}", (object) e.Entity));
+        this._logger.Trace(string.Format("Обработка состава объекта {0}", e.Entity));
         return (IPlanningObject) new PlanningObject(e, ruleCatalog, dannieCatalog, (IEnumerable<IGrouping<IDetail, ModelEntityManager.EntityResult>>) detailGroups, defaultRepairProcess, defaultRemoveProcess, defaultUtilizationProcess, this._logger, startDate);
       }));
     }
@@ -628,7 +628,7 @@ namespace Dalritor.Toir.Entities.Planning
       EntityFilter.Expression right = EntityFilter.Expression.EntityProperty("Data_S");
       EntityFilter.Expression expression = (EntityFilter.Expression) new ArrayContainsFunction(vozdushnieSuda, (EntityFilter.Expression) new ConstantExpression((object) planningObject.Root)) & EntityFilter.Expression.MoreOrEqual(left, startDateTime) & EntityFilter.Expression.LessOrEqual(right, endDateTime);
       retrieveOptions.Filter = expression;
-      return (IPlanDischargeContext) new ToiRPlanDischargeContext(planningObject, currentProcesses, this._entityManager.GetEntities<Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>(retrieveOptions).ToList<Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>(), this._logger, startDateTime);
+      return new ToiRPlanDischargeContext(planningObject, currentProcesses, this._entityManager.GetEntities<Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>(retrieveOptions).ToList<Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>(), this._logger, startDateTime);
     }
 
     /// <summary>
@@ -693,7 +693,7 @@ namespace Dalritor.Toir.Entities.Planning
       {
         if (p.PlanDischarge != null)
           return new ProcessInformation(p, (List<IProcessData>) null);
-        this._logger.Warn(string.Format("Для детали {0} сущетсвует процесс {1}, у которого не задана наработка СНЭ на дату начала. Он не будет учтен при планировании", (object) p.ToiRObject.Name, (object) p.ToString()));
+        this._logger.Warn(string.Format("Для детали {0} сущетсвует процесс {1}, у которого не задана наработка СНЭ на дату начала. Он не будет учтен при планировании", p.ToiRObject.Name, p.ToString()));
         return (ProcessInformation) null;
       })).Where<ProcessInformation>((Func<ProcessInformation, bool>) (it => it != null)).ToList<ProcessInformation>();
     }
