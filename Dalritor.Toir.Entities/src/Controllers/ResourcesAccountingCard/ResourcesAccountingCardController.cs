@@ -151,36 +151,36 @@ namespace Dalritor.Toir.Entities.Controllers.ResourcesAccountingCard
             }
 
             // Формирование данных РУЧНОГО ввода
-            Expression filterDates2 = startDate.HasValue
+            Expression manualFilterDates = startDate.HasValue
                 ? Expression.MoreOrEqual(Expression.EntityProperty("Data"), startDate.Value)
                 : Expression.Empty;
 
-            Expression filterDatesTo2 = endDate.HasValue
+            Expression manualFilterDatesTo = endDate.HasValue
                 ? Expression.LessOrEqual(Expression.EntityProperty("Data"), Expression.Constant(endDate))
                 : Expression.Empty;
 
             // Unlike the certificate query, the manual and actual queries do not exclude calendar
             // counters. Their records for such counters are still dropped later, because the loops
             // only walk counters from GetCounters.
-            var filter2 = Expression.Equal(Expression.EntityProperty("Realjnij_AiKI"), realToirObject) & filterDates2 & filterDatesTo2;
+            var manualFilter = Expression.Equal(Expression.EntityProperty("Realjnij_AiKI"), realToirObject) & manualFilterDates & manualFilterDatesTo;
 
-            var actualDatasOptions1 = new RetrieveOptions<DannieRuchnie>(_dataStructService.GetModel())
+            var manualDatasOptions = new RetrieveOptions<DannieRuchnie>(_dataStructService.GetModel())
             {
-                Filter = filter2,
+                Filter = manualFilter,
             };
 
-            actualDatasOptions1.AddPropertyToLoad("Data");
-            actualDatasOptions1.AddPropertyToLoad("Schetchik");
-            actualDatasOptions1.AddPropertyToLoad("Narabotka_PPR");
-            actualDatasOptions1.AddPropertyToLoad("Narabotka_SNE");
+            manualDatasOptions.AddPropertyToLoad("Data");
+            manualDatasOptions.AddPropertyToLoad("Schetchik");
+            manualDatasOptions.AddPropertyToLoad("Narabotka_PPR");
+            manualDatasOptions.AddPropertyToLoad("Narabotka_SNE");
 
-            var actualDatas1 = _entityManager.GetEntities(actualDatasOptions1);
+            var manualDatas = _entityManager.GetEntities(manualDatasOptions);
 
             // Manual entries are grouped by calendar day, so several entries on one day become a
             // single "Initial" row.
-            var actualDates1 = actualDatas1.GroupBy(d => d.DateTime.Date);
+            var manualDates = manualDatas.GroupBy(d => d.DateTime.Date);
 
-            foreach (var date in actualDates1)
+            foreach (var date in manualDates)
             {
                 var row = new ResourcesAccountingCardRowModel()
                 {
@@ -191,16 +191,16 @@ namespace Dalritor.Toir.Entities.Controllers.ResourcesAccountingCard
 
                 foreach(var counter in counters)
                 {
-                    var actualDatasRow = date.FirstOrDefault(d => object.Equals(d.Counter, counter));
+                    var manualDatasRow = date.FirstOrDefault(d => object.Equals(d.Counter, counter));
 
-                    if(actualDatasRow != null)
+                    if(manualDatasRow != null)
                     {
                         row.Values.Add(new ResourcesAccountingCardCellModel()
                         {
                             Counter = counter,
                             Increment = null,
-                            TotalPpr = actualDatasRow.TotalPpr,
-                            TotalSne = actualDatasRow.TotalSne,
+                            TotalPpr = manualDatasRow.TotalPpr,
+                            TotalSne = manualDatasRow.TotalSne,
                             RemainderMrr = null,
                             RemainderNr = null,
                         });
@@ -215,19 +215,19 @@ namespace Dalritor.Toir.Entities.Controllers.ResourcesAccountingCard
             
             
             // Формирование актуальных данных
-            Expression filterDates1 = startDate.HasValue
+            Expression actualFilterDates = startDate.HasValue
                 ? Expression.MoreOrEqual(Expression.EntityProperty("Data"), startDate.Value)
                 : Expression.Empty;
 
-            Expression filterDatesTo1 = endDate.HasValue
+            Expression actualFilterDatesTo = endDate.HasValue
                 ? Expression.LessOrEqual(Expression.EntityProperty("Data"), Expression.Constant(endDate))
                 : Expression.Empty;
 
-            var filter1 = Expression.Equal(Expression.EntityProperty("Realjnij_AiKI"), realToirObject) & filterDates1 & filterDatesTo1;
+            var actualFilter = Expression.Equal(Expression.EntityProperty("Realjnij_AiKI"), realToirObject) & actualFilterDates & actualFilterDatesTo;
            
             var actualDatasOptions = new RetrieveOptions<DannieAktualjnie>(_dataStructService.GetModel())
             {
-                Filter = filter1
+                Filter = actualFilter
             };
 
             actualDatasOptions.AddPropertyToLoad("Data");
