@@ -80,9 +80,9 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 			}
 
 			//не последний - пересчитываем все последующие справки
-			var rootWithData1 = _deliverCertificateLoadRepository.GetStructureAtDateWithActualResourcesAndTotals(aircraft, firstFlightDate, currentDate);
-			aircraftData = rootWithData1.Item1;
-			var newTotalRoot = GetStructureAndDischarges(rootWithData1.Item2, aircraftData);
+			var rootWithTotals = _deliverCertificateLoadRepository.GetStructureAtDateWithActualResourcesAndTotals(aircraft, firstFlightDate, currentDate);
+			aircraftData = rootWithTotals.Item1;
+			var newTotalRoot = GetStructureAndDischarges(rootWithTotals.Item2, aircraftData);
 
 			foreach (var flight in flights)
 			{
@@ -124,9 +124,9 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 
 			// A second tree, taken as of the first flight, gives the per-flight history, while the
 			// first tree carries the current values forward.
-			var rootWithData2 = _deliverCertificateLoadRepository.GetStructureAtDate(aircraft, firstFlightDate);
-			var historicalData = rootWithData2.Item1;
-			var historicalRootPlacement = rootWithData2.Item2;
+			var historicalRootWithData = _deliverCertificateLoadRepository.GetStructureAtDate(aircraft, firstFlightDate);
+			var historicalData = historicalRootWithData.Item1;
+			var historicalRootPlacement = historicalRootWithData.Item2;
 			var newRoot = GetStructureAndDischarges(rootPlacement, aircraftData);
 			var newHistoricalRoot = GetStructureAndDischarges(historicalRootPlacement, historicalData);
 
@@ -298,7 +298,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 
 			logService.AddLogAction(LogAction.ToirCustomMethod, "Формирование актуальных данных о наработках");
 
-			var values1 = new List<Dalritor.Toir.Entities.Lite.CalculatedCounterTotalValue>();
+			var actualValues = new List<Dalritor.Toir.Entities.Lite.CalculatedCounterTotalValue>();
 
 			status.SetRange(0, placements.Length);
 			status.SetProgress(0);
@@ -316,7 +316,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 					UpdateRemainders(root, aircraftsData, currentDate);
 					// Values are collected for all placements and saved in one call. A failing
 					// placement is only reported and skipped.
-					values1.AddRange(GetValuesToSave(root, null, currentDate, SaveOperation.UpdateActualDischarges));
+					actualValues.AddRange(GetValuesToSave(root, null, currentDate, SaveOperation.UpdateActualDischarges));
 				}
 				catch (Exception e)
 				{
@@ -334,7 +334,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 
 			try
 			{
-				_deliverCertificateSaveRepository.SaveActualDischarges(values1);
+				_deliverCertificateSaveRepository.SaveActualDischarges(actualValues);
 			}
 			catch (Exception e)
 			{
@@ -469,7 +469,7 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 							continue;
 						}
 
-						var msg1 = $"Ошибка при разносе наработок для детали {detail.Name}, счётчик {counter.Name}. ";
+						var calendarErrorMessage = $"Ошибка при разносе наработок для детали {detail.Name}, счётчик {counter.Name}. ";
 						YearsDuration totalSmp = null;
 						YearsDuration totalOts = null;
 						YearsDuration totalGuarantee = null;
@@ -490,8 +490,8 @@ namespace Dalritor.Toir.Entities.CertificateDeliverCustomDb
 								startDate = detailData.Placement.InstallDate;
 								break;
 							default:
-								msg1 += "Алгоритм разноса не умеет работать со счётчиками такого типа";
-								Log(msg1);
+								calendarErrorMessage += "Алгоритм разноса не умеет работать со счётчиками такого типа";
+								Log(calendarErrorMessage);
 								continue;
 						}
 

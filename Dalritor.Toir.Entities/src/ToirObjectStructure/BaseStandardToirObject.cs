@@ -206,11 +206,11 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
                 LoadAllProperties = true,
             };
 
-            var options1 = options
+            var structureCatalog = options
                 .AddCatalogToLoad(new RetrieveProperty(standardObjectReference, options), securityService);
 
-            options1.AddProperties(structureType.GetProperties(true));
-            options1.GetPropertiesToLoad().First(propperty => propperty.Property.Name == "Izdelie")
+            structureCatalog.AddProperties(structureType.GetProperties(true));
+            structureCatalog.GetPropertiesToLoad().First(propperty => propperty.Property.Name == "Izdelie")
                 .LoadAllProperties = true;
 
             var aircraftsResult = entityManager.GetEntitiesEx(options);
@@ -219,7 +219,7 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
             foreach (var aircraft in aircraftsResult.Entities)
             {
                 var modifications =
-                    aircraft.Catalogs[options1].Select(ent => ent.Entity)
+                    aircraft.Catalogs[structureCatalog].Select(ent => ent.Entity)
                         .Cast<IncludedInToirObjectStructure>()
                         .Select(structure => structure.Child)
                         .Cast<StandardAircraftModification>()

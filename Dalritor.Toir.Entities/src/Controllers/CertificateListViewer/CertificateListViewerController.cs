@@ -100,7 +100,7 @@ namespace Dalritor.Toir.Entities.Controllers.CertificateListViewer
 			}
 
 			// Newest certificates come first.
-			var er = new RetrieveOptions<Spravka>(_dataStructService.GetModel())
+			var certificateOptions = new RetrieveOptions<Spravka>(_dataStructService.GetModel())
 			{
 				Filter = filter,
 				OrderBy = new List<OrderByProperty>
@@ -109,13 +109,13 @@ namespace Dalritor.Toir.Entities.Controllers.CertificateListViewer
 				}
 			};
 			// The certificates load with their flights, and each flight loads with its actual
-			// fields. The er1 and fieldOptions keys are used below to read these nested catalogs.
-			var er1 = er.AddCatalogToLoad(new RetrieveProperty(flightEntityType.GetProperty("Spravka_o_nalete"), er), _securityService);
-			var fieldOptions = er1.AddCatalogToLoad(new RetrieveProperty(fieldEntityType.GetProperty("Rejs"), er1) { LoadAllProperties = true }, _securityService);
+			// fields. The flightOptions and fieldOptions keys are used below to read these nested catalogs.
+			var flightOptions = certificateOptions.AddCatalogToLoad(new RetrieveProperty(flightEntityType.GetProperty("Spravka_o_nalete"), certificateOptions), _securityService);
+			var fieldOptions = flightOptions.AddCatalogToLoad(new RetrieveProperty(fieldEntityType.GetProperty("Rejs"), flightOptions) { LoadAllProperties = true }, _securityService);
 			// Loads the "distributed" flag together with the certificate.
-			er.AddPropertyToLoad(new CombinedEntityPropertyInfo(_dataStructService.GetModel().GetEntityType("Spravka"), "Spravka_raznesena"));
+			certificateOptions.AddPropertyToLoad(new CombinedEntityPropertyInfo(_dataStructService.GetModel().GetEntityType("Spravka"), "Spravka_raznesena"));
 
-			var flightCert = _entityManager.GetEntitiesEx(er);
+			var flightCert = _entityManager.GetEntitiesEx(certificateOptions);
 			var result = new List<CertificateModel>();
 
 			// When no fields are passed, the type's fields are read, so the totals always cover
@@ -132,7 +132,7 @@ namespace Dalritor.Toir.Entities.Controllers.CertificateListViewer
 
 				// One sequence per flight, each holding the entities of that flight's actual
 				// fields.
-				var certFlights = catalogCertificate.Catalogs[er1].Select(ent => ent.Catalogs[fieldOptions].Select(ce => ce.Entity));
+				var certFlights = catalogCertificate.Catalogs[flightOptions].Select(ent => ent.Catalogs[fieldOptions].Select(ce => ce.Entity));
 
 				foreach (var standartField in stdFields)
 				{

@@ -108,10 +108,10 @@ namespace Dalritor.Toir.Entities.Controllers.EditDetailStructure
             {
                 // Top-level nodes have no parent and are never treated as a chosen alternative;
                 // fuel and lubricant nodes are left out here and at every deeper level.
-                var node1 = GetDetailToAddModel(dataModel, node, null, false, vacantPlaces, isAddingAikisWithFirstSecurityGroupAllowed);
-                if (!IsFilled(node1))
+                var nodeModel = GetDetailToAddModel(dataModel, node, null, false, vacantPlaces, isAddingAikisWithFirstSecurityGroupAllowed);
+                if (!IsFilled(nodeModel))
                 {
-                    allItems.Add(node1);
+                    allItems.Add(nodeModel);
                 }
             }
             var childrenToGetFurtherDetails = allItems.ToList();

@@ -120,10 +120,10 @@ namespace Dalritor.Toir.Entities.Controllers.InteractivePlans
             var vSostaveProp = naborType.GetProperty("V_sostave_nabora_rabot");
             // Registering the child catalog returns its own options object, which is later the key
             // for reading each set's children from Catalogs.
-            var options2 = options.AddCatalogToLoad(
+            var childProcessesCatalog = options.AddCatalogToLoad(
                 new RetrieveProperty(vSostaveProp, options),
                 _securityService);
-            options2.AddPropertyToLoad("Name", null, true);
+            childProcessesCatalog.AddPropertyToLoad("Name", null, true);
 
 
             var naborResult = _entityManager.GetEntitiesEx(options);
@@ -131,7 +131,7 @@ namespace Dalritor.Toir.Entities.Controllers.InteractivePlans
 
             foreach (var nabor in naborResult.Entities)
             {
-                var childs = nabor.Catalogs[options2].Select(er => er.Entity).Cast<Nabor_rabot>();
+                var childs = nabor.Catalogs[childProcessesCatalog].Select(er => er.Entity).Cast<Nabor_rabot>();
                 result.Add(new ProcessModel((Nabor_rabot)nabor.Entity) { ChildProcesses = childs });
             }
 
