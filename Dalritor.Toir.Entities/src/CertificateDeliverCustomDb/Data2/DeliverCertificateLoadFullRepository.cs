@@ -124,8 +124,8 @@ DROP TABLE #hist;
                                                 .Cast<IStandardDetail>()
                                                 .Select(detail => new Deliver2StandardDetail
                                                                   {
-                                                                      Name = ((IDetailBase) detail).Name,
-                                                                      Uid = ((IUniqueIdentifiable) detail).Uid
+                                                                      Name = detail.Name,
+                                                                      Uid = detail.Uid
                                                                   })
                                                 .ToDictionary(e => e.Uid);
 
@@ -203,7 +203,7 @@ DROP TABLE #hist;
                                         .Where(detail => detail.StandardDetail != null ? true : LogActionTo($"Базовый объект ТОиР (UID={detail.Uid}) исключен, так как отсутсвует значение в св-ве \"{"Tipovoj_objekt_remonta"}\""))
                                         .Select(detail => new Deliver2Detail
                                                           {
-                                                              Name = ((IDetailBase)detail).Name,
+                                                              Name = detail.Name,
                                                               StandardDetail = standardDetails[detail.StandardDetail.Uid],
                                                               Uid = detail.Uid,
                                                               GuaranteeStartDate = detail.GuaranteeStartDate,

@@ -150,7 +150,7 @@ namespace Dalritor.Toir.Entities.Controllers.BaseElementOfRealToirObjectStructur
 
                         // Kept so GetCountersSource can look up the counter kinds used in these
                         // rows.
-                        newModel.CounterClassUid = ((DbRecord)counterClass).UID;
+                        newModel.CounterClassUid = counterClass.UID;
 
                         // The zero-or-negative check runs first, so a remainder that is used up
                         // gets only RemainderPprIsNegativeOrZero and never also

@@ -58,7 +58,7 @@ namespace Dalritor.Toir.Entities.Controllers.EditDetailStructure
             }
             // A root that is not an aircraft is cast to a structure element and its installed-on
             // aircraft is used; a root that is neither throws an invalid cast.
-            var pass = rootObject as Aircraft ?? ((BaseElementOfRealToirObjectStructure)(BaseRealToirObject)rootObject).Ustanovlen_na_VS;
+            var pass = rootObject as Aircraft ?? ((BaseElementOfRealToirObjectStructure)rootObject).Ustanovlen_na_VS;
             var placedChildDetails = placedDetails.ToArray();
 
             var allAdditionalFieldsWithoutEntityIcon = new[]
