@@ -342,8 +342,7 @@ namespace Dalritor.Toir.Entities.Controllers
             // Local time, matching the StartDate comparisons used for past and future flights.
             flight.StartDate = DateTime.Now;
             flight.Spravka_o_nalete = certificate;
-            var result =  _flightController.GetFlightModel(flight, standardFields, Enumerable.Empty<PoleRealjnojSpravki>());
-            return result;
+            return _flightController.GetFlightModel(flight, standardFields, Enumerable.Empty<PoleRealjnojSpravki>());
         }
 
         /// <summary> Recreates all certificates store </summary>

@@ -523,8 +523,7 @@ namespace Dalritor.Toir.Entities.ToirObjectStructure
                 LoadAllProperties = true,
             };
 
-            IEnumerable<Resurs> resources = entityManager.GetEntities(retrieveOptions);
-            return resources;
+            return entityManager.GetEntities(retrieveOptions);
         }
 
         IEnumerable<IResourcesForInheritancePath<IStandardDetail>> IStandardDetailWithMethods.GetResourcesInherited(bool filterByDetailCounters)
