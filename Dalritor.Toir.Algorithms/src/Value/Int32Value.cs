@@ -61,36 +61,36 @@ namespace Dalritor.Toir.Algorithms.Value
 
     public IValue Add(IValue other)
     {
-      var _ = other as Int32Value;
+      var otherValue = other as Int32Value;
       // A null operand leaves the value as it is. Any other IValue type is rejected below.
       if (other == null)
       {
         return this;
       }
 
-      if (_ == null)
+      if (otherValue == null)
       {
         throw new ArgumentException("Must be of type Int32Value", "other");
       }
 
-      return new Int32Value(_value + _._value);
+      return new Int32Value(_value + otherValue._value);
     }
 
     public IValue Subtract(IValue other)
     {
-      var _ = other as Int32Value;
+      var otherValue = other as Int32Value;
 
       if (other == null)
       {
         return this;
       }
 
-      if (_ == null)
+      if (otherValue == null)
       {
         throw new ArgumentException("Must be of type Int32Value", "other");
       }
 
-      return new Int32Value(_value - _._value);
+      return new Int32Value(_value - otherValue._value);
     }
 
     public IValue Multiply(decimal multiplier)

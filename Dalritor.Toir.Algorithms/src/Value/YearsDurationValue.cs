@@ -103,13 +103,13 @@ namespace Dalritor.Toir.Algorithms.Value
 
     public IValue Add(IValue other)
     {
-      var _ = other as YearsDurationValue;
+      var otherValue = other as YearsDurationValue;
       if (other == null)
       {
         return this;
       }
 
-      if (_ == null)
+      if (otherValue == null)
       {
         throw new ArgumentException("Must be of type YearsDurationValue", "other");
       }
@@ -117,18 +117,18 @@ namespace Dalritor.Toir.Algorithms.Value
       // Days carry into months at 30 and months into years at 12. Example: 1y 8m 20d + 6m 15d
       // gives 35 days, which is 5 days and 1 month carried. That makes 15 months, which is 3
       // months and 1 year carried, for a total of 2y 3m 5d.
-      if (_value.Negative != _._value.Negative)
+      if (_value.Negative != otherValue._value.Negative)
       {
-        return Subtract(_.Negate());
+        return Subtract(otherValue.Negate());
       }
 
-      var months = _value.Months + _._value.Months;
-      var days = _value.Days + _._value.Days;
+      var months = _value.Months + otherValue._value.Months;
+      var days = _value.Days + otherValue._value.Days;
       var movedDays = days % 30;
       var movedMonths = (days / 30);
       var recalcMonths = (months + movedMonths) % 12; // Пересчитали месяцы с учётом почти накопленных месяцев за счёт дней
       var movedYears = ((months + movedMonths) / 12); // Добрали накопившиеся месяцы до года
-      return new YearsDurationValue(new YearsDuration(_value.Years + _._value.Years + movedYears, recalcMonths, movedDays, _value.Negative));
+      return new YearsDurationValue(new YearsDuration(_value.Years + otherValue._value.Years + movedYears, recalcMonths, movedDays, _value.Negative));
     }
 
     /// <summary>
@@ -169,13 +169,13 @@ namespace Dalritor.Toir.Algorithms.Value
 
     public IValue Subtract(IValue other)
     {
-      var _ = other as YearsDurationValue;
+      var otherValue = other as YearsDurationValue;
       if (other == null)
       {
         return this;
       }
 
-      if (_ == null)
+      if (otherValue == null)
       {
         throw new ArgumentException("Must be of type YearsDurationValue", "other");
       }
@@ -184,7 +184,7 @@ namespace Dalritor.Toir.Algorithms.Value
       // into parts, and its sign goes to the flag. Example: 1y 2m 10d − 3m 20d = 430 − 110 = 320
       // days, which is 0y 10m 20d. Swapping the operands gives the same parts with the flag set.
       var thisDays = (_value.Years * 30 * 12 + _value.Months * 30 + _value.Days) * (_value.Negative ? -1 : 1);
-      var otherDays = (_._value.Years * 30 * 12 + _._value.Months * 30 + _._value.Days) * (_._value.Negative ? -1 : 1);
+      var otherDays = (otherValue._value.Years * 30 * 12 + otherValue._value.Months * 30 + otherValue._value.Days) * (otherValue._value.Negative ? -1 : 1);
       var diff = thisDays - otherDays;
       var negative = false;
       if (diff < 0)
