@@ -235,7 +235,7 @@ namespace Dalritor.Toir.Entities.Planning
     {
       // The station is computed per process from its rule, detail and date, so processes on the
       // same date may still go to different stations.
-      IEnumerable<List<IPlanProcessInformation>> stationGroups = creatingProcesses.GroupBy<ISingleProcessInformation, IStation>((Func<ISingleProcessInformation, IStation>) (it => it.MainInformation.Rule.GetProcessExecutionStation(it.Detail, planDischargeContext, it.Date))).Select<IGrouping<IStation, ISingleProcessInformation>, List<IPlanProcessInformation>>((Func<IGrouping<IStation, ISingleProcessInformation>, List<IPlanProcessInformation>>) (it => this.AggregateProcessesByDetail(it.ToList<ISingleProcessInformation>())));
+      IEnumerable<List<IPlanProcessInformation>> stationGroups = creatingProcesses.GroupBy<ISingleProcessInformation, IStation>(it => it.MainInformation.Rule.GetProcessExecutionStation(it.Detail, planDischargeContext, it.Date)).Select<IGrouping<IStation, ISingleProcessInformation>, List<IPlanProcessInformation>>(it => this.AggregateProcessesByDetail(it.ToList<ISingleProcessInformation>()));
       List<IPlanProcessInformation> repackedProcesses = new List<IPlanProcessInformation>();
       foreach (List<IPlanProcessInformation> stationProcesses in stationGroups)
       {
@@ -304,7 +304,7 @@ namespace Dalritor.Toir.Entities.Planning
           Rule = defaultPacketProcess,
           StandardProcess = defaultPacketProcess.StandardProcess
         },
-        InnerInformations = creatingProcesses.Select<IPlanProcessInformation, PlanProcessInnerInformation>((Func<IPlanProcessInformation, PlanProcessInnerInformation>) (p => new PlanProcessInnerInformation()
+        InnerInformations = creatingProcesses.Select<IPlanProcessInformation, PlanProcessInnerInformation>(p => new PlanProcessInnerInformation()
         {
           PlanDischargeSne = p.PlanDischargeSne,
           Rule = p.MainInformation.Rule,
@@ -313,7 +313,7 @@ namespace Dalritor.Toir.Entities.Planning
           StandardProcess = p.MainInformation.StandardProcess,
           ToiRObject = p.MainInformation.ToiRObject,
           OriginalProcess = (ISingleProcessInformation) p
-        })).Union<PlanProcessInnerInformation>(creatingProcesses.SelectMany<IPlanProcessInformation, PlanProcessInnerInformation>((Func<IPlanProcessInformation, IEnumerable<PlanProcessInnerInformation>>) (it => (IEnumerable<PlanProcessInnerInformation>) it.InnerInformations))).ToList<PlanProcessInnerInformation>()
+        }).Union<PlanProcessInnerInformation>(creatingProcesses.SelectMany<IPlanProcessInformation, PlanProcessInnerInformation>(it => (IEnumerable<PlanProcessInnerInformation>) it.InnerInformations)).ToList<PlanProcessInnerInformation>()
       };
     }
 
@@ -378,16 +378,16 @@ namespace Dalritor.Toir.Entities.Planning
           }
         }
       }
-      return dictionary.Select<KeyValuePair<IDetail, List<ISingleProcessInformation>>, IPlanProcessInformation>((Func<KeyValuePair<IDetail, List<ISingleProcessInformation>>, IPlanProcessInformation>) (it =>
+      return dictionary.Select<KeyValuePair<IDetail, List<ISingleProcessInformation>>, IPlanProcessInformation>(it =>
       {
         // The main process is the highest-priority, then highest-order process whose detail is the
         // group key itself; a group always holds one such process because keys are added from a
         // process's own detail.
-        IPlanProcessInformation newMainProcess = it.Value.OrderByDescending<ISingleProcessInformation, RulePriorityAndCompatibility>((Func<ISingleProcessInformation, RulePriorityAndCompatibility>) (p => p.MainInformation.Rule.Prioritet)).ThenByDescending<ISingleProcessInformation, int>((Func<ISingleProcessInformation, int>) (p => p.MainInformation.Order)).First<ISingleProcessInformation>((Func<ISingleProcessInformation, bool>) (p => p.Detail == it.Key)) as IPlanProcessInformation;
+        IPlanProcessInformation newMainProcess = it.Value.OrderByDescending<ISingleProcessInformation, RulePriorityAndCompatibility>(p => p.MainInformation.Rule.Prioritet).ThenByDescending<ISingleProcessInformation, int>(p => p.MainInformation.Order).First<ISingleProcessInformation>(p => p.Detail == it.Key) as IPlanProcessInformation;
         // Reference comparison keeps every other process, including ones equal by value, as inner
         // work of the main process.
-        List<ISingleProcessInformation> innerProcesses = it.Value.Where<ISingleProcessInformation>((Func<ISingleProcessInformation, bool>) (p => (object) p != (object) newMainProcess)).ToList<ISingleProcessInformation>();
-        newMainProcess.InnerInformations.AddRange(innerProcesses.Select<ISingleProcessInformation, PlanProcessInnerInformation>((Func<ISingleProcessInformation, PlanProcessInnerInformation>) (p => new PlanProcessInnerInformation()
+        List<ISingleProcessInformation> innerProcesses = it.Value.Where<ISingleProcessInformation>(p => (object) p != (object) newMainProcess).ToList<ISingleProcessInformation>();
+        newMainProcess.InnerInformations.AddRange(innerProcesses.Select<ISingleProcessInformation, PlanProcessInnerInformation>(p => new PlanProcessInnerInformation()
         {
           PlanDischargeSne = p.PlanDischargeSne,
           Rule = p.MainInformation.Rule,
@@ -396,9 +396,9 @@ namespace Dalritor.Toir.Entities.Planning
           StandardProcess = p.MainInformation.StandardProcess,
           ToiRObject = p.MainInformation.ToiRObject,
           OriginalProcess = p
-        })));
+        }));
         return newMainProcess;
-      })).ToList<IPlanProcessInformation>();
+      }).ToList<IPlanProcessInformation>();
     }
 
     /// <summary>
@@ -408,7 +408,7 @@ namespace Dalritor.Toir.Entities.Planning
     private List<ISingleProcessInformation> GetEarliestProcesses(
       List<ISingleProcessInformation> possiblePlanProcessesForDetail)
     {
-      return possiblePlanProcessesForDetail.OrderBy<ISingleProcessInformation, DateTime>((Func<ISingleProcessInformation, DateTime>) (p => p.Date)).GroupBy<ISingleProcessInformation, DateTime>((Func<ISingleProcessInformation, DateTime>) (p => p.Date)).First<IGrouping<DateTime, ISingleProcessInformation>>().ToList<ISingleProcessInformation>();
+      return possiblePlanProcessesForDetail.OrderBy<ISingleProcessInformation, DateTime>(p => p.Date).GroupBy<ISingleProcessInformation, DateTime>(p => p.Date).First<IGrouping<DateTime, ISingleProcessInformation>>().ToList<ISingleProcessInformation>();
     }
 
     /// <summary>
@@ -438,8 +438,8 @@ namespace Dalritor.Toir.Entities.Planning
       ModelEntityManager.EntitiesResult entitiesEx = this._entityManager.GetEntitiesEx(retrieveOptions);
       // Grouping by parent lets each root find its components; the group with a null key holds the
       // roots.
-      List<IGrouping<IDetail, ModelEntityManager.EntityResult>> detailGroups = entitiesEx.Entities.GroupBy<ModelEntityManager.EntityResult, IDetail>((Func<ModelEntityManager.EntityResult, IDetail>) (it => ((IDetail) it.Entity).Parent)).ToList<IGrouping<IDetail, ModelEntityManager.EntityResult>>();
-      IGrouping<IDetail, ModelEntityManager.EntityResult> rootGroup = detailGroups.FirstOrDefault<IGrouping<IDetail, ModelEntityManager.EntityResult>>((Func<IGrouping<IDetail, ModelEntityManager.EntityResult>, bool>) (it => it.Key == null));
+      List<IGrouping<IDetail, ModelEntityManager.EntityResult>> detailGroups = entitiesEx.Entities.GroupBy<ModelEntityManager.EntityResult, IDetail>(it => ((IDetail) it.Entity).Parent).ToList<IGrouping<IDetail, ModelEntityManager.EntityResult>>();
+      IGrouping<IDetail, ModelEntityManager.EntityResult> rootGroup = detailGroups.FirstOrDefault<IGrouping<IDetail, ModelEntityManager.EntityResult>>(it => it.Key == null);
       IEnumerable<PlanningObject> planningObjects;
       if (rootGroup == null)
       {
@@ -448,11 +448,11 @@ namespace Dalritor.Toir.Entities.Planning
       else
       {
         // Selection is lazy, so planning objects are built each time the result is enumerated.
-        planningObjects = rootGroup.Select<ModelEntityManager.EntityResult, PlanningObject>((Func<ModelEntityManager.EntityResult, PlanningObject>) (e =>
+        planningObjects = rootGroup.Select<ModelEntityManager.EntityResult, PlanningObject>(e =>
         {
           this._logger.Trace(string.Format("Обработка состава объекта {0}", e.Entity));
           return new PlanningObject(e, dannieCatalog, (IEnumerable<IGrouping<IDetail, ModelEntityManager.EntityResult>>) detailGroups, this._logger, parametersStartDateTime);
-        }));
+        });
       }
       // Null here means every passed object is a component of another object, which cannot be
       // planned on its own.
@@ -598,15 +598,15 @@ namespace Dalritor.Toir.Entities.Planning
         };
       }
       ModelEntityManager.EntitiesResult entitiesEx = this._entityManager.GetEntitiesEx(trudoemkostRuleCatalog);
-      List<IGrouping<IDetail, ModelEntityManager.EntityResult>> detailGroups = entitiesEx.Entities.GroupBy<ModelEntityManager.EntityResult, IDetail>((Func<ModelEntityManager.EntityResult, IDetail>) (it => ((IDetail) it.Entity).Parent)).ToList<IGrouping<IDetail, ModelEntityManager.EntityResult>>();
-      IGrouping<IDetail, ModelEntityManager.EntityResult> rootGroup = detailGroups.FirstOrDefault<IGrouping<IDetail, ModelEntityManager.EntityResult>>((Func<IGrouping<IDetail, ModelEntityManager.EntityResult>, bool>) (it => it.Key == null));
+      List<IGrouping<IDetail, ModelEntityManager.EntityResult>> detailGroups = entitiesEx.Entities.GroupBy<ModelEntityManager.EntityResult, IDetail>(it => ((IDetail) it.Entity).Parent).ToList<IGrouping<IDetail, ModelEntityManager.EntityResult>>();
+      IGrouping<IDetail, ModelEntityManager.EntityResult> rootGroup = detailGroups.FirstOrDefault<IGrouping<IDetail, ModelEntityManager.EntityResult>>(it => it.Key == null);
       // Only roots become planning objects; the result is lazy and is built once when the caller
       // materializes it.
-      return rootGroup == null ? (IEnumerable<IPlanningObject>) null : rootGroup.Select<ModelEntityManager.EntityResult, IPlanningObject>((Func<ModelEntityManager.EntityResult, IPlanningObject>) (e =>
+      return rootGroup == null ? (IEnumerable<IPlanningObject>) null : rootGroup.Select<ModelEntityManager.EntityResult, IPlanningObject>(e =>
       {
         this._logger.Trace(string.Format("Обработка состава объекта {0}", e.Entity));
         return (IPlanningObject) new PlanningObject(e, ruleCatalog, dannieCatalog, (IEnumerable<IGrouping<IDetail, ModelEntityManager.EntityResult>>) detailGroups, defaultRepairProcess, defaultRemoveProcess, defaultUtilizationProcess, this._logger, startDate);
-      }));
+      });
     }
 
     /// <summary>
@@ -682,20 +682,20 @@ namespace Dalritor.Toir.Entities.Planning
         LoadReferencePropertyDisplayNames = true,
         Filter = EntityFilter.Expression.And(new EntityFilter.Expression[2]
         {
-          EntityFilter.Expression.In(EntityFilter.Expression.EntityProperty("Objekt_remonta"), planningObject.Details.Select<IDetail, ConstantExpression>((Func<IDetail, ConstantExpression>) (d => new ConstantExpression((object) ((IUniqueIdentifiable) d).Uid))).ToArray<ConstantExpression>()),
+          EntityFilter.Expression.In(EntityFilter.Expression.EntityProperty("Objekt_remonta"), planningObject.Details.Select<IDetail, ConstantExpression>(d => new ConstantExpression((object) ((IUniqueIdentifiable) d).Uid)).ToArray<ConstantExpression>()),
           EntityFilter.Expression.NotEqual(EntityFilter.Expression.EntityProperty("Staliya"), "Автоматический")
         })
       };
       options.AddPropertyToLoad("V_sostave_nabora_rabot.Name", new bool?(), true);
       options.AddPropertyToLoad("Objekt_remonta.Name", new bool?(), true);
       options.AddPropertyToLoad("Narabotka_vid_schetchika.Edinica_izmereniya.Tip_dannih", new bool?(), true);
-      return this._entityManager.GetEntities<Nabor_rabot>(options).Cast<IProcessData>().ToList<IProcessData>().Select<IProcessData, ProcessInformation>((Func<IProcessData, ProcessInformation>) (p =>
+      return this._entityManager.GetEntities<Nabor_rabot>(options).Cast<IProcessData>().ToList<IProcessData>().Select<IProcessData, ProcessInformation>(p =>
       {
         if (p.PlanDischarge != null)
           return new ProcessInformation(p, (List<IProcessData>) null);
         this._logger.Warn(string.Format("Для детали {0} сущетсвует процесс {1}, у которого не задана наработка СНЭ на дату начала. Он не будет учтен при планировании", p.ToiRObject.Name, p.ToString()));
         return (ProcessInformation) null;
-      })).Where<ProcessInformation>((Func<ProcessInformation, bool>) (it => it != null)).ToList<ProcessInformation>();
+      }).Where<ProcessInformation>(it => it != null).ToList<ProcessInformation>();
     }
   }
 }
