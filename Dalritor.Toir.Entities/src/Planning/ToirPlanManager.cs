@@ -178,7 +178,7 @@ namespace Dalritor.Toir.Entities.Planning
               {
                 // A process matched to an existing process or request is only recorded in the
                 // resource context and not created again; unmatched ones go on to be created.
-                if (creatingProcess?.MainInformation.Rule.Matches(creatingProcess, (IEnumerable<ISingleProcessInformation>) processInformations, resourceManagerContext) != null)
+                if (creatingProcess?.MainInformation.Rule.Matches(creatingProcess, processInformations, resourceManagerContext) != null)
                   resourceManagerContext.AddPlanProcessInformation(creatingProcess);
                 else
                   singleProcessInformationList.Add(creatingProcess);
@@ -313,7 +313,7 @@ namespace Dalritor.Toir.Entities.Planning
           StandardProcess = p.MainInformation.StandardProcess,
           ToiRObject = p.MainInformation.ToiRObject,
           OriginalProcess = (ISingleProcessInformation) p
-        }).Union<PlanProcessInnerInformation>(creatingProcesses.SelectMany<IPlanProcessInformation, PlanProcessInnerInformation>(it => (IEnumerable<PlanProcessInnerInformation>) it.InnerInformations)).ToList<PlanProcessInnerInformation>()
+        }).Union<PlanProcessInnerInformation>(creatingProcesses.SelectMany<IPlanProcessInformation, PlanProcessInnerInformation>(it => it.InnerInformations)).ToList<PlanProcessInnerInformation>()
       };
     }
 
@@ -451,7 +451,7 @@ namespace Dalritor.Toir.Entities.Planning
         planningObjects = rootGroup.Select<ModelEntityManager.EntityResult, PlanningObject>(e =>
         {
           this._logger.Trace(string.Format("Обработка состава объекта {0}", e.Entity));
-          return new PlanningObject(e, dannieCatalog, (IEnumerable<IGrouping<IDetail, ModelEntityManager.EntityResult>>) detailGroups, this._logger, parametersStartDateTime);
+          return new PlanningObject(e, dannieCatalog, detailGroups, this._logger, parametersStartDateTime);
         });
       }
       // Null here means every passed object is a component of another object, which cannot be
@@ -549,12 +549,12 @@ namespace Dalritor.Toir.Entities.Planning
       {
         Filter = filterExpression,
         LoadAllChildTypes = false,
-        PossibleChildTypes = ((IEnumerable<EntityType>) planningType.GetChildTypesAndSelf()),
+        PossibleChildTypes = planningType.GetChildTypesAndSelf(),
         LoadAllProperties = true,
         LoadArrayProperties = false
       };
       RetrieveOptions ruleCatalog = trudoemkostRuleCatalog.AddCatalogToLoad(this._dataStructService.GetModel().GetEntityType("Bazovaya_strategiya_planirovaniya"));
-      ruleCatalog.PossibleChildTypes = (IEnumerable<EntityType>) new List<EntityType>()
+      ruleCatalog.PossibleChildTypes = new List<EntityType>()
       {
         BaseDalritorModelEntity.GetEntityType<PraviloDlyaSezonnogoTo>(this._dataStructService.GetModel()),
         BaseDalritorModelEntity.GetEntityType<PraviloDobavleniyaRabotKDrugimRabotam>(this._dataStructService.GetModel()),
@@ -605,7 +605,7 @@ namespace Dalritor.Toir.Entities.Planning
       return rootGroup == null ? (IEnumerable<IPlanningObject>) null : rootGroup.Select<ModelEntityManager.EntityResult, IPlanningObject>(e =>
       {
         this._logger.Trace(string.Format("Обработка состава объекта {0}", e.Entity));
-        return (IPlanningObject) new PlanningObject(e, ruleCatalog, dannieCatalog, (IEnumerable<IGrouping<IDetail, ModelEntityManager.EntityResult>>) detailGroups, defaultRepairProcess, defaultRemoveProcess, defaultUtilizationProcess, this._logger, startDate);
+        return new PlanningObject(e, ruleCatalog, dannieCatalog, detailGroups, defaultRepairProcess, defaultRemoveProcess, defaultUtilizationProcess, this._logger, startDate);
       });
     }
 
