@@ -85,7 +85,7 @@ namespace Dalritor.Toir.Entities.Planning
             var standardCounters = counters.GroupBy(it => it.StandardDetail).ToDictionary(it => it.Key, it => it.Select(c=>c.CounterClass).Distinct().ToList());
             // ToDictionary throws if AllDetails lists the same unit twice. A unit whose type has
             // no counters gets an empty list rather than no entry.
-            context.Counters = planningObject.AllDetails.ToDictionary(d => d, d => standardCounters.TryGetValue(d.StandardDetail, out List<ICounterClass> add) ? add : new List<ICounterClass>());
+            context.Counters = planningObject.AllDetails.ToDictionary(d => d, d => standardCounters.TryGetValue(d.StandardDetail, out List<ICounterClass> standardCounterClasses) ? standardCounterClasses : new List<ICounterClass>());
             context.ResourceAssigned = new Dictionary<IDetail, Dictionary<ICounterClass, List<ResourceItem>>>();
             context.ResourceBeforeFirstRepair = new Dictionary<IDetail, Dictionary<ICounterClass, List<ResourceItem>>>();
             context.ResourceBetweenRepair = new Dictionary<IDetail, Dictionary<ICounterClass, List<ResourceItem>>>();
