@@ -929,10 +929,10 @@ where t.rn = 1;
 
             // A new GUID for every call gives the clustered index on #ParentsMap its own name, in
             // "N" format: 32 hex digits with no hyphens, so it is valid inside an identifier.
-            string query0 = string.Format(_getStructureAtDateQueryTemplate, Guid.NewGuid().ToString("N"));
+            string query = string.Format(_getStructureAtDateQueryTemplate, Guid.NewGuid().ToString("N"));
 
             var dataSet = _sqlAdapter.ExecuteQueryToDataSet(
-                query0,
+                query,
                 queryParams.Select(p => new SqlStoredProcedureParameter(p.Key, new SqlConstant(p.Value))));
 
             DeliverCertificateData data = GetPlacementResourcesCountersFromDataSet(dataSet, date, date);
@@ -986,10 +986,10 @@ where t.rn = 1;
                     new KeyValuePair<string, object>("@ProcessDate", totalValuesDate)
                 };
 
-            string query0 = string.Format(_getStructureAtDateWithActualResourcesAndTotalsQueryTemplate, Guid.NewGuid().ToString("N"));
+            string query = string.Format(_getStructureAtDateWithActualResourcesAndTotalsQueryTemplate, Guid.NewGuid().ToString("N"));
 
             var dataSet = _sqlAdapter.ExecuteQueryToDataSet(
-                query0,
+                query,
                 queryParams.Select(p => new SqlStoredProcedureParameter(p.Key, new SqlConstant(p.Value))));
 
             DeliverCertificateData data = GetPlacementResourcesCountersFromDataSet(dataSet, totalValuesDate, totalValuesDate);
@@ -1017,10 +1017,10 @@ where t.rn = 1;
                     new KeyValuePair<string, object>("@ProcessDate", resourceAndProcessDate)
                 };
 
-            string query0 = string.Format(_getStructureAtDateQueryTemplate, Guid.NewGuid().ToString("N"));
+            string query = string.Format(_getStructureAtDateQueryTemplate, Guid.NewGuid().ToString("N"));
 
             var dataSet = _sqlAdapter.ExecuteQueryToDataSet(
-                query0,
+                query,
                 queryParams.Select(p => new SqlStoredProcedureParameter(p.Key, new SqlConstant(p.Value))));
 
             // The resources date comes first in the parameter list, so resourceAndProcessDate is
