@@ -292,13 +292,13 @@ namespace Dalritor.Toir.Algorithms.Value
                 return this;
             }
 
-            var decimalValue = other as HoursDurationValue;
-            if (decimalValue == null)
+            var otherValue = other as HoursDurationValue;
+            if (otherValue == null)
             {
                 throw new ArgumentException("Must be of type HoursDurationValue", nameof(other));
             }
 
-            return new HoursDurationValue(new HoursDuration(_value.TimeSpan + decimalValue._value.TimeSpan));
+            return new HoursDurationValue(new HoursDuration(_value.TimeSpan + otherValue._value.TimeSpan));
         }
 
         /// <inheritdoc cref="IValue.Subtract"/>
@@ -309,13 +309,13 @@ namespace Dalritor.Toir.Algorithms.Value
                 return this;
             }
 
-            var decimalValue = other as HoursDurationValue;
-            if (decimalValue == null)
+            var otherValue = other as HoursDurationValue;
+            if (otherValue == null)
             {
                 throw new ArgumentException("Must be of type HoursDurationValue", nameof(other));
             }
 
-            return new HoursDurationValue(new HoursDuration(_value.TimeSpan - decimalValue._value.TimeSpan));
+            return new HoursDurationValue(new HoursDuration(_value.TimeSpan - otherValue._value.TimeSpan));
         }
 
         /// <inheritdoc cref="IValue.Multiply"/>
