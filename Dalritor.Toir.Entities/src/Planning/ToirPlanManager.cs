@@ -324,18 +324,18 @@ namespace Dalritor.Toir.Entities.Planning
     /// </summary>
     private List<IPlanProcessInformation> AggregateProcessesByDetail(List<ISingleProcessInformation> planProcessInformations)
     {
-      Dictionary<IDetail, List<ISingleProcessInformation>> dictionary = new Dictionary<IDetail, List<ISingleProcessInformation>>();
+      Dictionary<IDetail, List<ISingleProcessInformation>> groupsByDetail = new Dictionary<IDetail, List<ISingleProcessInformation>>();
       foreach (ISingleProcessInformation planProcessInformation in planProcessInformations)
       {
         // The first process always opens a group for its own detail.
-        if (!dictionary.Any<KeyValuePair<IDetail, List<ISingleProcessInformation>>>())
-          dictionary.Add(planProcessInformation.Detail, new List<ISingleProcessInformation>()
+        if (!groupsByDetail.Any<KeyValuePair<IDetail, List<ISingleProcessInformation>>>())
+          groupsByDetail.Add(planProcessInformation.Detail, new List<ISingleProcessInformation>()
           {
             planProcessInformation
           });
-        else if (dictionary.ContainsKey(planProcessInformation.Detail))
+        else if (groupsByDetail.ContainsKey(planProcessInformation.Detail))
         {
-          dictionary[planProcessInformation.Detail].Add(planProcessInformation);
+          groupsByDetail[planProcessInformation.Detail].Add(planProcessInformation);
         }
         else
         {
@@ -344,9 +344,9 @@ namespace Dalritor.Toir.Entities.Planning
           // group and detail stays non-null, so no new group is made.
           for (detail = planProcessInformation.Detail.Parent; detail != null; detail = detail.Parent)
           {
-            if (dictionary.ContainsKey(detail))
+            if (groupsByDetail.ContainsKey(detail))
             {
-              dictionary[detail].Add(planProcessInformation);
+              groupsByDetail[detail].Add(planProcessInformation);
               break;
             }
           }
@@ -354,31 +354,31 @@ namespace Dalritor.Toir.Entities.Planning
           // groups whose details sit below it.
           if (detail == null)
           {
-            dictionary.Add(planProcessInformation.Detail, new List<ISingleProcessInformation>()
+            groupsByDetail.Add(planProcessInformation.Detail, new List<ISingleProcessInformation>()
             {
               planProcessInformation
             });
             // Keys are collected first and removed after the loop because removing from a
             // Dictionary while enumerating it throws.
             List<IDetail> detailList = new List<IDetail>();
-            foreach (KeyValuePair<IDetail, List<ISingleProcessInformation>> keyValuePair in dictionary)
+            foreach (KeyValuePair<IDetail, List<ISingleProcessInformation>> keyValuePair in groupsByDetail)
             {
               for (IDetail parent = keyValuePair.Key.Parent; parent != null; parent = parent.Parent)
               {
                 if (parent == planProcessInformation.Detail)
                 {
-                  dictionary[planProcessInformation.Detail].AddRange(keyValuePair.Value);
+                  groupsByDetail[planProcessInformation.Detail].AddRange(keyValuePair.Value);
                   detailList.Add(keyValuePair.Key);
                   break;
                 }
               }
             }
             foreach (IDetail removedDetail in detailList)
-              dictionary.Remove(removedDetail);
+              groupsByDetail.Remove(removedDetail);
           }
         }
       }
-      return dictionary.Select<KeyValuePair<IDetail, List<ISingleProcessInformation>>, IPlanProcessInformation>(it =>
+      return groupsByDetail.Select<KeyValuePair<IDetail, List<ISingleProcessInformation>>, IPlanProcessInformation>(it =>
       {
         // The main process is the highest-priority, then highest-order process whose detail is the
         // group key itself; a group always holds one such process because keys are added from a
