@@ -480,7 +480,7 @@ namespace Dalritor.Toir.Entities.Planning
             EntityFilter.Expression.IsNull(EntityFilter.Expression.EntityProperty("Tipovie_izdeliya")),
             EntityFilter.Expression.IsNull(EntityFilter.Expression.EntityProperty("Izdeliya"))
           }),
-          EntityFilter.Expression.Equal(EntityFilter.Expression.EntityProperty("Tipovoj_nabor_rabot.Vid.Klass.Klass"), EntityFilter.Expression.Constant((object) "Ремонт"))
+          EntityFilter.Expression.Equal(EntityFilter.Expression.EntityProperty("Tipovoj_nabor_rabot.Vid.Klass.Klass"), EntityFilter.Expression.Constant("Ремонт"))
         }),
         LoadAllProperties = true
       });
@@ -505,7 +505,7 @@ namespace Dalritor.Toir.Entities.Planning
             EntityFilter.Expression.IsNull(EntityFilter.Expression.EntityProperty("Tipovie_izdeliya")),
             EntityFilter.Expression.IsNull(EntityFilter.Expression.EntityProperty("Izdeliya"))
           }),
-          EntityFilter.Expression.Equal(EntityFilter.Expression.EntityProperty("Tipovoj_nabor_rabot.Vid.Klass.Klass"), EntityFilter.Expression.Constant((object) "Замена"))
+          EntityFilter.Expression.Equal(EntityFilter.Expression.EntityProperty("Tipovoj_nabor_rabot.Vid.Klass.Klass"), EntityFilter.Expression.Constant("Замена"))
         }),
         LoadAllProperties = true
       });
@@ -530,7 +530,7 @@ namespace Dalritor.Toir.Entities.Planning
             EntityFilter.Expression.IsNull(EntityFilter.Expression.EntityProperty("Tipovie_izdeliya")),
             EntityFilter.Expression.IsNull(EntityFilter.Expression.EntityProperty("Izdeliya"))
           }),
-          EntityFilter.Expression.Equal(EntityFilter.Expression.EntityProperty("Tipovoj_nabor_rabot.Vid.Klass.Klass"), EntityFilter.Expression.Constant((object) "Замена"))
+          EntityFilter.Expression.Equal(EntityFilter.Expression.EntityProperty("Tipovoj_nabor_rabot.Vid.Klass.Klass"), EntityFilter.Expression.Constant("Замена"))
         }),
         LoadAllProperties = true
       });
@@ -626,7 +626,7 @@ namespace Dalritor.Toir.Entities.Planning
       EntityFilter.Expression vozdushnieSuda = EntityFilter.Expression.EntityProperty("Vozdushnie_suda");
       EntityFilter.Expression left = EntityFilter.Expression.EntityProperty("Data_Po");
       EntityFilter.Expression right = EntityFilter.Expression.EntityProperty("Data_S");
-      EntityFilter.Expression expression = (EntityFilter.Expression) new ArrayContainsFunction(vozdushnieSuda, (EntityFilter.Expression) new ConstantExpression((object) planningObject.Root)) & EntityFilter.Expression.MoreOrEqual(left, startDateTime) & EntityFilter.Expression.LessOrEqual(right, endDateTime);
+      EntityFilter.Expression expression = (EntityFilter.Expression) new ArrayContainsFunction(vozdushnieSuda, (EntityFilter.Expression) new ConstantExpression(planningObject.Root)) & EntityFilter.Expression.MoreOrEqual(left, startDateTime) & EntityFilter.Expression.LessOrEqual(right, endDateTime);
       retrieveOptions.Filter = expression;
       return new ToiRPlanDischargeContext(planningObject, currentProcesses, this._entityManager.GetEntities<Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>(retrieveOptions).ToList<Znachenie_planovoj_narabotki_dlya_neskoljkih_VS>(), this._logger, startDateTime);
     }
@@ -682,7 +682,7 @@ namespace Dalritor.Toir.Entities.Planning
         LoadReferencePropertyDisplayNames = true,
         Filter = EntityFilter.Expression.And(new EntityFilter.Expression[2]
         {
-          EntityFilter.Expression.In(EntityFilter.Expression.EntityProperty("Objekt_remonta"), planningObject.Details.Select<IDetail, ConstantExpression>(d => new ConstantExpression((object) ((IUniqueIdentifiable) d).Uid)).ToArray<ConstantExpression>()),
+          EntityFilter.Expression.In(EntityFilter.Expression.EntityProperty("Objekt_remonta"), planningObject.Details.Select<IDetail, ConstantExpression>(d => new ConstantExpression(((IUniqueIdentifiable) d).Uid)).ToArray<ConstantExpression>()),
           EntityFilter.Expression.NotEqual(EntityFilter.Expression.EntityProperty("Staliya"), "Автоматический")
         })
       };
