@@ -448,10 +448,9 @@ namespace Dalritor.Toir.Entities.Controllers.EditDetailStructure
     // itself, which would throw if the root appeared among its own descendants.
     ruchnieDannie = entitiesResult.Entities.ToDictionary(pair => pair.Entity as BaseRealToirObject, pair => pair.Catalogs[dannieCatalogOptions].Select(item => item.Entity).FirstOrDefault() as DannieRuchnie);
     naboryRabot = entitiesResult.Entities.ToDictionary(pair => pair.Entity as BaseRealToirObject, pair => pair.Catalogs[naborRabotCatalogOptions].Select(item => item.Entity).FirstOrDefault() as Nabor_rabot);
-    var res = movementHistory;
     // Only descendants with at least one "Установка" history are returned, so parts never
     // installed are left out of the tree even though they were loaded.
-    return all.Where(res.ContainsKey).ToList();
+    return all.Where(movementHistory.ContainsKey).ToList();
         }
     }
 }
