@@ -15,7 +15,7 @@ namespace Dalritor.Toir.Entities.ConsoleCommand
     /// <summary>
     /// Яндлер команды запуска алгоритма автоформирования планов
     /// </summary>
-    public class FullPlanningСonsoleCommand : IConsoleCommand
+    public class FullPlanningConsoleCommand : IConsoleCommand
     {
         private readonly IDataStructService _dataStructService;
         private readonly IPlanManager _planManager;
@@ -30,7 +30,7 @@ namespace Dalritor.Toir.Entities.ConsoleCommand
         /// <summary>
         /// Хендлер команды запуска алгоритма автоформирования планов
         /// </summary>
-        public FullPlanningСonsoleCommand(IDataStructService dataStructService, IPlanManager planManager, IModelLogService modelLogService)
+        public FullPlanningConsoleCommand(IDataStructService dataStructService, IPlanManager planManager, IModelLogService modelLogService)
         {
             _dataStructService = dataStructService;
             _planManager = planManager;
