@@ -142,24 +142,24 @@ namespace Dalritor.ExpressReport.Gui
             {
                 // Creation runs inside the long-operation executor so the UI shows an
                 // indeterminate progress indicator while the report is built.
-                var report1 = await _longOperationExecutor.ExecuteTaskAsync(status =>
+                var generatedReport = await _longOperationExecutor.ExecuteTaskAsync(status =>
                 {
                     status.Indeterminate = true;
                     status.Title = "Подождите, идет генерация отчета.";
 
                     return _expressReportCreator.CreateReport(expressReport, parameters, false);
                 });
-                report1.PrintingSystem.ExportOptions.PrintPreview.DefaultFileName = defaultFileName;
+                generatedReport.PrintingSystem.ExportOptions.PrintPreview.DefaultFileName = defaultFileName;
 
                 if (report.PreviewOnGeneration)
                 {
-                    report1.PrintingSystem.ExportOptions.PrintPreview.DefaultFileName = defaultFileName;
-                    report1.DisplayName = report.Name;
+                    generatedReport.PrintingSystem.ExportOptions.PrintPreview.DefaultFileName = defaultFileName;
+                    generatedReport.DisplayName = report.Name;
 
                     var defaultImageSource = ImageResourceHelper.GetImage("Image/new_dalritor/window_reports_16.png", "Dalritor.Common.Resource");
                     var windowViewModel = new ReportPreviewViewModel(_reportManager, _modelLogService, _uiApplicationService, report.UID, _configurationService, _securityService)
                     {
-                        Report = report1,
+                        Report = generatedReport,
                         DocumentName = documentName,
                         Icon = report.IconImageSource ?? defaultImageSource
                     };
@@ -175,7 +175,7 @@ namespace Dalritor.ExpressReport.Gui
                 {
                     // Without preview the report is stored under the current user's name and a
                     // second log entry with the Create activity is written.
-                    _reportManager.SaveGeneratedReport(report.UID, report1, documentName, _securityService.GetCurrentUserName());
+                    _reportManager.SaveGeneratedReport(report.UID, generatedReport, documentName, _securityService.GetCurrentUserName());
                     _uiApplicationService.ShowMessage(Resources.BaseProcesses_GenerateReportFinished,
                         Resources.BaseProcesses_SaveGeneratedReportCaption, ButtonsType.Ok, IconType.Info, null);
 
