@@ -42,12 +42,12 @@ namespace Dalritor.ExpressReport
                 return null;
 
 
-            // Despite the name, this set holds the characters that are not allowed in file names;
-            // they are stripped. For example "A/B:1" becomes "AB1". The unstripped name is still
+            // This set holds the characters that are not allowed in file names; they are
+            // stripped. For example "A/B:1" becomes "AB1". The unstripped name is still
             // what gets saved.
-            var validChars = new HashSet<char>(System.IO.Path.GetInvalidFileNameChars());
+            var invalidChars = new HashSet<char>(System.IO.Path.GetInvalidFileNameChars());
             //для файла
-            var validFileName = new string(fileName.Where(c => !validChars.Contains(c)).ToArray());
+            var validFileName = new string(fileName.Where(c => !invalidChars.Contains(c)).ToArray());
 
             // false is passed for deferredDataLoad.
             var extendedReport = _expressReportCreator.CreateReport(templ, parameters, false);
