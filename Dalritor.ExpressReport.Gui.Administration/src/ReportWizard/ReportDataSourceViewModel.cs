@@ -70,7 +70,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
         // Converts the stored system filter into display text, evaluated against this data
         // source's type plus the report parameters, as a boolean expression.
         return TypeData.Report.ExpressionConverter.ExpressionSystemToDisplay(TypeData.Filter,
-          EntityTypeContext.CreateWithParameters(ObjectType, (EntityType)TypeData.Report.ParametersReportEntityType),
+          EntityTypeContext.CreateWithParameters(ObjectType, TypeData.Report.ParametersReportEntityType),
           ExpressionType.GetBooleanType(TypeData.Report.GetModel()));
       }
     }

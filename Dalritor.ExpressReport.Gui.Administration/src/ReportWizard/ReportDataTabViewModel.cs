@@ -1324,7 +1324,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
 				resultArray.AddRange((IArrayType<IEntity>) wrapper.GetValue(_entityManager, _dataStructService.GetModel(), _entityIconTable));
 			}
 
-			var grid = _entitiesGridFactory.CreateGridForArray((IArrayType<IEntity>) resultArray,
+			var grid = _entitiesGridFactory.CreateGridForArray(resultArray,
 				_listViewSettingsService.GetDefaultSettings(paramPropInfo.GetDataType(), true, true), null,
 				MetaPropertyHelper.GetDataType(paramPropInfo).GetProperty("Name"), null,
 				null, _entityCommandFactory);

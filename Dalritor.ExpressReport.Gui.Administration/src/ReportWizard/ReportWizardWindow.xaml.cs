@@ -160,7 +160,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
             if (ViewModel != null)
             {
                 // The page's x:Name is the key the view model uses to choose which panel to show.
-                ViewModel.ChangePageVisibility((string)((RibbonPage)e.NewValue).Name);
+                ViewModel.ChangePageVisibility(((RibbonPage)e.NewValue).Name);
             }
         }
 
