@@ -36,8 +36,7 @@ namespace Dalritor.ExpressReport
 
         public ReportFile CreateReportFile()
         {
-            var entity = _context.ReportFiles.Create();
-            return entity;
+            return _context.ReportFiles.Create();
         }
 
         /// <summary>
