@@ -72,14 +72,14 @@ namespace Dalritor.ExpressReport.Gui.ReportPreviewItemCreator
                 }
             }
 
-            var amod = new Dalritor.Wpf.Controls.Printing.DalritorPrintPreviewControl(_modelLogService, _configurationService)
+            var printPreviewControl = new Dalritor.Wpf.Controls.Printing.DalritorPrintPreviewControl(_modelLogService, _configurationService)
             {
                 DataContext = DataContext,
                 MaxHeight = 1000
             };
             // On a tabbed control the element is not made visible to the user here.
-            amod.SetVisibleToUser(!isOnTabbedControl);
-            return amod;
+            printPreviewControl.SetVisibleToUser(!isOnTabbedControl);
+            return printPreviewControl;
         }
 
         /// <summary>
