@@ -195,11 +195,11 @@ namespace Dalritor.Notifications
                 notification.RuleUID = rule.UID.ToString();
                 // Users are stored as one ';'-joined string of user names. Names that match no
                 // SysUser are dropped by the In filter.
-                var u = GetUserNames(notificationQueueElement).ToArray();
+                var userNames = GetUserNames(notificationQueueElement).ToArray();
                 users = _entityManager.GetEntities<SysUser>(new RetrieveOptions<SysUser>(_dataStructService.GetModel())
                                                             {
                                                                 LoadAllProperties = true,
-                                                                Filter = Expression.In(Expression.EntityProperty("UserName"), u)
+                                                                Filter = Expression.In(Expression.EntityProperty("UserName"), userNames)
                                                             }).ToList();
                 foreach(var user in users)
                 {
@@ -209,7 +209,7 @@ namespace Dalritor.Notifications
                     notification.Addressees.Add(readedInfo);
                 }
                 _entityManager.SaveEntity(notification);
-                _logging.Trace($"Отправлено уведомление: Subject = {notification.Subject}; BodyString = {notification.BodyString}; BodyStream = {notification.BodyStream?.Id}; Date = {notification.Date}; EntityUID = {notification.Entity.UID}; Users = {string.Join(",", u)}");
+                _logging.Trace($"Отправлено уведомление: Subject = {notification.Subject}; BodyString = {notification.BodyString}; BodyStream = {notification.BodyStream?.Id}; Date = {notification.Date}; EntityUID = {notification.Entity.UID}; Users = {string.Join(",", userNames)}");
             }
             catch(Exception ex)
             {
