@@ -107,14 +107,14 @@ namespace Dalritor.Notifications.Controls.NotificationRulesEditor
             RemoveCommand =
                 new RelayCommand(() =>
                 {
-                    var cbr = SelectedObject;
+                    var removedRule = SelectedObject;
                     // The rule leaves both the full list and the visible list before the service
                     // removal, and selection falls back to the first visible rule, or null if none
                     // is left.
-                    _allRules.Remove(cbr);
-                    Rules.Remove(cbr);
+                    _allRules.Remove(removedRule);
+                    Rules.Remove(removedRule);
                     SelectedObject = Rules.FirstOrDefault();
-                    _notificationRulesService.RemoveRule(cbr.Rule);
+                    _notificationRulesService.RemoveRule(removedRule.Rule);
                     FireChanged();
                 }, () => SelectedObject != null);
             ShowDependencyCommand =
