@@ -63,8 +63,7 @@ namespace Dalritor.Notifications.Controls
                     if (_uIApplicationService.ShowDialog(control, "Редактирование параметров",
                         Core.Components.ButtonsType.SaveCancel) == Core.Components.DalritorDialogResult.Save)
                     {
-                        var value = model.CronExpression;
-                        editor.EditValue = value;
+                        editor.EditValue = model.CronExpression;
                     }
                 };
 
