@@ -18,9 +18,9 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportDesigner
         /// </summary>
         static ReportDesignerWindow()
         {
-            var type = typeof (DevExpress.Xpf.Reports.UserDesigner.ReportDesigner);
-            var type2 = typeof (NavBarItem);
-            Console.WriteLine(string.Join(",", type.FullName, type2));
+            var designerType = typeof (DevExpress.Xpf.Reports.UserDesigner.ReportDesigner);
+            var navBarItemType = typeof (NavBarItem);
+            Console.WriteLine(string.Join(",", designerType.FullName, navBarItemType));
         }
 
         public ReportDesignerWindow(IUIApplicationService uiApplicationService)
