@@ -62,7 +62,7 @@ namespace Dalritor.Notifications.Controls
         {
             var authTicket = new AuthenticationTicket(new ClaimsIdentity(_authenticationService.Principal.Identity),
             new AuthenticationProperties());
-            var issued = DalritorJwtFormatSettings.Default.Issuer;
+            var issuer = DalritorJwtFormatSettings.Default.Issuer;
             var audience = DalritorJwtFormatSettings.Default.Audience;
             var signingCredentials = new SigningCredentials(
                 new InMemorySymmetricSecurityKey(
@@ -72,7 +72,7 @@ namespace Dalritor.Notifications.Controls
 
             var issuedUtc = DateTime.UtcNow;
             var expiresUtc = issuedUtc.Add(DalritorJwtFormatSettings.Default.ExpirationTime);
-            var token = new JwtSecurityToken(issued, audience,
+            var token = new JwtSecurityToken(issuer, audience,
                 authTicket.Identity.Claims, issuedUtc, expiresUtc, signingCredentials);
             var handler = new JwtSecurityTokenHandler();
             return handler.WriteToken(token);
