@@ -33,9 +33,9 @@ namespace Dalritor.Notifications.Controls
         }
 
         #region Прием уведомлений через клиент SignalR
-        private void OnSignalRError(Exception obj)
+        private void OnSignalRError(Exception error)
         {
-            _logger.Error(obj);
+            _logger.Error(error);
             if (_reserveClientStarted)
                 return;
             _reserveClientStarted = true;
