@@ -239,9 +239,9 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
 			// Every data source view built from the report is a ReportDataSourceViewModel, so the
 			// cast holds here; the child nodes have to exist before UpdateObjectsList collects
 			// them.
-			foreach (var dw in DataSourceViews)
+			foreach (var dataSourceView in DataSourceViews)
 			{
-				((ReportDataSourceViewModel)dw).UpdateAllChildren(_expressionParsing, _expressionConverter);
+				((ReportDataSourceViewModel)dataSourceView).UpdateAllChildren(_expressionParsing, _expressionConverter);
 			}
 			OnPropertyChanged(nameof(WindowTitle));
 
