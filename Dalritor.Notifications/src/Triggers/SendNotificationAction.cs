@@ -56,8 +56,7 @@ namespace Dalritor.Notifications.Triggers
 			base.RestoreParameters(actionsParameter);
 			foreach (TriggerActionParameter item in actionsParameter)
 			{
-				string type = item.Type;
-				if (type == "Rule")
+				if (item.Type == "Rule")
 				{
 					// Throws if the stored value is not a Guid. A later "Rule" parameter
 					// overwrites an earlier one.
@@ -69,11 +68,8 @@ namespace Dalritor.Notifications.Triggers
 		public override Dictionary<string, string> GetParameters()
 		{
 			Dictionary<string, string> parameters = base.GetParameters();
-			Dictionary<string, string> obj = parameters;
-			string key = "Rule";
-			NotificationRule rule = Rule;
 			// Stores null when no rule is chosen; Validate reports that case.
-			obj.Add(key, rule?.UID.ToString());
+			parameters.Add("Rule", Rule?.UID.ToString());
 			return parameters;
 		}
 
