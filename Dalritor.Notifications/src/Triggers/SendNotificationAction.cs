@@ -79,21 +79,21 @@ namespace Dalritor.Notifications.Triggers
 		/// </summary>
 		public IEnumerable<IRuntimeTriggerActionResult> RunAction(IEntity entity, IExpressionEvaluator expressionEvaluator, IEntityManager entityManager)
 		{
-			List<SendNotificationActionResult> list = new List<SendNotificationActionResult>();
+			List<SendNotificationActionResult> results = new List<SendNotificationActionResult>();
 			if (entity.IsNew)
 			{
-				return list;
+				return results;
 			}
 			using (INotificationQueueElementContext context = _notificationQueueContextFactory.CreateContext())
 			{
 				_notificationExecuterService.GenerateNotificationQueueElement(Rule, entity, context);
-				list.Add(new SendNotificationActionResult
+				results.Add(new SendNotificationActionResult
 				{
 					Entity = entity,
 					Rule = Rule
 				});
 			}
-			return list;
+			return results;
 		}
 
 		/// <summary>
@@ -142,15 +142,15 @@ namespace Dalritor.Notifications.Triggers
 
 		public override IEnumerable<ValidationModelResult> Validate(IExpressionValidator expressionValidator)
 		{
-			IEnumerable<ValidationModelResult> enumerable = base.Validate(expressionValidator);
+			IEnumerable<ValidationModelResult> baseResults = base.Validate(expressionValidator);
 			// Calls the base validation twice; the list from the second call is extended and
 			// returned.
-			List<ValidationModelResult> list = base.Validate(expressionValidator) as List<ValidationModelResult> ?? enumerable.ToList();
+			List<ValidationModelResult> results = base.Validate(expressionValidator) as List<ValidationModelResult> ?? baseResults.ToList();
 			// A missing rule is an error, with a path naming trigger type, trigger and action so
 			// it can be located.
 			if (Rule == null)
 			{
-				list.Add(new ValidationModelResult(ValidationResultLevel.Error, "У действия '" + Name + "'в триггере '" + base.Trigger.Name + "' должно быть указано правило.", new string[4]
+				results.Add(new ValidationModelResult(ValidationResultLevel.Error, "У действия '" + Name + "'в триггере '" + base.Trigger.Name + "' должно быть указано правило.", new string[4]
 				{
 					"Триггеры",
 					$"Тип '{base.Trigger.EntityType.DisplayName}'",
@@ -158,7 +158,7 @@ namespace Dalritor.Notifications.Triggers
 					$"Действие: {Name}"
 				}, UID.ToString()));
 			}
-			return list;
+			return results;
 		}
 	}
 }
