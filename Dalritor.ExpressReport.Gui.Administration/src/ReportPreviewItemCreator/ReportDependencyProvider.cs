@@ -166,15 +166,15 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportPreviewItemCreator
             using (var editorFormContext = _editorFormContextFactory.CreateContext())
             {
                 // получим редакторские формы в которые вложен репортвью
-                var стафф = editorFormContext.FindString(reportView.UID.ToString())
+                var editorForms = editorFormContext.FindString(reportView.UID.ToString())
                     .Select(f => _dataStructService.GetModel().GetEntityType(f.EntityTypeId).GetCaption())
                     .Distinct()
                     .ToArray();
 
-                if (стафф.Any())
+                if (editorForms.Any())
                 {
                     result.Add(Resources.ReportListControl_EditorForms);
-                    result.AddRange(стафф);
+                    result.AddRange(editorForms);
                 }
             }
 
