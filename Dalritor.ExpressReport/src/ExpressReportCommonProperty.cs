@@ -79,7 +79,7 @@ namespace Dalritor.ExpressReport
                 {
                     // The final property in the key's chain supplies the type; its type name is
                     // read from the metadata, so the setter is rejected.
-                    EntityMemberInfo entityMemberInfo = (EntityMemberInfo)((IEntityPropertyInfo)new CombinedEntityPropertyInfo(this.DataSourceEntityTypes.This, this.Key).GetFinalPropertyInfo()).PropertyType;
+                    EntityMemberInfo entityMemberInfo = new CombinedEntityPropertyInfo(this.DataSourceEntityTypes.This, this.Key).GetFinalPropertyInfo().PropertyType;
                     return entityMemberInfo.Name;
                 }
                 catch (ArgumentNullException e)

@@ -56,7 +56,7 @@ namespace Dalritor.ExpressReport
       {
         // A TypeName that the model does not know shows as an empty caption instead of throwing.
         EntityType entityType = this.Report.GetModel().GetEntityType(this.TypeName);
-        if ((object) entityType == null)
+        if (entityType == null)
           return string.Empty;
         return entityType.GetCaption();
       }

@@ -11,12 +11,12 @@ namespace Dalritor.ExpressReport
   public class ReportArrayType : ArrayType<IEntity>
   {
     public ReportArrayType(IRuntimePropertyInfo ownerProperty)
-      : base(ownerProperty, (IEntity) null)
+      : base(ownerProperty, null)
     {
     }
 
     public ReportArrayType(IRuntimePropertyInfo ownerProperty, FakeReportEntity entity)
-      : base(ownerProperty, (IEntity) entity)
+      : base(ownerProperty, entity)
     {
     }
 

@@ -87,7 +87,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
             {
                 // True only when the parameters entity type has a property for this key and its
                 // type is a reference type; a missing property or type gives false.
-                var property = (Dalritor.Core.DataStruct.IEntityPropertyInfo)((Dalritor.Core.DataStruct.EntityType)Report.ParametersReportEntityType).GetProperty(Parameter.Key
+                var property = (Dalritor.Core.DataStruct.IEntityPropertyInfo)Report.ParametersReportEntityType.GetProperty(Parameter.Key
                     , true);
                 return property?.PropertyType?.IsReferenceType ?? false;
             }
@@ -132,7 +132,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportWizard
         {
             // The filter is shown in the context of the parameter's entity type, with the report
             // parameters also available to the expression.
-            get { return Parameter.TypeData.Report.ExpressionConverter.ExpressionSystemToDisplay(Parameter.TypeData.Filter, Dalritor.Core.DataStruct.EntityFilter.EntityTypeContext.CreateWithParameters(this.ObjectType, (Dalritor.Core.DataStruct.EntityType)Parameter.TypeData.Report.ParametersReportEntityType), Dalritor.Core.DataStruct.Editors.Expressions.ExpressionType.GetBooleanType(Parameter.TypeData.Report.GetModel())); }
+            get { return Parameter.TypeData.Report.ExpressionConverter.ExpressionSystemToDisplay(Parameter.TypeData.Filter, Dalritor.Core.DataStruct.EntityFilter.EntityTypeContext.CreateWithParameters(this.ObjectType, Parameter.TypeData.Report.ParametersReportEntityType), Dalritor.Core.DataStruct.Editors.Expressions.ExpressionType.GetBooleanType(Parameter.TypeData.Report.GetModel())); }
         }
 
         [Dalritor.Core.Common.Attributes.LocalizedDisplayName(typeof(Resources), nameof(Resources.Report_IsArray))]
