@@ -115,16 +115,16 @@ namespace Dalritor.Notifications.Controls.NotificationRulesEditor
 		{
 			// Materialized once so the emptiness check and the Error scan do not rerun the service
 			// validation.
-			var m = Validate().ToArray();
-			if (!m.Empty())
+			var validationResults = Validate().ToArray();
+			if (!validationResults.Empty())
 			{
-				messages = m;
+				messages = validationResults;
 				// Any Error-level message makes the save result ErrorOrWarning; warnings and
 				// information alone give only Information.
-				return m.Any(vr => vr.Level == ValidationResultLevel.Error) ? ValidationOnSaveResult.ErrorOrWarning : ValidationOnSaveResult.Information;
+				return validationResults.Any(vr => vr.Level == ValidationResultLevel.Error) ? ValidationOnSaveResult.ErrorOrWarning : ValidationOnSaveResult.Information;
 			}
 			// On an empty result messages is an empty array, never null.
-			messages = m;
+			messages = validationResults;
 			return ValidationOnSaveResult.Success;
 		}
 
