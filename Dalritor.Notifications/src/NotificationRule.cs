@@ -91,7 +91,7 @@ namespace Dalritor.Notifications
 		public static NotificationRule ConvertFromRuleInfo(NotificationRuleInfo rule, IReportManager reportManager, IDataStructService dataStructService, IExpressionParsing expressionParsing)
 		{
 			EntityType entityType = dataStructService.GetModel().GetEntityType(rule.DataTypeId);
-			NotificationRule result = new NotificationRule(rule)
+			return new NotificationRule(rule)
 			{
 				DataType = entityType,
 				BodyReport = rule.BodyReportUID == null ? null : reportManager.GetReport(rule.BodyReportUID.Value),
@@ -115,7 +115,6 @@ namespace Dalritor.Notifications
 				ModifiedAt = rule.ModifiedAt,
 				ModifiedBy = rule.ModifiedBy
 			};
-			return result;
 		}
 
 		/// <summary>
@@ -124,7 +123,7 @@ namespace Dalritor.Notifications
 		/// </summary>
 		public NotificationRuleInfo ConvertToRuleInfo()
 		{
-			NotificationRuleInfo result = new NotificationRuleInfo
+			return new NotificationRuleInfo
 			{
 				DataTypeId = DataType.Id,
 				BodyReportUID = BodyReport?.UID,
@@ -146,7 +145,6 @@ namespace Dalritor.Notifications
 				SubjectExpression = SubjectExpression?.ToString(),
 				UID = UID
 			};
-			return result;
 		}
 	}
 }
