@@ -111,11 +111,10 @@ namespace Dalritor.ExpressReport {
 
         public IEnumerable<IEntityValidationRule> GetValidationRules(IExpressionEvaluator expressionEvaluator, IExpressionParsing expressionParsing,
             IExpressionConverter expressionConverter, IExpressionValidator expressionValidator) {
-            var rules = new List<IEntityValidationRule>(EntityType.GetEntityValidationRules(expressionEvaluator, expressionParsing,
+            return new List<IEntityValidationRule>(EntityType.GetEntityValidationRules(expressionEvaluator, expressionParsing,
                     expressionConverter, expressionValidator)) {
                 _validationRule
             };
-            return rules;
         }
 
         [CanBeNull]

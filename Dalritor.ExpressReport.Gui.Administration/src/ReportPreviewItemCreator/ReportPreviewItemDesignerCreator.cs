@@ -53,7 +53,7 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportPreviewItemCreator
         }
         public override BarItem GetBarItem()
         {
-            var barButtonItem = new BarButtonItem
+            return new BarButtonItem
             {
                 Name = "AddReport",
                 Glyph = global::Dalritor.Core.Common.ImageResourceHelper.GetImage("Image/new_dalritor/add_report_16.png", "Dalritor.Common.Resource"),
@@ -61,7 +61,6 @@ namespace Dalritor.ExpressReport.Gui.Administration.ReportPreviewItemCreator
                 Hint = Resources.AddReportTemplate,
                 Content = Resources.AddReportTemplate
             };
-            return barButtonItem;
         }
 
         public override string Prefix => "rp_";
