@@ -54,16 +54,16 @@ namespace Dalritor.Toir.Controls.Commands
 			IRefreshableControl cur = _uiService.GetCurrentActiveControl() as IRefreshableControl;
 			// The true argument puts the shared dialog view model in close mode; OpenPeriod2
 			// passes false.
-			AccountingPeriodSelectViewModel2 ximplPeriod = new AccountingPeriodSelectViewModel2(_uiService, _logService, _securityService, _entityManager, _financialsController2, period2, true, _longOperationExecutor, _configurationService);
-			AccountingPeriodSelectDialog2 ximplDialog = new AccountingPeriodSelectDialog2
+			AccountingPeriodSelectViewModel2 periodViewModel = new AccountingPeriodSelectViewModel2(_uiService, _logService, _securityService, _entityManager, _financialsController2, period2, true, _longOperationExecutor, _configurationService);
+			AccountingPeriodSelectDialog2 periodDialog = new AccountingPeriodSelectDialog2
 			{
-				DataContext = ximplPeriod
+				DataContext = periodViewModel
 			};
-			bool? flag = _uiService.ShowWpfDialog(ximplDialog);
+			bool? dialogResult = _uiService.ShowWpfDialog(periodDialog);
 			bool flag2 = false;
 			// Only an explicit false counts as cancel; a null result (dialog closed with no result
 			// set) falls through to the refresh branch like true.
-			if (flag.GetValueOrDefault() == flag2 && flag.HasValue)
+			if (dialogResult.GetValueOrDefault() == flag2 && dialogResult.HasValue)
 			{
 				_logService.AddLogAction(LogAction.Information, ToirLogMessage.GetMessage(ToirLogAction.CloseAccountingPeriod, ToirLogActionStage.UserCancel));
 			}
@@ -79,15 +79,15 @@ namespace Dalritor.Toir.Controls.Commands
 {
 			IRefreshableControl cur = _uiService.GetCurrentActiveControl() as IRefreshableControl;
 			// The false argument selects open mode for the same view model used by ClosePeriod2.
-			AccountingPeriodSelectViewModel2 ximplPeriod = new AccountingPeriodSelectViewModel2(_uiService, _logService, _securityService, _entityManager, _financialsController2, period, false, _longOperationExecutor, _configurationService);
-			AccountingPeriodSelectDialog2 ximplDialog = new AccountingPeriodSelectDialog2
+			AccountingPeriodSelectViewModel2 periodViewModel = new AccountingPeriodSelectViewModel2(_uiService, _logService, _securityService, _entityManager, _financialsController2, period, false, _longOperationExecutor, _configurationService);
+			AccountingPeriodSelectDialog2 periodDialog = new AccountingPeriodSelectDialog2
 			{
-				DataContext = ximplPeriod
+				DataContext = periodViewModel
 			};
-			bool? flag = _uiService.ShowWpfDialog(ximplDialog);
+			bool? dialogResult = _uiService.ShowWpfDialog(periodDialog);
 			bool flag2 = false;
 			// A null dialog result is not logged as cancel and still refreshes the active control.
-			if (flag.GetValueOrDefault() == flag2 && flag.HasValue)
+			if (dialogResult.GetValueOrDefault() == flag2 && dialogResult.HasValue)
 			{
 				_logService.AddLogAction(LogAction.Information, ToirLogMessage.GetMessage(ToirLogAction.OpenAccountingPeriod, ToirLogActionStage.UserCancel));
 			}
