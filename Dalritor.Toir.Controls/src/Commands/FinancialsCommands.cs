@@ -48,22 +48,20 @@ namespace Dalritor.Toir.Controls.Commands
 
 		public void ClosePeriod2(OtchetnijPeriod period)
 {
-			OtchetnijPeriod period2 = period;
 			// Captured before the modal dialog opens, so the refresh targets the control that was
 			// active when the command started, not whatever is active afterwards.
 			IRefreshableControl cur = _uiService.GetCurrentActiveControl() as IRefreshableControl;
 			// The true argument puts the shared dialog view model in close mode; OpenPeriod2
 			// passes false.
-			AccountingPeriodSelectViewModel2 periodViewModel = new AccountingPeriodSelectViewModel2(_uiService, _logService, _securityService, _entityManager, _financialsController2, period2, true, _longOperationExecutor, _configurationService);
+			AccountingPeriodSelectViewModel2 periodViewModel = new AccountingPeriodSelectViewModel2(_uiService, _logService, _securityService, _entityManager, _financialsController2, period, true, _longOperationExecutor, _configurationService);
 			AccountingPeriodSelectDialog2 periodDialog = new AccountingPeriodSelectDialog2
 			{
 				DataContext = periodViewModel
 			};
 			bool? dialogResult = _uiService.ShowWpfDialog(periodDialog);
-			bool flag2 = false;
 			// Only an explicit false counts as cancel; a null result (dialog closed with no result
 			// set) falls through to the refresh branch like true.
-			if (dialogResult.GetValueOrDefault() == flag2 && dialogResult.HasValue)
+			if (dialogResult.GetValueOrDefault() == false && dialogResult.HasValue)
 			{
 				_logService.AddLogAction(LogAction.Information, ToirLogMessage.GetMessage(ToirLogAction.CloseAccountingPeriod, ToirLogActionStage.UserCancel));
 			}
@@ -85,9 +83,8 @@ namespace Dalritor.Toir.Controls.Commands
 				DataContext = periodViewModel
 			};
 			bool? dialogResult = _uiService.ShowWpfDialog(periodDialog);
-			bool flag2 = false;
 			// A null dialog result is not logged as cancel and still refreshes the active control.
-			if (dialogResult.GetValueOrDefault() == flag2 && dialogResult.HasValue)
+			if (dialogResult.GetValueOrDefault() == false && dialogResult.HasValue)
 			{
 				_logService.AddLogAction(LogAction.Information, ToirLogMessage.GetMessage(ToirLogAction.OpenAccountingPeriod, ToirLogActionStage.UserCancel));
 			}
