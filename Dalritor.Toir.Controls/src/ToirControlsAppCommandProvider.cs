@@ -1197,11 +1197,10 @@ namespace Dalritor.Toir.Controls
                 commands.Add(GetEntityContextAppCommand(aikiMoveToWarehouseCommandDescription, MoveAikiGroupToWarehouseCommand));
             }
 
-            // The key "aiki_exchange" maps to the exchange command, despite the variable name.
-            var aikiInstallOnAircraftCommandDescription = _commandsConfigurationService.GetCommandDescription("aiki_exchange");
-            if (aikiInstallOnAircraftCommandDescription != null && _exchangeAikiBetweenAircraftsCommand.CanExecute())
+            var aikiExchangeCommandDescription = _commandsConfigurationService.GetCommandDescription("aiki_exchange");
+            if (aikiExchangeCommandDescription != null && _exchangeAikiBetweenAircraftsCommand.CanExecute())
             {
-                commands.Add(GetEntityContextAppCommand(aikiInstallOnAircraftCommandDescription, ExchangeAikiBetweenAircraftsCommand));
+                commands.Add(GetEntityContextAppCommand(aikiExchangeCommandDescription, ExchangeAikiBetweenAircraftsCommand));
             }
 
             var aikiSpecificationV2CommandDescription = _commandsConfigurationService.GetCommandDescription("aiki_specification_v2");
@@ -1210,10 +1209,10 @@ namespace Dalritor.Toir.Controls
                 commands.Add(GetEntityContextAppCommand(aikiSpecificationV2CommandDescription, SpecifyAikiV2Command));
             }
 
-            var aikiInstallOnAircraftCommandDescription2 = _commandsConfigurationService.GetCommandDescription("aiki_install");
-            if (aikiInstallOnAircraftCommandDescription2 != null && _installAikiOnAircraftCommand.CanExecute())
+            var aikiInstallOnAircraftCommandDescription = _commandsConfigurationService.GetCommandDescription("aiki_install");
+            if (aikiInstallOnAircraftCommandDescription != null && _installAikiOnAircraftCommand.CanExecute())
             {
-                commands.Add(GetEntityContextAppCommand(aikiInstallOnAircraftCommandDescription2, InstallAikiOnAircraftCommand));
+                commands.Add(GetEntityContextAppCommand(aikiInstallOnAircraftCommandDescription, InstallAikiOnAircraftCommand));
             }
 
             var aikiInstallOnAikiCommandDescription = _commandsConfigurationService.GetCommandDescription("aiki_install_on_aiki");
