@@ -64,9 +64,9 @@ namespace Dalritor.Toir.Controls.CustomGrids.CertificateListViewer
 
             // The active control, if it can be refreshed, is passed on so it can be updated after
             // changes.
-            var uiApplicationService = _uiApplicationService.GetCurrentActiveControl() as IRefreshableControl;
+            var activeControl = _uiApplicationService.GetCurrentActiveControl() as IRefreshableControl;
 
-            var viewModel = new CertificateListViewerViewModel(aircraft, aircraft == null, uiApplicationService, _uiApplicationService, _securityService, _guiAircraftCommands, _certificateListViewerController, _dataStructService, _entityCommandFactory, _entityRepositoryFactory, _wpfContextMenuService, _configurationService);
+            var viewModel = new CertificateListViewerViewModel(aircraft, aircraft == null, activeControl, _uiApplicationService, _securityService, _guiAircraftCommands, _certificateListViewerController, _dataStructService, _entityCommandFactory, _entityRepositoryFactory, _wpfContextMenuService, _configurationService);
             // Id and title include the aircraft, so each aircraft gets its own window; the unbound
             // list uses the bare type name.
             var control = new CertificateListViewerForm { DataContext = viewModel, ControlId = GetType().ToString() + aircraft?.UID, ControlTitle = "Список справок о налете" + (aircraft == null ? "" : " для " + aircraft) };
