@@ -47,10 +47,10 @@ namespace Dalritor.Toir.Controls.CountersAndResources
 				return;
 			}
 
-			EditCountersAndResourcesViewModel cnckvm = DataContext as EditCountersAndResourcesViewModel;
-			if (cnckvm != null && cnckvm.EditCommand.CanExecute(null))
+			EditCountersAndResourcesViewModel viewModel = DataContext as EditCountersAndResourcesViewModel;
+			if (viewModel != null && viewModel.EditCommand.CanExecute(null))
 			{
-				cnckvm.EditCommand.Execute(null);
+				viewModel.EditCommand.Execute(null);
 			}
 		}
 	}
