@@ -763,15 +763,15 @@ namespace Dalritor.Toir.Controls.ValueEditors
             string andTwoOrThreeOrFour,
             string teenOrOther)
         {
-            var val0 = value % 10;
-            var val1 = value % 100;
+            var lastDigit = value % 10;
+            var lastTwoDigits = value % 100;
             // The teens are checked before the last digit, so 11 gives the third form even though
             // it ends in 1, while 21 gives the first form.
-            if (val1 >= 11 && val1 <= 19)
+            if (lastTwoDigits >= 11 && lastTwoDigits <= 19)
                 return teenOrOther;
-            if (val0 == 1)
+            if (lastDigit == 1)
                 return andOne;
-            if (val0 >= 2 && val0 <= 4)
+            if (lastDigit >= 2 && lastDigit <= 4)
                 return andTwoOrThreeOrFour;
             // Negative counts leave negative remainders, so they always fall through to this form.
             return teenOrOther;
