@@ -415,7 +415,7 @@ namespace Dalritor.Toir.Controls.EditDetailStructure
 
             // Children are always searched, so entities marked deleted below a non-deleted node
             // are also collected.
-            deleted.AddRange(Children.SelectMany(((Func<DetailViewModel, IEnumerable<IEntity>>) (child => child.GetDeletedEntities()))));
+            deleted.AddRange(Children.SelectMany(child => child.GetDeletedEntities()));
 
             return deleted;
         }

@@ -302,7 +302,7 @@ namespace Dalritor.Toir.Controls.EditStandartDetailStructure
 
             Debug.Assert(VisibleChildren.Count == 0 ||
                          VisibleChildren.SequenceEqual(VisibleChildren.OrderBy(c =>
-                             ((StandardDetailViewModel) (object) c).StandardToirObject.Name)));
+                             ((StandardDetailViewModel) c).StandardToirObject.Name)));
 
             OnPropertyChanged(nameof(CountersAndResourcesString));
         }
