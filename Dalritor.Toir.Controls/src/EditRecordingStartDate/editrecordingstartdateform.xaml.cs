@@ -120,18 +120,18 @@ namespace Dalritor.Toir.Controls.EditRecordingStartDate
         {
             // Descendants of type Gsm are skipped and keep their own date; the root object is
             // added after the filter, so it is always updated whatever its type.
-            var ts = _toirObject.GetDescendants().Where(o => !(o is Entities.ToirObjectStructure.Gsm)).ToList<BaseRealToirObject>();
-            ts.Add(_toirObject);
-            foreach (var t in ts)
+            var toirObjects = _toirObject.GetDescendants().Where(o => !(o is Entities.ToirObjectStructure.Gsm)).ToList<BaseRealToirObject>();
+            toirObjects.Add(_toirObject);
+            foreach (var toirObject in toirObjects)
             {
-                t.Data_pervoj_spravki = _startDateOfRecording;
+                toirObject.Data_pervoj_spravki = _startDateOfRecording;
             }
             try
             {
                 // All objects are saved in one call; on failure the exception message is shown and
                 // nothing is rethrown, while the new date stays assigned in memory on every
                 // object.
-                _uiEntityManager.SaveEntities(ts);
+                _uiEntityManager.SaveEntities(toirObjects);
             }
             catch (Exception ex)
             {

@@ -324,10 +324,10 @@ namespace Dalritor.Toir.Controls.InteractivePlans
                         }
                         else if (this._setOfOperations.Objekt_remonta is Dalritor.Toir.Entities.ToirObjectStructure.BaseElementOfRealToirObjectStructure)
                         {
-                            var x = (Dalritor.Toir.Entities.ToirObjectStructure.BaseElementOfRealToirObjectStructure)this._setOfOperations.Objekt_remonta;
+                            var component = (Dalritor.Toir.Entities.ToirObjectStructure.BaseElementOfRealToirObjectStructure)this._setOfOperations.Objekt_remonta;
                             // A component installed on an aircraft goes under that aircraft;
                             // otherwise it goes under its own id.
-                            resourceId = x.Ustanovlen_na_VS != null ? x.Ustanovlen_na_VS.UID.ToString() : x.UID.ToString();
+                            resourceId = component.Ustanovlen_na_VS != null ? component.Ustanovlen_na_VS.UID.ToString() : component.UID.ToString();
                         }
                         else
                             resourceId = null;

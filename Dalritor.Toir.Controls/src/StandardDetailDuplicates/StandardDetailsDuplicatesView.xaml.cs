@@ -28,7 +28,7 @@ namespace Dalritor.Toir.Controls.StandardDetailDuplicates
 				{
 					if (this.GridControl.View is DevExpress.Xpf.Grid.TableView view)
 					{
-						var l = new PrintableControlLink(view as DevExpress.Xpf.Grid.TableView, "Список дубликатов типовых изделий")
+						var link = new PrintableControlLink(view as DevExpress.Xpf.Grid.TableView, "Список дубликатов типовых изделий")
 						{
 							Landscape = true,
 							PaperKind = PaperKind.A4
@@ -42,7 +42,7 @@ namespace Dalritor.Toir.Controls.StandardDetailDuplicates
 
 						new DalritorPrintPreview()
 						{
-							DataContext = l,
+							DataContext = link,
 							Title = windowTitle,
 							Icon = Dalritor.Core.Common.ImageResourceHelper.GetImage("Image/new_dalritor/printer_16.png", "Dalritor.Common.Resource"),
 						}

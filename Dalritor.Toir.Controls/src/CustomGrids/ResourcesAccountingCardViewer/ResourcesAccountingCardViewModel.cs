@@ -235,8 +235,8 @@ namespace Dalritor.Toir.Controls.CustomGrids.ResourcesAccountingCardViewer
         {
             // Export works on an empty entity list; only the historical data type is taken from
             // the controller.
-            var ht = _resourcesAccountingCardController.HystoricalDataType;
-            var repositorySettings = _entityRepositoryFactory.GetListEntitiesRepositoryWithDefaultSettings<IEntity>(Enumerable.Empty<IEntity>(), ht);
+            var historicalDataType = _resourcesAccountingCardController.HystoricalDataType;
+            var repositorySettings = _entityRepositoryFactory.GetListEntitiesRepositoryWithDefaultSettings<IEntity>(Enumerable.Empty<IEntity>(), historicalDataType);
             return new CurrentDataObject(new EntityListDataContext(repositorySettings, null));
         }
 
