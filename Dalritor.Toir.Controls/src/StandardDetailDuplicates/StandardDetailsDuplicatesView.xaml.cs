@@ -28,7 +28,7 @@ namespace Dalritor.Toir.Controls.StandardDetailDuplicates
 				{
 					if (this.GridControl.View is DevExpress.Xpf.Grid.TableView view)
 					{
-						var link = new PrintableControlLink(view as DevExpress.Xpf.Grid.TableView, "Список дубликатов типовых изделий")
+						var link = new PrintableControlLink(view, "Список дубликатов типовых изделий")
 						{
 							Landscape = true,
 							PaperKind = PaperKind.A4
