@@ -1023,7 +1023,7 @@ values
                         // day first. " 0:00" is appended so the value is midnight of that day. For
                         // example, a CHANGE_DATE of "05/03/2020" becomes 5 March 2020, 00:00. A
                         // missing element makes .Value throw, which aborts the whole import.
-                        DateTime dateTimeSeconds =
+                        DateTime fioChangeDate =
                             DateTime.Parse(
                                     $"{fioHistoryXmlElement.Element(XName.Get("CHANGE_DATE")).Value} 0:00", CultureInfo.CreateSpecificCulture("fr-FR"));
                         string fioHistoryRecordFirstName = (string)fioHistoryXmlElement.Element(XName.Get("FIO"))
@@ -1033,7 +1033,7 @@ values
                         string fioHistoryRecordLastName = (string)fioHistoryXmlElement.Element(XName.Get("FIO"))
                             .Element(XName.Get("LAST_NAME"));
 
-                        crewMemberFioHistory.Add(new AlfaSalaryFioHistoryRecord(fioHistoryRecordFirstName, fioHistoryRecordSecondName, fioHistoryRecordLastName, dateTimeSeconds));
+                        crewMemberFioHistory.Add(new AlfaSalaryFioHistoryRecord(fioHistoryRecordFirstName, fioHistoryRecordSecondName, fioHistoryRecordLastName, fioChangeDate));
                     }
 
                     // The birthday uses the same day-first parsing as the FIO change dates.

@@ -201,11 +201,11 @@ namespace Dalritor.DataIntegration
                 // Only log entries with the ImportData action are listed; all
                 // three load buttons are expected to write under that action for their runs to
                 // appear.
-                var filterByTargetFile = Expression.Equal(Expression.EntityProperty("Action"), LogAction.ImportData);
+                var importDataFilter = Expression.Equal(Expression.EntityProperty("Action"), LogAction.ImportData);
 
                 RetrieveOptions<LogEntity> retrieveOptions = new RetrieveOptions<LogEntity>(_dataStructService.GetModel())
                 {
-                    Filter = filterByTargetFile
+                    Filter = importDataFilter
                 };
                 // Only DateTime and Description are requested; the grid binds to exactly those two
                 // fields plus the row's attached-document command.
