@@ -951,8 +951,7 @@ values
             logRecord.DateTime = DateTime.Now;
             uiEntityManager.SaveEntity(logRecord, false);
 
-            string fileDocumentCaption = documentName;
-            DocumentEntity.AddDocument(logRecord, fileDocumentCaption, "xml", resultXmlDoc, entityManager, securityService, fileTable);
+            DocumentEntity.AddDocument(logRecord, documentName, "xml", resultXmlDoc, entityManager, securityService, fileTable);
         }
 
         /// <summary>
