@@ -711,7 +711,7 @@ namespace Dalritor.Toir.Controls.ValueEditors
             decimal.TryParse(value, NumberStyles.Number, Thread.CurrentThread.CurrentUICulture, out fractional);
             // Only the integer part is reduced, and the sign and fractional digits are kept:
             // 1234567890.5 becomes 234567890.5.
-            return fractional % 1000000000;
+            return fractional % INTEGER_PART_LENGTH_CUTTER;
         }
 
         private static decimal ParseDecimal2(string value)
@@ -720,7 +720,7 @@ namespace Dalritor.Toir.Controls.ValueEditors
             decimal.TryParse(value, NumberStyles.Number, Thread.CurrentThread.CurrentUICulture, out fractional);
             // The value is reduced first and then rounded to two places with decimal.Round's
             // default banker's rounding, so 2.345 becomes 2.34.
-            return decimal.Round(fractional % 1000000000, 2);
+            return decimal.Round(fractional % INTEGER_PART_LENGTH_CUTTER, 2);
         }
 
         private static long ParseMonths(string value)
