@@ -141,8 +141,7 @@ namespace Dalritor.Toir.Controls.CertificateEditor
             {
                 // Milliseconds are ignored so a round-tripped time that lost them does not count
                 // as a change.
-                var result = Entity.IsChanged || !Entity.StartDate.IsEqualWithoutMilliseconds(StartDateTime) || CertificateFields.Any(f => f.IsChanged);
-                return result;
+                return Entity.IsChanged || !Entity.StartDate.IsEqualWithoutMilliseconds(StartDateTime) || CertificateFields.Any(f => f.IsChanged);
             }
         }
 

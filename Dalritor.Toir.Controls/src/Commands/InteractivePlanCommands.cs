@@ -308,9 +308,7 @@ namespace Dalritor.Toir.Controls.Commands
                     Expression.EntityProperty("Mesto_hraneniya"),
                     selectedWarehouses.Cast<IEntity>().ToArray());
 
-            var buildParameters = _entityManager.GetEntities(retrieveOptions);
-
-            return buildParameters;
+            return _entityManager.GetEntities(retrieveOptions);
         }
 
         /// <summary>
@@ -346,10 +344,7 @@ namespace Dalritor.Toir.Controls.Commands
                     Expression.EntityProperty("Mesto_hraneniya"),
                     lineStationsSelectViewModelInstance.Cast<IEntity>().ToArray());
 
-            var buildParameters =
-                _entityManager.GetEntities(retrieveOptions);
-
-            return buildParameters;
+            return _entityManager.GetEntities(retrieveOptions);
         }
 
 
