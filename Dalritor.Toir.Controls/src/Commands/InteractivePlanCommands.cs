@@ -314,13 +314,13 @@ namespace Dalritor.Toir.Controls.Commands
         /// <summary>
         /// Gets the aircraft stored at the given line stations.
         /// </summary>
-        /// <param name="lineStationsSelectViewModelInstance">
+        /// <param name="selectedLineStations">
         /// The selected line stations. If null, all aircraft are returned.
         /// </param>
         /// <returns>
         /// The collection of aircraft.
         /// </returns>
-        private IEnumerable<Aircraft> GetVozdushnieSudaNonArk(IEnumerable<LinearStation> lineStationsSelectViewModelInstance)
+        private IEnumerable<Aircraft> GetVozdushnieSudaNonArk(IEnumerable<LinearStation> selectedLineStations)
         {
             var retrieveOptions =
                 new RetrieveOptions<Aircraft>(_dataStructService.GetModel())
@@ -339,10 +339,10 @@ namespace Dalritor.Toir.Controls.Commands
 
             // A null selection leaves Filter unset, so all aircraft are loaded. The caller always
             // passes a sequence, so that branch is not reached from this class.
-            if (lineStationsSelectViewModelInstance != null)
+            if (selectedLineStations != null)
                 retrieveOptions.Filter = Expression.In(
                     Expression.EntityProperty("Mesto_hraneniya"),
-                    lineStationsSelectViewModelInstance.Cast<IEntity>().ToArray());
+                    selectedLineStations.Cast<IEntity>().ToArray());
 
             return _entityManager.GetEntities(retrieveOptions);
         }
