@@ -57,7 +57,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.MathExpressions
 
     public override object Clone()
     {
-      return (object) new SubOpExpression((Expression) this.Value1.Clone(), (Expression) this.Value2.Clone());
+      return new SubOpExpression((Expression) this.Value1.Clone(), (Expression) this.Value2.Clone());
     }
 
     public override Expression Optimize(EntityTypeContext context)
@@ -70,11 +70,11 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.MathExpressions
         // a double: 5 - 0.5 folds to 4.5. A decimal with an int, as in 5 - 0.5m, folds to the
         // decimal 4.5m. Value1 stays on the left, since subtraction is not commutative.
         if (obj1 is double || obj2 is double)
-          return (Expression) new ConstantExpression((object) (Convert.ToDouble(obj1) - Convert.ToDouble(obj2)));
+          return new ConstantExpression(Convert.ToDouble(obj1) - Convert.ToDouble(obj2));
         if (obj1 is Decimal || obj2 is Decimal)
-          return (Expression) new ConstantExpression((object) (Convert.ToDecimal(obj1) - Convert.ToDecimal(obj2)));
+          return new ConstantExpression(Convert.ToDecimal(obj1) - Convert.ToDecimal(obj2));
         if (obj1 is int && obj2 is int)
-          return (Expression) new ConstantExpression((object) (Convert.ToInt32(obj1) - Convert.ToInt32(obj2)));
+          return new ConstantExpression(Convert.ToInt32(obj1) - Convert.ToInt32(obj2));
       }
       // Constant pairs of other type combinations, such as an int with a long, are not folded
       // here.
@@ -88,7 +88,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.MathExpressions
 
     public override Expression Copy(params Expression[] args)
     {
-      return (Expression) new SubOpExpression(args);
+      return new SubOpExpression(args);
     }
   }
 }
