@@ -65,16 +65,16 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.MathExpressions
     {
       if (this.Value1 is ConstantExpression && this.Value2 is ConstantExpression)
       {
-        object obj1 = (this.Value1 as ConstantExpression).Value;
-        object obj2 = (this.Value2 as ConstantExpression).Value;
+        object value1 = (this.Value1 as ConstantExpression).Value;
+        object value2 = (this.Value2 as ConstantExpression).Value;
         // The checks run double, then decimal, then int, so a double on either side wins: 2 * 1.5
         // folds to the double 3.0, while 2 * 1.5m folds to the decimal 3.0m.
-        if (obj1 is double || obj2 is double)
-          return new ConstantExpression(Convert.ToDouble(obj1) * Convert.ToDouble(obj2));
-        if (obj1 is Decimal || obj2 is Decimal)
-          return new ConstantExpression(Convert.ToDecimal(obj1) * Convert.ToDecimal(obj2));
-        if (obj1 is int && obj2 is int)
-          return new ConstantExpression(Convert.ToInt32(obj1) * Convert.ToInt32(obj2));
+        if (value1 is double || value2 is double)
+          return new ConstantExpression(Convert.ToDouble(value1) * Convert.ToDouble(value2));
+        if (value1 is Decimal || value2 is Decimal)
+          return new ConstantExpression(Convert.ToDecimal(value1) * Convert.ToDecimal(value2));
+        if (value1 is int && value2 is int)
+          return new ConstantExpression(Convert.ToInt32(value1) * Convert.ToInt32(value2));
       }
       // Constant pairs of any other type combination, such as an int with a long, are not folded
       // here.
