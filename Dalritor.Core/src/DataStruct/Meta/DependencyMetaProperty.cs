@@ -222,23 +222,23 @@ namespace Dalritor.Core.DataStruct.Meta
 			if (!this.IsSet(obj))
 				return false;
 			object metaValue = obj.GetMetaValue(this, false, false);
-			object obj1 = this.GetValueOnSave(obj, metaValue);
-			if (!metaValue.Equals(obj1))
+			object valueOnSave = this.GetValueOnSave(obj, metaValue);
+			if (!metaValue.Equals(valueOnSave))
 			{
 				// Writes the normalized value back, so this check can change the provider.
-				obj.SetMetaValue(this, obj1, false);
-				if (object.Equals(obj1, DependencyMetaProperty.UnsetValue))
+				obj.SetMetaValue(this, valueOnSave, false);
+				if (object.Equals(valueOnSave, DependencyMetaProperty.UnsetValue))
 					return false;
 			}
 
 			if (this.Inherited(obj))
 			{
 				object parentMetaValue = obj.GetParentMetaValue(this, false);
-				if (parentMetaValue != null && parentMetaValue.Equals(obj1))
+				if (parentMetaValue != null && parentMetaValue.Equals(valueOnSave))
 					return false;
 				// A null parent means the inherited result would be the default, so a value equal
 				// to the default need not be stored.
-				if (parentMetaValue == null && obj1.Equals(this.DefaultValue(obj)))
+				if (parentMetaValue == null && valueOnSave.Equals(this.DefaultValue(obj)))
 					return false;
 			}
 
