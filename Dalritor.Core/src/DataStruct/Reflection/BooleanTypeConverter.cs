@@ -49,12 +49,12 @@ namespace Dalritor.Core.DataStruct.Reflection
 				return null;
 
 			// Matching ignores case, since both sides are upper-cased.
-			string str2 = (str.ToUpper());
+			string upperValue = (str.ToUpper());
 
-			if ((str2 == _trueString.ToUpper() || str2 == bool.TrueString.ToUpper() || str2 == YesString.ToUpper()))
+			if ((upperValue == _trueString.ToUpper() || upperValue == bool.TrueString.ToUpper() || upperValue == YesString.ToUpper()))
 				return true;
 
-			if ((str2 == _falseString.ToUpper() || str2 == bool.FalseString.ToUpper() || str2 == NoString.ToUpper()))
+			if ((upperValue == _falseString.ToUpper() || upperValue == bool.FalseString.ToUpper() || upperValue == NoString.ToUpper()))
 				return false;
 
 			// Any unrecognised text is rejected instead of defaulting to false.
