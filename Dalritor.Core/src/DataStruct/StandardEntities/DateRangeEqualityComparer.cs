@@ -18,25 +18,25 @@ namespace Dalritor.Core.DataStruct.StandardEntities
             // check.
             if( x == null || y == null )
                 return false;
-            var l = false;
+            var startsEqual = false;
             if( !x.StartDate.HasValue ) {
                 if( !y.StartDate.HasValue )
-                    l = true;
+                    startsEqual = true;
             }
             if( x.StartDate.HasValue )
-                l = x.StartDate.Equals( y.StartDate );
+                startsEqual = x.StartDate.Equals( y.StartDate );
             else if( y.StartDate.HasValue )
-                l = y.StartDate.Equals( x.StartDate );
-            var r = false;
+                startsEqual = y.StartDate.Equals( x.StartDate );
+            var endsEqual = false;
             if( !x.EndDate.HasValue ) {
                 if( !y.EndDate.HasValue )
-                    r = true;
+                    endsEqual = true;
             }
             if( x.EndDate.HasValue )
-                r = x.EndDate.Equals( y.EndDate );
+                endsEqual = x.EndDate.Equals( y.EndDate );
             else if( y.StartDate.HasValue )
-                r = y.EndDate.Equals( x.EndDate );
-            return l && r;
+                endsEqual = y.EndDate.Equals( x.EndDate );
+            return startsEqual && endsEqual;
         }
 
         /// <summary>
