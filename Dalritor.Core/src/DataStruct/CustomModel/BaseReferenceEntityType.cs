@@ -286,8 +286,7 @@ namespace Dalritor.Core.DataStruct.CustomModel
         public override String ToString()
         {
 
-            var displMP = UIMetaProperty.GetDisplayName(this);
-            return displMP;
+            return UIMetaProperty.GetDisplayName(this);
         }
 
         #endregion

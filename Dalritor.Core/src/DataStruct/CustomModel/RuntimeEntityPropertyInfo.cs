@@ -187,8 +187,7 @@ namespace Dalritor.Core.DataStruct.CustomModel
         public override IEntityMemberInfo Clone(EntityType owner)
         {
             var newProp = (IModelPropertyInfo)_property.Clone();
-            var retVal = new RuntimeEntityPropertyInfo(owner, newProp);
-            return retVal;
+            return new RuntimeEntityPropertyInfo(owner, newProp);
         }
 
         #region IObjectMetaPropertyProvider Members

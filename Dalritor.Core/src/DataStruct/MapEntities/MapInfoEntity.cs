@@ -26,8 +26,7 @@ namespace Dalritor.Core.DataStruct.MapEntities
         public static IEnumerable<IEntity> GetMaps(IModel model, Expression filter, IEntityManager entityManager)
         {
             var mapInfoType = model.GetEntityType(Type);
-            var entities = entityManager.GetEntities(mapInfoType, filter, mapInfoType.GetChildTypesAndSelf());
-            return entities;
+            return entityManager.GetEntities(mapInfoType, filter, mapInfoType.GetChildTypesAndSelf());
         }
 
         /// <summary>

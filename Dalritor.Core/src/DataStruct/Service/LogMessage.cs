@@ -68,8 +68,7 @@ namespace Dalritor.Core.DataStruct.Service
         /// </summary>
         public static string GetMessage(string entityTypeCaption, string entityDescription, EntityManagerActivityType activityType)
         {
-            var message = string.Format(@"{0} {1}: {2}", GetActionString(activityType), entityTypeCaption, entityDescription);
-            return message;
+            return string.Format(@"{0} {1}: {2}", GetActionString(activityType), entityTypeCaption, entityDescription);
         }
 
 

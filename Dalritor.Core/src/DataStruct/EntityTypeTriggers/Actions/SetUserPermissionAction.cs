@@ -85,8 +85,7 @@ namespace Dalritor.Core.DataStruct.EntityTypeTriggers.Actions
 
         public override IEnumerable<ValidationModelResult> Validate(IExpressionValidator expressionValidator)
         {
-            var validationResults = base.Validate(expressionValidator).ToList();
-            return validationResults;
+            return base.Validate(expressionValidator).ToList();
         }
     }
 }

@@ -28,8 +28,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
 
             // The argument is bracketed before the conversion, so an operator expression converts
             // as a whole.
-            var sqlDate = new SqlConvertFunction() { SqlObject = valueSql.SurroundWithBracket(), Type = SqlDataTypes.Date };
-            return sqlDate;
+            return new SqlConvertFunction() { SqlObject = valueSql.SurroundWithBracket(), Type = SqlDataTypes.Date };
         }
     }
 }

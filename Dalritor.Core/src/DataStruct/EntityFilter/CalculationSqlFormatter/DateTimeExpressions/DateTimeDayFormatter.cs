@@ -27,8 +27,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             if (!isCorrect) { return null; }
 
             // Unlike the date conversion, the argument is passed here without brackets.
-            var sqlDate = new SqlDayFunction { SqlObject = valueSql };
-            return sqlDate;
+            return new SqlDayFunction { SqlObject = valueSql };
         }
     }
 }

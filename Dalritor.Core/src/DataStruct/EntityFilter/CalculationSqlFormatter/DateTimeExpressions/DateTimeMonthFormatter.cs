@@ -26,8 +26,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             var valueSql = calculationToSql.ExpressionToSql(dateFuncExpr.Arguments[0], context, out isCorrect,out monthResultType);
             if (!isCorrect) { return null; }
 
-            var sqlDate = new SqlMonthFunction { SqlObject = valueSql };
-            return sqlDate;
+            return new SqlMonthFunction { SqlObject = valueSql };
         }
     }
 }

@@ -25,8 +25,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             var valueSql = calculationToSql.ExpressionToSql(dateFuncExpr.Arguments[0], context, out isCorrect,out yearResultType);
             if (!isCorrect) { return null; }
 
-            var sqlDate = new SqlYearFunction { SqlObject = valueSql };
-            return sqlDate;
+            return new SqlYearFunction { SqlObject = valueSql };
         }
     }
 }

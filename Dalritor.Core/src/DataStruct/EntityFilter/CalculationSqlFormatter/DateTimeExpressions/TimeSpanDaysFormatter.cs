@@ -26,8 +26,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             var valueSql = calculationToSql.ExpressionToSql(dateFuncExpr.Arguments[0], context, out isCorrect,out timespanResultType);
             if (!isCorrect) { return null; }
 
-            var sqlDay = new SqlDayFunction { SqlObject = valueSql };
-            return sqlDay;
+            return new SqlDayFunction { SqlObject = valueSql };
         }
     }
 }
