@@ -122,11 +122,11 @@ namespace Dalritor.Core.DataStruct.EntityFilter
 
         private List<ExpressionError> ParseStringExpression(String value, out Expression result)
         {
-            var l = new DalritorErrorListener(_logger);
+            var errorListener = new DalritorErrorListener(_logger);
             var lexer = _dalritorLexerFactory.Create(value);
 
-            var expr = _dalritorExpressionParser.GetParser(lexer, l);
-            var errors = l.Errors.ToList();
+            var expr = _dalritorExpressionParser.GetParser(lexer, errorListener);
+            var errors = errorListener.Errors.ToList();
 
             // Any lexer or parser error skips building the tree entirely.
             if (errors.Any())
