@@ -121,12 +121,12 @@ namespace Dalritor.Core.DataStruct
 
             parameters.Add(new SqlStoredProcedureParameterForObjectValues("userSid", _securityService.AuthenticationService.Identity.UID.ToString()));
             parameters.Add(new SqlStoredProcedureParameterForObjectValues("invokedByClient", 1));
-            var result1 = new SqlDeleteStoredProcedure
+            var deleteProcedure = new SqlDeleteStoredProcedure
             {
                 StoredProcedureName = new SqlAliasableObject(MODEL_SCHEME_NAME, $"[Delete_{entityType.Name}_byIds]"),
                 Parameters = parameters
             };
-            result.Add(result1);
+            result.Add(deleteProcedure);
             return result;
         }
 
