@@ -41,7 +41,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.StringEx
             // NULLIF turns an empty part into NULL, so delimiter plus NULL yields NULL and CONCAT
             // drops that part with its delimiter. STUFF then cuts the leading delimiter, e.g. d=",
             // ", a="x", b="y" gives ", x, y" and removing 2 chars from position 1 leaves "x, y".
-            var e=new SqlStuffFunction()
+            var stuffFunction=new SqlStuffFunction()
             {
                 SqlObject = new SqlConcatFunction()
                 {
@@ -64,11 +64,11 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.StringEx
             };
             // A non-null constant delimiter has its length computed here, e.g. ", " becomes 2; any
             // other delimiter falls back to LEN in SQL.
-            e.Length = stringSqlStatement3 is SqlConstant && (stringSqlStatement3 as  SqlConstant).Value !=null ? (SqlStatement)new SqlConstant((stringSqlStatement3 as  SqlConstant).Value.ToString().Length) : new SqlLengthFunction()
+            stuffFunction.Length = stringSqlStatement3 is SqlConstant && (stringSqlStatement3 as  SqlConstant).Value !=null ? (SqlStatement)new SqlConstant((stringSqlStatement3 as  SqlConstant).Value.ToString().Length) : new SqlLengthFunction()
             {
                 SqlObject= stringSqlStatement3
             };
-            return e;
+            return stuffFunction;
         }
     }
 }
