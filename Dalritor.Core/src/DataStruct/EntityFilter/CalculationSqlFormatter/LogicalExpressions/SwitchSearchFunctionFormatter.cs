@@ -34,9 +34,9 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.LogicalE
                 var condition = calculationToSql.ExpressionToSql(caseFunc.Option, context, out isCorrect, out resultType, false);
                 // A non-condition option, such as a bit column, is compared with true to make it
                 // usable after WHEN.
-                var c=condition as SqlConditionBase;
-                if (c == null)
-                    c = new SqlCondition(condition, SqlRelationOperators.Equal, new SqlConstant(true));
+                var whenCondition=condition as SqlConditionBase;
+                if (whenCondition == null)
+                    whenCondition = new SqlCondition(condition, SqlRelationOperators.Equal, new SqlConstant(true));
                 if (!isCorrect)
                     return null;
                 var resultStatement = calculationToSql.ExpressionToSql(caseFunc.Result, context, out isCorrect, out resultType, false);
@@ -54,7 +54,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.LogicalE
                             Else = new SqlConstant(0)
                         };
                 }
-                dict.Add(c, resultStatement);
+                dict.Add(whenCondition, resultStatement);
             }
 
             // resultType ends as the default result's type.
