@@ -85,8 +85,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
                 myContext = newContext;
             }
             // An empty field name reads the record's UID.
-            var r = Expression.EntityProperty(string.IsNullOrEmpty(arrayExp.FieldName) ? "UID": arrayExp.FieldName);
-            var exp = calculationToSql.ExpressionToSql(r, myContext, out isCorrect, out resultType, false);
+            var fieldExpression = Expression.EntityProperty(string.IsNullOrEmpty(arrayExp.FieldName) ? "UID": arrayExp.FieldName);
+            var exp = calculationToSql.ExpressionToSql(fieldExpression, myContext, out isCorrect, out resultType, false);
             if (!isCorrect)
                 return null;
 
