@@ -705,14 +705,14 @@ namespace Dalritor.Core.DataStruct.Editors.Expressions
             }
             else if (expression is MultyExpression)
             {
-                // Operands must hold at least one element, since v[0] is read unconditionally. The
+                // Operands must hold at least one element, since operands[0] is read unconditionally. The
                 // running intersection throws only once all operands are folded in and nothing
                 // remains.
-                var v = ((MultyExpression)expression).Operands;
-                possibleType = GetPossibleType(v[0], entityTypes);
-                for (var i = 1; i < v.Length; i++)
+                var operands = ((MultyExpression)expression).Operands;
+                possibleType = GetPossibleType(operands[0], entityTypes);
+                for (var i = 1; i < operands.Length; i++)
                 {
-                    possibleType &= GetPossibleType(v[i], entityTypes);
+                    possibleType &= GetPossibleType(operands[i], entityTypes);
                 }
                 if (ExpressionType.IsEmpty(possibleType))
                 {
@@ -828,13 +828,13 @@ namespace Dalritor.Core.DataStruct.Editors.Expressions
             {
                 possibleType = _baseTypes[entityType.SystemType];
             }
-            var r = ExpressionType.EntityType(entityType) | possibleType;
+            var objectType = ExpressionType.EntityType(entityType) | possibleType;
 
             if (getChildTypes)
             {
-                 r = entityType.GetChildTypes(true).Aggregate(r, (current, childType) => current | ExpressionType.EntityType(childType));
+                 objectType = entityType.GetChildTypes(true).Aggregate(objectType, (current, childType) => current | ExpressionType.EntityType(childType));
             }
-            return r;
+            return objectType;
         }
 
         /// <summary>
