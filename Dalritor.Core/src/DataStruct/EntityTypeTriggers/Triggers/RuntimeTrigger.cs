@@ -36,11 +36,11 @@ namespace Dalritor.Core.DataStruct.EntityTypeTriggers.Triggers
                 // record without actions.
                 string error;
                 // Применяем к объекту условие
-                object v = expressionEvaluator.Evaluate(Condition, entity, out error, null, null, false, true);
+                object conditionValue = expressionEvaluator.Evaluate(Condition, entity, out error, null, null, false, true);
 
                 // Only a boolean true fires. Null, false and non-boolean results all skip the
                 // record.
-                if (v != null && v is bool && (bool)v)
+                if (conditionValue != null && conditionValue is bool && (bool)conditionValue)
                 {
                     // Если условие выполняется - выполняем события
                     foreach (var action in Actions.OfType<IRuntimeAction>())
