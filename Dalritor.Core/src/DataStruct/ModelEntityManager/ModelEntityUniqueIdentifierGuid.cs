@@ -28,14 +28,14 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 			// than two parts and is rejected.
 			string[] strArray = value.Trim('{', '}').Split('/');
 			if (strArray.Length != 2)
-				return (UniqueIdentifierGuid) null;
+				return null;
 			Guid result;
 			if (!Guid.TryParse(strArray[0], out result))
-				return (UniqueIdentifierGuid) null;
+				return null;
 			EntityType entityType = model.GetEntityType(strArray[1]);
-			if ((object) entityType == null)
-				return (UniqueIdentifierGuid) null;
-			return (UniqueIdentifierGuid) new ModelEntityUniqueIdentifierGuid(result)
+			if (entityType == null)
+				return null;
+			return new ModelEntityUniqueIdentifierGuid(result)
 			{
 				EntityType = entityType
 			};
@@ -52,11 +52,11 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 				return identifierGuid;
 			string[] strArray = value.Trim('{', '}').Split('/');
 			if (strArray.Length != 2)
-				return (UniqueIdentifierGuid) null;
+				return null;
 			Guid result;
 			if (!Guid.TryParse(strArray[0], out result))
-				return (UniqueIdentifierGuid) null;
-			return (UniqueIdentifierGuid) new ModelEntityUniqueIdentifierGuid(result)
+				return null;
+			return new ModelEntityUniqueIdentifierGuid(result)
 			{
 				EntityTypeName = strArray[1]
 			};
