@@ -18,7 +18,7 @@ namespace Dalritor.Core.DataStruct.Meta
 		/// <summary>
 		/// A null stored value means "not set"; IsSet compares against it.
 		/// </summary>
-		public static readonly object UnsetValue = (object) null;
+		public static readonly object UnsetValue = null;
 
 		protected DependencyMetaProperty(string name,
 			Type type,
@@ -99,13 +99,13 @@ namespace Dalritor.Core.DataStruct.Meta
 					validate ??
 					(Func<IObjectMetaPropertyProvider, IExpressionParsing, IExpressionValidator, IEnumerable<ValidationModelResult>>)
 					((provider, expressionParsing, expressionValidator) =>
-						(IEnumerable<ValidationModelResult>) new ValidationModelResult[0]),
+						new ValidationModelResult[0]),
 					getValueOnSave ??
 					(Func<IObjectMetaPropertyProvider, object, object>)
 					((provider, o) => o),
 					convertFromDbValue ??
 					(Func<IObjectMetaPropertyProvider, string, object>)
-					((provider, s) => Convert.ChangeType((object) s, type)),
+					((provider, s) => Convert.ChangeType(s, type)),
 					convertToDbValue ??
 					(Func<IObjectMetaPropertyProvider, object, string>)
 					((provider, o) => o.ToString()),
@@ -133,19 +133,19 @@ namespace Dalritor.Core.DataStruct.Meta
 					settings.Validate ??
 					(Func<IObjectMetaPropertyProvider, IExpressionParsing, IExpressionValidator, IEnumerable<ValidationModelResult>>)
 					((provider, expressionParsing, expressionValidator) =>
-						(IEnumerable<ValidationModelResult>) new ValidationModelResult[0]),
+						new ValidationModelResult[0]),
 					settings.GetValueOnSave ??
 					(Func<IObjectMetaPropertyProvider, object, T>)
 					((provider, o) => (T) o),
 					settings.ConvertFromDbValue ??
 					(Func<IObjectMetaPropertyProvider, string, T>)
-					((provider, value) => (T) Convert.ChangeType((object) value, typeof (T))),
+					((provider, value) => (T) Convert.ChangeType(value, typeof (T))),
 					settings.ConvertToDbValue ??
 					(Func<IObjectMetaPropertyProvider, T, string>)
 					((provider, o) => o.ToString()),
 					settings.NeedPsWhenChanged,
 					settings.Category);
-			DependencyMetaProperty.Cache.Add((DependencyMetaProperty) dependencyMetaProperty);
+			DependencyMetaProperty.Cache.Add(dependencyMetaProperty);
 			return dependencyMetaProperty;
 		}
 
@@ -165,19 +165,19 @@ namespace Dalritor.Core.DataStruct.Meta
 					settings.Validate ??
 					(Func<IObjectMetaPropertyProvider, IExpressionParsing, IExpressionValidator, IEnumerable<ValidationModelResult>>)
 					((provider, expressionParsing, expressionValidator) =>
-						(IEnumerable<ValidationModelResult>) new ValidationModelResult[0]),
+						new ValidationModelResult[0]),
 					settings.GetValueOnSave ??
 					(Func<IObjectMetaPropertyProvider, object, T>)
 					((provider, o) => (T) o),
 					settings.ConvertFromDbValue ??
 					(Func<IObjectMetaPropertyProvider, string, T>)
-					((provider, value) => (T) Convert.ChangeType((object) value, typeof (T))),
+					((provider, value) => (T) Convert.ChangeType(value, typeof (T))),
 					settings.ConvertToDbValue ??
 					(Func<IObjectMetaPropertyProvider, T, string>)
 					((provider, o) => o.ToString()),
 					settings.NeedPsWhenChanged,
 					settings.Category);
-			DependencyMetaProperty.Cache.Add((DependencyMetaProperty) dependencyMetaProperty);
+			DependencyMetaProperty.Cache.Add(dependencyMetaProperty);
 			return dependencyMetaProperty;
 		}
 
