@@ -164,7 +164,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
 
                             break;
                         case RecurrenceFrequency.Weekly:
-                            var daysBefore = 7 * Interval.Value;
+                            var daysBefore = DAYS_OF_WEEK_COUNT * Interval.Value;
                             var startDate = StartDate.Value;
                             // Moves to the Monday of the week; DayOfWeek counts Sunday as 0, so
                             // a Sunday goes back six days.
@@ -392,7 +392,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                         // when StartDate is a Sunday (0).
                         // The time is dropped here and restored for each week below.
                         DateTime weekStart = StartDate.Value.Date.AddDays(-(((int)StartDate.Value.DayOfWeek + 6) % DAYS_OF_WEEK_COUNT));
-                        DateTime nextWeekStart = weekStart.AddDays(7);
+                        DateTime nextWeekStart = weekStart.AddDays(DAYS_OF_WEEK_COUNT);
 
                         var localDate = StartDate.Value;
 
@@ -428,16 +428,16 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                         // interval.
                         if (currentWeekHasMatches)
                         {
-                            weekStart = weekStart.AddDays(7 * Interval.Value);
+                            weekStart = weekStart.AddDays(DAYS_OF_WEEK_COUNT * Interval.Value);
                         }
                         else
                         {
-                            weekStart = weekStart.AddDays(7);
+                            weekStart = weekStart.AddDays(DAYS_OF_WEEK_COUNT);
                         }
 
                         while (true)
                         {
-                            nextWeekStart = weekStart.AddDays(7);
+                            nextWeekStart = weekStart.AddDays(DAYS_OF_WEEK_COUNT);
                             // Each later week starts at midnight, so StartDate's time of day is
                             // added back to keep every date at the same time.
                             localDate = weekStart + StartDate.Value.TimeOfDay;
@@ -463,7 +463,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 localDate = localDate.AddDays(1);
                             }
 
-                            weekStart = weekStart.AddDays(7 * Interval.Value);
+                            weekStart = weekStart.AddDays(DAYS_OF_WEEK_COUNT * Interval.Value);
                         }
                     }
 
@@ -508,12 +508,12 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             var lastDayOfCurrentMonth = firstDayOfNextMonth.AddDays(-currentMonth.Day);
                             while (currentMonth <= lastDayOfCurrentMonth)
                             {
-                                currentMonth = currentMonth.AddDays(7);
+                                currentMonth = currentMonth.AddDays(DAYS_OF_WEEK_COUNT);
                             }
 
                             if (currentMonth > lastDayOfCurrentMonth)
                             {
-                                currentMonth = currentMonth.AddDays(-7);
+                                currentMonth = currentMonth.AddDays(-DAYS_OF_WEEK_COUNT);
                             }
                         }
 
@@ -558,12 +558,12 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 var lastDayOfCurrentMonth = firstDayOfNextMonth.AddDays(-localDate.Day);
                                 while (localDate <= lastDayOfCurrentMonth)
                                 {
-                                    localDate = localDate.AddDays(7);
+                                    localDate = localDate.AddDays(DAYS_OF_WEEK_COUNT);
                                 }
 
                                 if (localDate > lastDayOfCurrentMonth)
                                 {
-                                    localDate = localDate.AddDays(-7);
+                                    localDate = localDate.AddDays(-DAYS_OF_WEEK_COUNT);
                                 }
                             }
 
@@ -666,12 +666,12 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 var lastDayOfCurrentMonth = firstDayOfNextMonth.AddDays(-firstDayOfMonth.Day);
                                 while (firstDayOfMonth <= lastDayOfCurrentMonth)
                                 {
-                                    firstDayOfMonth = firstDayOfMonth.AddDays(7);
+                                    firstDayOfMonth = firstDayOfMonth.AddDays(DAYS_OF_WEEK_COUNT);
                                 }
 
                                 if (firstDayOfMonth > lastDayOfCurrentMonth)
                                 {
-                                    firstDayOfMonth = firstDayOfMonth.AddDays(-7);
+                                    firstDayOfMonth = firstDayOfMonth.AddDays(-DAYS_OF_WEEK_COUNT);
                                 }
                             }
 
@@ -713,12 +713,12 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 var lastDayOfCurrentMonth = firstDayOfNextMonth.AddDays(-localDate.Day);
                                 while (localDate <= lastDayOfCurrentMonth)
                                 {
-                                    localDate = localDate.AddDays(7);
+                                    localDate = localDate.AddDays(DAYS_OF_WEEK_COUNT);
                                 }
 
                                 if (localDate > lastDayOfCurrentMonth)
                                 {
-                                    localDate = localDate.AddDays(-7);
+                                    localDate = localDate.AddDays(-DAYS_OF_WEEK_COUNT);
                                 }
                             }
 
@@ -886,10 +886,10 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                     }
                 case RecurrenceFrequency.Weekly:
                     {
-                        var daysBefore = 7 * Interval.Value;
+                        var daysBefore = DAYS_OF_WEEK_COUNT * Interval.Value;
 
                         var weekStart = StartDate.Value.AddDays(-(((int)StartDate.Value.DayOfWeek + 6) % DAYS_OF_WEEK_COUNT));
-                        var nextWeek = weekStart.AddDays(7);
+                        var nextWeek = weekStart.AddDays(DAYS_OF_WEEK_COUNT);
 
                         var matchDate = StartDate.Value;
                         var localDate = StartDate.Value;
@@ -907,8 +907,8 @@ namespace Dalritor.Core.DataStruct.StandardEntities
 
                         if (!containsDayOfWeek)
                         {
-                            weekStart = weekStart.AddDays(7);
-                            nextWeek = weekStart.AddDays(7);
+                            weekStart = weekStart.AddDays(DAYS_OF_WEEK_COUNT);
+                            nextWeek = weekStart.AddDays(DAYS_OF_WEEK_COUNT);
                         }
 
                         var i = 0;
@@ -945,7 +945,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             }
 
                             weekStart = weekStart.AddDays(daysBefore);
-                            nextWeek = weekStart.AddDays(7);
+                            nextWeek = weekStart.AddDays(DAYS_OF_WEEK_COUNT);
                         }
 
                         if (matchDate >= beginDateWithoutTime && (DaysOfWeek.IsEmpty || DaysOfWeek.GetSelectedDays().Cast<int>().Contains((int)matchDate.DayOfWeek)))
@@ -984,7 +984,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
 
                         if ((int)currentMonth.DayOfWeek > (int)DaysOfWeek.GetSelectedDays().Single())
                         {
-                            currentMonth = currentMonth.AddDays(7 - (int)currentMonth.DayOfWeek + 1);
+                            currentMonth = currentMonth.AddDays(DAYS_OF_WEEK_COUNT - (int)currentMonth.DayOfWeek + 1);
                         }
 
                         currentMonth = currentMonth.AddDays((int)DaysOfWeek.GetSelectedDays().Single() - (int)currentMonth.DayOfWeek);
@@ -993,7 +993,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                         {
                             for (int i = 1; i < occurenceOfDayInMonth;)
                             {
-                                currentMonth = currentMonth.AddDays(7);
+                                currentMonth = currentMonth.AddDays(DAYS_OF_WEEK_COUNT);
 
                                 i++;
                             }
@@ -1005,12 +1005,12 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             var minDateInSameMonth = currentMonth.AddMonths(1).AddDays(-currentMonth.Day);
                             while (currentMonth <= minDateInSameMonth)
                             {
-                                currentMonth = currentMonth.AddDays(7);
+                                currentMonth = currentMonth.AddDays(DAYS_OF_WEEK_COUNT);
                             }
 
                             if (currentMonth > minDateInSameMonth)
                             {
-                                currentMonth = currentMonth.AddDays(-7);
+                                currentMonth = currentMonth.AddDays(-DAYS_OF_WEEK_COUNT);
                             }
                         }
 
@@ -1029,11 +1029,11 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             localDate = localDate.AddDays(-localDate.Day + 1).AddMonths(intervalValue);
                             if ((int)DaysOfWeek.GetSelectedDays().Single() == 0 && (int)localDate.DayOfWeek > 0)
                             {
-                                localDate = localDate.AddDays(7 - (int)localDate.DayOfWeek);
+                                localDate = localDate.AddDays(DAYS_OF_WEEK_COUNT - (int)localDate.DayOfWeek);
                             }
                             else if ((int)localDate.DayOfWeek > (int)DaysOfWeek.GetSelectedDays().Single())
                             {
-                                localDate = localDate.AddDays(7 - (int)localDate.DayOfWeek + 1);
+                                localDate = localDate.AddDays(DAYS_OF_WEEK_COUNT - (int)localDate.DayOfWeek + 1);
                             }
 
                             localDate = localDate.AddDays(Math.Abs((int)localDate.DayOfWeek - (int)DaysOfWeek.GetSelectedDays().Single()));
@@ -1041,7 +1041,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             {
                                 for (int i4 = 1; i4 < occurenceOfDayInMonth;)
                                 {
-                                    localDate = localDate.AddDays(7);
+                                    localDate = localDate.AddDays(DAYS_OF_WEEK_COUNT);
 
                                     i4++;
                                 }
@@ -1051,12 +1051,12 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 var minDateInSameMonth = localDate.AddMonths(1).AddDays(-localDate.Day);
                                 while (localDate <= minDateInSameMonth)
                                 {
-                                    localDate = localDate.AddDays(7);
+                                    localDate = localDate.AddDays(DAYS_OF_WEEK_COUNT);
                                 }
 
                                 if (localDate > minDateInSameMonth)
                                 {
-                                    localDate = localDate.AddDays(-7);
+                                    localDate = localDate.AddDays(-DAYS_OF_WEEK_COUNT);
                                 }
                             }
 
@@ -1147,11 +1147,11 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             var currentMonth = localDate.AddDays(-localDate.Day + 1);
                             if ((int)currentMonth.DayOfWeek > 0 && (int)DaysOfWeek.GetSelectedDays().Single() == 0)
                             {
-                                currentMonth = currentMonth.AddDays(7 - (int)currentMonth.DayOfWeek);
+                                currentMonth = currentMonth.AddDays(DAYS_OF_WEEK_COUNT - (int)currentMonth.DayOfWeek);
                             }
                             else if ((int)currentMonth.DayOfWeek > (int)DaysOfWeek.GetSelectedDays().Single())
                             {
-                                currentMonth = currentMonth.AddDays(7 - (int)currentMonth.DayOfWeek + 1);
+                                currentMonth = currentMonth.AddDays(DAYS_OF_WEEK_COUNT - (int)currentMonth.DayOfWeek + 1);
                             }
 
                             currentMonth = currentMonth.AddDays((int)DaysOfWeek.GetSelectedDays().Single() - (int)currentMonth.DayOfWeek);
@@ -1160,7 +1160,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             {
                                 for (int i = 1; i < occurenceOfDayInMonth;)
                                 {
-                                    currentMonth = currentMonth.AddDays(7);
+                                    currentMonth = currentMonth.AddDays(DAYS_OF_WEEK_COUNT);
 
                                     i++;
                                 }
@@ -1170,12 +1170,12 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 var minDateInSameMonth = currentMonth.AddMonths(1).AddDays(-currentMonth.Day);
                                 while (currentMonth <= minDateInSameMonth)
                                 {
-                                    currentMonth = currentMonth.AddDays(7);
+                                    currentMonth = currentMonth.AddDays(DAYS_OF_WEEK_COUNT);
                                 }
 
                                 if (currentMonth > minDateInSameMonth)
                                 {
-                                    currentMonth = currentMonth.AddDays(-7);
+                                    currentMonth = currentMonth.AddDays(-DAYS_OF_WEEK_COUNT);
                                 }
                             }
 
@@ -1194,11 +1194,11 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             localDate = localDate.AddDays(-localDate.Day + 1);
                             if ((int)DaysOfWeek.GetSelectedDays().Single() == 0 && (int)localDate.DayOfWeek > 0)
                             {
-                                localDate = localDate.AddDays(7 - (int)localDate.DayOfWeek);
+                                localDate = localDate.AddDays(DAYS_OF_WEEK_COUNT - (int)localDate.DayOfWeek);
                             }
                             else if ((int)localDate.DayOfWeek > (int)DaysOfWeek.GetSelectedDays().Single())
                             {
-                                localDate = localDate.AddDays(7 - (int)localDate.DayOfWeek + 1);
+                                localDate = localDate.AddDays(DAYS_OF_WEEK_COUNT - (int)localDate.DayOfWeek + 1);
                             }
 
                             localDate = localDate.AddDays(Math.Abs((int)localDate.DayOfWeek - (int)DaysOfWeek.GetSelectedDays().Single()));
@@ -1207,7 +1207,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             {
                                 for (int i2 = 1; i2 < occurenceOfDayInMonth;)
                                 {
-                                    localDate = localDate.AddDays(7);
+                                    localDate = localDate.AddDays(DAYS_OF_WEEK_COUNT);
 
                                     i2++;
                                 }
@@ -1217,12 +1217,12 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 var minDateInSameMonth = localDate.AddMonths(1).AddDays(-localDate.Day);
                                 while (localDate <= minDateInSameMonth)
                                 {
-                                    localDate = localDate.AddDays(7);
+                                    localDate = localDate.AddDays(DAYS_OF_WEEK_COUNT);
                                 }
 
                                 if (localDate > minDateInSameMonth)
                                 {
-                                    localDate = localDate.AddDays(-7);
+                                    localDate = localDate.AddDays(-DAYS_OF_WEEK_COUNT);
                                 }
                             }
 
