@@ -33,7 +33,7 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 	internal sealed class ModelEntityManagerCache
 	{
 		private const int CACHE_SIZE = 100;
-		private readonly ObjectCache<EntityManagerCacheContext, WeakEntityCollection> _cache = new ObjectCache<EntityManagerCacheContext, WeakEntityCollection>(100);
+		private readonly ObjectCache<EntityManagerCacheContext, WeakEntityCollection> _cache = new ObjectCache<EntityManagerCacheContext, WeakEntityCollection>(CACHE_SIZE);
 		private readonly object _sync = new object();
 
 		public IList<IEntity> Get(EntityManagerCacheContext context)
