@@ -1,3 +1,4 @@
+using Dalritor.Core.Common;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct.EF;
 using Dalritor.Core.DataStruct.Helpers;
@@ -61,7 +62,7 @@ namespace Dalritor.Core.DataStruct.CustomModel.ValueEntityTypes
                 // Needs exactly two segments, and the second must be a whole number of
                 // 36-character blocks. Otherwise the current array is returned unchanged, and no
                 // error is raised.
-                if (items.Length != 2 || items[1].Length % 36 != 0)
+                if (items.Length != 2 || items[1].Length % GuidUtility.GUID_LENGTH != 0)
                 {
                     return res;
                 }
