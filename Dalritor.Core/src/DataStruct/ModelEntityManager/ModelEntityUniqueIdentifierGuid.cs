@@ -26,13 +26,13 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 				return identifierGuid;
 			// The braces are trimmed before the split. A value with more than one '/' gives more
 			// than two parts and is rejected.
-			string[] strArray = value.Trim('{', '}').Split('/');
-			if (strArray.Length != 2)
+			string[] parts = value.Trim('{', '}').Split('/');
+			if (parts.Length != 2)
 				return null;
 			Guid result;
-			if (!Guid.TryParse(strArray[0], out result))
+			if (!Guid.TryParse(parts[0], out result))
 				return null;
-			EntityType entityType = model.GetEntityType(strArray[1]);
+			EntityType entityType = model.GetEntityType(parts[1]);
 			if (entityType == null)
 				return null;
 			return new ModelEntityUniqueIdentifierGuid(result)
@@ -50,15 +50,15 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 			UniqueIdentifierGuid identifierGuid = UniqueIdentifierGuid.FromString(value);
 			if (identifierGuid != null)
 				return identifierGuid;
-			string[] strArray = value.Trim('{', '}').Split('/');
-			if (strArray.Length != 2)
+			string[] parts = value.Trim('{', '}').Split('/');
+			if (parts.Length != 2)
 				return null;
 			Guid result;
-			if (!Guid.TryParse(strArray[0], out result))
+			if (!Guid.TryParse(parts[0], out result))
 				return null;
 			return new ModelEntityUniqueIdentifierGuid(result)
 			{
-				EntityTypeName = strArray[1]
+				EntityTypeName = parts[1]
 			};
 		}
 	}
