@@ -1822,9 +1822,9 @@ namespace Dalritor.Core.DataStruct
             {
                 options.AddPropertyToLoad(new CombinedEntityPropertyInfo(options.EntityType, fullProperty + "." + property.Property.GetDataType().GetPresentationProperty().Name));
             }
-            foreach (var property1 in property.PropertiesToLoad.Where(p => !p.Property.IsArrayTypeProperty()))
+            foreach (var innerProperty in property.PropertiesToLoad.Where(p => !p.Property.IsArrayTypeProperty()))
             {
-                PrepareInnerPropertiesToLoadAndOrderForSelectQuery(options, property1, fullProperty + "." + property1.Property.Name);
+                PrepareInnerPropertiesToLoadAndOrderForSelectQuery(options, innerProperty, fullProperty + "." + innerProperty.Property.Name);
             }
         }
 
