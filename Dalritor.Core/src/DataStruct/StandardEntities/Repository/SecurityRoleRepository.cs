@@ -131,10 +131,10 @@ namespace Dalritor.Core.DataStruct.StandardEntities.Repository
         /// <param name="roleId">The role id.</param>
         public void DeleteRole(IUniqueIdentifier roleId)
         {
-            var csr = GetRole(roleId);
+            var role = GetRole(roleId);
             // An unknown id is ignored instead of raising an error.
-            if(csr != null)
-            _entityManager.DeleteEntity(csr, null, true);
+            if(role != null)
+            _entityManager.DeleteEntity(role, null, true);
         }
 
         /// <summary>
