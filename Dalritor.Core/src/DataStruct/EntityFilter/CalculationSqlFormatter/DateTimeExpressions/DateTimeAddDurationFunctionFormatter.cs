@@ -23,7 +23,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             var sqlExpr = expression as DateTimeAddDurationFunction;
             resultType = typeof(System.DateTime);
             System.Type itemType;
-            var SqlDT = calculationToSql.ExpressionToSql(sqlExpr.FromDate, context, out isCorrect, out itemType);
+            var fromDateSql = calculationToSql.ExpressionToSql(sqlExpr.FromDate, context, out isCorrect, out itemType);
             if (!isCorrect)
                 return null;
             // Only a direct entity property is accepted as the duration; any other expression
@@ -38,7 +38,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             {
                 Name = "fn_addDuration",
                 Scheme = "dbo",
-                Parameters = new ExtendableList<SqlStatement> { SqlDT }
+                Parameters = new ExtendableList<SqlStatement> { fromDateSql }
             };
             ExtendableList<SqlStatement> parameters = new ExtendableList<SqlStatement>();
             SqlStatement statement;

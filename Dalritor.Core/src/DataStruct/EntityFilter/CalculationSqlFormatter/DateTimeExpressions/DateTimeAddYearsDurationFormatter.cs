@@ -21,7 +21,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             DateTimeAddYearsDurationExpression sqlExpr = expression as DateTimeAddYearsDurationExpression;
             resultType = typeof(System.DateTime);
             System.Type itemType;
-            var SqlDt = calculationToSql.ExpressionToSql(sqlExpr.FromDate, context, out isCorrect, out itemType);
+            var fromDateSql = calculationToSql.ExpressionToSql(sqlExpr.FromDate, context, out isCorrect, out itemType);
             if (!isCorrect)
                 return null;
             var sqlText = calculationToSql.ExpressionToSql(sqlExpr.Duration, context, out isCorrect, out itemType);
@@ -52,7 +52,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
 
             // Each part is picked from the split table by Position, 1 to 3, in its own bracketed
             // subquery.
-            var SqlOpt1 = new SqlSelectQuery()
+            var yearsText = new SqlSelectQuery()
             {
                 SurroundWithBrackets = true,
                 From = new SqlFromClause(new SqlAliasableObject(parseFunc)),
@@ -62,7 +62,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
                     SqlRelationOperators.Equal,
                     new SqlConstant(1))
             };
-            var SqlOpt2 = new SqlSelectQuery()
+            var monthsText = new SqlSelectQuery()
             {
                 SurroundWithBrackets = true,
                 From = new SqlFromClause(new SqlAliasableObject(parseFunc)),
@@ -72,7 +72,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
                     SqlRelationOperators.Equal,
                     new SqlConstant(2))
             };
-            var SqlOpt3 = new SqlSelectQuery()
+            var daysText = new SqlSelectQuery()
             {
                 SurroundWithBrackets = true,
                 From = new SqlFromClause(new SqlAliasableObject(parseFunc)),
@@ -85,36 +85,36 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
 
 
             // With no leading space the part is negated, so the sign applies to all three parts.
-            var SqlOpt1_1 = new SqlIfFunction(
-                new SqlCondition(sign, SqlRelationOperators.Equal, new SqlConstant(" ")), SqlOpt1)
+            var signedYears = new SqlIfFunction(
+                new SqlCondition(sign, SqlRelationOperators.Equal, new SqlConstant(" ")), yearsText)
             {
-                Else = SqlOpt1.Multiply(new SqlConstant(-1))
+                Else = yearsText.Multiply(new SqlConstant(-1))
             };
-            var SqlOpt2_2 = new SqlIfFunction(
-                new SqlCondition(sign, SqlRelationOperators.Equal, new SqlConstant(" ")), SqlOpt2)
+            var signedMonths = new SqlIfFunction(
+                new SqlCondition(sign, SqlRelationOperators.Equal, new SqlConstant(" ")), monthsText)
             {
-                Else = SqlOpt2.Multiply(new SqlConstant(-1))
+                Else = monthsText.Multiply(new SqlConstant(-1))
             };
-            var SqlOpt3_3 = new SqlIfFunction(
-                new SqlCondition(sign, SqlRelationOperators.Equal, new SqlConstant(" ")), SqlOpt3)
+            var signedDays = new SqlIfFunction(
+                new SqlCondition(sign, SqlRelationOperators.Equal, new SqlConstant(" ")), daysText)
             {
-                Else = SqlOpt3.Multiply(new SqlConstant(-1))
+                Else = daysText.Multiply(new SqlConstant(-1))
             };
 
             // The year is applied first, then the month, then the day. DATEADD clamps month ends,
             // so changing this order can shift the result, for example on 29 February.
-            var SqlDtWork = GetAddStatementWithParameter(SqlDt, SqlDateParts.Year, SqlOpt1_1);
-            SqlDtWork = GetAddStatementWithParameter(SqlDtWork, SqlDateParts.Month, SqlOpt2_2);
-            SqlDtWork = GetAddStatementWithParameter(SqlDtWork, SqlDateParts.Day, SqlOpt3_3);
+            var shiftedDate = GetAddStatementWithParameter(fromDateSql, SqlDateParts.Year, signedYears);
+            shiftedDate = GetAddStatementWithParameter(shiftedDate, SqlDateParts.Month, signedMonths);
+            shiftedDate = GetAddStatementWithParameter(shiftedDate, SqlDateParts.Day, signedDays);
 
             // A NULL text returns the start date unchanged instead of a NULL date.
             var res = new SqlIfFunction(
                 new SqlNotNullFunction()
                 {
                     InnerSql = sqlText
-                }, SqlDtWork)
+                }, shiftedDate)
             {
-                Else = SqlDt
+                Else = fromDateSql
             };
             return res;
         }
