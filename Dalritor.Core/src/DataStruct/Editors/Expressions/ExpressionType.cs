@@ -174,7 +174,7 @@ namespace Dalritor.Core.DataStruct.Editors.Expressions
 
                 // The result keeps the DataType category only when both sides have it.
                 if(a._typeCategory == ExpressionTypeCategory.DataType && b._typeCategory == ExpressionTypeCategory.DataType)  
-                    result._typeCategory = ExpressionTypeCategory.DataType;  // #29942
+                    result._typeCategory = ExpressionTypeCategory.DataType;
 
                 foreach (var type in a._types)
                 {
@@ -236,7 +236,7 @@ namespace Dalritor.Core.DataStruct.Editors.Expressions
 
             // DataType survives only when both sides have it; this runs after the Any check, so a
             // DataType result loses Any.
-            if (a._typeCategory == ExpressionTypeCategory.DataType && b._typeCategory == ExpressionTypeCategory.DataType) // #29942
+            if (a._typeCategory == ExpressionTypeCategory.DataType && b._typeCategory == ExpressionTypeCategory.DataType)
                 result._typeCategory = ExpressionTypeCategory.DataType; 
 
             result.PropertyDisabled = a.PropertyDisabled || b.PropertyDisabled;
