@@ -1022,7 +1022,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                             intervalValue--;
                         }
 
-                        var i3 = 0;
+                        var occurrenceCount = 0;
 
                         while (true)
                         {
@@ -1062,7 +1062,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
 
                             intervalValue = Interval.Value;
 
-                            i3++;
+                            occurrenceCount++;
 
                             // Stops at the first occurrence not before beginDate's day. The limit
                             // check comes after, so reaching the limit on that very occurrence
@@ -1072,7 +1072,7 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                                 break;
                             }
 
-                            if (MaxOccurrences != null && i3 >= MaxOccurrences.Value)
+                            if (MaxOccurrences != null && occurrenceCount >= MaxOccurrences.Value)
                             {
                                 break;
                             }
