@@ -47,53 +47,53 @@ namespace Dalritor.Core.DataStruct.StandardEntities
         /// </summary>
         public void FillFromDifference(DateTime start, DateTime finish, bool notifyProperties = true)
         {
-            DateTime t1 = start;
+            DateTime current = start;
             int years = 0;
 
-            while (t1.AddYears(1) <= finish)
+            while (current.AddYears(1) <= finish)
             {
                 years++;
-                t1 = t1.AddYears(1);
+                current = current.AddYears(1);
             }
 
             int monthes = 0;
 
-            while (t1.AddMonths(1) <= finish)
+            while (current.AddMonths(1) <= finish)
             {
                 monthes++;
-                t1 = t1.AddMonths(1);
+                current = current.AddMonths(1);
             }
 
             int days = 0;
 
-            while (t1.AddDays(1) <= finish)
+            while (current.AddDays(1) <= finish)
             {
                 days++;
-                t1 = t1.AddDays(1);
+                current = current.AddDays(1);
             }
 
             int hours = 0;
 
-            while (t1.AddHours(1) <= finish)
+            while (current.AddHours(1) <= finish)
             {
                 hours++;
-                t1 = t1.AddHours(1);
+                current = current.AddHours(1);
             }
 
             int minutes = 0;
 
-            while (t1.AddMinutes(1) <= finish)
+            while (current.AddMinutes(1) <= finish)
             {
                 minutes++;
-                t1 = t1.AddMinutes(1);
+                current = current.AddMinutes(1);
             }
 
             int seconds = 0;
 
-            while (t1.AddSeconds(1) <= finish)
+            while (current.AddSeconds(1) <= finish)
             {
                 seconds++;
-                t1 = t1.AddSeconds(1);
+                current = current.AddSeconds(1);
             }
 
             // The property setters go through the indexer. The else branch writes the same six
