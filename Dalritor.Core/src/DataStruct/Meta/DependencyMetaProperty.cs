@@ -92,22 +92,18 @@ namespace Dalritor.Core.DataStruct.Meta
 			DependencyMetaProperty dependencyMetaProperty =
 				new DependencyMetaProperty(name,
 					type,
-					(Func<IObjectMetaPropertyProvider, bool>) (provider => inherited),
+					provider => inherited,
 					localized,
-					(Func<IObjectMetaPropertyProvider, object>) (provider => defaultValue),
+					provider => defaultValue,
 					canBeApplyed,
 					validate ??
-					(Func<IObjectMetaPropertyProvider, IExpressionParsing, IExpressionValidator, IEnumerable<ValidationModelResult>>)
 					((provider, expressionParsing, expressionValidator) =>
 						new ValidationModelResult[0]),
 					getValueOnSave ??
-					(Func<IObjectMetaPropertyProvider, object, object>)
 					((provider, o) => o),
 					convertFromDbValue ??
-					(Func<IObjectMetaPropertyProvider, string, object>)
 					((provider, s) => Convert.ChangeType(s, type)),
 					convertToDbValue ??
-					(Func<IObjectMetaPropertyProvider, object, string>)
 					((provider, o) => o.ToString()),
 					needPsWhenChanged,
 					category);
@@ -124,24 +120,19 @@ namespace Dalritor.Core.DataStruct.Meta
 		{
 			DependencyMetaProperty<T> dependencyMetaProperty =
 				new DependencyMetaProperty<T>(name,
-					(Func<IObjectMetaPropertyProvider, bool>) (provider => inherited),
+					provider => inherited,
 					settings.Localized,
 					settings.DefaultValue ??
-					(Func<IObjectMetaPropertyProvider, T>)
 					(provider => default (T)),
 					canBeApplyed,
 					settings.Validate ??
-					(Func<IObjectMetaPropertyProvider, IExpressionParsing, IExpressionValidator, IEnumerable<ValidationModelResult>>)
 					((provider, expressionParsing, expressionValidator) =>
 						new ValidationModelResult[0]),
 					settings.GetValueOnSave ??
-					(Func<IObjectMetaPropertyProvider, object, T>)
 					((provider, o) => (T) o),
 					settings.ConvertFromDbValue ??
-					(Func<IObjectMetaPropertyProvider, string, T>)
 					((provider, value) => (T) Convert.ChangeType(value, typeof (T))),
 					settings.ConvertToDbValue ??
-					(Func<IObjectMetaPropertyProvider, T, string>)
 					((provider, o) => o.ToString()),
 					settings.NeedPsWhenChanged,
 					settings.Category);
@@ -159,21 +150,16 @@ namespace Dalritor.Core.DataStruct.Meta
 					inherited,
 					settings.Localized,
 					settings.DefaultValue ??
-					(Func<IObjectMetaPropertyProvider, T>)
 					(provider => default (T)),
 					canBeApplyed,
 					settings.Validate ??
-					(Func<IObjectMetaPropertyProvider, IExpressionParsing, IExpressionValidator, IEnumerable<ValidationModelResult>>)
 					((provider, expressionParsing, expressionValidator) =>
 						new ValidationModelResult[0]),
 					settings.GetValueOnSave ??
-					(Func<IObjectMetaPropertyProvider, object, T>)
 					((provider, o) => (T) o),
 					settings.ConvertFromDbValue ??
-					(Func<IObjectMetaPropertyProvider, string, T>)
 					((provider, value) => (T) Convert.ChangeType(value, typeof (T))),
 					settings.ConvertToDbValue ??
-					(Func<IObjectMetaPropertyProvider, T, string>)
 					((provider, o) => o.ToString()),
 					settings.NeedPsWhenChanged,
 					settings.Category);
@@ -203,8 +189,8 @@ namespace Dalritor.Core.DataStruct.Meta
 		public static IEnumerable<DependencyMetaProperty> GetMetaProperties(
 			IObjectMetaPropertyProvider metaPropertyProvider)
 		{
-			return (IEnumerable<DependencyMetaProperty>) DependencyMetaProperty.Cache.Where<DependencyMetaProperty>(
-				(Func<DependencyMetaProperty, bool>) (mp => mp.CanBeApplyed(metaPropertyProvider)));
+			return DependencyMetaProperty.Cache.Where<DependencyMetaProperty>(
+				mp => mp.CanBeApplyed(metaPropertyProvider));
 		}
 
 		public bool IsSet(IObjectMetaPropertyProvider obj)
@@ -249,7 +235,7 @@ namespace Dalritor.Core.DataStruct.Meta
 		{
 			// Throws InvalidOperationException when no property has that name.
 			return DependencyMetaProperty.Cache.First<DependencyMetaProperty>(
-				(Func<DependencyMetaProperty, bool>) (it => it.Name == name));
+				it => it.Name == name);
 		}
 	}
 }
