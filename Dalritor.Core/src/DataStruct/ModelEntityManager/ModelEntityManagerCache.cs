@@ -44,17 +44,17 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 				// a cache miss.
 				WeakEntityCollection weakEntityCollection = this._cache.Get(context);
 				if (weakEntityCollection == null)
-					return (IList<IEntity>) null;
+					return null;
 				IList<IEntity> collection = weakEntityCollection.Collection;
 				if (collection == null)
 				{
 					// Drops the dead entry at once so it does not hold one of the bounded slots.
 					this._cache.Remove(context);
-					return (IList<IEntity>) null;
+					return null;
 				}
 				// Returns a copy, so callers can change the list without altering the cached
 				// result.
-				return (IList<IEntity>) collection.ToList<IEntity>();
+				return collection.ToList<IEntity>();
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 				// Snapshots the matching keys before removing, since Keys is a live view of the
 				// list being changed. Types related by inheritance in either direction are cleared
 				// too.
-				foreach (EntityManagerCacheContext context in ((IEnumerable<EntityManagerCacheContext>) ((IEnumerable<EntityManagerCacheContext>) this._cache.Keys).Where<EntityManagerCacheContext>((Func<EntityManagerCacheContext, bool>) (context => EntityTypeExtension.TypesAreInInheritance((EntityType) context.EntityType, entityType))).ToArray<EntityManagerCacheContext>()).ToArray<EntityManagerCacheContext>())
+				foreach (EntityManagerCacheContext context in this._cache.Keys.Where<EntityManagerCacheContext>(context => EntityTypeExtension.TypesAreInInheritance(context.EntityType, entityType)).ToArray<EntityManagerCacheContext>().ToArray<EntityManagerCacheContext>())
 					this._cache.Remove(context);
 			}
 		}
@@ -82,7 +82,7 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 		public bool ContainsEntitiesOfType(EntityType entityType)
 		{
 			lock (this._sync)
-				return this._cache.Keys.Any<EntityManagerCacheContext>((Func<EntityManagerCacheContext, bool>) (context => EntityTypeExtension.TypesAreInInheritance((EntityType) context.EntityType, entityType)));
+				return this._cache.Keys.Any<EntityManagerCacheContext>(context => EntityTypeExtension.TypesAreInInheritance(context.EntityType, entityType));
 		}
 
 		public void Clear()

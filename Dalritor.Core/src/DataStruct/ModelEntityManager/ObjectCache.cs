@@ -31,7 +31,7 @@ namespace Dalritor.Core.DataStruct.ModelEntityManager
 				// The read-only wrapper is live, not a copy; enumerating it while another thread
 				// adds or removes can throw.
 				lock (this._lockObject)
-					return (IEnumerable<TKey>) this._list.AsReadOnly();
+					return this._list.AsReadOnly();
 			}
 		}
 
