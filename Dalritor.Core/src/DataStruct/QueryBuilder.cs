@@ -915,7 +915,7 @@ namespace Dalritor.Core.DataStruct
             }
             else
             {
-                var result = options.Query ?? (_sqlAdapter.SelectFields() as SqlSelectQuery).FromAliased(options.MainTableAlias, $"v{options.EntityType.Name}");
+                var result = options.Query ?? _sqlAdapter.SelectFields().FromAliased(options.MainTableAlias, $"v{options.EntityType.Name}");
                 options.QueryStatements[options] = result;
                 result.IsWithGrouping = withGrouping;
                 PreparePagesAndTopForSelectQuery(options, result);
@@ -1108,7 +1108,7 @@ namespace Dalritor.Core.DataStruct
             selectStatements.Add(new SqlAliasableObject("t" + j, "ModifiedAt"));
 
             var condition = SqlCondition.Equals("t1", THIS_UID, uid);
-            return (SqlSelectQuery) _sqlAdapter.SelectAliased(selectStatements.ToArray()).FromJoinedByFieldsTables(fromTables.ToArray(), new[] { THIS_UID, "H_DateFrom" }).Where(condition);
+            return _sqlAdapter.SelectAliased(selectStatements.ToArray()).FromJoinedByFieldsTables(fromTables.ToArray(), new[] { THIS_UID, "H_DateFrom" }).Where(condition);
         }
 
         /// <summary>
@@ -2049,7 +2049,7 @@ namespace Dalritor.Core.DataStruct
                 bool haveAllPropertiesToLoad = retrieveProperty.LoadAllProperties;
                 var innerEntityType = property.SafeGetArrayElementType();
 
-                var innerSelect = _sqlAdapter.SelectFields() as SqlSelectQuery;
+                var innerSelect = _sqlAdapter.SelectFields();
                 innerSelect = innerSelect.FromAliased(conditionElement.Alias, $"v{innerEntityType.Name}");
                 // The element select reuses the array property's loading settings and the shared
                 // QueryStatements dictionary, so nested arrays and catalogs are registered in the
@@ -2280,7 +2280,7 @@ namespace Dalritor.Core.DataStruct
 
         private void AddLinkedEntitiesToSelectQuery(RetrieveOptions catalogOptions)
         {
-            var selectManyQuery = (SqlSelectQuery)_sqlAdapter.SelectFields().FromAliased(catalogOptions.QueryStructureElement.Alias, $"v{catalogOptions.EntityType.Name}");
+            var selectManyQuery = _sqlAdapter.SelectFields().FromAliased(catalogOptions.QueryStructureElement.Alias, $"v{catalogOptions.EntityType.Name}");
             catalogOptions.Query = selectManyQuery;
 
             GetSelectStatement(catalogOptions);
