@@ -132,7 +132,7 @@ namespace Dalritor.Core.DataStruct.Activities.Validation
       // Shifting by scale places leaves no fraction if the value fits: with scale 2, 12.345
       // becomes 1234.5 and fails, while 12.34 becomes 1234 and passes.
       for (int i = 0; i < scale; i++)
-        temp *= (decimal) 10;
+        temp *= 10;
 
       if ((temp - decimal.Floor(temp)) > decimal.Zero)
         result = false; // Дробная часть превышает scale
@@ -142,12 +142,12 @@ namespace Dalritor.Core.DataStruct.Activities.Validation
         // Divides the integer part until it is below 1, then shifts back by precision minus scale
         // places. With precision 4, scale 2 and value 123.45 this gives 0.123 and then 12.3,
         // which still has a fraction, so the value fails.
-        for (; temp >= decimal.One; temp /= (decimal) 10)
+        for (; temp >= decimal.One; temp /= 10)
         {
         }
 
         for (int i = 0; i < precision - scale; i++)
-          temp *= (decimal) 10;
+          temp *= 10;
 
         if (((temp - decimal.Floor(temp)) > decimal.Zero) || (temp < decimal.Floor(value)))
           result = false; // Целая часть превышает (precision-scale)
