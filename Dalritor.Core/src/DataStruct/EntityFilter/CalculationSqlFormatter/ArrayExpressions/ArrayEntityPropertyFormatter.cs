@@ -139,7 +139,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
                 {
                     query.Condition.And(new SqlCustomCondition
                     {
-                        InnerStatement = arrayFilterStatement as SqlStatement
+                        InnerStatement = arrayFilterStatement
                     });
                 }
             }
@@ -168,7 +168,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ArrayExp
                     {
                         query.Condition.And(new SqlCustomCondition
                         {
-                            InnerStatement = extraFilterStatement as SqlStatement
+                            InnerStatement = extraFilterStatement
                         });
                     }
                 }

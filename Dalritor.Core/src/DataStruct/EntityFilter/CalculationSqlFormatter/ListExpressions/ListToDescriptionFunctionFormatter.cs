@@ -58,7 +58,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
             var listContext = context.Clone(context, null, null, null, new Dictionary<string, object>() { { "EntitySeparator", entitySeparator }, { "PropertySeparator", propSeparator }, { "Data", list.SurroundWithBracket() } });
 
 
-            var propList = calculationToSql.ExpressionToSql(func.PropertyList, listContext , out isCorrect, out itemType, true) as SqlStatement;
+            var propList = calculationToSql.ExpressionToSql(func.PropertyList, listContext , out isCorrect, out itemType, true);
             if (!isCorrect)
                 return null;
 
