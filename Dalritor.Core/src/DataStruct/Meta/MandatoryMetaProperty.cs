@@ -89,7 +89,7 @@ namespace Dalritor.Core.DataStruct.Meta
 		public static object GetDefaultValue(IEntity entity, IRuntimePropertyInfo obj, object defaultValue, IExpressionEvaluator expressionEvaluator)
 		{
 			string metaValue = GetDefaultValue(obj);
-			IRuntimePropertyInfo propInfo = obj as IRuntimePropertyInfo;
+			IRuntimePropertyInfo propInfo = obj;
 			if (string.IsNullOrEmpty(metaValue) || propInfo == null)
 				return defaultValue;
 
