@@ -585,7 +585,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter
             {
                 var functionDefinition = context.Adapter.Functions["model." + sqlFunctionName];
                 var paramList = new ExtendableList<SqlStatement>();
-                PrepareFunctionParameters2(context, functionDefinition, paramList);
+                PrepareFunctionParameters(context, functionDefinition, paramList);
 
                 result = new SqlFunctionCall
                 {
@@ -623,7 +623,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter
             {
                 var functionDefinition = context.Adapter.Functions["model." + sqlFunctionName];
                 ExtendableList<SqlStatement> parameterList = new ExtendableList<SqlStatement>();
-                PrepareFunctionParameters2(context, functionDefinition, parameterList);
+                PrepareFunctionParameters(context, functionDefinition, parameterList);
 
                 var sqlFunction = new SqlFunctionCall
                 {
@@ -660,7 +660,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter
             }
         }
 
-        private void PrepareFunctionParameters2(EntityPropertyFormatterContext context, SqlFunction functionDefinition, ExtendableList<SqlStatement> parameterList)
+        private void PrepareFunctionParameters(EntityPropertyFormatterContext context, SqlFunction functionDefinition, ExtendableList<SqlStatement> parameterList)
         {
             foreach (var param in functionDefinition.Parameters)
             {
