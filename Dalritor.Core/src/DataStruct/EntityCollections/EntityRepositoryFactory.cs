@@ -46,14 +46,14 @@ namespace Dalritor.Core.DataStruct.EntityCollections
             // Without settings, the default is an empty filter, no child types and entityType as
             // the item type. Settings that are passed are used as given, and entityType is not
             // applied to them.
-            var settings1 = settings ??
+            var repositorySettings = settings ??
                             new ListEntitiesRepositorySettings
                             {
                                 Filter = Expression.Empty,
                                 PossibleChildTypes = null,
                                 CollectionItemEntityType = entityType
                             };
-            return new ListEntitiesRepository<T>(list, formSettingsProvider, settings1,_expressionEvaluator);
+            return new ListEntitiesRepository<T>(list, formSettingsProvider, repositorySettings,_expressionEvaluator);
         }
 
         public ListEntitiesRepository<T> GetListEntitiesRepository<T>(IEnumerable<T> entities,
@@ -65,13 +65,13 @@ namespace Dalritor.Core.DataStruct.EntityCollections
             var formSettingsProvider = new ListListViewFormSettingsProvider { ListViewSettings = listViewSettings };
             // These are the same defaults as in the overload that loads default list view
             // settings.
-            var settings1 = settings ?? new ListEntitiesRepositorySettings
+            var repositorySettings = settings ?? new ListEntitiesRepositorySettings
             {
                 Filter = Expression.Empty,
                 PossibleChildTypes = null,
                 CollectionItemEntityType = entityType
             };
-            return new ListEntitiesRepository<T>(list, formSettingsProvider, settings1, _expressionEvaluator);
+            return new ListEntitiesRepository<T>(list, formSettingsProvider, repositorySettings, _expressionEvaluator);
         }
 
         /// <summary>
