@@ -5,27 +5,27 @@ namespace Dalritor.Core.DataStruct.ExpressionParser
     [Obsolete]
     public class ParserString
     {
-        private readonly string _s;
+        private readonly string _text;
         private int _curPos;
         private int _backupPos;
 
-        public ParserString(string s)
+        public ParserString(string text)
         {
-            _s = s;
+            _text = text;
             _curPos = 0;
             _backupPos = 0;
         }
 
         public int Position => _curPos;
 
-        public bool IsEnd => _curPos >= _s.Length;
+        public bool IsEnd => _curPos >= _text.Length;
 
         /// <summary>
         /// '\0' is returned past the end, so scanners can test characters without checking bounds.
         /// </summary>
-        public char CurChar => IsEnd ? '\0' : _s[_curPos];
+        public char CurChar => IsEnd ? '\0' : _text[_curPos];
 
-        public char NextChar => _curPos + 1 >= _s.Length ? '\0' : _s[_curPos + 1];
+        public char NextChar => _curPos + 1 >= _text.Length ? '\0' : _text[_curPos + 1];
 
         public void SkipBlanks()
         {
@@ -49,7 +49,7 @@ namespace Dalritor.Core.DataStruct.ExpressionParser
 
         public string Substring(int startPos, int length)
         {
-            return _s.Substring(startPos, length);
+            return _text.Substring(startPos, length);
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Dalritor.Core.DataStruct.ExpressionParser
         /// </summary>
         public string Substring(int startPos)
         {
-            return _s.Substring(startPos, _curPos - startPos);
+            return _text.Substring(startPos, _curPos - startPos);
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace Dalritor.Core.DataStruct.ExpressionParser
         public bool StartsWith(string start)
         {
             // Throws if the position is past the end of the string.
-            return _s.Substring(_curPos).StartsWith(start);
+            return _text.Substring(_curPos).StartsWith(start);
         }
     }
 }
