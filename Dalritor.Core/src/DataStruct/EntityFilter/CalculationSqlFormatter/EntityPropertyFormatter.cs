@@ -145,15 +145,15 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter
         {
             resultType = null;
             isCorrect = true;
-            var e = expression as EntityPropertyExpression;
+            var propertyExpression = expression as EntityPropertyExpression;
 
-            if (e == null)
+            if (propertyExpression == null)
             {
                 isCorrect = false;
                 return null;
             }
 
-            string filterProperty = e.FieldName;
+            string filterProperty = propertyExpression.FieldName;
             // "." and paths that start with ".." do not name a property of the main type.
             if (filterProperty == ".")
             {
