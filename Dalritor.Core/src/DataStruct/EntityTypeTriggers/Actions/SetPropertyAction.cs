@@ -294,18 +294,18 @@ namespace Dalritor.Core.DataStruct.EntityTypeTriggers.Actions
         private void PrepareColumnsForSelectQuery(RetrieveOptions options, QueryBuilder queryBuilder, SqlSelectQuery result)
         {
             List<RetrieveProperty> list = options.PropertiesToLoad;
-            bool flag = false;
+            bool uidAdded = false;
             foreach (RetrieveProperty item in list)
             {
-                // The flag is passed through each call, so its final value comes from the last
+                // uidAdded is passed through each call, so its final value comes from the last
                 // property processed.
-                flag = queryBuilder.AddPropertyToSelectQueryInternal(options.EntityType.GetProperty(item.Property.Name).DeclaringType, options, result, item, flag);
+                uidAdded = queryBuilder.AddPropertyToSelectQueryInternal(options.EntityType.GetProperty(item.Property.Name).DeclaringType, options, result, item, uidAdded);
             }
             if (!result.IsWithGrouping)
             {
                 result.Columns.Add(new SqlAliasableObject(new[] { options.MainTableAlias, "EntityTypeId" }, options.QueryStructureElement.GetCurrentAlias("EntityTypeId")));
                 result.Columns.Add(new SqlAliasableObject(new[] { options.MainTableAlias, "EntityTypeName" }, options.QueryStructureElement.GetCurrentAlias("EntityTypeName")));
-                if (!flag)
+                if (!uidAdded)
                 {
                     result.Columns.Add(new SqlAliasableObject(new[] { options.MainTableAlias, "UID" }, options.QueryStructureElement.GetCurrentAlias("UID")));
                 }
