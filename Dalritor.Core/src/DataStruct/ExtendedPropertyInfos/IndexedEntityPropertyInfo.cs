@@ -196,16 +196,16 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
         {
             var index = property.IndexOf(':');
             var propertyName = property;
-            var i = -1;
+            var itemIndex = -1;
             if (index > 0)
             {
                 propertyName = property.Substring(0, index);
-                i = int.Parse(property.Substring(index + 1));
+                itemIndex = int.Parse(property.Substring(index + 1));
             }
             var propertyInfo = entityType.GetProperty(propertyName, true);
             if (propertyInfo == null)
                 return null;
-            return new IndexedEntityPropertyInfo(propertyInfo, i, false);
+            return new IndexedEntityPropertyInfo(propertyInfo, itemIndex, false);
         }
     }
 }
