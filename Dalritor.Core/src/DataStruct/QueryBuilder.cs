@@ -1042,15 +1042,15 @@ namespace Dalritor.Core.DataStruct
             var fromTables = new List<SqlFromTable>();
             var selectStatements = new List<SqlStatement>();
 
-            int j = 0;
+            int tableNumber = 0;
             foreach (EntityType baseType in baseTypesEnumerable)
             {
                 if (baseType.IsModelRootType() || baseType.IsModelRootDictionaryType()) { continue; }
 
                 if (baseType.IsEntityTypeBaseTableType() || baseType.IsTableType())
                 {
-                    j++;
-                    var alias = "t" + j;
+                    tableNumber++;
+                    var alias = "t" + tableNumber;
 
                     fromTables.Add(new SqlFromTable($"{MODEL_SCHEME_NAME}.{baseType.Name}", alias, "history"));
 
@@ -1105,7 +1105,7 @@ namespace Dalritor.Core.DataStruct
             // H_DateFrom is read from t1 and ModifiedAt from the last joined level. With three
             // stored levels this is t1.H_DateFrom and t3.ModifiedAt.
             selectStatements.Add(new SqlAliasableObject("t1", "H_DateFrom"));
-            selectStatements.Add(new SqlAliasableObject("t" + j, "ModifiedAt"));
+            selectStatements.Add(new SqlAliasableObject("t" + tableNumber, "ModifiedAt"));
 
             var condition = SqlCondition.Equals("t1", THIS_UID, uid);
             return _sqlAdapter.SelectAliased(selectStatements.ToArray()).FromJoinedByFieldsTables(fromTables.ToArray(), new[] { THIS_UID, "H_DateFrom" }).Where(condition);
