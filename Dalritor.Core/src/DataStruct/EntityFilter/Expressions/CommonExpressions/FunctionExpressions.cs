@@ -356,8 +356,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions
             {
                 // Ids are concatenated with no separator, so each id's own string form has to be
                 // self-delimiting for the text to read back.
-                var sb = string.Join("", arrCW.Ids.Select(it => it.ToString()));
-                return string.Format("{0}{{{1}.{2}}}", "$ArrayConst$", arrCW.EntityTypeName, sb);
+                var joinedIds = string.Join("", arrCW.Ids.Select(it => it.ToString()));
+                return string.Format("{0}{{{1}.{2}}}", "$ArrayConst$", arrCW.EntityTypeName, joinedIds);
             }
             if (_value is TimeSpan timeSpanValue)
             {
