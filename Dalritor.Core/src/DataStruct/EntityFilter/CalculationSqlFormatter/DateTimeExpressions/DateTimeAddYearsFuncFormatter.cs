@@ -44,13 +44,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             // Both interval operands are bracketed inside the ISNULL, so compound expressions keep
             // their grouping. For example, a NULL interval with a default of 1 adds one year to
             // the start date.
-            var sqlExpr = new SqlDateAddFunction()
+            return new SqlDateAddFunction()
             {
                 SqlObject = fromDateSql,
                 Duration = new SqlIsNullFunction(intervalSql.SurroundWithBracket(), defaultDurationSql.SurroundWithBracket()),
                 DatePart = SqlDateParts.Year
             };
-            return sqlExpr;
 
         }
     }

@@ -37,13 +37,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
 
             // The first argument becomes SqlObject and the second becomes SecondDate. Swapping
             // them changes which date the difference is measured from.
-            var sqlExpr = new SqlDateDiffFunction
+            return new SqlDateDiffFunction
             {
                 SqlObject = firstDateSql,
                 SecondDate = secondDateSql,
                 DatePart = SqlDateParts.D
             };
-            return sqlExpr;
 
         }
     }

@@ -35,7 +35,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
 
             // 86400 is 24 × 60 × 60. For example, a difference of 2 days gives 172800.
             var numOfsecondsInDay = new SqlConstant(86400);
-            var sqlExpr = new SqlOperation()
+            return new SqlOperation()
             {
                 OperandA = new SqlDateDiffFunction
                 {
@@ -46,7 +46,6 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
                 OperandB = numOfsecondsInDay,
                 Operator = SqlOperator.Mutiply
             };
-            return sqlExpr;
 
         }
     }

@@ -37,13 +37,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
 
             // The to-date goes in SqlObject and the from-date in SecondDate. Keep this order
             // consistent with the span formatters.
-            var sqlExpr = new SqlDateDiffFunction
+            return new SqlDateDiffFunction
             {
                 SqlObject = toDateSql,
                 SecondDate = fromDateSql,
                 DatePart = SqlDateParts.Second
             };
-            return sqlExpr;
 
         }
     }

@@ -32,13 +32,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             if (!isCorrect) { return null; }
             // IsFirst true together with the Quarter part selects the start of the quarter. The
             // last-date formatter differs only in IsFirst.
-            var sqlDateFirstLastFunction = new SqlDateFirstLastFunction
+            return new SqlDateFirstLastFunction
             {
                 SqlObject = dateTimeSql,
                 IsFirst = true,
                 DatePart = SqlDateParts.Quarter
             };
-            return sqlDateFirstLastFunction;
 
         }
     }

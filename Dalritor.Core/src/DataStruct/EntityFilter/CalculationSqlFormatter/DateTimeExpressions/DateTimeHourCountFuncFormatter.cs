@@ -36,13 +36,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             if (!isCorrect) { return null; }
             // The first argument is SqlObject and the second is SecondDate, the same order the
             // day-count formatter uses.
-            var sqlExpr = new SqlDateDiffFunction
+            return new SqlDateDiffFunction
             {
                 SqlObject = firstDateSql,
                 SecondDate = secondDateSql,
                 DatePart = SqlDateParts.Hh
             };
-            return sqlExpr;
 
         }
     }

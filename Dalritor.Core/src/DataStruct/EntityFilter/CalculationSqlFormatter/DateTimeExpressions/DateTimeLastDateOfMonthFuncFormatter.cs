@@ -31,13 +31,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             var dateTimeSql = calculationToSql.ExpressionToSql(dateTimeLastDateOfMonthFuncExpr.DateTime, retriever, out isCorrect, out dateTimeResultType);
             if (!isCorrect) { return null; }
             // IsFirst false together with the Month part selects the end of the month.
-            var sqlDateFirstLastFunction = new SqlDateFirstLastFunction
+            return new SqlDateFirstLastFunction
             {
                 SqlObject = dateTimeSql,
                 IsFirst = false,
                 DatePart = SqlDateParts.Month
             };
-            return sqlDateFirstLastFunction;
 
         }
     }

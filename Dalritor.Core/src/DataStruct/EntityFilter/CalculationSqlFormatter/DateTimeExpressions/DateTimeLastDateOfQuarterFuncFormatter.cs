@@ -31,13 +31,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             var dateTimeSql = calculationToSql.ExpressionToSql(dateTimeLastDateOfQuarterFuncExpr.DateTime, retriever, out isCorrect, out dateTimeResultType);
             if (!isCorrect) { return null; }
             // IsFirst false together with the Quarter part selects the end of the quarter.
-            var sqlDateFirstLastFunction = new SqlDateFirstLastFunction
+            return new SqlDateFirstLastFunction
             {
                 SqlObject = dateTimeSql,
                 IsFirst = false,
                 DatePart = SqlDateParts.Quarter
             };
-            return sqlDateFirstLastFunction;
 
         }
     }

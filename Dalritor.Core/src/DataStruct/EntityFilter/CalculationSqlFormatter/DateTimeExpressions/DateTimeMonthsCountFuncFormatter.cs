@@ -41,13 +41,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             {
                 return null;
             }
-            var sql = new SqlDateDiffFunction
+            return new SqlDateDiffFunction
             {
                 SqlObject = firstDate,
                 SecondDate = secondDate,
                 DatePart = SqlDateParts.Month
             };
-            return sql;
         }
     }
 }

@@ -37,13 +37,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
 
             // Here the from-date is SqlObject and the to-date is SecondDate, the same order as
             // the span formatter.
-            var sqlExpr = new SqlDateDiffFunction
+            return new SqlDateDiffFunction
             {
                 SqlObject = fromDateSql,
                 SecondDate = toDateSql,
                 DatePart = SqlDateParts.Year
             };
-            return sqlExpr;
 
         }
     }

@@ -37,7 +37,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
 
             // 31536000 is 365 × 86400. For example, a difference of 2 years gives 63072000.
             var numOfSecondsInYear = new SqlConstant(31536000);
-            var sqlExpr = new SqlOperation()
+            return new SqlOperation()
             {
                 OperandA = new SqlDateDiffFunction
                 {
@@ -48,7 +48,6 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
                 OperandB = numOfSecondsInYear,
                 Operator = SqlOperator.Mutiply
             };
-            return sqlExpr;
 
         }
     }

@@ -45,13 +45,12 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.Relation
             }
             // Bracketed so the function call keeps its meaning when combined with AND or OR by the
             // caller.
-            var sql = new SqlOktmoIncludesFunction
+            return new SqlOktmoIncludesFunction
                           {
                               ParentOktmo = first,
                               ChildOktmo = second,
                               SurroundWithBrackets = true
                           };
-            return sql;
         }
     }
 }
