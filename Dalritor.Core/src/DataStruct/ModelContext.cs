@@ -95,9 +95,8 @@ namespace Dalritor.Core.DataStruct
             // Meta properties are append-only history: per type and name the newest row wins, and
             // it is dropped if that row marks a deletion. The filter on IsDeleted runs after
             // grouping, in memory.
-            var query = _modelContext.TypeMetaProperties.Where(it => _tags.Any(t => it.Tag.Contains(t))).GroupBy(it => new { it.EntityTypeId, it.Name }).
+            return _modelContext.TypeMetaProperties.Where(it => _tags.Any(t => it.Tag.Contains(t))).GroupBy(it => new { it.EntityTypeId, it.Name }).
                 Select(it => it.OrderByDescending(m => m.ModifiedAt).FirstOrDefault()).ToList().Where(it => !it.IsDeleted).ToList();
-            return query;
         }
 
         public List<PropertyMetaPropertyDefinition> GetPropertyMetaProperties()

@@ -178,12 +178,11 @@ namespace Dalritor.Core.DataStruct
             parameters.Add(new SqlStoredProcedureParameterForObjectValues("userSid", _securityService.AuthenticationService.Identity.UID.ToString()));
             parameters.Add(new SqlStoredProcedureParameterForObjectValues("invokedByClient", 1));
 
-            var result = new SqlDeleteStoredProcedure
+            return new SqlDeleteStoredProcedure
             {
                 StoredProcedureName = new SqlAliasableObject(MODEL_SCHEME_NAME, $"[Delete_{entityType.Name}_byFilter]"),
                 Parameters = parameters
             };
-            return result;
         }
 
         #endregion
