@@ -108,7 +108,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             shiftedDate = GetAddStatementWithParameter(shiftedDate, SqlDateParts.Day, signedDays);
 
             // A NULL text returns the start date unchanged instead of a NULL date.
-            var res = new SqlIfFunction(
+            return new SqlIfFunction(
                 new SqlNotNullFunction()
                 {
                     InnerSql = sqlText
@@ -116,7 +116,6 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.DateTime
             {
                 Else = fromDateSql
             };
-            return res;
         }
 
         /// <summary>
