@@ -163,7 +163,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 			{
 				expressionType &= GetFilterByFirstOperand(0);
 			}
-			else if (ExpressionHelper.GetCode(_currentExpression) == -2147483648 && PropertyInfo != null)
+			else if (ExpressionHelper.GetCode(_currentExpression) == ExpressionHelper.COMMON_OPERATION_CODE && PropertyInfo != null)
 			{
 				CustomEnum customEnum = new CustomEnum(PropertyInfo.PropertyType);
 				customEnum.FromString(ItemListMetaProperty.GetItemListString(PropertyInfo), PropertyInfo.GetModel());
@@ -731,11 +731,11 @@ namespace Dalritor.Wpf.Controls.Expressions
 			}
 			else
 			{
-				if (code == -2147483648 || code == -2147483645)
+				if (code == ExpressionHelper.COMMON_OPERATION_CODE || code == ExpressionHelper.EXT_FUNCTION_OPERATION_CODE)
 				{
 					return _operands[exprControl.OperandControls[0]];
 				}
-				if (code == -2147483646)
+				if (code == ExpressionHelper.MULTY_OPERATION_CODE)
 				{
 					// Operands and operation buttons alternate, so n controls hold (n + 1) / 2
 					// operands. For example, 5 controls give 3 operands at slots 0, 2 and 4.
@@ -822,19 +822,19 @@ namespace Dalritor.Wpf.Controls.Expressions
 			{
 				SetBinaryExpression(_currentExpression, ExpressionHelper.GetExpressionProperty(value, "Value1"), ExpressionHelper.GetExpressionProperty(value, "Value2"));
 			}
-			else if (code == -2147483648 || code == -2147483645)
+			else if (code == ExpressionHelper.COMMON_OPERATION_CODE || code == ExpressionHelper.EXT_FUNCTION_OPERATION_CODE)
 			{
 				SetValueExpression(_currentExpression, value);
 			}
-			else if (code == -2147483646)
+			else if (code == ExpressionHelper.MULTY_OPERATION_CODE)
 			{
 				SetMultyExpression(_currentExpression, ((MultyExpression)value).Operands);
 			}
 			// The add, insert and remove operand buttons exist only for multi expressions (code
-			// -2147483646).
-			_multiAddButton.Visible = (code == -2147483646);
-			_multiInsertButton.Visible = (code == -2147483646);
-			_multiRemoveButton.Visible = (code == -2147483646);
+			// ExpressionHelper.MULTY_OPERATION_CODE).
+			_multiAddButton.Visible = (code == ExpressionHelper.MULTY_OPERATION_CODE);
+			_multiInsertButton.Visible = (code == ExpressionHelper.MULTY_OPERATION_CODE);
+			_multiRemoveButton.Visible = (code == ExpressionHelper.MULTY_OPERATION_CODE);
 			_arrayPropertyButton.Visible = false;
 			UpdateExpressionMenu(expressionContextMenu.Items);
 			OnCheckedButtonStateChanged(false);
@@ -1049,7 +1049,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 				{
 					return ExpressionHelper.EmptyType;
 				}
-				if (code == -2147483648 || code == -2147483645)
+				if (code == ExpressionHelper.COMMON_OPERATION_CODE || code == ExpressionHelper.EXT_FUNCTION_OPERATION_CODE)
 				{
 					return InternalReturnType;
 				}
@@ -1057,7 +1057,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 				{
 					num = exprControl.ActiveIndex - 1;
 				}
-				else if (code == -2147483646)
+				else if (code == ExpressionHelper.MULTY_OPERATION_CODE)
 				{
 					num = exprControl.ActiveIndex / 2;
 				}
@@ -1110,7 +1110,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 				{
 					return -1;
 				}
-				if (code == -2147483648)
+				if (code == ExpressionHelper.COMMON_OPERATION_CODE)
 				{
 					return -1;
 				}
@@ -1118,7 +1118,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 				{
 					return exprControl.ActiveIndex - 1;
 				}
-				if (code == -2147483646)
+				if (code == ExpressionHelper.MULTY_OPERATION_CODE)
 				{
 					return exprControl.ActiveIndex / 2;
 				}
@@ -1130,7 +1130,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 		{
 			// The operation can be changed while no operand is selected, or while the whole
 			// expression is a single value.
-			_expressionButton.Enabled = (exprControl.ActiveCheckedButton == null || !_operands.ContainsKey(exprControl.ActiveCheckedButton) || ExpressionHelper.GetCode(_currentExpression) == -2147483648);
+			_expressionButton.Enabled = (exprControl.ActiveCheckedButton == null || !_operands.ContainsKey(exprControl.ActiveCheckedButton) || ExpressionHelper.GetCode(_currentExpression) == ExpressionHelper.COMMON_OPERATION_CODE);
 			_clearButton.Enabled = true;
 			if (isChecked && exprControl.ActiveCheckedButton != null && _operands.ContainsKey(exprControl.ActiveCheckedButton))
 			{
@@ -1163,7 +1163,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 					_destPropertyButton.Enabled = false;
 					_parametersButton.Enabled = false;
 				}
-				else if (ExpressionHelper.GetCode(_currentExpression) == -2147483645)
+				else if (ExpressionHelper.GetCode(_currentExpression) == ExpressionHelper.EXT_FUNCTION_OPERATION_CODE)
 				{
 					_innerButton.Enabled = true;
 					_constButton.Enabled = false;
@@ -1172,7 +1172,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 					_destPropertyButton.Enabled = false;
 					_parametersButton.Enabled = false;
 				}
-				else if (ExpressionHelper.GetCode(_currentExpression) == -2147483648)
+				else if (ExpressionHelper.GetCode(_currentExpression) == ExpressionHelper.COMMON_OPERATION_CODE)
 				{
 					_innerButton.Enabled = false;
 					// Constants are disabled when the type forbids them, when arrays are not
@@ -1298,7 +1298,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 					ExpressionType expressionType3 = ExpressionType.Clone(activeButtonArgType);
 					if (!ExpressionType.IsEmpty(activeButtonArgType & ExpressionHelper.AnyType) && !activeButtonArgType.ConstantDisabled)
 					{
-						if (ExpressionHelper.GetCode(_currentExpression) == -2 || (ExpressionHelper.GetCode(_currentExpression) == -2147483646 && _currentExpression.Type != typeof(MultyListExpression)))
+						if (ExpressionHelper.GetCode(_currentExpression) == -2 || (ExpressionHelper.GetCode(_currentExpression) == ExpressionHelper.MULTY_OPERATION_CODE && _currentExpression.Type != typeof(MultyListExpression)))
 						{
 							if (_currentExpression.Type == typeof(MultyConcatStringExpression))
 							{
@@ -1362,7 +1362,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 						_sourcePropertyButton.Enabled = false;
 					}
 					_destPropertyButton.Enabled = _sourcePropertyButton.Enabled;
-					if (ExpressionHelper.GetCode(_currentExpression) == -2147483646)
+					if (ExpressionHelper.GetCode(_currentExpression) == ExpressionHelper.MULTY_OPERATION_CODE)
 					{
 						// Insert applies only on operand slots, which are the even indices. Remove
 						// needs more than one control.
@@ -1426,7 +1426,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 					exprControl.ActiveCheckedButton = null;
 				}
 			}
-			else if (code == -2147483648 || code == -2147483645)
+			else if (code == ExpressionHelper.COMMON_OPERATION_CODE || code == ExpressionHelper.EXT_FUNCTION_OPERATION_CODE)
 			{
 				if (exprControl.ActiveCheckedButton == null)
 				{
@@ -1437,7 +1437,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 					exprControl.ActiveCheckedButton = null;
 				}
 			}
-			else if (code == -2147483646)
+			else if (code == ExpressionHelper.MULTY_OPERATION_CODE)
 			{
 				int activeIndex = exprControl.ActiveIndex;
 				if (exprControl.ActiveCheckedButton == null || activeIndex % 2 == 1)
@@ -1756,11 +1756,11 @@ namespace Dalritor.Wpf.Controls.Expressions
 				{
 					SetBinaryExpression(_currentExpression, Expression.Empty, Expression.Empty);
 				}
-				else if (code == -2147483648 || code == -2147483645)
+				else if (code == ExpressionHelper.COMMON_OPERATION_CODE || code == ExpressionHelper.EXT_FUNCTION_OPERATION_CODE)
 				{
 					SetValueExpression(_currentExpression, Expression.Empty);
 				}
-				else if (code == -2147483646)
+				else if (code == ExpressionHelper.MULTY_OPERATION_CODE)
 				{
 					SetMultyExpression(_currentExpression, new Expression[]
 					{
@@ -1804,9 +1804,9 @@ namespace Dalritor.Wpf.Controls.Expressions
 					SetFunctionExpression(_currentExpression, _functionArgList.ToArray());
 				}
 			}
-			_multiAddButton.Visible = (ExpressionHelper.GetCode(_currentExpression) == -2147483646);
-			_multiInsertButton.Visible = (ExpressionHelper.GetCode(_currentExpression) == -2147483646);
-			_multiRemoveButton.Visible = (ExpressionHelper.GetCode(_currentExpression) == -2147483646);
+			_multiAddButton.Visible = (ExpressionHelper.GetCode(_currentExpression) == ExpressionHelper.MULTY_OPERATION_CODE);
+			_multiInsertButton.Visible = (ExpressionHelper.GetCode(_currentExpression) == ExpressionHelper.MULTY_OPERATION_CODE);
+			_multiRemoveButton.Visible = (ExpressionHelper.GetCode(_currentExpression) == ExpressionHelper.MULTY_OPERATION_CODE);
 			_arrayPropertyButton.Visible = false;
 			// The selection is cleared, so MoveFocus selects the first operand of the new
 			// operation.
@@ -2059,7 +2059,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 					expressionEditorControl4.ReturnType = expressionType;
 					// A plain value operand is not opened in the nested editor. The editor starts
 					// from the default value instead.
-					expressionEditorControl4.SetExpression((ExpressionHelper.GetCode(_operands[exprControl.ActiveCheckedButton].GetCustomType()) != -2147483648) ? _operands[exprControl.ActiveCheckedButton] : value);
+					expressionEditorControl4.SetExpression((ExpressionHelper.GetCode(_operands[exprControl.ActiveCheckedButton].GetCustomType()) != ExpressionHelper.COMMON_OPERATION_CODE) ? _operands[exprControl.ActiveCheckedButton] : value);
 					if (expressionEditorControl4.ShowDialog(null) == DalritorDialogResult.OK)
 					{
 						UpdateExpression(expressionEditorControl4.GetExpression(), null);
@@ -2471,7 +2471,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 				label1.Text = global::Dalritor.Common.Resource.Properties.Resources.Caption_Operation;
 			}
 
-			if (ExpressionHelper.GetCode(_currentExpression) == -2147483648)
+			if (ExpressionHelper.GetCode(_currentExpression) == ExpressionHelper.COMMON_OPERATION_CODE)
 			{
 				expressionHelpBox.Text = global::Dalritor.Common.Resource.Properties.Resources.ModelName_ExpressionName_Common;
 				descriptionHelpBox.Value = "<h2>" + global::Dalritor.Common.Resource.Properties.Resources.ModeName_ExpressionDescription_Common + "</h2>";
@@ -3042,12 +3042,12 @@ namespace Dalritor.Wpf.Controls.Expressions
 					}
 				}
 			}
-			else if (code == -2147483648)
+			else if (code == ExpressionHelper.COMMON_OPERATION_CODE)
 			{
 				Expression expression3 = _operands[exprControl.OperandControls[0]];
 				ExpressionHelper.GetPossibleType(expression3, EntityTypes);
 			}
-			else if (code == -2147483646)
+			else if (code == ExpressionHelper.MULTY_OPERATION_CODE)
 			{
 				// Operand types of a multi expression are intersected in turn. An empty
 				// intersection is an error, except for lists and string concatenation.
