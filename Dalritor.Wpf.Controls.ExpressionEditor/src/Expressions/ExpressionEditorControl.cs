@@ -197,8 +197,8 @@ namespace Dalritor.Wpf.Controls.Expressions
 					RetrieveOptions retrieveOptions = new RetrieveOptions(entityType);
 					retrieveOptions.Filter = EntityConstFilter;
 					retrieveOptions.AddPropertyToLoad(property.Name, null, true);
-					IRuntimePropertyInfo property2 = entityType.GetProperty("Name", null);
-					retrieveOptions.AddPropertyToLoad(property2.Name, null, true);
+					IRuntimePropertyInfo nameProperty = entityType.GetProperty("Name", null);
+					retrieveOptions.AddPropertyToLoad(nameProperty.Name, null, true);
 					retrieveOptions.PossibleChildTypes = entityType.GetChildTypesAndSelf();
 					IEntity entity = (constantExpression != null) ? (constantExpression.Value as IEntity) : null;
 					// A previously chosen entity of a different type is not preselected in the
@@ -233,7 +233,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 			}
 			else if (!ExpressionType.IsEmpty(expressionType & ExpressionHelper.ValueType))
 			{
-				EntityType entityType2 = null;
+				EntityType valueType = null;
 				// When more than one value type fits, the user chooses one. With exactly one it is
 				// taken directly. With none the method returns without editing.
 				List<EntityType> entityTypes = new List<EntityType>(expressionType);
@@ -243,18 +243,18 @@ namespace Dalritor.Wpf.Controls.Expressions
 					// on that dispatcher's thread.
 					System.Windows.Application.Current.Dispatcher.Invoke(delegate()
 					{
-						entityType2 = TypeChoosingForm.ChooseType(entityTypes, _uiApplicationService);
+						valueType = TypeChoosingForm.ChooseType(entityTypes, _uiApplicationService);
 					}, System.Windows.Threading.DispatcherPriority.Normal);
 				}
 				else
 				{
-					entityType2 = entityTypes.FirstOrDefault<EntityType>();
+					valueType = entityTypes.FirstOrDefault<EntityType>();
 				}
-				if (entityType2 == null)
+				if (valueType == null)
 				{
 					return;
 				}
-				EditConstant((constantExpression != null) ? constantExpression.Value : null, entityType2, null);
+				EditConstant((constantExpression != null) ? constantExpression.Value : null, valueType, null);
 			}
 			else if (!ExpressionType.IsEmpty(expressionType & ExpressionType.EntityType(_textType)))
 			{
@@ -295,35 +295,35 @@ namespace Dalritor.Wpf.Controls.Expressions
 				{
 					arrayType = new ListArrayType<IEntity>(EntityTypeHelper.GetCommonType(expressionType.ArrayType));
 				}
-				IEnumerable<IEntity> enumerable2 = _entityCommandFactory.SelectEntitiesFromList(_entityRepositoryFactory.GetDbEntitiesRepositoryWithDefaultSettings<IEntity>((PropertyInfo != null) ? PropertyInfo.GetArrayElementType() : EntityTypeHelper.GetCommonType(expressionType.ArrayType), Expression.Empty, null), DevExpress.Xpf.Grid.MultiSelectMode.MultipleRow, arrayType, null, null, false, true, null);
-				if (enumerable2 != null)
+				IEnumerable<IEntity> selectedEntities = _entityCommandFactory.SelectEntitiesFromList(_entityRepositoryFactory.GetDbEntitiesRepositoryWithDefaultSettings<IEntity>((PropertyInfo != null) ? PropertyInfo.GetArrayElementType() : EntityTypeHelper.GetCommonType(expressionType.ArrayType), Expression.Empty, null), DevExpress.Xpf.Grid.MultiSelectMode.MultipleRow, arrayType, null, null, false, true, null);
+				if (selectedEntities != null)
 				{
 					// The selection is copied into a new list of the same element type, so the
 					// array held by the previous constant is not changed.
 					ListArrayType<IEntity> listArrayType = new ListArrayType<IEntity>(arrayType.EntityType);
-					listArrayType.AddRange(enumerable2);
+					listArrayType.AddRange(selectedEntities);
 					UpdateExpression(new ConstantExpression(listArrayType), null);
 					MoveFocus();
 				}
 			}
 			else
 			{
-				// The remaining types are split into entity types (list) and enum types (list2).
+				// The remaining types are split into entity types and enum types.
 				// Other types are ignored here.
-				List<EntityType> list = new List<EntityType>();
-				List<EntityType> list2 = new List<EntityType>();
-				foreach (EntityType entityType3 in expressionType)
+				List<EntityType> entityTypes = new List<EntityType>();
+				List<EntityType> enumTypes = new List<EntityType>();
+				foreach (EntityType type in expressionType)
 				{
-					if (typeof(IEntity).IsAssignableFrom(entityType3.SystemType))
+					if (typeof(IEntity).IsAssignableFrom(type.SystemType))
 					{
-						list.Add(entityType3);
+						entityTypes.Add(type);
 					}
-					else if (entityType3.SystemType.IsEnum)
+					else if (type.SystemType.IsEnum)
 					{
-						list2.Add(entityType3);
+						enumTypes.Add(type);
 					}
 				}
-				EntityType entityType4 = null;
+				EntityType entityType = null;
 				// For ArrayContainsFunction the entity type is the element type of the array
 				// property in the first argument. When that argument is not a property, no entity
 				// type is found and the enum path is used.
@@ -332,95 +332,95 @@ namespace Dalritor.Wpf.Controls.Expressions
 					Control key = exprControl.OperandControls[1];
 					if (_operands.ContainsKey(key) && _operands[key] is EntityPropertyExpression)
 					{
-						IRuntimePropertyInfo property3 = ((EntityPropertyExpression)_operands[key]).GetProperty(EntityTypes);
-						if (property3 != null)
+						IRuntimePropertyInfo arrayProperty = ((EntityPropertyExpression)_operands[key]).GetProperty(EntityTypes);
+						if (arrayProperty != null)
 						{
-							entityType4 = property3.GetArrayElementType();
+							entityType = arrayProperty.GetArrayElementType();
 						}
 					}
 				}
 				else
 				{
-					entityType4 = list.FirstOrDefault<EntityType>();
+					entityType = entityTypes.FirstOrDefault<EntityType>();
 				}
 				// With several entity types the user must choose one, even if the ArrayContains
 				// branch already found one. Cancelling ends the edit.
-				if (list.Count > 1)
+				if (entityTypes.Count > 1)
 				{
-					entityType4 = TypeChoosingForm.ChooseType(list, _uiApplicationService);
-					if (entityType4 == null)
+					entityType = TypeChoosingForm.ChooseType(entityTypes, _uiApplicationService);
+					if (entityType == null)
 					{
 						return;
 					}
 				}
-				if (entityType4 != null)
+				if (entityType != null)
 				{
-					IRuntimePropertyInfo property4 = entityType4.GetProperty("EntityIcon", null);
-					RetrieveOptions retrieveOptions2;
-					IEntity entity2;
-					IEnumerable<IEntity> enumerable3;
+					IRuntimePropertyInfo iconProperty = entityType.GetProperty("EntityIcon", null);
+					RetrieveOptions retrieveOptions;
+					IEntity entity;
+					IEnumerable<IEntity> selectedEntities;
 					// When the target is the edited reference property itself, the lookup uses
 					// that property's data type, child types, filter and sort order instead of the
 					// plain entity type.
-					if (PropertyInfo != null && PropertyInfo.PropertyType.IsReferenceType && !PropertyInfo.IsEmbeddedProperty() && entityType4 == PropertyInfo.PropertyType)
+					if (PropertyInfo != null && PropertyInfo.PropertyType.IsReferenceType && !PropertyInfo.IsEmbeddedProperty() && entityType == PropertyInfo.PropertyType)
 					{
-						retrieveOptions2 = new RetrieveOptions(PropertyInfo.GetDataType());
-						retrieveOptions2.Filter = EntityConstFilter;
-						retrieveOptions2.AddPropertyToLoad(property4.Name, null, true);
-						retrieveOptions2.AddPropertyToLoad(new CombinedEntityPropertyInfo(PropertyInfo.GetDataType(), "Name"), null, true);
-						retrieveOptions2.PossibleChildTypes = PropertyInfo.GetChildTypes();
+						retrieveOptions = new RetrieveOptions(PropertyInfo.GetDataType());
+						retrieveOptions.Filter = EntityConstFilter;
+						retrieveOptions.AddPropertyToLoad(iconProperty.Name, null, true);
+						retrieveOptions.AddPropertyToLoad(new CombinedEntityPropertyInfo(PropertyInfo.GetDataType(), "Name"), null, true);
+						retrieveOptions.PossibleChildTypes = PropertyInfo.GetChildTypes();
 						string filter = PropertyInfo.GetFilter();
 						if (!string.IsNullOrEmpty(filter))
 						{
-							bool flag;
-							Expression expression = _expressionParsing.ParseFilter(filter, new EntityTypeContext(PropertyInfo.GetDataType()), _expressionValidator, out flag);
+							bool isCorrect;
+							Expression expression = _expressionParsing.ParseFilter(filter, new EntityTypeContext(PropertyInfo.GetDataType()), _expressionValidator, out isCorrect);
 							// A property filter that fails to parse is replaced by an empty
 							// expression, so the lookup is not restricted by it.
-							if (!flag)
+							if (!isCorrect)
 							{
 								expression = Expression.Empty;
 							}
-							retrieveOptions2.Filter = retrieveOptions2.Filter.And(expression);
+							retrieveOptions.Filter = retrieveOptions.Filter.And(expression);
 						}
-						List<Tuple<CombinedEntityPropertyInfo, bool>> list3 = new List<Tuple<CombinedEntityPropertyInfo, bool>>();
-						using (IEnumerator<KeyValuePair<IProperty, SortDirection>> enumerator5 = EntityOrderTypeConverter.ParseEntityOrderString(PropertyInfo.GetDataType(), PropertyInfo.GetEntityOrder()).GetEnumerator())
+						List<Tuple<CombinedEntityPropertyInfo, bool>> orderProperties = new List<Tuple<CombinedEntityPropertyInfo, bool>>();
+						using (IEnumerator<KeyValuePair<IProperty, SortDirection>> enumerator = EntityOrderTypeConverter.ParseEntityOrderString(PropertyInfo.GetDataType(), PropertyInfo.GetEntityOrder()).GetEnumerator())
 						{
-							while (enumerator5.MoveNext())
+							while (enumerator.MoveNext())
 							{
-								KeyValuePair<IProperty, SortDirection> keyValuePair = enumerator5.Current;
+								KeyValuePair<IProperty, SortDirection> keyValuePair = enumerator.Current;
 								// Each sort entry becomes a pair of property and "is descending".
-								list3.Add(new Tuple<CombinedEntityPropertyInfo, bool>((CombinedEntityPropertyInfo)keyValuePair.Key, keyValuePair.Value == SortDirection.Descending));
+								orderProperties.Add(new Tuple<CombinedEntityPropertyInfo, bool>((CombinedEntityPropertyInfo)keyValuePair.Key, keyValuePair.Value == SortDirection.Descending));
 							}
 						}
-						retrieveOptions2.OrderProperties = list3;
+						retrieveOptions.OrderProperties = orderProperties;
 					}
 					else
 					{
-						IRuntimePropertyInfo property5 = entityType4.GetProperty("Name", null);
-						retrieveOptions2 = new RetrieveOptions(entityType4);
-						retrieveOptions2.Filter = EntityConstFilter;
-						if (property4 != null)
+						IRuntimePropertyInfo nameProperty = entityType.GetProperty("Name", null);
+						retrieveOptions = new RetrieveOptions(entityType);
+						retrieveOptions.Filter = EntityConstFilter;
+						if (iconProperty != null)
 						{
-							retrieveOptions2.AddPropertyToLoad(property4.Name, null, true);
+							retrieveOptions.AddPropertyToLoad(iconProperty.Name, null, true);
 						}
-						if (property5 != null)
+						if (nameProperty != null)
 						{
-							retrieveOptions2.AddPropertyToLoad(property5.Name, null, true);
+							retrieveOptions.AddPropertyToLoad(nameProperty.Name, null, true);
 						}
-						retrieveOptions2.PossibleChildTypes = entityType4.GetChildTypesAndSelf();
+						retrieveOptions.PossibleChildTypes = entityType.GetChildTypesAndSelf();
 					}
-					entity2 = null;
+					entity = null;
 					if (constantExpression != null)
 					{
-						entity2 = (constantExpression.Value as IEntity);
+						entity = (constantExpression.Value as IEntity);
 					}
-					enumerable3 = _entityCommandFactory.SelectEntitiesFromList(_entityRepositoryFactory.GetDbEntitiesRepositoryWithDefaultSettings<IEntity>(retrieveOptions2.EntityType, retrieveOptions2.Filter, retrieveOptions2.PossibleChildTypes), DevExpress.Xpf.Grid.MultiSelectMode.Row, new IEntity[]
+					selectedEntities = _entityCommandFactory.SelectEntitiesFromList(_entityRepositoryFactory.GetDbEntitiesRepositoryWithDefaultSettings<IEntity>(retrieveOptions.EntityType, retrieveOptions.Filter, retrieveOptions.PossibleChildTypes), DevExpress.Xpf.Grid.MultiSelectMode.Row, new IEntity[]
 					{
-						entity2
+						entity
 					}, null, null, false, true, null);
-					if (enumerable3 != null && enumerable3.Count<IEntity>() == 1)
+					if (selectedEntities != null && selectedEntities.Count<IEntity>() == 1)
 					{
-						UpdateExpression(new ConstantExpression(enumerable3.First<IEntity>()), null);
+						UpdateExpression(new ConstantExpression(selectedEntities.First<IEntity>()), null);
 						MoveFocus();
 					}
 				}
@@ -428,12 +428,12 @@ namespace Dalritor.Wpf.Controls.Expressions
 				{
 					// The enum editor needs exactly one enum type. Zero or several types show an
 					// operand type error.
-					if (list2.Count != 1)
+					if (enumTypes.Count != 1)
 					{
 						_uiApplicationService.ShowMessage(Resources.ExpressionEditorError_OperandType, Caption, ButtonsType.Ok, IconType.Error, null);
 						return;
 					}
-					using (EnumConstantEditorForm enumConstantEditorForm = new EnumConstantEditorForm(list2[0].SystemType))
+					using (EnumConstantEditorForm enumConstantEditorForm = new EnumConstantEditorForm(enumTypes[0].SystemType))
 					{
 						if (constantExpression is EnumConstantExpression)
 						{
@@ -471,7 +471,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 			IRuntimePropertyInfo propertyInfoForRestrictions = GetPropertyInfoForRestrictions();
 			try
 			{
-				bool flag = entityType.IsColorType();
+				bool isColor = entityType.IsColorType();
 				// DataType is always set by type, never by property restrictions.
 				if (entityType.Name == "DataType")
 				{
@@ -485,13 +485,13 @@ namespace Dalritor.Wpf.Controls.Expressions
 				{
 					defaultRegisteredCreatorForType.SetType(frameworkElement, entityType);
 				}
-				object obj;
+				object editorValue;
 				// Color editors work with ARGB integers. The value is converted on the way in and
 				// back to Color on the way out.
-				if (flag && expressionValue is Color)
+				if (isColor && expressionValue is Color)
 				{
 					Color color = (Color)expressionValue;
-					obj = color.ToArgb();
+					editorValue = color.ToArgb();
 				}
 				else
 				{
@@ -500,22 +500,22 @@ namespace Dalritor.Wpf.Controls.Expressions
 					IConstantExpressionWrapper constantExpressionWrapper = expressionValue as IConstantExpressionWrapper;
 					if (constantExpressionWrapper != null)
 					{
-						obj = constantExpressionWrapper.GetValue(_entityManager, _dataStructService.GetModel(), _entityIconTable);
+						editorValue = constantExpressionWrapper.GetValue(_entityManager, _dataStructService.GetModel(), _entityIconTable);
 					}
 					else
 					{
-						obj = expressionValue;
+						editorValue = expressionValue;
 					}
 				}
-				defaultRegisteredCreatorForType.SetValue(frameworkElement, obj);
+				defaultRegisteredCreatorForType.SetValue(frameworkElement, editorValue);
 				ConstantExpressionWindow constantExpressionWindow = new ConstantExpressionWindow();
 				constantExpressionWindow.Item.Label = entityType.GetCaption();
 				constantExpressionWindow.Item.Content = frameworkElement;
-				bool? flag2 = System.Windows.Application.Current.Dispatcher.Invoke<bool?>(() => _uiApplicationService.ShowWpfDialog(constantExpressionWindow));
+				bool? dialogResult = System.Windows.Application.Current.Dispatcher.Invoke<bool?>(() => _uiApplicationService.ShowWpfDialog(constantExpressionWindow));
 				// Only an explicit true result accepts the value. False or null (dialog cancelled)
 				// leaves the operand unchanged.
 				bool flag3 = true;
-				if (!((flag2.GetValueOrDefault() == flag3) & (flag2 != null)))
+				if (!((dialogResult.GetValueOrDefault() == flag3) & (dialogResult != null)))
 				{
 					return;
 				}
@@ -526,7 +526,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 				}
 				else
 				{
-					if (flag)
+					if (isColor)
 					{
 						value = Color.FromArgb((int)value);
 					}
