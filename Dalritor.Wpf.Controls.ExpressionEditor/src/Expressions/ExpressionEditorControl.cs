@@ -696,8 +696,8 @@ namespace Dalritor.Wpf.Controls.Expressions
 			int code = ExpressionHelper.GetCode(_currentExpression);
 			if (code == -2)
 			{
-				Expression arg = _operands[exprControl.OperandControls[0]];
-				Expression arg2 = _operands[exprControl.OperandControls[2]];
+				Expression left = _operands[exprControl.OperandControls[0]];
+				Expression right = _operands[exprControl.OperandControls[2]];
 				ConstructorInfo constructor = _currentExpression.Type.GetConstructor(BindingFlags.Instance | BindingFlags.Public, null, new Type[]
 				{
 					typeof(Expression),
@@ -709,24 +709,24 @@ namespace Dalritor.Wpf.Controls.Expressions
 				}
 				return (Expression)constructor.Invoke(new object[]
 				{
-					arg,
-					arg2
+					left,
+					right
 				});
 			}
 			else if (code == -1)
 			{
-				Expression arg3 = _operands[exprControl.OperandControls[1]];
-				ConstructorInfo constructor2 = _currentExpression.Type.GetConstructor(BindingFlags.Instance | BindingFlags.Public, null, new Type[]
+				Expression operand = _operands[exprControl.OperandControls[1]];
+				ConstructorInfo constructor = _currentExpression.Type.GetConstructor(BindingFlags.Instance | BindingFlags.Public, null, new Type[]
 				{
 					typeof(Expression)
 				}, null);
-				if (constructor2 == null)
+				if (constructor == null)
 				{
 					throw new ExpressionException(string.Format("Не существует конструктор класса {0} необходимого типа.", _currentExpression));
 				}
-				return (Expression)constructor2.Invoke(new object[]
+				return (Expression)constructor.Invoke(new object[]
 				{
-					arg3
+					operand
 				});
 			}
 			else
@@ -739,23 +739,23 @@ namespace Dalritor.Wpf.Controls.Expressions
 				{
 					// Operands and operation buttons alternate, so n controls hold (n + 1) / 2
 					// operands. For example, 5 controls give 3 operands at slots 0, 2 and 4.
-					int num = (exprControl.OperandControls.Length + 1) / 2;
-					Expression[] array = new Expression[num];
-					for (int i = 0; i < num; i++)
+					int operandCount = (exprControl.OperandControls.Length + 1) / 2;
+					Expression[] arguments = new Expression[operandCount];
+					for (int i = 0; i < operandCount; i++)
 					{
-						array[i] = _operands[exprControl.OperandControls[i * 2]];
+						arguments[i] = _operands[exprControl.OperandControls[i * 2]];
 					}
-					ConstructorInfo constructor3 = _currentExpression.Type.GetConstructor(BindingFlags.Instance | BindingFlags.Public, null, new Type[]
+					ConstructorInfo constructor = _currentExpression.Type.GetConstructor(BindingFlags.Instance | BindingFlags.Public, null, new Type[]
 					{
 						typeof(Expression[])
 					}, null);
-					if (constructor3 == null)
+					if (constructor == null)
 					{
 						throw new ExpressionException(string.Format("Не существует конструктор класса {0} необходимого типа.", _currentExpression));
 					}
-					return (Expression)constructor3.Invoke(new object[]
+					return (Expression)constructor.Invoke(new object[]
 					{
-						array
+						arguments
 					});
 				}
 				else if (_currentExpression.Type == typeof(PatternFunction))
@@ -773,19 +773,19 @@ namespace Dalritor.Wpf.Controls.Expressions
 					}
 					// For functions the code is the argument count. Each argument is passed to a
 					// public constructor that takes that many Expression parameters.
-					object[] array2 = new object[ExpressionHelper.GetCode(_currentExpression)];
-					Type[] array3 = new Type[array2.Length];
-					for (int j = 0; j < array2.Length; j++)
+					object[] arguments = new object[ExpressionHelper.GetCode(_currentExpression)];
+					Type[] argumentTypes = new Type[arguments.Length];
+					for (int j = 0; j < arguments.Length; j++)
 					{
-						array2[j] = _operands[exprControl.OperandControls[j + 1]];
-						array3[j] = typeof(Expression);
+						arguments[j] = _operands[exprControl.OperandControls[j + 1]];
+						argumentTypes[j] = typeof(Expression);
 					}
-					ConstructorInfo constructor4 = _currentExpression.Type.GetConstructor(BindingFlags.Instance | BindingFlags.Public, null, array3, null);
-					if (constructor4 == null)
+					ConstructorInfo constructor = _currentExpression.Type.GetConstructor(BindingFlags.Instance | BindingFlags.Public, null, argumentTypes, null);
+					if (constructor == null)
 					{
 						throw new ExpressionException(string.Format("Не существует конструктор класса {0} необходимого типа.", _currentExpression));
 					}
-					return (Expression)constructor4.Invoke(array2);
+					return (Expression)constructor.Invoke(arguments);
 				}
 			}
 		}
@@ -870,11 +870,11 @@ namespace Dalritor.Wpf.Controls.Expressions
 				}
 			}
 			InternalUpdateExpressionMenu(items);
-			foreach (ToolStripMenuItem toolStripMenuItem2 in items.OfType<ToolStripMenuItem>())
+			foreach (ToolStripMenuItem toolStripMenuItem in items.OfType<ToolStripMenuItem>())
 			{
-				if (toolStripMenuItem2.DropDownItems.Count > 0)
+				if (toolStripMenuItem.DropDownItems.Count > 0)
 				{
-					toolStripMenuItem2.Available = toolStripMenuItem2.DropDownItems.Cast<ToolStripMenuItem>().Any((ToolStripMenuItem it) => it.Available);
+					toolStripMenuItem.Available = toolStripMenuItem.DropDownItems.Cast<ToolStripMenuItem>().Any((ToolStripMenuItem it) => it.Available);
 				}
 			}
 			int i = 0;
@@ -1266,15 +1266,15 @@ namespace Dalritor.Wpf.Controls.Expressions
 						// type.
 						if (entityPropertyExpression != null)
 						{
-							ExpressionType expressionType2 = ExpressionType.EntityType(entityPropertyExpression.GetProperty(EntityTypes).GetArrayElementType());
+							ExpressionType secondArgumentType = ExpressionType.EntityType(entityPropertyExpression.GetProperty(EntityTypes).GetArrayElementType());
 							if (_currentExpression.Type != typeof(ArrayIntersectExtractFunction))
 							{
-								expressionType2 = ExpressionHelper.GetConvertFromType(expressionType2);
+								secondArgumentType = ExpressionHelper.GetConvertFromType(secondArgumentType);
 							}
-							expressionType2 = ExpressionType.ArrayEntityType(expressionType2);
-							UpdatePropertyMenu(sourcePropertyContextMenuStrip.Items, expressionType2);
-							UpdatePropertyMenu(destPropertyContextMenuStrip.Items, expressionType2);
-							UpdatePropertyMenu(reportParametersContextMenu.Items, expressionType2);
+							secondArgumentType = ExpressionType.ArrayEntityType(secondArgumentType);
+							UpdatePropertyMenu(sourcePropertyContextMenuStrip.Items, secondArgumentType);
+							UpdatePropertyMenu(destPropertyContextMenuStrip.Items, secondArgumentType);
+							UpdatePropertyMenu(reportParametersContextMenu.Items, secondArgumentType);
 						}
 					}
 				}
@@ -1295,7 +1295,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 				else
 				{
 					_innerButton.Enabled = (!ExpressionType.IsEmpty(activeButtonArgType & ExpressionHelper.AnyType) && !activeButtonArgType.ConstantDisabled);
-					ExpressionType expressionType3 = ExpressionType.Clone(activeButtonArgType);
+					ExpressionType constantType = ExpressionType.Clone(activeButtonArgType);
 					if (!ExpressionType.IsEmpty(activeButtonArgType & ExpressionHelper.AnyType) && !activeButtonArgType.ConstantDisabled)
 					{
 						if (ExpressionHelper.GetCode(_currentExpression) == -2 || (ExpressionHelper.GetCode(_currentExpression) == ExpressionHelper.MULTY_OPERATION_CODE && _currentExpression.Type != typeof(MultyListExpression)))
@@ -1310,15 +1310,15 @@ namespace Dalritor.Wpf.Controls.Expressions
 								// the same way as in the constant editor.
 								if (exprControl.ActiveCheckedButton != exprControl.OperandControls[0] && _operands[exprControl.OperandControls[0]] != Expression.Empty)
 								{
-									expressionType3 &= GetFilterByFirstOperand(0);
+									constantType &= GetFilterByFirstOperand(0);
 								}
-								if (expressionType3.ConstantDisabled || (!ExpressionType.IsEmpty(expressionType3 & ExpressionHelper.EntityArrayType) && !AllowEditArrayConstant))
+								if (constantType.ConstantDisabled || (!ExpressionType.IsEmpty(constantType & ExpressionHelper.EntityArrayType) && !AllowEditArrayConstant))
 								{
 									_constButton.Enabled = false;
 								}
 								else
 								{
-									_constButton.Enabled = (!ExpressionType.IsEmpty(expressionType3) && !expressionType3.ConstantDisabled);
+									_constButton.Enabled = (!ExpressionType.IsEmpty(constantType) && !constantType.ConstantDisabled);
 								}
 							}
 						}
@@ -1338,7 +1338,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 					_hierarchyButton.Enabled = (!ExpressionType.IsEmpty(activeButtonArgType & ExpressionHelper.AnyType) && !activeButtonArgType.ConstantDisabled && hierarchyContextMenu.Items.Count > 0);
 					if (!ExpressionType.IsEmpty(activeButtonArgType & ExpressionHelper.AnyType) && !activeButtonArgType.PropertyDisabled)
 					{
-						ExpressionType expressionType4 = activeButtonArgType;
+						ExpressionType propertyType = activeButtonArgType;
 						if (ExpressionHelper.GetCode(_currentExpression) == -2)
 						{
 							// For code -2 the right operand may take a property only after the
@@ -1346,16 +1346,16 @@ namespace Dalritor.Wpf.Controls.Expressions
 							_sourcePropertyButton.Enabled = (exprControl.ActiveCheckedButton == exprControl.OperandControls[0] || (exprControl.ActiveCheckedButton == exprControl.OperandControls[2] && !string.IsNullOrEmpty(exprControl.OperandControls[0].Text)));
 							if (exprControl.ActiveCheckedButton == exprControl.OperandControls[2])
 							{
-								expressionType4 &= GetFilterByFirstOperand(0);
+								propertyType &= GetFilterByFirstOperand(0);
 							}
 						}
 						else
 						{
 							_sourcePropertyButton.Enabled = true;
 						}
-						UpdatePropertyMenu(sourcePropertyContextMenuStrip.Items, expressionType4);
-						UpdatePropertyMenu(destPropertyContextMenuStrip.Items, expressionType4);
-						UpdatePropertyMenu(reportParametersContextMenu.Items, expressionType4);
+						UpdatePropertyMenu(sourcePropertyContextMenuStrip.Items, propertyType);
+						UpdatePropertyMenu(destPropertyContextMenuStrip.Items, propertyType);
+						UpdatePropertyMenu(reportParametersContextMenu.Items, propertyType);
 					}
 					else
 					{
@@ -1545,23 +1545,23 @@ namespace Dalritor.Wpf.Controls.Expressions
 
 		private void SetUnaryExpression(CustomType expression, Expression e)
 		{
-			CheckBox checkBox = CreateExpressionButton(expression);
-			CheckBox checkBox2 = CreateOperandButton(expression, e, 0);
-			exprControl.Add(checkBox);
-			exprControl.Add(checkBox2);
-			_operands.Add(checkBox2, e);
+			CheckBox operationButton = CreateExpressionButton(expression);
+			CheckBox operandButton = CreateOperandButton(expression, e, 0);
+			exprControl.Add(operationButton);
+			exprControl.Add(operandButton);
+			_operands.Add(operandButton, e);
 		}
 
-		private void SetBinaryExpression(CustomType expression, Expression e1, Expression e2)
+		private void SetBinaryExpression(CustomType expression, Expression left, Expression right)
 		{
-			CheckBox checkBox = CreateExpressionButton(expression);
-			CheckBox checkBox2 = CreateOperandButton(expression, e1, 0);
-			CheckBox checkBox3 = CreateOperandButton(expression, e2, 1);
-			exprControl.Add(checkBox2);
-			exprControl.Add(checkBox);
-			exprControl.Add(checkBox3);
-			_operands.Add(checkBox2, e1);
-			_operands.Add(checkBox3, e2);
+			CheckBox operationButton = CreateExpressionButton(expression);
+			CheckBox leftOperandButton = CreateOperandButton(expression, left, 0);
+			CheckBox rightOperandButton = CreateOperandButton(expression, right, 1);
+			exprControl.Add(leftOperandButton);
+			exprControl.Add(operationButton);
+			exprControl.Add(rightOperandButton);
+			_operands.Add(leftOperandButton, left);
+			_operands.Add(rightOperandButton, right);
 			UpdateBrackets();
 		}
 
@@ -2261,12 +2261,12 @@ namespace Dalritor.Wpf.Controls.Expressions
 
 		private void buttonMultyAdd_Click(object sender, EventArgs e)
 		{
-			CheckBox checkBox = CreateExpressionButton(_currentExpression);
-			exprControl.Add(checkBox);
+			CheckBox operationButton = CreateExpressionButton(_currentExpression);
+			exprControl.Add(operationButton);
 			// The argument index of the new operand equals the number of existing operands.
-			CheckBox checkBox2 = CreateOperandButton(_currentExpression, Expression.Empty, _operands.Count);
-			exprControl.Add(checkBox2);
-			_operands.Add(checkBox2, Expression.Empty);
+			CheckBox operandButton = CreateOperandButton(_currentExpression, Expression.Empty, _operands.Count);
+			exprControl.Add(operandButton);
+			_operands.Add(operandButton, Expression.Empty);
 			if (exprControl.ActiveCheckedButton != null && exprControl.ActiveIndex % 2 == 0)
 			{
 				_multiRemoveButton.Enabled = true;
@@ -2277,13 +2277,13 @@ namespace Dalritor.Wpf.Controls.Expressions
 		private void buttonMultyInsert_Click(object sender, EventArgs e)
 		{
 			int activeIndex = exprControl.ActiveIndex;
-			CheckBox checkBox = CreateExpressionButton(_currentExpression);
+			CheckBox operationButton = CreateExpressionButton(_currentExpression);
 			// Both inserts use the same index, so the operand ends up before its operation button.
 			// Example: at slot 2 the order becomes operand, operation, then the old slot 2.
-			exprControl.Insert(checkBox, activeIndex);
-			CheckBox checkBox2 = CreateOperandButton(_currentExpression, Expression.Empty, activeIndex / 2);
-			exprControl.Insert(checkBox2, activeIndex);
-			_operands.Add(checkBox2, Expression.Empty);
+			exprControl.Insert(operationButton, activeIndex);
+			CheckBox operandButton = CreateOperandButton(_currentExpression, Expression.Empty, activeIndex / 2);
+			exprControl.Insert(operandButton, activeIndex);
+			_operands.Add(operandButton, Expression.Empty);
 			if (exprControl.ActiveCheckedButton != null && activeIndex % 2 == 0)
 			{
 				_multiRemoveButton.Enabled = true;
