@@ -1950,12 +1950,12 @@ namespace Dalritor.Wpf.Controls.Expressions
 			}
 			else if (((_currentExpression.Type.IsSubclassOf(typeof(ListBaseDoubleFunction)) || _currentExpression.Type.IsSubclassOf(typeof(ListBaseTripleFunction))) && exprControl.ActiveIndex == 2) || (_currentExpression.Type == typeof(ListToDescriptionFunction) && exprControl.ActiveIndex == 4))
 			{
-				Expression expression2 = _operands[exprControl.ActiveCheckedButton];
+				Expression expression = _operands[exprControl.ActiveCheckedButton];
 				// ListToDescriptionFunction needs a list expression here. Any other value is
 				// replaced by an empty list.
-				if (!(expression2 is MultyListExpression) && _currentExpression.Type == typeof(ListToDescriptionFunction))
+				if (!(expression is MultyListExpression) && _currentExpression.Type == typeof(ListToDescriptionFunction))
 				{
-					expression2 = new MultyListExpression(new Expression[]
+					expression = new MultyListExpression(new Expression[]
 					{
 						Expression.Empty
 					});
@@ -1965,8 +1965,8 @@ namespace Dalritor.Wpf.Controls.Expressions
 				{
 					expressionEditorControl.IsPropertiesHidden = false;
 					expressionEditorControl.ReturnType = expressionType;
-					expressionEditorControl.SetExpression(expression2);
-					if (expression2 is MultyListExpression)
+					expressionEditorControl.SetExpression(expression);
+					if (expression is MultyListExpression)
 					{
 						expressionEditorControl.ExpressionTypeSelectEnabled = false;
 					}
@@ -1984,18 +1984,18 @@ namespace Dalritor.Wpf.Controls.Expressions
 			{
 				AggregateTypeArgumentExpression aggregateTypeArgumentExpression = (AggregateTypeArgumentExpression)_operands[exprControl.OperandControls[1]];
 				EntityTypeContext entityTypeContext = new EntityTypeContext(_dataStructService.GetModel().GetEntityType(aggregateTypeArgumentExpression.Argument), EntityTypes);
-				using (ExpressionEditorControl expressionEditorControl2 = (ExpressionEditorControl)this.CreateInnerExpressionEditorControl(entityTypeContext, false))
+				using (ExpressionEditorControl expressionEditorControl = (ExpressionEditorControl)this.CreateInnerExpressionEditorControl(entityTypeContext, false))
 				{
-					expressionEditorControl2.IsPropertiesHidden = false;
-					expressionEditorControl2.ReturnType = expressionType;
-					expressionEditorControl2.SetExpression(_operands[exprControl.ActiveCheckedButton]);
+					expressionEditorControl.IsPropertiesHidden = false;
+					expressionEditorControl.ReturnType = expressionType;
+					expressionEditorControl.SetExpression(_operands[exprControl.ActiveCheckedButton]);
 					if (_operands[exprControl.ActiveCheckedButton] is MultyListExpression)
 					{
-						expressionEditorControl2.ExpressionTypeSelectEnabled = false;
+						expressionEditorControl.ExpressionTypeSelectEnabled = false;
 					}
-					if (expressionEditorControl2.ShowDialog(null) == DalritorDialogResult.OK)
+					if (expressionEditorControl.ShowDialog(null) == DalritorDialogResult.OK)
 					{
-						UpdateExpression(expressionEditorControl2.GetExpression(), null);
+						UpdateExpression(expressionEditorControl.GetExpression(), null);
 						MoveFocus();
 						UpdateBrackets();
 						UpdateToolbar();
@@ -2006,24 +2006,24 @@ namespace Dalritor.Wpf.Controls.Expressions
 			else if (_currentExpression.Type == typeof(ValueFromChildFunction) && exprControl.ActiveIndex == 3)
 			{
 				EntityTypeContext entityTypes = new EntityTypeContext((EntityType)((ConstantExpression)_operands[exprControl.OperandControls[2]]).Value);
-				ExpressionEditorControl expressionEditorControl3 = (ExpressionEditorControl)_expressionEditorControlsFactory.CreateExpressionEditorControl(entityTypes, false, AllowReportParameters, null);
-				expressionEditorControl3.IsInnerEditor = true;
-				expressionEditorControl3.ReturnType = expressionType;
-				Expression expression3 = _operands[exprControl.ActiveCheckedButton];
+				ExpressionEditorControl expressionEditorControl = (ExpressionEditorControl)_expressionEditorControlsFactory.CreateExpressionEditorControl(entityTypes, false, AllowReportParameters, null);
+				expressionEditorControl.IsInnerEditor = true;
+				expressionEditorControl.ReturnType = expressionType;
+				Expression expression = _operands[exprControl.ActiveCheckedButton];
 				// The nested editor always starts from a value expression, so an empty argument
 				// becomes a null constant.
-				if (expression3 == null || expression3 is EmptyExpression)
+				if (expression == null || expression is EmptyExpression)
 				{
-					expression3 = Expression.Constant(null);
+					expression = Expression.Constant(null);
 				}
-				expressionEditorControl3.SetExpression(expression3);
-				expressionEditorControl3.DisableNonPropertyButtons();
-				if (expressionEditorControl3.ShowDialog(null) == DalritorDialogResult.OK)
+				expressionEditorControl.SetExpression(expression);
+				expressionEditorControl.DisableNonPropertyButtons();
+				if (expressionEditorControl.ShowDialog(null) == DalritorDialogResult.OK)
 				{
-					UpdateExpression(expressionEditorControl3.GetExpression(), null);
+					UpdateExpression(expressionEditorControl.GetExpression(), null);
 					MoveFocus();
 				}
-				expressionEditorControl3.Dispose();
+				expressionEditorControl.Dispose();
 			}
 			else if (_currentExpression.Type == typeof(SwitchFunction) || _currentExpression.Type == typeof(SwitchSearchFunction))
 			{
@@ -2039,7 +2039,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 			}
 			else
 			{
-				using (ExpressionEditorControl expressionEditorControl4 = (ExpressionEditorControl)this.CreateInnerExpressionEditorControl())
+				using (ExpressionEditorControl expressionEditorControl = (ExpressionEditorControl)this.CreateInnerExpressionEditorControl())
 				{
 					Expression value;
 					if (_currentExpression.Type == typeof(InListFunction) && exprControl.ActiveIndex == 2)
@@ -2049,20 +2049,20 @@ namespace Dalritor.Wpf.Controls.Expressions
 						{
 							Expression.Empty
 						});
-						expressionEditorControl4.ExpressionTypeSelectEnabled = false;
+						expressionEditorControl.ExpressionTypeSelectEnabled = false;
 					}
 					else
 					{
 						value = Expression.Empty;
 					}
-					expressionEditorControl4.IsState = IsState;
-					expressionEditorControl4.ReturnType = expressionType;
+					expressionEditorControl.IsState = IsState;
+					expressionEditorControl.ReturnType = expressionType;
 					// A plain value operand is not opened in the nested editor. The editor starts
 					// from the default value instead.
-					expressionEditorControl4.SetExpression((ExpressionHelper.GetCode(_operands[exprControl.ActiveCheckedButton].GetCustomType()) != ExpressionHelper.COMMON_OPERATION_CODE) ? _operands[exprControl.ActiveCheckedButton] : value);
-					if (expressionEditorControl4.ShowDialog(null) == DalritorDialogResult.OK)
+					expressionEditorControl.SetExpression((ExpressionHelper.GetCode(_operands[exprControl.ActiveCheckedButton].GetCustomType()) != ExpressionHelper.COMMON_OPERATION_CODE) ? _operands[exprControl.ActiveCheckedButton] : value);
+					if (expressionEditorControl.ShowDialog(null) == DalritorDialogResult.OK)
 					{
-						UpdateExpression(expressionEditorControl4.GetExpression(), null);
+						UpdateExpression(expressionEditorControl.GetExpression(), null);
 						MoveFocus();
 					}
 				}
