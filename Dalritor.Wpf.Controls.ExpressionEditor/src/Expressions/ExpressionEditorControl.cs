@@ -2949,36 +2949,36 @@ namespace Dalritor.Wpf.Controls.Expressions
 		/// </summary>
 		public override System.Windows.Forms.DialogResult GetAcceptDialogResult()
 		{
-			string text = string.Empty;
+			string errorMessage = string.Empty;
 			int code = ExpressionHelper.GetCode(_currentExpression);
 			if (code == -2)
 			{
-				Expression expression = _operands[exprControl.OperandControls[0]];
-				Expression expression2 = _operands[exprControl.OperandControls[2]];
-				if (string.IsNullOrEmpty(text) && (!IsOperandValid(expression) || !IsOperandValid(expression2)))
+				Expression left = _operands[exprControl.OperandControls[0]];
+				Expression right = _operands[exprControl.OperandControls[2]];
+				if (string.IsNullOrEmpty(errorMessage) && (!IsOperandValid(left) || !IsOperandValid(right)))
 				{
-					text = Resources.ExpressionEditorError_Operand;
+					errorMessage = Resources.ExpressionEditorError_Operand;
 				}
-				ExpressionType possibleType = ExpressionHelper.GetPossibleType(expression, EntityTypes);
-				ExpressionType possibleType2 = ExpressionHelper.GetPossibleType(expression2, EntityTypes);
-				if ((string.IsNullOrEmpty(text) && ExpressionType.IsEmpty(possibleType & ExpressionHelper.GetArgType(_currentExpression, 0, InternalReturnType))) || ExpressionType.IsEmpty(possibleType2 & ExpressionHelper.GetArgType(_currentExpression, 1, InternalReturnType)))
+				ExpressionType leftType = ExpressionHelper.GetPossibleType(left, EntityTypes);
+				ExpressionType rightType = ExpressionHelper.GetPossibleType(right, EntityTypes);
+				if ((string.IsNullOrEmpty(errorMessage) && ExpressionType.IsEmpty(leftType & ExpressionHelper.GetArgType(_currentExpression, 0, InternalReturnType))) || ExpressionType.IsEmpty(rightType & ExpressionHelper.GetArgType(_currentExpression, 1, InternalReturnType)))
 				{
-					text = Resources.ExpressionEditorError_OperandType;
+					errorMessage = Resources.ExpressionEditorError_OperandType;
 				}
-				if (string.IsNullOrEmpty(text) && ExpressionType.IsEmpty(possibleType & possibleType2))
+				if (string.IsNullOrEmpty(errorMessage) && ExpressionType.IsEmpty(leftType & rightType))
 				{
-					text = Resources.ExpressionEditorError_OperandsTypeCombination;
+					errorMessage = Resources.ExpressionEditorError_OperandsTypeCombination;
 				}
 			}
 			else if (code == -1)
 			{
 				if (!IsOperandValid(_operands[exprControl.OperandControls[1]]))
 				{
-					text = Resources.ExpressionEditorError_Operand;
+					errorMessage = Resources.ExpressionEditorError_Operand;
 				}
 				if (ExpressionType.IsEmpty(ExpressionHelper.GetPossibleType(_operands[exprControl.OperandControls[1]], EntityTypes) & ExpressionHelper.GetArgType(_currentExpression, 0, InternalReturnType)))
 				{
-					text = Resources.ExpressionEditorError_OperandType;
+					errorMessage = Resources.ExpressionEditorError_OperandType;
 				}
 			}
 			else if (code > 0)
@@ -2987,21 +2987,21 @@ namespace Dalritor.Wpf.Controls.Expressions
 				{
 					if (!IsOperandValid(_operands[exprControl.OperandControls[1]]) || !IsOperandValid(_operands[exprControl.OperandControls[2]]))
 					{
-						text = Resources.ExpressionEditorError_Operand;
+						errorMessage = Resources.ExpressionEditorError_Operand;
 					}
 					else
 					{
-						ExpressionType possibleType3 = ExpressionHelper.GetPossibleType(_operands[exprControl.OperandControls[1]], EntityTypes);
+						ExpressionType firstArgumentType = ExpressionHelper.GetPossibleType(_operands[exprControl.OperandControls[1]], EntityTypes);
 						MultyListExpression multyListExpression = (MultyListExpression)_operands[exprControl.OperandControls[2]];
 						for (int i = 0; i < multyListExpression.Operands.Length; i++)
 						{
 							// Each list operand is checked against the first argument's type.
-							ExpressionType possibleType4 = ExpressionHelper.GetPossibleType(multyListExpression, EntityTypes);
-							if (ExpressionType.IsEmpty(possibleType3 & possibleType4))
+							ExpressionType listType = ExpressionHelper.GetPossibleType(multyListExpression, EntityTypes);
+							if (ExpressionType.IsEmpty(firstArgumentType & listType))
 							{
-								text = Resources.ExpressionEditorError_OperandType;
+								errorMessage = Resources.ExpressionEditorError_OperandType;
 							}
-							if (!string.IsNullOrEmpty(text))
+							if (!string.IsNullOrEmpty(errorMessage))
 							{
 								break;
 							}
@@ -3014,7 +3014,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 					{
 						if (!IsOperandValid(_operands[exprControl.OperandControls[j + 1]]))
 						{
-							text = Resources.ExpressionEditorError_Operand;
+							errorMessage = Resources.ExpressionEditorError_Operand;
 						}
 						EntityTypeContext entityTypes = EntityTypes;
 						if (((_currentExpression.Type.IsSubclassOf(typeof(ListBaseDoubleFunction)) || _currentExpression.Type.IsSubclassOf(typeof(ListBaseTripleFunction))) && j == 1) || (_currentExpression.Type == typeof(ListToDescriptionFunction) && j == 3))
@@ -3033,9 +3033,9 @@ namespace Dalritor.Wpf.Controls.Expressions
 						}
 						if (ExpressionType.IsEmpty(ExpressionHelper.GetPossibleType(_operands[exprControl.OperandControls[j + 1]], entityTypes) & ExpressionHelper.GetArgType(_currentExpression, j, InternalReturnType)))
 						{
-							text = Resources.ExpressionEditorError_OperandType;
+							errorMessage = Resources.ExpressionEditorError_OperandType;
 						}
-						if (!string.IsNullOrEmpty(text))
+						if (!string.IsNullOrEmpty(errorMessage))
 						{
 							break;
 						}
@@ -3044,46 +3044,46 @@ namespace Dalritor.Wpf.Controls.Expressions
 			}
 			else if (code == ExpressionHelper.COMMON_OPERATION_CODE)
 			{
-				Expression expression3 = _operands[exprControl.OperandControls[0]];
-				ExpressionHelper.GetPossibleType(expression3, EntityTypes);
+				Expression operand = _operands[exprControl.OperandControls[0]];
+				ExpressionHelper.GetPossibleType(operand, EntityTypes);
 			}
 			else if (code == ExpressionHelper.MULTY_OPERATION_CODE)
 			{
 				// Operand types of a multi expression are intersected in turn. An empty
 				// intersection is an error, except for lists and string concatenation.
-				int num = (exprControl.OperandControls.Length + 1) / 2;
+				int operandCount = (exprControl.OperandControls.Length + 1) / 2;
 				ExpressionHelper.GetUnitOfMeasureTypeAction(_currentExpression);
 				ExpressionType expressionType = null;
-				for (int j = 0; j < num && string.IsNullOrEmpty(text); j++)
+				for (int j = 0; j < operandCount && string.IsNullOrEmpty(errorMessage); j++)
 				{
-					Expression expression4 = _operands[exprControl.OperandControls[j * 2]];
-					if (string.IsNullOrEmpty(text) && !IsOperandValid(expression4))
+					Expression operand = _operands[exprControl.OperandControls[j * 2]];
+					if (string.IsNullOrEmpty(errorMessage) && !IsOperandValid(operand))
 					{
-						text = Resources.ExpressionEditorError_Operand;
+						errorMessage = Resources.ExpressionEditorError_Operand;
 						break;
 					}
-					ExpressionType possibleType5 = ExpressionHelper.GetPossibleType(expression4, EntityTypes);
-					if (string.IsNullOrEmpty(text) && ExpressionType.IsEmpty(possibleType5 & ExpressionHelper.GetArgType(_currentExpression, j, InternalReturnType)))
+					ExpressionType operandType = ExpressionHelper.GetPossibleType(operand, EntityTypes);
+					if (string.IsNullOrEmpty(errorMessage) && ExpressionType.IsEmpty(operandType & ExpressionHelper.GetArgType(_currentExpression, j, InternalReturnType)))
 					{
-						text = Resources.ExpressionEditorError_OperandType;
+						errorMessage = Resources.ExpressionEditorError_OperandType;
 					}
 					if (expressionType == null)
 					{
-						expressionType = possibleType5;
+						expressionType = operandType;
 					}
 					else
 					{
-						expressionType &= possibleType5;
+						expressionType &= operandType;
 					}
-					if (string.IsNullOrEmpty(text) && ExpressionType.IsEmpty(expressionType) && _currentExpression.Type != typeof(MultyListExpression) && _currentExpression.Type != typeof(MultyConcatStringExpression))
+					if (string.IsNullOrEmpty(errorMessage) && ExpressionType.IsEmpty(expressionType) && _currentExpression.Type != typeof(MultyListExpression) && _currentExpression.Type != typeof(MultyConcatStringExpression))
 					{
-						text = Resources.ExpressionEditorError_OperandsTypeCombination;
+						errorMessage = Resources.ExpressionEditorError_OperandsTypeCombination;
 					}
 				}
 			}
-			if (!string.IsNullOrEmpty(text))
+			if (!string.IsNullOrEmpty(errorMessage))
 			{
-				_uiApplicationService.ShowMessage(text, Caption, ButtonsType.Ok, IconType.Error, null);
+				_uiApplicationService.ShowMessage(errorMessage, Caption, ButtonsType.Ok, IconType.Error, null);
 				return System.Windows.Forms.DialogResult.None;
 			}
 			return System.Windows.Forms.DialogResult.OK;
