@@ -514,8 +514,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 				bool? dialogResult = System.Windows.Application.Current.Dispatcher.Invoke<bool?>(() => _uiApplicationService.ShowWpfDialog(constantExpressionWindow));
 				// Only an explicit true result accepts the value. False or null (dialog cancelled)
 				// leaves the operand unchanged.
-				bool flag3 = true;
-				if (!((dialogResult.GetValueOrDefault() == flag3) & (dialogResult != null)))
+				if (dialogResult != true)
 				{
 					return;
 				}
