@@ -78,16 +78,16 @@ namespace Dalritor.Wpf.Controls.Controls.Express
             TreeListNode prevNode = node.PrevNode;
             // Neighbour keys are captured before removal so focus can move to a surviving node
             // afterward.
-            string str1 = prevNode != null ? ((T)prevNode.Tag).Key : (string)null;
+            string prevKey = prevNode != null ? ((T)prevNode.Tag).Key : (string)null;
             TreeListNode nextNode = node.NextNode;
-            string str2 = nextNode != null ? ((T)nextNode.Tag).Key : (string)null;
+            string nextKey = nextNode != null ? ((T)nextNode.Tag).Key : (string)null;
             this.RemoveNode(node);
             // Prefers the next sibling, then the previous one; with neither, focus is left to the
             // tree.
-            if (str2 != null)
-                this.TreeList.FocusedNode = this.KeyToNodeMap[str2];
-            else if (str1 != null)
-                this.TreeList.FocusedNode = this.KeyToNodeMap[str1];
+            if (nextKey != null)
+                this.TreeList.FocusedNode = this.KeyToNodeMap[nextKey];
+            else if (prevKey != null)
+                this.TreeList.FocusedNode = this.KeyToNodeMap[prevKey];
             this.RefreshToolbar();
         }
 
