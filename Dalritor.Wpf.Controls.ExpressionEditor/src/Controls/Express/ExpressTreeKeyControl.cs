@@ -22,7 +22,7 @@ namespace Dalritor.Wpf.Controls.Controls.Express
         public List<T> DataSource
         {
             // Returns only items whose nodes are checked.
-            get => this.KeyToNodeMap.Values.Where<TreeListNode>((System.Func<TreeListNode, bool>)(node => node.Checked)).Select<TreeListNode, T>((System.Func<TreeListNode, T>)(node => (T)node.Tag)).ToList<T>();
+            get => this.KeyToNodeMap.Values.Where<TreeListNode>(node => node.Checked).Select<TreeListNode, T>(node => (T)node.Tag).ToList<T>();
             set
             {
                 // Only checks nodes for known keys; items with unknown keys are ignored and
@@ -36,12 +36,12 @@ namespace Dalritor.Wpf.Controls.Controls.Express
             }
         }
 
-        public List<T> AllData => this.KeyToNodeMap.Values.Select<TreeListNode, T>((System.Func<TreeListNode, T>)(node => (T)node.Tag)).ToList<T>();
+        public List<T> AllData => this.KeyToNodeMap.Values.Select<TreeListNode, T>(node => (T)node.Tag).ToList<T>();
 
         /// <summary>
         /// True when every node is checked, including when the map is empty.
         /// </summary>
-        public bool IsAllData => this.KeyToNodeMap.All<KeyValuePair<string, TreeListNode>>((System.Func<KeyValuePair<string, TreeListNode>, bool>)(pair => pair.Value.Checked));
+        public bool IsAllData => this.KeyToNodeMap.All<KeyValuePair<string, TreeListNode>>(pair => pair.Value.Checked);
 
         protected virtual void SetValue(T value) => this.KeyToNodeMap[value.Key].Checked = true;
 
@@ -49,7 +49,7 @@ namespace Dalritor.Wpf.Controls.Controls.Express
         {
             // A null result from the editor means the add was cancelled, and nothing changes.
             T data = editorFunc();
-            if ((object)data == null)
+            if (data == null)
                 return;
             this.TreeList.FocusedNode = this.AddNode(data);
             this.RefreshToolbar();
@@ -66,7 +66,7 @@ namespace Dalritor.Wpf.Controls.Controls.Express
             T obj = (T)node.Tag;
             T data = editorFunc(obj);
             // A null result cancels the edit and leaves the node unchanged.
-            if ((object)data == null)
+            if (data == null)
                 return;
             this.TreeList.FocusedNode = this.EditNode(node, data);
             this.RefreshToolbar();
@@ -78,9 +78,9 @@ namespace Dalritor.Wpf.Controls.Controls.Express
             TreeListNode prevNode = node.PrevNode;
             // Neighbour keys are captured before removal so focus can move to a surviving node
             // afterward.
-            string prevKey = prevNode != null ? ((T)prevNode.Tag).Key : (string)null;
+            string prevKey = prevNode != null ? ((T)prevNode.Tag).Key : null;
             TreeListNode nextNode = node.NextNode;
-            string nextKey = nextNode != null ? ((T)nextNode.Tag).Key : (string)null;
+            string nextKey = nextNode != null ? ((T)nextNode.Tag).Key : null;
             this.RemoveNode(node);
             // Prefers the next sibling, then the previous one; with neither, focus is left to the
             // tree.
