@@ -188,12 +188,12 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
                 dataTable = dataSet.Tables[0]; 
             }
             
-            bool? dialogResult1;
-            var viewModel1 = new ImportColumnsViewModel(entitiesRepository, dataTable, _entityManager,
+            bool? columnsDialogResult;
+            var columnsViewModel = new ImportColumnsViewModel(entitiesRepository, dataTable, _entityManager,
                 _expressionConverter, _expressionEditorFactory, _expressionParsing, _expressionEvaluator);
-            var window1 = new ImportColumnsWindow(_uiApplicationService) { DataContext = viewModel1 };
-            dialogResult1 = _uiApplicationService.ShowWpfDialog(window1);
-            if(skipImport(dialogResult1))
+            var columnsWindow = new ImportColumnsWindow(_uiApplicationService) { DataContext = columnsViewModel };
+            columnsDialogResult = _uiApplicationService.ShowWpfDialog(columnsWindow);
+            if(skipImport(columnsDialogResult))
             {
                 importCanceled = true;
                 return null;
@@ -202,7 +202,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
             ((ILogService)_modelLogService).AddLogAction(LogAction.ImportData,
                 LogMessage.GetMessage(entityType.GetCaption(), ImportActivity.ImportStart));
 
-            ImportData(viewModel1.ImportOptions);
+            ImportData(columnsViewModel.ImportOptions);
             return dataFormatType;
         }
 
