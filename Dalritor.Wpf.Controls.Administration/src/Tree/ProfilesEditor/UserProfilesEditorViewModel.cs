@@ -468,8 +468,8 @@ namespace Dalritor.Wpf.Controls.Tree.ProfilesEditor {
 					_uiEntityManager.SaveEntity(userProfileBranch, false);
 				}
 			}
-			var result2 = $"{accessStringBuilder}{stringBuilder}";
-			return (result2.IsNullOrEmpty()) ? null : result2;
+			var errors = $"{accessStringBuilder}{stringBuilder}";
+			return (errors.IsNullOrEmpty()) ? null : errors;
 		}
 
 		private void UndoBranch() {
