@@ -573,16 +573,16 @@ namespace Dalritor.Wpf.Controls.TypeEditors.FormEditor
                         dc.ClearReadOnly();
                     }
                     // Splits a dotted property path into its parts. Example for "A.B.C": binding
-                    // is "A.B." and the loop walks A, then B. binding2 keeps only the caption of
+                    // is "A.B." and the loop walks A, then B. prefixCaption keeps only the caption of
                     // the last intermediate property plus "."; for a name without dots both
                     // bindings stay empty.
                     var splitName = name.Split(".", StringSplitOptions.RemoveEmptyEntries);
                     var binding = splitName.Length == 1 ? "" : string.Join(".", splitName.Take(splitName.Length - 1)) + ".";
                     var thistype = Type;
-                    var binding2 = "";
+                    var prefixCaption = "";
                     foreach (var varName in splitName.Take(splitName.Length - 1))
                     {
-                        binding2 = thistype.GetProperty(varName).Caption + ".";
+                        prefixCaption = thistype.GetProperty(varName).Caption + ".";
                         thistype = thistype.GetProperty(varName).GetDataType();
                     }
 
@@ -596,7 +596,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.FormEditor
                         ed = new ArrayPropertyEditorDesignViewModel(dc, prop,
                             dataSources.Select(lv => new ListViewDesignViewModel(lv)).ToList(),
                             prop.GetArrayElementType().GetProperties(true).Where(p => p.PropertyType.IsReferenceType).OrderBy(it => it.Caption)
-                                .Select(p => new EntityPropertyViewModel(p)).ToList(), binding, binding2);
+                                .Select(p => new EntityPropertyViewModel(p)).ToList(), binding, prefixCaption);
                     }
                     else if (prop.PropertyType.IsReferenceType)
                     {
@@ -604,11 +604,11 @@ namespace Dalritor.Wpf.Controls.TypeEditors.FormEditor
                         ed = new ReferencePropertyEditorDesignViewModel(dc, prop,
                             GetListViewFormSettings(et).Select(lv => new ListViewDesignViewModel(lv)).ToList(),
                                 et.GetProperties(true).Where(p => p.PropertyType.IsReferenceType).OrderBy(it => it.Caption)
-                                    .Select(p => new EntityPropertyViewModel(p)).ToList(), binding, binding2);
+                                    .Select(p => new EntityPropertyViewModel(p)).ToList(), binding, prefixCaption);
                     }
                     else
                     {
-                        ed = new EditorLayoutDesignViewModel(dc, prop, binding, binding2);
+                        ed = new EditorLayoutDesignViewModel(dc, prop, binding, prefixCaption);
                     }
 
                 }
