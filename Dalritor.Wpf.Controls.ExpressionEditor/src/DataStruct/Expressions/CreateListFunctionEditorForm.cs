@@ -128,7 +128,7 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions {
             set {
                 // Anything that is not a list function, including null, is treated as an empty
                 // sibling function.
-                var value1 = value as CreateListBaseFunction ?? new CreateSiblingListFunction(Expression.Empty, Expression.Empty, Expression.Empty, Expression.Empty);
+                var listFunction = value as CreateListBaseFunction ?? new CreateSiblingListFunction(Expression.Empty, Expression.Empty, Expression.Empty, Expression.Empty);
 
                 // The lists depend on EntityTypes, ResultType and IsPrevNextFilter, so set those
                 // before assigning Expression. The map must be filled before CheckedIndex is set,
@@ -143,13 +143,13 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions {
 
                 // For a default-value expression the referenced and sibling sources are not
                 // accepted, so those values fall through to the by-type option.
-                if (value1 is CreateArrayListFunction) {
+                if (listFunction is CreateArrayListFunction) {
                     typeOptionSet.CheckedIndex = 0;
                 }
-                else if (value1 is CreateReferencedListFunction && IsDefaultValueExpression == false) {
+                else if (listFunction is CreateReferencedListFunction && IsDefaultValueExpression == false) {
                     typeOptionSet.CheckedIndex = 1;
                 }
-                else if (value1 is CreateSiblingListFunction && IsDefaultValueExpression == false) {
+                else if (listFunction is CreateSiblingListFunction && IsDefaultValueExpression == false) {
                     typeOptionSet.CheckedIndex = 2;
                 }
                 else {
@@ -157,7 +157,7 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions {
                 }
 
                 // The type change may already have selected the first item, so the selection is
-                // cleared before the match from value1 is selected.
+                // cleared before the match from listFunction is selected.
                 propertyListView.SelectedItems.Clear();
                 UltraListViewItem item = null;
                 // Items are matched by the ToString text of their expression. The incoming
@@ -165,8 +165,8 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions {
                 // is selected, so the selection handler restores them instead of seeding defaults.
                 foreach (UltraListViewItem listViewItem in propertyListView.Items) {
                     var propertyItem = (CreateListFunctionItem) listViewItem.Value;
-                    if (propertyItem.Expression.ToString() == value1.ListDefinition.ToString()) {
-                        _conditionSaveMap[propertyItem] = new Tuple<Expression, Expression, Expression>(value1.Condition, value1.Sorting, value1.ChildTypes);
+                    if (propertyItem.Expression.ToString() == listFunction.ListDefinition.ToString()) {
+                        _conditionSaveMap[propertyItem] = new Tuple<Expression, Expression, Expression>(listFunction.Condition, listFunction.Sorting, listFunction.ChildTypes);
                         item = listViewItem;
                         break;
                     }
@@ -179,11 +179,11 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions {
                 // If no item matched, clearing the selection has left _propertyExpression empty,
                 // so the editors are reset.
                 if (_propertyExpression is IListDefinitionExpression) {
-                    _condition = value1.Condition;
+                    _condition = listFunction.Condition;
                     var typeContext = ((IListDefinitionExpression) _propertyExpression).GetListItemTypes(EntityTypes, _entityManager);
                     conditionTextEditor.Text = _expressionConverter.ExpressionSystemToDisplay(_condition, typeContext);
-                    SetSorting(value1.Sorting, typeContext);
-                    SetChildTypes(value1.ChildTypes, typeContext);
+                    SetSorting(listFunction.Sorting, typeContext);
+                    SetChildTypes(listFunction.ChildTypes, typeContext);
                 }
                 else {
                     conditionTextEditor.Text = string.Empty;
