@@ -948,7 +948,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 				ToolStripMenuItem toolStripMenuItem = obj as ToolStripMenuItem;
 				if (toolStripMenuItem != null)
 				{
-					bool flag = false;
+					bool isIncompatible = false;
 					ExpressionType type = null;
 					IRuntimePropertyInfo prop = null;
 					IRuntimePropertyInfo runtimePropertyInfo = toolStripMenuItem.Tag as IRuntimePropertyInfo;
@@ -959,7 +959,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 						// incompatible.
 						if (prop.IsArrayTypeProperty() && prop.GetArrayElementType() == null)
 						{
-							flag = true;
+							isIncompatible = true;
 						}
 						else
 						{
@@ -988,7 +988,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 					}
 					else if (type != null)
 					{
-						if (!flag && !ExpressionType.IsEmpty(type & expressionType))
+						if (!isIncompatible && !ExpressionType.IsEmpty(type & expressionType))
 						{
 							if (prop != null && prop.GetUsePattern() && !string.IsNullOrEmpty(prop.GetPattern()))
 							{
@@ -1028,19 +1028,19 @@ namespace Dalritor.Wpf.Controls.Expressions
 			{
 				return ExpressionHelper.EmptyType;
 			}
-			int num = -1;
+			int argumentIndex = -1;
 			int code = ExpressionHelper.GetCode(_currentExpression);
 			if (code == -2)
 			{
-				num = exprControl.ActiveIndex;
-				if (num == 2)
+				argumentIndex = exprControl.ActiveIndex;
+				if (argumentIndex == 2)
 				{
-					num = 1;
+					argumentIndex = 1;
 				}
 			}
 			else if (code == -1)
 			{
-				num = 0;
+				argumentIndex = 0;
 			}
 			else
 			{
@@ -1054,16 +1054,16 @@ namespace Dalritor.Wpf.Controls.Expressions
 				}
 				if (code > 0)
 				{
-					num = exprControl.ActiveIndex - 1;
+					argumentIndex = exprControl.ActiveIndex - 1;
 				}
 				else if (code == ExpressionHelper.MULTY_OPERATION_CODE)
 				{
-					num = exprControl.ActiveIndex / 2;
+					argumentIndex = exprControl.ActiveIndex / 2;
 				}
 			}
 			// For ArrayContainsFunction, argument 1 must match the element type of the array
 			// property in the first argument.
-			if (_currentExpression.Type == typeof(ArrayContainsFunction) && num == 1)
+			if (_currentExpression.Type == typeof(ArrayContainsFunction) && argumentIndex == 1)
 			{
 				Control key = exprControl.OperandControls[1];
 				if (_operands.ContainsKey(key) && _operands[key] is EntityPropertyExpression)
@@ -1075,7 +1075,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 					}
 				}
 			}
-			return ExpressionHelper.GetConvertFromType(ExpressionHelper.GetArgType(_currentExpression, num, InternalReturnType));
+			return ExpressionHelper.GetConvertFromType(ExpressionHelper.GetArgType(_currentExpression, argumentIndex, InternalReturnType));
 		}
 
 		/// <summary>
@@ -1485,22 +1485,22 @@ namespace Dalritor.Wpf.Controls.Expressions
 			{
 				return;
 			}
-			List<CheckBox> list = new List<CheckBox>(from c in exprControl.OperandControls
+			List<CheckBox> operandButtons = new List<CheckBox>(from c in exprControl.OperandControls
 			where c != null
 			select c);
 			ExpressionButton activeCheckedButton = exprControl.ActiveCheckedButton;
 			exprControl.Clear();
-			foreach (CheckBox checkBox in list)
+			foreach (CheckBox checkBox in operandButtons)
 			{
 				if (_operands.ContainsKey(checkBox))
 				{
-					bool flag = _operands[checkBox] is MultyAddExpression || _operands[checkBox] is SubOpExpression;
-					if (flag)
+					bool needsBrackets = _operands[checkBox] is MultyAddExpression || _operands[checkBox] is SubOpExpression;
+					if (needsBrackets)
 					{
 						exprControl.Add(ExpressionPanelControl.CreateLabel("("));
 					}
 					exprControl.Add(checkBox);
-					if (flag)
+					if (needsBrackets)
 					{
 						exprControl.Add(ExpressionPanelControl.CreateLabel(")"));
 					}
@@ -2510,15 +2510,15 @@ namespace Dalritor.Wpf.Controls.Expressions
 			// Refreshes the placeholders and tooltips of empty operands. The tooltip keeps the
 			// full caption, while the button text is cut to 48 characters plus "...".
 			_helpToolTip.RemoveAll();
-			int num = 0;
+			int argumentIndex = 0;
 			foreach (ExpressionButton expressionButton in exprControl.OperandControls)
 			{
-				// num counts operands only, so it is the argument index, not the control slot.
+				// Only operands are counted, so this is the argument index, not the control slot.
 				if (_operands.ContainsKey(expressionButton))
 				{
 					if (_operands[expressionButton].IsEmpty())
 					{
-						ExpressionType argType = ExpressionHelper.GetArgType(_currentExpression, num, InternalReturnType);
+						ExpressionType argType = ExpressionHelper.GetArgType(_currentExpression, argumentIndex, InternalReturnType);
 						if (ExpressionHelper.GetCode(_currentExpression) == -2 && exprControl.ActiveCheckedButton == exprControl.OperandControls[2])
 						{
 							argType &= GetFilterByFirstOperand(0);
@@ -2527,15 +2527,15 @@ namespace Dalritor.Wpf.Controls.Expressions
 						{
 							argType &= GetFilterByFirstOperand(0);
 						}
-						string text = argType.GetCaption();
-						_helpToolTip.SetToolTip(expressionButton, text);
-						if (text.Length > MAX_HELP_BUTTON_TEXT_LENGTH)
+						string caption = argType.GetCaption();
+						_helpToolTip.SetToolTip(expressionButton, caption);
+						if (caption.Length > MAX_HELP_BUTTON_TEXT_LENGTH)
 						{
-							text = text.Substring(0, MAX_HELP_BUTTON_TEXT_LENGTH) + "...";
+							caption = caption.Substring(0, MAX_HELP_BUTTON_TEXT_LENGTH) + "...";
 						}
-						exprControl.SetControlTextAndFit(expressionButton, text, Color.LightGray, _helpColor, null);
+						exprControl.SetControlTextAndFit(expressionButton, caption, Color.LightGray, _helpColor, null);
 					}
-					num++;
+					argumentIndex++;
 				}
 			}
 		}
