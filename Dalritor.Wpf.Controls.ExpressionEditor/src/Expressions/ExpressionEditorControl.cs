@@ -221,14 +221,14 @@ namespace Dalritor.Wpf.Controls.Expressions
 				}
 				else
 				{
-					object obj = (constantExpression != null) ? constantExpression.Value : null;
+					object currentValue = (constantExpression != null) ? constantExpression.Value : null;
 					// A previous value whose system type differs from the chosen type is dropped,
 					// so the editor starts empty instead of getting a value of the wrong type.
-					if (obj != null && obj.GetType() != entityType.SystemType)
+					if (currentValue != null && currentValue.GetType() != entityType.SystemType)
 					{
-						obj = null;
+						currentValue = null;
 					}
-					EditConstant(obj, entityType, null);
+					EditConstant(currentValue, entityType, null);
 				}
 			}
 			else if (!ExpressionType.IsEmpty(expressionType & ExpressionHelper.ValueType))
@@ -1582,13 +1582,13 @@ namespace Dalritor.Wpf.Controls.Expressions
 					ConstantExpression constantExpression;
 					if ((constantExpression = (e[1] as ConstantExpression)) != null)
 					{
-						object obj = constantExpression.Value;
+						object childTypeValue = constantExpression.Value;
 						IConstantExpressionWrapper constantExpressionWrapper;
-						if ((constantExpressionWrapper = (obj as IConstantExpressionWrapper)) != null)
+						if ((constantExpressionWrapper = (childTypeValue as IConstantExpressionWrapper)) != null)
 						{
-							obj = constantExpressionWrapper.GetValue(_entityManager, _dataStructService.GetModel(), _entityIconTable);
+							childTypeValue = constantExpressionWrapper.GetValue(_entityManager, _dataStructService.GetModel(), _entityIconTable);
 						}
-						entityTypes = new EntityTypeContext((EntityType)obj);
+						entityTypes = new EntityTypeContext((EntityType)childTypeValue);
 						string childDisplayExpr = _expressionConverter.ExpressionSystemToDisplay(e[i], entityTypes);
 						array[i] = CreateOperandButton(expression, e[i], childDisplayExpr, i);
 						continue;
