@@ -469,9 +469,9 @@ namespace Dalritor.Wpf.Controls.MessageWindow
         private void ListModels()
         {
             var modelRecordCount = SqlHelper.GetModelRecordCount(this._dbConnectionManager);
-            var num = 20;
-            var modelRecordsInfo = SqlHelper.GetModelRecordsInfo(num, this._dbConnectionManager);
-            var message = $"Всего записей модели данных: {modelRecordCount}. Информация о {num} записях:{Environment.NewLine}" +
+            var recordCount = 20;
+            var modelRecordsInfo = SqlHelper.GetModelRecordsInfo(recordCount, this._dbConnectionManager);
+            var message = $"Всего записей модели данных: {modelRecordCount}. Информация о {recordCount} записях:{Environment.NewLine}" +
                           modelRecordsInfo;
 
             this.Log(message);
