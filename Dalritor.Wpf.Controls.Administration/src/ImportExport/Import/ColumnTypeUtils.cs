@@ -70,13 +70,13 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
                             int integerOut;
                             // Int32, Double and DateTime parsing use the current culture, so the
                             // same file can evaluate differently on another locale.
-                            if (!Int32.TryParse((string)str, out integerOut))
+                            if (!Int32.TryParse(str, out integerOut))
                                 columnType &= ~ColumnType.Integer;
                             double doubleOut;
-                            if (!Double.TryParse((string)str, out doubleOut))
+                            if (!Double.TryParse(str, out doubleOut))
                                 columnType &= ~ColumnType.Double;
                             DateTime dateTimeOut;
-                            if (!DateTime.TryParse((string)str, out dateTimeOut))
+                            if (!DateTime.TryParse(str, out dateTimeOut))
                                 columnType &= ~ColumnType.Date;
                             // Lowercasing lets "True", "TRUE" and "true" all count as boolean;
                             // true.ToString() is "True", so only the explicit lowercase literals
