@@ -179,8 +179,8 @@ namespace Dalritor.Wpf.Controls.TypeEditors
 			foreach (var tuple in
 				_entityTypeEditorService.GetEntityTypeEditorPages().Select(page =>
 					{
-						IEnumerable<ValidationModelResult> messages2;
-						return new { ValidationResult = page.ValidateOnSave(out messages2), Messages = messages2 };
+						IEnumerable<ValidationModelResult> pageMessages;
+						return new { ValidationResult = page.ValidateOnSave(out pageMessages), Messages = pageMessages };
 
 					}).OrderByDescending(item => item.ValidationResult))
 			{
