@@ -66,7 +66,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.DataProviders
                                 var columnType = ColumnTypeUtils.GetColumnType(column.DataType);
                                 // Each column is tagged with a "ColumnType" extended property
                                 // derived from its CLR type, for use after loading.
-                                column.ExtendedProperties.Add("ColumnType", columnType);
+                                column.ExtendedProperties.Add(ColumnTypeUtils.TYPE_EXT_PROPERTY, columnType);
                             }
                         }
                 }

@@ -340,7 +340,7 @@ namespace Dalritor.Wpf.Controls.ImportExport.Import
                                                  importOptions, GetEntityForImport(entity, pair),
                                                  GetPropertyInfoForImport(pair.Key),
                                                  importOptions.DataTable.Rows[rowIndex][pair.Value],
-                                                 pair.Value.ExtendedProperties["RefProperty"] as string, rowIndex);
+                                                 pair.Value.ExtendedProperties[ColumnTypeUtils.REF_PROPERTY_EXT_PROPERTY] as string, rowIndex);
                         if (!string.IsNullOrEmpty(message))
                         {
                             ImportExceptionHandler(rowIndex, entity, message);

@@ -290,14 +290,14 @@ namespace Dalritor.Wpf.Controls.ImportExport.Wpf
 					return Resources.Error_RowNotSelected;
 
 				// Column types are worked out from the selected rows only, and the result is read
-				// back from ExtendedProperties["ColumnType"] below.
+				// back from ExtendedProperties[ColumnTypeUtils.TYPE_EXT_PROPERTY] below.
 				ColumnTypeUtils.EvaluateColumnTypes(importOptions.DataTable, from r in SelectedRows select r.Row);
 
 				foreach (var pair in importOptions.PropertiesMap)
 				{
 					if (pair.Value != null)
 					{
-						var columnType = (ColumnType)pair.Value.ExtendedProperties["ColumnType"];
+						var columnType = (ColumnType)pair.Value.ExtendedProperties[ColumnTypeUtils.TYPE_EXT_PROPERTY];
 						if (!columnType.CanConvert(((PathPropertyInfo)pair.Key).Type.SystemType))
 							return String.Format(Resources.Error_IncorrectTypeConversion, pair.Value.ColumnName, ((PathPropertyInfo)pair.Key).Type.GetCaption(), columnType.GetCaption());
 					}
