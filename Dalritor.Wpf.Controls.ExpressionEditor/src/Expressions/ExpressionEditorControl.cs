@@ -1902,10 +1902,10 @@ namespace Dalritor.Wpf.Controls.Expressions
 					createListFunctionEditorForm.Expression = expression;
 					// The old item type is remembered, so dependent arguments can be reset if the
 					// list changes.
-					EntityType y = null;
+					EntityType oldItemType = null;
 					if (expression is IListDefinitionExpression)
 					{
-						y = ((IListDefinitionExpression)expression).GetListItemType(EntityTypes.This);
+						oldItemType = ((IListDefinitionExpression)expression).GetListItemType(EntityTypes.This);
 					}
 					if (createListFunctionEditorForm.ShowDalritorDialog(_formManager) == DalritorDialogResult.OK)
 					{
@@ -1913,7 +1913,7 @@ namespace Dalritor.Wpf.Controls.Expressions
 						UpdateExpression(expression, null);
 						// A different item type makes later arguments, which refer to the old
 						// items, invalid. They are cleared from slot 2 onward.
-						if (expression is IListDefinitionExpression && y != ((IListDefinitionExpression)expression).GetListItemType(EntityTypes.This))
+						if (expression is IListDefinitionExpression && oldItemType != ((IListDefinitionExpression)expression).GetListItemType(EntityTypes.This))
 						{
 							ClearArguments(2);
 						}
