@@ -427,51 +427,51 @@ namespace Dalritor.Wpf.Controls.TypeEditors.FormEditor
                     e.Xml.WriteAttributeString("PropertyName", dcs.GetFullPropertyName());
                     if (ed is ISelectFromEntitiesSourceViewModel)
                     {
-                        var ed2 = ed as ISelectFromEntitiesSourceViewModel;
+                        var selectSource = ed as ISelectFromEntitiesSourceViewModel;
                         // Booleans are written with bool.ToString() ("True"/"False"). OnReadXml
                         // reads them back with the case-insensitive bool.Parse.
-                        e.Xml.WriteAttributeString("LoadAsync", ed2.LoadAsync.ToString());
-                        e.Xml.WriteAttributeString("LoadImmediately", ed2.LoadImmediately.ToString());
-                        e.Xml.WriteAttributeString("SearchEnabled", ed2.SearchEnabled.ToString());
-                        e.Xml.WriteAttributeString("ShowAdd", ed2.ShowAdd.ToString());
-                        e.Xml.WriteAttributeString("ShowClear", ed2.ShowClear.ToString());
-                        e.Xml.WriteAttributeString("ShowEdit", ed2.ShowEdit.ToString());
-                        e.Xml.WriteAttributeString("ShowRefresh", ed2.ShowRefresh.ToString());
-                        if (ed2.ParentProperty != null)
-                            e.Xml.WriteAttributeString("ParentProperty", ed2.ParentProperty.Name);
-                        e.Xml.WriteAttributeString("ShowOnlyDisplayProperty", ed2.ShowOnlyDisplayProperty.ToString());
-                        e.Xml.WriteAttributeString("ShowInWindow", ed2.ShowInWindow.ToString());
-                        e.Xml.WriteAttributeString("LoadMannualy", ed2.LoadMannualy.ToString());
-                        e.Xml.WriteAttributeString("ShowSettings", ed2.ShowSettings.ToString());
-                        e.Xml.WriteAttributeString("DisplayCount", ed2.DisplayCount);
-                        e.Xml.WriteAttributeString("DisplayProperty", ed2.DisplayProperty?.Name ?? "Name");
+                        e.Xml.WriteAttributeString("LoadAsync", selectSource.LoadAsync.ToString());
+                        e.Xml.WriteAttributeString("LoadImmediately", selectSource.LoadImmediately.ToString());
+                        e.Xml.WriteAttributeString("SearchEnabled", selectSource.SearchEnabled.ToString());
+                        e.Xml.WriteAttributeString("ShowAdd", selectSource.ShowAdd.ToString());
+                        e.Xml.WriteAttributeString("ShowClear", selectSource.ShowClear.ToString());
+                        e.Xml.WriteAttributeString("ShowEdit", selectSource.ShowEdit.ToString());
+                        e.Xml.WriteAttributeString("ShowRefresh", selectSource.ShowRefresh.ToString());
+                        if (selectSource.ParentProperty != null)
+                            e.Xml.WriteAttributeString("ParentProperty", selectSource.ParentProperty.Name);
+                        e.Xml.WriteAttributeString("ShowOnlyDisplayProperty", selectSource.ShowOnlyDisplayProperty.ToString());
+                        e.Xml.WriteAttributeString("ShowInWindow", selectSource.ShowInWindow.ToString());
+                        e.Xml.WriteAttributeString("LoadMannualy", selectSource.LoadMannualy.ToString());
+                        e.Xml.WriteAttributeString("ShowSettings", selectSource.ShowSettings.ToString());
+                        e.Xml.WriteAttributeString("DisplayCount", selectSource.DisplayCount);
+                        e.Xml.WriteAttributeString("DisplayProperty", selectSource.DisplayProperty?.Name ?? "Name");
                     }
                     if (ed is ReferencePropertyEditorDesignViewModel)
                     {
-                        var ed2 = ed as ReferencePropertyEditorDesignViewModel;
-                        if (ed2.ListViewSettings?.ViewFormSettings != null)
-                            e.Xml.WriteAttributeString("ListViewSettings", ed2.ListViewSettings.ViewFormSettings.Name);
+                        var referenceEditor = ed as ReferencePropertyEditorDesignViewModel;
+                        if (referenceEditor.ListViewSettings?.ViewFormSettings != null)
+                            e.Xml.WriteAttributeString("ListViewSettings", referenceEditor.ListViewSettings.ViewFormSettings.Name);
                     }
                     if (ed is ArrayPropertyEditorDesignViewModel)
                     {
-                        var ed2 = ed as ArrayPropertyEditorDesignViewModel;
-                        if (ed2.ListViewSettings != null)
-                            e.Xml.WriteAttributeString("ListViewSettings", ed2.ListViewSettings.Name);
+                        var arrayEditor = ed as ArrayPropertyEditorDesignViewModel;
+                        if (arrayEditor.ListViewSettings != null)
+                            e.Xml.WriteAttributeString("ListViewSettings", arrayEditor.ListViewSettings.Name);
                         // Enum values are stored by member name and read back with Enum.Parse.
                         // Renaming a member of GridViewStyle, FindMode, ShowFilterPanelMode or
                         // ShowSearchPanelMode makes stored layouts that use the old name fail to
                         // load.
-                        e.Xml.WriteAttributeString("GridViewStyle", ed2.GridViewStyle.ToString());
-                        e.Xml.WriteAttributeString("SearchPanelFindMode", ed2.SearchPanelFindMode.ToString());
-                        e.Xml.WriteAttributeString("ShowFilterPanelMode", ed2.ShowFilterPanelMode.ToString());
-                        e.Xml.WriteAttributeString("ShowSearchPanelFindButton", ed2.ShowSearchPanelFindButton.ToString());
-                        e.Xml.WriteAttributeString("ShowSearchPanelMode", ed2.ShowSearchPanelMode.ToString());
+                        e.Xml.WriteAttributeString("GridViewStyle", arrayEditor.GridViewStyle.ToString());
+                        e.Xml.WriteAttributeString("SearchPanelFindMode", arrayEditor.SearchPanelFindMode.ToString());
+                        e.Xml.WriteAttributeString("ShowFilterPanelMode", arrayEditor.ShowFilterPanelMode.ToString());
+                        e.Xml.WriteAttributeString("ShowSearchPanelFindButton", arrayEditor.ShowSearchPanelFindButton.ToString());
+                        e.Xml.WriteAttributeString("ShowSearchPanelMode", arrayEditor.ShowSearchPanelMode.ToString());
                         // Written with the invariant culture and parsed the same way in OnReadXml,
                         // so the value stays readable whatever the UI culture's decimal separator
                         // is. Example: 250.5 is stored as "250.5".
-                        e.Xml.WriteAttributeString("MaxGridHeight", ed2.Height.ToString(System.Globalization.CultureInfo.InvariantCulture));
-                        if (ed2.ParentProperty != null)
-                            e.Xml.WriteAttributeString("ParentProperty", ed2.ParentProperty.Name);
+                        e.Xml.WriteAttributeString("MaxGridHeight", arrayEditor.Height.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                        if (arrayEditor.ParentProperty != null)
+                            e.Xml.WriteAttributeString("ParentProperty", arrayEditor.ParentProperty.Name);
                     }
                 }
             }
@@ -633,51 +633,51 @@ namespace Dalritor.Wpf.Controls.TypeEditors.FormEditor
                     ec.EditorType = new EditorCreatorViewModel(_designerEntityFormService.GetRegisteredCreatorsForType(editorCreator));
                     if (ed is ISelectFromEntitiesSourceViewModel)
                     {
-                        var ec2 = ed as ISelectFromEntitiesSourceViewModel;
+                        var selectSource = ed as ISelectFromEntitiesSourceViewModel;
                         // The ?? defaults apply only when an attribute is missing. OnWriteXml
                         // always writes these flags, so a saved layout round-trips them unchanged.
-                        ec2.LoadAsync = bool.Parse(e.Xml.GetAttribute("LoadAsync") ?? "true");
-                        ec2.LoadImmediately = bool.Parse(e.Xml.GetAttribute("LoadImmediately") ?? "false");
-                        ec2.SearchEnabled = bool.Parse(e.Xml.GetAttribute("SearchEnabled") ?? "true");
-                        ec2.ShowAdd = bool.Parse(e.Xml.GetAttribute("ShowAdd") ?? "true");
-                        ec2.ShowClear = bool.Parse(e.Xml.GetAttribute("ShowClear") ?? "true");
-                        ec2.ShowEdit = bool.Parse(e.Xml.GetAttribute("ShowEdit") ?? "true");
-                        ec2.ShowRefresh = bool.Parse(e.Xml.GetAttribute("ShowRefresh") ?? "false");
+                        selectSource.LoadAsync = bool.Parse(e.Xml.GetAttribute("LoadAsync") ?? "true");
+                        selectSource.LoadImmediately = bool.Parse(e.Xml.GetAttribute("LoadImmediately") ?? "false");
+                        selectSource.SearchEnabled = bool.Parse(e.Xml.GetAttribute("SearchEnabled") ?? "true");
+                        selectSource.ShowAdd = bool.Parse(e.Xml.GetAttribute("ShowAdd") ?? "true");
+                        selectSource.ShowClear = bool.Parse(e.Xml.GetAttribute("ShowClear") ?? "true");
+                        selectSource.ShowEdit = bool.Parse(e.Xml.GetAttribute("ShowEdit") ?? "true");
+                        selectSource.ShowRefresh = bool.Parse(e.Xml.GetAttribute("ShowRefresh") ?? "false");
                         var parentPropertyName = e.Xml.GetAttribute("ParentProperty");
                         if (!parentPropertyName.IsNullOrWhiteSpace())
-                            ec2.ParentProperty = prop.IsArrayTypeProperty() ? prop.GetArrayElementType().GetProperty(parentPropertyName) : prop.GetDataType().GetProperty(parentPropertyName);
-                        ec2.ShowOnlyDisplayProperty = bool.Parse(e.Xml.GetAttribute("ShowOnlyDisplayProperty") ?? "false");
-                        ec2.ShowInWindow = bool.Parse(e.Xml.GetAttribute("ShowInWindow") ?? "false");
-                        ec2.LoadMannualy = bool.Parse(e.Xml.GetAttribute("LoadMannualy") ?? "false");
-                        ec2.ShowSettings = bool.Parse(e.Xml.GetAttribute("ShowSettings") ?? "false");
-                        ec2.DisplayCount = e.Xml.GetAttribute("DisplayCount") ?? "Все";
+                            selectSource.ParentProperty = prop.IsArrayTypeProperty() ? prop.GetArrayElementType().GetProperty(parentPropertyName) : prop.GetDataType().GetProperty(parentPropertyName);
+                        selectSource.ShowOnlyDisplayProperty = bool.Parse(e.Xml.GetAttribute("ShowOnlyDisplayProperty") ?? "false");
+                        selectSource.ShowInWindow = bool.Parse(e.Xml.GetAttribute("ShowInWindow") ?? "false");
+                        selectSource.LoadMannualy = bool.Parse(e.Xml.GetAttribute("LoadMannualy") ?? "false");
+                        selectSource.ShowSettings = bool.Parse(e.Xml.GetAttribute("ShowSettings") ?? "false");
+                        selectSource.DisplayCount = e.Xml.GetAttribute("DisplayCount") ?? "Все";
                         // "Name" is the same fallback OnWriteXml writes when DisplayProperty is
                         // null, so both sides agree on the default display property.
-                        ec2.DisplayProperty = (prop.IsArrayTypeProperty() ? prop.GetArrayElementType().GetProperty(e.Xml.GetAttribute("DisplayProperty") ?? "Name") : prop.GetDataType().GetProperty(e.Xml.GetAttribute("DisplayProperty") ?? "Name"));
+                        selectSource.DisplayProperty = (prop.IsArrayTypeProperty() ? prop.GetArrayElementType().GetProperty(e.Xml.GetAttribute("DisplayProperty") ?? "Name") : prop.GetDataType().GetProperty(e.Xml.GetAttribute("DisplayProperty") ?? "Name"));
                     }
                     if (ed is ReferencePropertyEditorDesignViewModel)
                     {
-                        var ec2 = ed as ReferencePropertyEditorDesignViewModel;
+                        var referenceEditor = ed as ReferencePropertyEditorDesignViewModel;
                         // Only the settings name is kept here. For array editors, by contrast, the
                         // settings object is looked up immediately from the element type.
-                        ec2.ListViewSettingsName = e.Xml.GetAttribute("ListViewSettings");
+                        referenceEditor.ListViewSettingsName = e.Xml.GetAttribute("ListViewSettings");
                     }
                     if (ed is ArrayPropertyEditorDesignViewModel)
                     {
-                        var ec2 = ed as ArrayPropertyEditorDesignViewModel;
-                        ec2.ListViewFromSettings = new ListViewDesignViewModel(GetListViewFormSettings(ec2.EntityType, e.Xml.GetAttribute("ListViewSettings")));
+                        var arrayEditor = ed as ArrayPropertyEditorDesignViewModel;
+                        arrayEditor.ListViewFromSettings = new ListViewDesignViewModel(GetListViewFormSettings(arrayEditor.EntityType, e.Xml.GetAttribute("ListViewSettings")));
                         var style = e.Xml.GetAttribute("GridViewStyle");
-                        if (!string.IsNullOrWhiteSpace(style)) ec2.GridViewStyle = (GridViewStyle)Enum.Parse(typeof(GridViewStyle), style);
+                        if (!string.IsNullOrWhiteSpace(style)) arrayEditor.GridViewStyle = (GridViewStyle)Enum.Parse(typeof(GridViewStyle), style);
                         var spFindMode = e.Xml.GetAttribute("SearchPanelFindMode");
-                        if (!string.IsNullOrWhiteSpace(spFindMode)) ec2.SearchPanelFindMode = (FindMode)Enum.Parse(typeof(FindMode), spFindMode);
+                        if (!string.IsNullOrWhiteSpace(spFindMode)) arrayEditor.SearchPanelFindMode = (FindMode)Enum.Parse(typeof(FindMode), spFindMode);
                         var fpMode = e.Xml.GetAttribute("ShowFilterPanelMode");
-                        if (!string.IsNullOrWhiteSpace(fpMode)) ec2.ShowFilterPanelMode = (ShowFilterPanelMode)Enum.Parse(typeof(ShowFilterPanelMode), fpMode);
+                        if (!string.IsNullOrWhiteSpace(fpMode)) arrayEditor.ShowFilterPanelMode = (ShowFilterPanelMode)Enum.Parse(typeof(ShowFilterPanelMode), fpMode);
                         var showSpFindButton = e.Xml.GetAttribute("ShowSearchPanelFindButton");
-                        if (!string.IsNullOrWhiteSpace(showSpFindButton)) ec2.ShowSearchPanelFindButton = bool.Parse(showSpFindButton);
+                        if (!string.IsNullOrWhiteSpace(showSpFindButton)) arrayEditor.ShowSearchPanelFindButton = bool.Parse(showSpFindButton);
                         var spMode = e.Xml.GetAttribute("ShowSearchPanelMode");
-                        if (!string.IsNullOrWhiteSpace(spMode)) ec2.ShowSearchPanelMode = (ShowSearchPanelMode)Enum.Parse(typeof(ShowSearchPanelMode), spMode);
+                        if (!string.IsNullOrWhiteSpace(spMode)) arrayEditor.ShowSearchPanelMode = (ShowSearchPanelMode)Enum.Parse(typeof(ShowSearchPanelMode), spMode);
                         var gridH = e.Xml.GetAttribute("MaxGridHeight");
-                        if (!string.IsNullOrWhiteSpace(gridH)) ec2.Height = double.Parse(gridH, System.Globalization.CultureInfo.InvariantCulture);
+                        if (!string.IsNullOrWhiteSpace(gridH)) arrayEditor.Height = double.Parse(gridH, System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -784,12 +784,12 @@ namespace Dalritor.Wpf.Controls.TypeEditors.FormEditor
                     return false;
                 var docState = GetFormString();
                 // The stored form may be null, which is treated as empty.
-                var c = (docState ?? string.Empty).Trim().Replace("\\\"", "\"").Replace(typeof(CustomizableLayoutControl).Name, typeof(DevExpress.Xpf.LayoutControl.LayoutControl).Name);
-                var s = GetLayoutXml().Trim().Replace("\\\"", "\"").Replace(typeof(CustomizableLayoutControl).Name, typeof(DevExpress.Xpf.LayoutControl.LayoutControl).Name);
+                var storedLayout = (docState ?? string.Empty).Trim().Replace("\\\"", "\"").Replace(typeof(CustomizableLayoutControl).Name, typeof(DevExpress.Xpf.LayoutControl.LayoutControl).Name);
+                var currentLayout = GetLayoutXml().Trim().Replace("\\\"", "\"").Replace(typeof(CustomizableLayoutControl).Name, typeof(DevExpress.Xpf.LayoutControl.LayoutControl).Name);
                 // With no stored form, a layout that has neither LayoutGroup nor Element in it
                 // counts as empty, so it is not reported as a change.
-                if (string.IsNullOrEmpty(docState) && !s.Contains("LayoutGroup") && !s.Contains("Element")) return false;
-                if (c != s)
+                if (string.IsNullOrEmpty(docState) && !currentLayout.Contains("LayoutGroup") && !currentLayout.Contains("Element")) return false;
+                if (storedLayout != currentLayout)
                     return true;
                 return false;
             }
