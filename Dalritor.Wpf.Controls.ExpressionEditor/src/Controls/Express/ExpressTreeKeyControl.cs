@@ -63,8 +63,8 @@ namespace Dalritor.Wpf.Controls.Controls.Express
 
         public void EditItem(TreeListNode node, System.Func<T, T> editorFunc)
         {
-            T obj = (T)node.Tag;
-            T data = editorFunc(obj);
+            T currentData = (T)node.Tag;
+            T data = editorFunc(currentData);
             // A null result cancels the edit and leaves the node unchanged.
             if (data == null)
                 return;
