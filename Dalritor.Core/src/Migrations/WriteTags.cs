@@ -7,8 +7,8 @@ namespace Dalritor.Core.Migrations
     {
         /// <summary>
         /// Adds a Tag property to UserProfile, UserProfileBranch and Desktop where it is missing,
-        /// then stamps every metadata row with the module tag it belongs to. Down is empty, so
-        /// neither step is undone.
+        /// then stamps every metadata row with a module tag (Core for every live type but the
+        /// Notification and Map ones). Down is empty, so neither step is undone.
         /// </summary>
         public override void Up()
         {
@@ -219,9 +219,9 @@ set @customTag = Replace(@customTag, 'Map', '');
 -- ModelDefintion
 update dbo.ModelDefinition set Project = @tagsList 
 
--- Core Types
+-- Core Types: every live type of this database but the Notification and Map ones
 update et set Tag='Core' from dbo.EntityTypes as et
-join DEVELOP_CLEAR.dbo.EntityTypes as core on 
+join dbo.EntityTypes as core on 
 et.Name = core.Name
 where core.DeletedAt is null
 and not et.Name in ('NotificationReadedInfo', 'NotificationMessageEntity') and  not et.Name in ('BaseLayer', 'MapInfo', 'MapLayer', 'ObjectLayer', 'ObjectWithMap', 'RasterLayer', 'TilesLayer', 'VectorLayer', 'ScaleVisibility', 'GeoShape', 'Interval') 
