@@ -62,7 +62,7 @@ namespace Dalritor.Core.Migrations {
                         UID = c.Guid(nullable: false),
                         TriggerUID = c.Guid(nullable: false),
                         Action = c.String(nullable: false),
-                        AssemblyQualifiedName = c.String(nullable: false, maxLength: 50),
+                        AssemblyQualifiedName = c.String(nullable: false),
                         CreatedAt = c.DateTime(nullable: false, precision: 7, storeType: "datetime2"),
                         ModifiedAt = c.DateTime(precision: 7, storeType: "datetime2"),
                         Group = c.String(maxLength: 50),
