@@ -144,6 +144,18 @@ namespace Dalritor.Tests.QueryBuilder
         }
 
         [Fact]
+        public void AllCheckLooksForAnItemThatFailsTheItemExpression()
+        {
+            // All(all orders, Length(ObjectType()) > 2, false): true only when no order fails the test.
+            var all = new ListAllFunction(AllOrders(), new MoreOpExpression(new StringLengthFunction(new ObjectTypeFunction()), new ConstantExpression(2)), new ConstantExpression(false));
+
+            var sql = _calculationToSql.ExpressionToSql(all, CreateContext(), out bool isCorrect, out Type resultType);
+
+            Assert.True(isCorrect);
+            Assert.Matches("^ ?NOT \\( ISNULL\\(\\( CONVERT\\(NVARCHAR\\(MAX\\), \\(SELECT TOP 1 .* WHERE NOT\\(\\( LEN\\(", Regex.Replace(sql.Write(_adapter), @"\s+", " "));
+        }
+
+        [Fact]
         public void AddQuartersTakesTheDefaultIntervalInQuartersToo()
         {
             // AddQuarters(Now(), 1, 2): both the interval and its default are quarters of 3 months.

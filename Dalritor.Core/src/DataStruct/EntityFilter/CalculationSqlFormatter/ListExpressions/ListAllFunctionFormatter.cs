@@ -9,8 +9,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
     using System.Collections.Generic;
 
     /// <summary>
-    /// Formats an "all" check; each item passes the item expression, with the default used when it
-    /// yields null, and that result is added as an extra filter on the list.
+    /// Formats an "all" check; an item fails when the item expression, with the default used when it
+    /// yields null, is false, and the check is true when no item fails.
     /// </summary>
     [EntityFilterExpression(typeof(ListAllFunction))]
     internal class ListAllFunctionFormatter : ISqlCalculationFormatter
@@ -32,7 +32,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
                 null,
                 new Dictionary<string, object>
                 {
-                    { "AdditionalFilter", new NullCoalescingFunction(itemFunc, defaultFunc) },
+                    { "AdditionalFilter", Expression.Not(new NullCoalescingFunction(itemFunc, defaultFunc)) },
                     { "ContainerType", context.FunctionType },
                 });
             // The subquery shares the outer select query so that it can refer to the outer row.
@@ -54,9 +54,11 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
 
             // Sort columns are cleared because ORDER BY is not wanted inside a bracketed subquery.
             list.SortColumns.Clear();
+            list.Top = 1;
             return new SqlNotNullFunction
                    {
                        InnerSql = list.SurroundWithBracket(),
+                       InvertMeaning = true,
                    };
         }
 

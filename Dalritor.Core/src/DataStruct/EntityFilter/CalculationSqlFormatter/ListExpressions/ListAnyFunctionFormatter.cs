@@ -9,8 +9,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
     using System.Collections.Generic;
 
     /// <summary>
-    /// Formats an "any" check in the same way as the "all" check: the item expression, falling back
-    /// to the default, filters the list and the bracketed subquery is tested for NOT NULL.
+    /// Formats an "any" check: the item expression, falling back to the default, filters the list
+    /// and the bracketed subquery is tested for NOT NULL.
     /// </summary>
     [EntityFilterExpression(typeof(ListAnyFunction))]
     internal class ListAnyFunctionFormatter : ISqlCalculationFormatter
@@ -52,6 +52,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.ListExpr
             context.AllGeneratedParameters.AddRange(listContext.AllGeneratedParameters);
 
             list.SortColumns.Clear();
+            list.Top = 1;
             return new SqlNotNullFunction
                     {
                         InnerSql = list.SurroundWithBracket(),
