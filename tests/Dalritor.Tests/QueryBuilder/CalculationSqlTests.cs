@@ -156,6 +156,23 @@ namespace Dalritor.Tests.QueryBuilder
         }
 
         [Fact]
+        public void ValueFromChildWithoutASelectReadsTheRowOfTheCurrentEntity()
+        {
+            // ValueFromChild(, RushOrder, Note) with no select to join into: a subquery on the current row of vRushOrder.
+            var context = CreateContext();
+            var rushOrder = new ReferenceModelEntityType("RushOrder") { BaseEntityType = context.MainType };
+            context.Model.AddEntityType(rushOrder);
+            context.Model.AddEntityType(new ValueEntityType(context.Model, typeof(string).Name, typeof(string)));
+            rushOrder.AddProperty("Note", context.Model.GetEntityType(typeof(string).Name), context.Model.GetMaxMemberIdAndIncrement());
+            context.Aliases = new RootQueryStructureElement(context.MainType) { Alias = "t" };
+
+            var sql = _calculationToSql.ExpressionToSql(new ValueFromChildFunction(new NullFunction(), new ConstantExpression(rushOrder), new Dalritor.Core.DataStruct.EntityFilter.Expressions.EntityPropertyExpression("Note")), context, out bool isCorrect, out Type resultType);
+
+            Assert.True(isCorrect);
+            Assert.Equal("SELECT (\"t_t_RushOrder\".\"Note\") FROM \"model\".\"vRushOrder_Persistent\" AS t_t_RushOrder WITH (NOLOCK) WHERE (@UID = \"t_t_RushOrder\".\"UID\")", Regex.Replace(sql.Write(_adapter), @"\s+", " ").Trim());
+        }
+
+        [Fact]
         public void AddQuartersTakesTheDefaultIntervalInQuartersToo()
         {
             // AddQuarters(Now(), 1, 2): both the interval and its default are quarters of 3 months.

@@ -239,7 +239,8 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
                                     Table = new SqlAliasableObject(new[] { "model", "v" + destType.Name + (context.UseViews ? "" : "_Persistent") }, newAlias)
                                 }
                             }
-                        }
+                        },
+                        Condition = new SqlCondition(prevRefStatement, SqlRelationOperators.Equal, new SqlAliasableObject(newAlias, "UID"), false)
                     };
                     // The cloned context makes the subquery's alias and UID the current entity, so
                     // the property is formatted against the destination table.
@@ -247,7 +248,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.CommonEx
                         destType, new Dalritor.Core.QueryBuilder.Data.SqlAliasableObject(newAlias, "UID"));
                     newContext.MainAlias = newAlias;
                     newContext.SelectQuery = subQuerySelect;
-                    newContext.Aliases = currentQueryStructure;
+                    newContext.Aliases = new TypeQueryStructureElement(destType) { Alias = newAlias };
 
                     var recCall = calculationToSql.ExpressionToSql(msJoiner.Property, newContext, out isCorrect, out resultType);
 
