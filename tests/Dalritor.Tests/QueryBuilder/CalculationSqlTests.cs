@@ -11,6 +11,7 @@ using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.DateTimeExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.LogicalExpressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.MathExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.MultyExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.RelationExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.StringExpressions;
@@ -170,6 +171,19 @@ namespace Dalritor.Tests.QueryBuilder
 
             Assert.True(isCorrect);
             Assert.Equal("SELECT (\"t_t_RushOrder\".\"Note\") FROM \"model\".\"vRushOrder_Persistent\" AS t_t_RushOrder WITH (NOLOCK) WHERE (@UID = \"t_t_RushOrder\".\"UID\")", Regex.Replace(sql.Write(_adapter), @"\s+", " ").Trim());
+        }
+
+        [Fact]
+        public void DivisionOfIntegersIsNotTruncated()
+        {
+            // Length(ObjectType()) / 2 is reported as double, so 5 / 2 must give 2.5, not 2.
+            var div = new DivOpExpression(new StringLengthFunction(new ObjectTypeFunction()), new ConstantExpression(2));
+
+            var sql = _calculationToSql.ExpressionToSql(div, CreateContext(), out bool isCorrect, out Type resultType);
+
+            Assert.True(isCorrect);
+            Assert.Equal(typeof(double), resultType);
+            Assert.Equal("CONVERT(FLOAT, ( LEN((@EntityTypeName)))) / CONVERT(FLOAT, (2))", Regex.Replace(sql.Write(_adapter), @"\s+", " ").Trim());
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using Dalritor.Core.DataStruct.EntityFilter.Utilities;
 using Dalritor.Core.Common;
 using Dalritor.Core.QueryBuilder.Interfaces;
 using Dalritor.Core.QueryBuilder.Data;
+using Dalritor.Core.QueryBuilder.Schema;
 
 namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.MathExpressions
 {
@@ -35,16 +36,19 @@ namespace Dalritor.Core.DataStruct.EntityFilter.CalculationSqlFormatter.MathExpr
 
         protected override Type GetResultType(Type parameterType)
         {
-            // Reported as double even when both operands are int. No cast is added to the SQL
-            // here.
+            // Reported as double even when both operands are int; PrepareArgument converts
+            // integer operands so that SQL does not truncate.
             return typeof(double);
         }
 
         /// <summary>
-        /// Operands are only bracketed so that a compound operand is divided as a whole.
+        /// Operands are bracketed so that a compound operand is divided as a whole; integer
+        /// operands are converted to FLOAT, as SQL would otherwise divide them as integers.
         /// </summary>
         protected override SqlStatement PrepareArgument(SqlStatement sql, Type parameterType)
         {
+            if (parameterType == typeof(short) || parameterType == typeof(int) || parameterType == typeof(long))
+                return new SqlConvertFunction { SqlObject = sql.SurroundWithBracket(), Type = SqlDataTypes.Float };
             return sql.SurroundWithBracket();
         }
     }
