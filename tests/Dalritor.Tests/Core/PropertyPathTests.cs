@@ -1,6 +1,10 @@
+using System;
 using Dalritor.Core.DataStruct;
+using Dalritor.Core.DataStruct.Arrays;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.ExtendedPropertyInfos;
+using Dalritor.Core.DataStruct.Helpers;
+using Moq;
 using Xunit;
 
 namespace Dalritor.Tests.Core
@@ -18,12 +22,14 @@ namespace Dalritor.Tests.Core
         {
             var model = new Model(null, null, null);
             model.AddEntityType(new ValueEntityType(model, typeof(string).Name, typeof(string)));
+            model.AddEntityType(new ValueEntityType(model, ValueEntityType.ARRAY_TYPE, typeof(IArrayType<>)));
             var person = new ReferenceModelEntityType("Person");
             model.AddEntityType(person);
             person.AddProperty("Name", model.GetEntityType(typeof(string).Name), model.GetMaxMemberIdAndIncrement());
             var equipment = new ReferenceModelEntityType("Equipment");
             model.AddEntityType(equipment);
             equipment.AddProperty("Owner", person, model.GetMaxMemberIdAndIncrement());
+            equipment.AddProperty("Users", model.GetEntityType(ValueEntityType.ARRAY_TYPE), model.GetMaxMemberIdAndIncrement()).SetArrayElementType("Person");
             _equipment = equipment;
             _person = person;
         }
@@ -52,6 +58,25 @@ namespace Dalritor.Tests.Core
             var unnamed = new DalritorModelEntityCreator().CreateEntity(_person, null);
 
             Assert.Null(column.GetUniqueFormulaValue(unnamed, "Name"));
+        }
+
+        [Fact]
+        public void ReadingAPathWithoutAddingLeavesTheArrayAsItIs()
+        {
+            // "Users (1).Name" of an item with no users yet, read as a plain read.
+            var path = new PathPropertyInfo(new[]
+            {
+                new IndexedEntityPropertyInfo(_equipment.GetProperty("Users"), 0, true),
+                new IndexedEntityPropertyInfo(_person.GetProperty("Name"), -1, true)
+            });
+            var manager = new Mock<IEntityManager>();
+            manager.Setup(m => m.CreateEntity(It.IsAny<EntityType>(), null)).Returns((EntityType type, Action<IEntity> init) => new DalritorModelEntityCreator().CreateEntity(type, manager.Object));
+            var item = new DalritorModelEntityCreator().CreateEntity(_equipment, manager.Object);
+            var users = new ArrayType(_equipment.GetProperty("Users"), item);
+            item[_equipment.GetProperty("Users")] = users;
+
+            Assert.Null(path.GetValue(item, false));
+            Assert.Equal(0, users.Count);
         }
     }
 }

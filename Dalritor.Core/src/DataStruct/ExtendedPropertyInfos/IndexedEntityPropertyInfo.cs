@@ -64,9 +64,9 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
 
         /// <summary>
         /// Indexes beyond the end return null; an index equal to Count appends a new item only when
-        /// adding is allowed, so index 3 on a three-item array creates item 3.
+        /// adding is allowed here and by the caller, so index 3 on a three-item array creates item 3.
         /// </summary>
-        public object GetValue(IEntity entity)
+        public object GetValue(IEntity entity, bool allowAddEntity = true)
         {
             if (entity == null)
                 return null;
@@ -77,7 +77,7 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
                 var array = (IArrayType<IEntity>)value;
                 if (_index == array.Count)
                 {
-                    if (_allowArrayItemsAdding)
+                    if (_allowArrayItemsAdding && allowAddEntity)
                     {
                         var type = entity.EntityType.Model.GetEntityType(ArrayMetaProperty.GetArrayEntityTypeName(typeProperty));
                         array.Add(entity.EntityManager.CreateEntity(type, null));

@@ -104,7 +104,7 @@ namespace Dalritor.Core.DataStruct.ExtendedPropertyInfos
             {
                 // Each step reads from the previous result, and a step that yields null or a
                 // non-entity passes null on to the next step.
-                value = _propertyInfos[i].GetValue(value as IEntity);
+                value = _propertyInfos[i].GetValue(value as IEntity, allowAddEntity);
             }
             return value;
         }
