@@ -188,8 +188,8 @@ namespace Dalritor.Core.DataTree.TreeLoaders
         }
 
         /// <summary>
-        /// Only the first matching kind is used, in this order: catalog, simple, custom. Dictionary
-        /// has no branch, so a dictionary node gets no types.
+        /// Only the first matching kind is used, in this order: catalog, dictionary, simple, custom.
+        /// Dictionaries are the types that derive from the model's root dictionary type.
         /// </summary>
         private List<EntityType> GetRootTypes(EntityTypes typeOfTypes)
         {
@@ -197,6 +197,10 @@ namespace Dalritor.Core.DataTree.TreeLoaders
             if ((typeOfTypes & EntityTypes.Catalog) != 0 && UseCatalogs)
             {
                 allTypes = _dataStructService.GetModel().GetBusinessTypes();
+            }
+            else if ((typeOfTypes & EntityTypes.Dictionary) != 0 && UseDictionaries)
+            {
+                allTypes = _dataStructService.GetModel().GetBusinessTypes().Where(t => t.GetBaseTypes().Any(b => b.IsModelRootDictionaryType()));
             }
             else if ((typeOfTypes & EntityTypes.SimpleTypes) != 0 && UseSimpleTypes)
             {
