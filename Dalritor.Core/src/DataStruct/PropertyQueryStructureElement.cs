@@ -1,4 +1,5 @@
 using Dalritor.Core.DataStruct.CustomModel;
+using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.QueryBuilder.Data;
 
 namespace Dalritor.Core.DataStruct
@@ -24,10 +25,10 @@ namespace Dalritor.Core.DataStruct
         public IRuntimePropertyInfo Property { get; }
 
         /// <summary>
-        /// Reports the declaring type, so an inherited property gives its base type rather than the
-        /// type it was read through.
+        /// Reports the type the property refers to, so the properties of this node are looked up on
+        /// the referenced object.
         /// </summary>
-        public override EntityType Type => Property.DeclaringType;
+        public override EntityType Type => Property.GetDataType();
         #endregion properties
     }
 }

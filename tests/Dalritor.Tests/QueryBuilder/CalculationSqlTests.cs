@@ -197,5 +197,36 @@ namespace Dalritor.Tests.QueryBuilder
             Assert.True(isCorrect);
             Assert.Equal("DATEADD(month, ISNULL(((1) * (3)), ((2) * (3))), GETDATE() )", Regex.Replace(sql.Write(_adapter), @"\s+", " ").Trim());
         }
+
+        [Fact]
+        public void ValueFromChildThroughAContainerPathUsedTwiceReusesItsJoins()
+        {
+            // ValueFromChild(Container.Owner.Address, Address, City) in a select over orders, twice.
+            var model = new Model(null, null, null);
+            model.AddEntityType(new ValueEntityType(model, typeof(string).Name, typeof(string)));
+            var address = new ReferenceModelEntityType("Address");
+            var person = new ReferenceModelEntityType("Person");
+            var order = new ReferenceModelEntityType("Order");
+            model.AddEntityType(address);
+            model.AddEntityType(person);
+            model.AddEntityType(order);
+            address.AddProperty("City", model.GetEntityType(typeof(string).Name), model.GetMaxMemberIdAndIncrement());
+            person.AddProperty("Address", address, model.GetMaxMemberIdAndIncrement());
+            order.AddProperty("Owner", person, model.GetMaxMemberIdAndIncrement());
+            var context = CreateContext();
+            context.MainType = context.FunctionType = order;
+            context.MainAlias = "t";
+            context.Aliases = new RootQueryStructureElement(order) { Alias = "t" };
+            context.SelectQuery = new SqlSelectQuery { From = new SqlFromClause { Tables = new SqlFromTableList { new SqlFromTable(new SqlAliasableObject(new[] { "model", "vOrder" }, "t")) } } };
+            var expression = new ValueFromChildFunction(new ArrayContainerPropertyExpression("Owner.Address", 0), new ConstantExpression("Address"), Expression.EntityProperty("City"));
+
+            var sql = _calculationToSql.ExpressionToSql(expression, context, out bool isCorrect, out Type resultType);
+            // The second use of the same path finds the joins of the first one.
+            var again = _calculationToSql.ExpressionToSql(expression, context, out bool againCorrect, out resultType);
+
+            Assert.True(isCorrect && againCorrect);
+            Assert.Equal("(\"t_Owner1Address\".\"City\")", again.Write(_adapter).Trim());
+            Assert.Equal(sql.Write(_adapter), again.Write(_adapter));
+        }
     }
 }
