@@ -1,12 +1,15 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Activities.Validation;
 using Dalritor.Core.DataStruct.CustomModel;
+using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.MultyExpressions;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Expressions;
 using Dalritor.Core.Logging;
@@ -81,6 +84,18 @@ namespace Dalritor.Tests.ExpressionEditor
             owner.PerformClick();
 
             Assert.Equal("Price > 5", editor.ExpressionString);
+        }
+
+        [Fact]
+        public void TheExpressionEditorOffersOnlyTheStandardFunctionsTheFilterLetsThrough()
+        {
+            var editor = (ExpressionEditorControl)_factory.CreateExpressionEditorControl(new EntityTypeContext(_equipment), standardFunctionsFilter: type => type != typeof(MultyOrExpression));
+            editor.ReturnType = ExpressionType.GetBooleanType(_equipment.Model);
+
+            var menu = (ContextMenuStrip)typeof(ExpressionEditorControl).GetField("expressionContextMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+            var items = menu.Items.OfType<ToolStripMenuItem>().ToList();
+            Assert.True(items.Single(item => (item.Tag as CustomType)?.Type == typeof(MultyAndExpression)).Available);
+            Assert.False(items.Single(item => (item.Tag as CustomType)?.Type == typeof(MultyOrExpression)).Available);
         }
     }
 }

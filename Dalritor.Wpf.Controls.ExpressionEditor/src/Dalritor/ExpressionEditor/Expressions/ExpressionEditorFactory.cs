@@ -122,7 +122,7 @@ namespace Dalritor.ExpressionEditor.Expressions
         {
             var ec = new ExpressionEditorControl(_uiApplicationService, _configurationService, _dataStructService, _entityManager,
                 _expressionEvaluator, this, _expressionParsing, _expressionValidator, _entityCommandFactory, _entityRepositoryFactory,
-                _designerFormService, _expressionConverter, _formManager, _entityIconTable, ExpressionEditorControl.ControlType.Expression, null)
+                _designerFormService, _expressionConverter, _formManager, _entityIconTable, ExpressionEditorControl.ControlType.Expression, standardFunctionsFilter)
                 {IsInnerEditor = false,
                  ExpressionHelper = new ExpressionHelper(entityTypes.This), EntityTypes = entityTypes};
             
