@@ -374,7 +374,7 @@ namespace Dalritor.Wpf.Controls.Controls.Express
 			var dataSource = DataSource;
 
 			// Row handles are converted to list indexes; duplicates collapse in the set. An empty
-			// rowHandles makes First below throw after DataSource is replaced.
+			// rowHandles removes nothing and leaves focus unchanged.
 			var selectedIndexes = new HashSet<int>(rowHandles.Select(it => GridView.GetDataSourceRowIndex(it)));
 
 			var entities = new List<T>();
@@ -401,7 +401,7 @@ namespace Dalritor.Wpf.Controls.Controls.Express
 			DataSource = entities;
 			// HashSet order is not guaranteed, so this is not necessarily the lowest removed
 			// index.
-			var firstIndex = selectedIndexes.First();
+			var firstIndex = selectedIndexes.DefaultIfEmpty(-1).First();
 			if(firstIndex >= entities.Count)
 			{
 				firstIndex = entities.Count - 1;
