@@ -120,6 +120,11 @@ namespace Dalritor.Wpf.Controls.DataStruct.Expressions {
                 if (typeOptionSet.CheckedIndex == 2) {
                     return new CreateSiblingListFunction(_propertyExpression, condition, sorting, childTypes);
                 }
+                // Index 3 offers the types of the current type's reference properties; the list is
+                // the by-type list of the chosen type.
+                if (typeOptionSet.CheckedIndex == 3) {
+                    return new CreateByTypeListFunction(new AggregateTypeArgumentExpression(((IListDefinitionExpression) _propertyExpression).GetListItemType(EntityTypes.This).Name), condition, sorting, childTypes);
+                }
                 if (typeOptionSet.CheckedIndex == 4) {
                     return new CreateByTypeListFunction(_propertyExpression, condition, sorting, childTypes);
                 }
