@@ -22,7 +22,7 @@ namespace Dalritor.Toir.Algorithms.Plan
         public ProcessInformation(IProcessData mainProcess, List<IProcessData> childProcesses)
             : this()
         {
-            // The main process must have an effective start date; a missing one throws here.
+            // The main and each child process must have an effective start date; a missing one throws here.
             Date = mainProcess.EffectiveStartDate.Value;
             PlanDischargeSne = mainProcess.PlanDischarge;
             CounterClass = mainProcess.CounterClass;
@@ -42,7 +42,8 @@ namespace Dalritor.Toir.Algorithms.Plan
                     StandardProcess = cp.StandardProcess,
                     Rule = cp.Strategy,
                     PlanDischargeSne = cp.PlanDischarge,
-                    CounterClass = cp.CounterClass
+                    CounterClass = cp.CounterClass,
+                    OriginalProcess = new ProcessInformation(cp, null)
                 }).ToList();
         }
 

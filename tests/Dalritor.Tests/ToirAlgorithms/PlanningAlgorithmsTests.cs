@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Dalritor.DataStruct.Durations;
 using Dalritor.Toir.Algorithms.Plan;
 using Dalritor.Toir.Algorithms.Resource;
 using Dalritor.Toir.Algorithms.Value;
 using Dalritor.Toir.Interfaces.Entity;
+using Moq;
 using Xunit;
 
 namespace Dalritor.Tests.ToirAlgorithms
@@ -138,6 +140,24 @@ namespace Dalritor.Tests.ToirAlgorithms
             var usage = UsageOn1January2024();
 
             Assert.Throws<ArgumentException>(() => usage.AddDischarge(new Int32Value(4), new DateTime(2024, 1, 2)));
+        }
+
+        [Fact]
+        public void AWorkBuiltFromAProcessWithANestedOneRegistersTheNestedProcessToo()
+        {
+            var rule = new Mock<IPlanningStrategy>();
+            rule.Setup(r => r.CreateProcess(It.IsAny<IDetail>(), It.IsAny<IValue>(), It.IsAny<IProcessData>(), It.IsAny<ICounterClass>(), It.IsAny<DateTime>(),
+                    It.IsAny<IPlanningObject>(), It.IsAny<DischargeInfo>(), It.IsAny<IResourceManagerContext>(), It.IsAny<IPlanDischargeContext>(), It.IsAny<NLog.ILogger>()))
+                .Returns(() => Mock.Of<IProcessData>());
+            IProcessData Process(IDetail detail) => Mock.Of<IProcessData>(p => p.ToiRObject == detail && p.EffectiveStartDate == new DateTime(2024, 3, 1) && p.Strategy == rule.Object && p.CounterClass == _hours);
+            var discharge = new Mock<IPlanDischargeContext>();
+            var registered = new List<ISingleProcessInformation>();
+            discharge.Setup(d => d.AddPlanProcessInformation(It.IsAny<ISingleProcessInformation>(), true)).Callback<ISingleProcessInformation, bool>((i, _) => registered.Add(i));
+            var information = new PlanProcessInformation(Process(_aircraft), new List<IProcessData> { Process(_engine) });
+
+            information.CreateNewProcesses(null, discharge.Object, Mock.Of<IResourceManagerContext>(), null);
+
+            Assert.Equal(new IDetail[] { _aircraft, _engine }, registered.Select(i => i?.Detail));
         }
     }
 }
