@@ -55,6 +55,7 @@ namespace Dalritor.Wpf.Controls
 
         private readonly ILogger _logger = LogManager.GetCurrentClassLogger();
         private static bool _nlogCustomComponentsRegistered;
+        private static bool _languageMetadataOverridden;
         private IContainer _rootContainer;
         
         /// <summary>
@@ -217,10 +218,11 @@ namespace Dalritor.Wpf.Controls
             CultureInfo.DefaultThreadCurrentUICulture = culture;
             Thread.CurrentThread.CurrentUICulture = culture;
 
-            if (_firstRun)
+            if (_firstRun && !_languageMetadataOverridden)
             {
                 FrameworkElement.LanguageProperty.OverrideMetadata(typeof(FrameworkElement),
                     new FrameworkPropertyMetadata(XmlLanguage.GetLanguage(culture.Name)));
+                _languageMetadataOverridden = true;
             }
             
             LoadStyles(culture);
