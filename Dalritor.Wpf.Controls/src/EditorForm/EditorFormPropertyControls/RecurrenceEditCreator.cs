@@ -152,6 +152,9 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
             // made survive a failed validation and reappear when the dialog is shown again.
             var viewModel = new RecurrenceEditorFormViewModel(recurrence);
             var recurrenceEditorForm = new RecurrenceEditorForm {DataContext = viewModel};
+            // A second view model keeps the entity's values as they were, to put back after a
+            // failed OK.
+            var originalValues = new RecurrenceEditorFormViewModel(recurrence);
 
             var closeForm = false;
             var isCanceled = false;
@@ -192,9 +195,11 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
                             }
 
                             // Only the message is shown here; closeForm stays false, so the loop
-                            // shows the dialog again for correction.
+                            // shows the dialog again for correction, and the entity gets its
+                            // original values back until an OK passes validation.
                             _uiApplicationService.ShowMessage(mess.ToString(),
                                 "Ошибка валидации", ButtonsType.Ok, IconType.Error);
+                            originalValues.FlushChanges();
                         }
                         else
                         {
@@ -216,8 +221,8 @@ namespace Dalritor.Wpf.Controls.EditorForm.EditorFormPropertyControls
                         }
 
                         break;
-                    // Cancel or closing the window ends the loop, but changes already flushed into
-                    // the entity on an earlier failed OK are not rolled back here.
+                    // Cancel or closing the window ends the loop; changes flushed on an earlier
+                    // failed OK were already rolled back.
                     default:
                         isCanceled = true;
                         break;
