@@ -249,7 +249,7 @@ namespace Dalritor.Wpf.Controls.Security
                     {
                         if (Array.IndexOf(sids, sid) != -1)
                         {
-                            var securityInfo = new ObjectSecurityInfo(sid, ObjectSecurityInfoState.Unchanged, _securityService.AuthorizationManager.GetPersonalRight(o, sid).Clone(), _securityService.AuthorizationManager.GetInheritedRight(o, sid));
+                            var securityInfo = new ObjectSecurityInfo(sid, ObjectSecurityInfoState.Unchanged, _securityService.AuthorizationManager.GetPersonalRight(o, sid).Clone(), _securityService.AuthorizationManager.GetInheritedRight(o, sid)) { SecuredObject = o };
                             _securityInfos.Add(sid, securityInfo);
                         }
                        
@@ -713,9 +713,10 @@ namespace Dalritor.Wpf.Controls.Security
         }
 
         /// <summary>
-        /// Writes every pending info to every edited object. Progress is a percentage of SIDs times
-        /// objects, for example 3 SIDs on 4 objects gives 12 steps, each worth about 8%. Added
-        /// entries fall into the Unchanged and Changed branch.
+        /// Writes each pending info to the object it was read from, and an added owner's single info
+        /// to every edited object; a removal reaches every edited object. Progress is a percentage
+        /// of these steps, for example 3 removed infos on 4 objects give 12 steps, each worth about
+        /// 8%. Added entries fall into the Unchanged and Changed branch.
         /// </summary>
         public void Apply(ILongOperationStatusUpdate longOperationStatus = null)
         {
@@ -725,7 +726,7 @@ namespace Dalritor.Wpf.Controls.Security
             }
             var securityInfos = _securityInfos.AllValues.ToArray();
             var multipleProgressChanges = longOperationStatus != null;
-            var maxProgressValue = securityInfos.Length*_objects.Count;
+            var maxProgressValue = securityInfos.Sum(it => it.SecuredObject == null || it.State == ObjectSecurityInfoState.Removed ? _objects.Count : 1);
             var currentProgressValue = 0;
 
             if (multipleProgressChanges)
@@ -740,7 +741,7 @@ namespace Dalritor.Wpf.Controls.Security
             {
                 if (security.State == ObjectSecurityInfoState.Unchanged || security.State == ObjectSecurityInfoState.Changed || security.State == ObjectSecurityInfoState.Added)
                 {
-                    foreach (var o in _objects)
+                    foreach (var o in _objects.Where(it => security.SecuredObject == null || Equals(it, security.SecuredObject)))
                     {
                         // When a write fails, the remaining objects for that SID are skipped and
                         // the state is left as it was.
@@ -799,7 +800,7 @@ namespace Dalritor.Wpf.Controls.Security
                         if (security.State == ObjectSecurityInfoState.Unchanged || security.State == ObjectSecurityInfoState.Changed || security.State == ObjectSecurityInfoState.Added)
                         {
                             string error;
-                            foreach (var o in objs)
+                            foreach (var o in objs.Where(it => security.SecuredObject == null || Equals(it, security.SecuredObject)))
                             {
                                 if (!_securityService.AuthorizationManager.SetPersonalRight(o, security.Sid, security.PersonalRight, out error))
                                 {

@@ -12,6 +12,11 @@ namespace Dalritor.Wpf.Controls.Security
         public readonly IUniqueIdentifier Sid;
         public SecurityRightCombo InheritedRight;
         public SecurityRightCombo PersonalRight;
+        /// <summary>
+        /// The edited object these rights were read from; null for an owner added in the editor,
+        /// whose rights go to every edited object.
+        /// </summary>
+        public object SecuredObject;
 
         public ObjectSecurityInfo(IUniqueIdentifier sid, ObjectSecurityInfoState state, SecurityRightCombo personalRight, SecurityRightCombo inheritedRight)
         {
