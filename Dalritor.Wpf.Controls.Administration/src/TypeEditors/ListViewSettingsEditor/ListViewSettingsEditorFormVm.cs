@@ -1148,11 +1148,11 @@ namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
 			}
 
 			BandsSource.Remove(bandVm);
-			// Columns are detached from the deleted band only when no bands remain at all.
-			if (!BandsSource.Any())
-			{
-				ColumnsSource.Where(c => c.ParentBandId == bandVm.Id).ForEach(c => { c.ParentBandId = null; });
-			}
+			// As the grid moves them: bands nested in the deleted band go to the top level, and its
+			// columns into the leftmost deepest band, or are detached when no bands remain.
+			BandsSource.Where(b => b.ParentBandId == bandVm.Id).ForEach(b => { b.ParentBandId = null; });
+			var newBandId = GetBandForNewColumn()?.Id;
+			ColumnsSource.Where(c => c.ParentBandId == bandVm.Id).ForEach(c => { c.ParentBandId = newBandId; });
 			BandButtonsSource.RemoveWhere(c => (string)c.Tag == bandVm.Id);
 		}
 
