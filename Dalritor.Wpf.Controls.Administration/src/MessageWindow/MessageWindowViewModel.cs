@@ -233,8 +233,11 @@ namespace Dalritor.Wpf.Controls.MessageWindow
 
             // Multi-line messages become one entry per line, each with the same level; blank lines
             // are dropped, and only the first line carries the timestamp and user prefix.
-            this.Messages.AddRange(builder.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries)
-                .Select(s => new Tuple<String, LogLevel>(s, logLevel)));
+            lock (this.Messages.SyncLock)
+            {
+                this.Messages.AddRange(builder.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries)
+                    .Select(s => new Tuple<String, LogLevel>(s, logLevel)));
+            }
         }
 
         /// <summary>
@@ -242,7 +245,10 @@ namespace Dalritor.Wpf.Controls.MessageWindow
         /// </summary>
         public void Clear()
         {
-            this.Messages.Clear();
+            lock (this.Messages.SyncLock)
+            {
+                this.Messages.Clear();
+            }
         }
 
         /// <summary>
@@ -380,7 +386,10 @@ namespace Dalritor.Wpf.Controls.MessageWindow
             // The writer is not in a using block, so an exception during Write leaves the file
             // open until finalization.
             var streamWriter = new System.IO.StreamWriter(saveFileDialog.FileName);
-            streamWriter.Write(GetMessageText(this.Messages));
+            lock (this.Messages.SyncLock)
+            {
+                streamWriter.Write(GetMessageText(this.Messages));
+            }
             streamWriter.Flush();
             streamWriter.Close();
         }

@@ -10,8 +10,13 @@ namespace Dalritor.Wpf.Controls.MessageWindow
         public ThreadSafeCollection()
         {
             // Lets WPF bindings read the collection under this lock, so log lines added from
-            // non-UI threads do not throw on update.
+            // non-UI threads under the same lock do not throw on update.
             BindingOperations.EnableCollectionSynchronization(this, _threadsafelock);
         }
+
+        /// <summary>
+        /// The lock registered for the bindings; writers take it.
+        /// </summary>
+        public object SyncLock => _threadsafelock;
     }
 }
