@@ -125,11 +125,11 @@ namespace Dalritor.Wpf.Controls.EditorForm.ItemCreators
             value.SetBinding(Run.TextProperty,
                 new Binding(nameof(EntityHyperlinkDesignViewModel.EntityUrlFormula))
                 {
-                    Mode = BindingMode.OneWay
+                    Mode = BindingMode.OneWay,
+                    // The literal text is only a value until the binding resolves; the OneWay
+                    // binding then shows the formula text.
+                    FallbackValue = "Гиперссылка"
                 });
-            // The literal text is only a value until the binding resolves; the OneWay binding then
-            // shows the formula text.
-            value.Text = "Гиперссылка";
             textBlock.Inlines.Clear();
 
             // Inlines are cleared so the hyperlink is the only content of the text block.
