@@ -932,9 +932,9 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
             }
 
             sb.Append( "UPDATE " );
-            // When there is a join or an alias, the UPDATE target must be named by the alias and
-            // the table moves to a FROM clause below.
-            sb.Append( updateQuery.Join == null && string.IsNullOrWhiteSpace( updateQuery.Table.Alias ) ? updateQuery.Table.Actual.Write( this ) : updateQuery.Table.Alias );
+            // When there is an alias, the UPDATE target must be named by it; with a join or an
+            // alias the table is also named in a FROM clause below.
+            sb.Append( string.IsNullOrWhiteSpace( updateQuery.Table.Alias ) ? updateQuery.Table.Actual.Write( this ) : updateQuery.Table.Alias );
             sb.Append( " SET\r\n\t" );
 
             if( updateQuery.SetPairs.Any() )
@@ -949,8 +949,7 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
             }
 
             sb.AppendLine();
-            // The FROM clause is needed exactly in the cases where the alias was used as the
-            // target above.
+            // The FROM clause is needed when there is a join or an alias.
             if( updateQuery.Join != null || !string.IsNullOrWhiteSpace( updateQuery.Table.Alias ) )
             {
                 sb.Append( "FROM " ).Append( updateQuery.Table.Actual.Write( this ) );
