@@ -1205,9 +1205,8 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                 }
                 else
                 {
-                    // Without a column list only " (" is written, with no "AS" keyword before the
-                    // parenthesis.
-                    str.Append( " (" );
+                    // Without a column list only " AS (" is written.
+                    str.Append( " AS (" );
                 }
 
                 str.AppendLine( this.Write( first.Value.Item1 ) );
@@ -1229,7 +1228,7 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                     }
                     else
                     {
-                        str.Append( " (" );
+                        str.Append( " AS (" );
                     }
 
                     str.AppendLine( this.Write( kvp.Value.Item1 ) );

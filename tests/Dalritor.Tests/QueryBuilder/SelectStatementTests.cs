@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Dalritor.Core.DataStruct;
@@ -6,6 +7,8 @@ using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.Meta;
 using Dalritor.Core.Logging;
+using Dalritor.Core.QueryBuilder;
+using Dalritor.Core.QueryBuilder.Data;
 using Dalritor.Core.QueryBuilder.SQLServer;
 using Dalritor.Core.Security;
 using Moq;
@@ -41,6 +44,19 @@ namespace Dalritor.Tests.QueryBuilder
             var items = Regex.Replace(adapter.Write(options.QueryStatements.Values.Single(s => s != owner)), @"\s+", " ").Trim();
             Assert.Contains("SELECT \"t\".\"_RowNum\" \"__ref_UID_\",", items);
             Assert.EndsWith(" ORDER BY \"t\".\"_RowNum\" ASC", items);
+        }
+
+        [Fact]
+        public void CommonTableExpressionWithoutAColumnListIsWrittenWithAs()
+        {
+            var inner = new SqlSelectQuery { Columns = { new SqlAliasableObject("UID") }, From = new SqlFromClause("Orders") };
+            var cte = new SqlUnionQuery { Queries = { Tuple.Create(SqlUnionQuery.UnionKind.All, inner) } };
+            var query = new SqlSelectQuery { Columns = { new SqlAliasableObject("UID") }, From = new SqlFromClause("ordersCte") };
+            query.With.Add("ordersCte", Tuple.Create(cte, new ExtendableList<SqlAliasableObject>()));
+
+            var sql = Regex.Replace(new SqlServerAdapter(new SqlServerDbConnection()).Write(query), @"\s+", " ");
+
+            Assert.Contains("WITH ordersCte AS (SELECT", sql);
         }
     }
 }
