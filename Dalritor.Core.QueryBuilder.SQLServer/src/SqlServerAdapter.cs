@@ -356,8 +356,7 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
         {
             // An empty DataTable is returned when the query produced no result set.
             DataTable rc = new DataTable();
-            // ExecuteQueryToDataSet returns null on a SqlException, so a failed query reaches the
-            // Tables access below as null.
+            // ExecuteQueryToDataSet throws on a SqlException, so the DataSet below is never null.
             DataSet dataSet = this.ExecuteQueryToDataSet( query, parameters );
             if( dataSet.Tables.Any() )
             {
@@ -400,10 +399,10 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                 // Fill reads every result set of the batch into its own table of the DataSet.
                 da.Fill( rc );
             }
-            catch( SqlException )
+            catch( SqlException e )
             {
-                // SQL errors are not rethrown here; the caller receives null instead of a DataSet.
-                rc = null;
+                // SQL errors are wrapped with the query text, as in ExecuteQuery.
+                throw new StorageException( "Failed to execute query: " + query, e );
             }
             finally
             {
