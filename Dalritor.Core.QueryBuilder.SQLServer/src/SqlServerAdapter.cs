@@ -3296,8 +3296,8 @@ ALTER TABLE {GetQuotedObjectName( col.Table.Scheme )}.{GetQuotedObjectName( col.
 
             try
             {
-                // The bulk copy uses the connection but not the adapter's transaction.
-                using( var bulkCopy = new SqlBulkCopy( sqlConnection ) )
+                // The bulk copy uses the connection and the adapter's transaction, if one is open.
+                using( var bulkCopy = new SqlBulkCopy( sqlConnection, SqlBulkCopyOptions.Default, (SqlTransaction)this.Transaction?.Transaction ) )
                 {
                     bulkCopy.DestinationTableName = destinationTableName;
                     // Columns are mapped by name to equally named destination columns, so order
