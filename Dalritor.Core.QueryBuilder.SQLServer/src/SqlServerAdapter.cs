@@ -2196,9 +2196,9 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                 result.Close();
             }
 
-            // Keys are "schema.table.key"; a foreign key with several columns produces repeated
-            // keys, which ToDictionary rejects.
-            this.ForeignKeysDictionary = foreignKeys.ToDictionary( fk => fk.ColumnFrom.Table.Scheme + "." + fk.ColumnFrom.Table.Name + "." + fk.Name, fk => fk );
+            // Keys are "schema.table.key"; a foreign key with several columns is kept once, by
+            // the first of its column pairs read.
+            this.ForeignKeysDictionary = foreignKeys.GroupBy( fk => fk.ColumnFrom.Table.Scheme + "." + fk.ColumnFrom.Table.Name + "." + fk.Name ).ToDictionary( g => g.Key, g => g.First() );
             return foreignKeys;
         }
 
