@@ -1797,7 +1797,8 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
 
         /// <summary>
         /// Builds one query over INFORMATION_SCHEMA that returns one row per column of every table
-        /// of the given type; the numbered columns are read by position in GetTables and GetViews.
+        /// of the given type, and one more for each further key constraint on the column; the
+        /// numbered columns are read by position in GetTables and GetViews.
         /// </summary>
         private static SqlSelectQuery SqlSelectObjectsQuery( string tableType )
         {
@@ -1896,6 +1897,11 @@ namespace Dalritor.Core.QueryBuilder.SQLServer
                             thisTable = new SqlTable { Name = name, Scheme = schema };
                             tables.Add( thisTable );
                         }
+
+                        // A column in several key constraints comes once per constraint; it is
+                        // added once.
+                        if( thisTable.Columns.Any( c => c.Name == reader.GetString( 0 ) ) )
+                            continue;
 
                         var col = new SqlColumn
                         {
