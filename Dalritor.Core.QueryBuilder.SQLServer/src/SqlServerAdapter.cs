@@ -2421,9 +2421,9 @@ order by o.name, tt.name, i.key_ordinal";
         {
             StringBuilder str = new StringBuilder( string.Format( "ALTER TABLE {0}.{1}", GetQuotedObjectName( col.Table.Scheme ), GetQuotedObjectName( col.Table.Name ) ) );
             str.Append( string.Format( " ALTER COLUMN {0}", GetQuotedObjectName( col.Name ) ) );
-            // The column is redefined in full, so nullability and the DEFAULT text must be set on
-            // the model; DEFAULT inside ALTER COLUMN is not valid T-SQL.
-            str.Append( string.Format( " {0} {1} NULL {2}", col.SqlDataType, ( col.Nullable ? "" : "NOT" ), ( col.DefaultValue != null ? $"DEFAULT {col.DefaultValue}" : "" ) ) );
+            // The column is redefined in full, so nullability must be set on the model; the
+            // DEFAULT is left out, as DEFAULT inside ALTER COLUMN is not valid T-SQL.
+            str.Append( string.Format( " {0} {1} NULL", col.SqlDataType, ( col.Nullable ? "" : "NOT" ) ) );
             return str.ToString();
         }
 
