@@ -2,13 +2,18 @@ using System;
 using System.Collections.Generic;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.Activities.Validation;
+using Dalritor.Core.DataStruct.Arrays;
 using Dalritor.Core.DataStruct.CustomModel;
 using Dalritor.Core.DataStruct.Editors.Expressions;
 using Dalritor.Core.DataStruct.EntityFilter;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.ArrayExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.CommonExpressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.MathExpressions;
 using Dalritor.Core.DataStruct.EntityFilter.Expressions.MultyExpressions;
+using Dalritor.Core.DataStruct.EntityFilter.Expressions.RelationExpressions;
+using Dalritor.Core.DataStruct.Helpers;
 using Dalritor.Core.DataStruct.Services;
 using Dalritor.Core.Expressions;
 using Dalritor.Core.Logging;
@@ -119,6 +124,24 @@ namespace Dalritor.Tests.Expressions
 
             Assert.Contains(_equipment.GetProperty("Owner"), used.Keys);
             Assert.Contains(_equipment.GetProperty("Price"), used.Keys);
+        }
+
+        [Fact]
+        public void ListFunctionReadsItsArrayPropertyOnTheOuterType()
+        {
+            _model.AddEntityType(new ValueEntityType(_model, ValueEntityType.ARRAY_TYPE, typeof(IArrayType<>)));
+            var part = new ReferenceModelEntityType("Part");
+            _model.AddEntityType(part);
+            part.AddProperty("Price", _model.GetEntityType(typeof(decimal).Name), _model.GetMaxMemberIdAndIncrement());
+            ((ReferenceModelEntityType)_equipment).AddProperty("Parts", _model.GetEntityType(ValueEntityType.ARRAY_TYPE), _model.GetMaxMemberIdAndIncrement()).SetArrayElementType("Part");
+            // ListAll(CreateArrayList(Parts), Price > 0, true) on an equipment item.
+            var list = new CreateArrayListFunction(new ArrayEntityPropertyExpression("Parts"), new ConstantExpression(true), new ConstantExpression(""), new ConstantExpression(""));
+            var expression = new ListAllFunction(list, new MoreOpExpression(new EntityPropertyExpression("Price"), new ConstantExpression(0m)), new ConstantExpression(true));
+
+            var used = expression.GetUsedCombinedEntityPropertyInfos(new List<EntityType> { _equipment }, _model);
+
+            Assert.Contains(new CombinedEntityPropertyInfo(_equipment, "Parts"), used);
+            Assert.Contains(new CombinedEntityPropertyInfo(part, "Price"), used);
         }
 
         [Fact]

@@ -102,13 +102,13 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions
         {
             List<CombinedEntityPropertyInfo> combinedEntityPropertyInfos = new List<CombinedEntityPropertyInfo>();
             // The list item type is placed first, then the given types follow without duplicates
-            // via Union; the default expression still sees only the original types.
+            // via Union; the list and the default expression still see only the original types.
             EntityType first = GetListItemType(entityTypes.First());
             List<EntityType> entityTypes2 = new List<EntityType>
             {
                 first
             }.Union(entityTypes).ToList();
-            combinedEntityPropertyInfos.AddRangeDistinct(List.GetCombinedEntityPropertyInfos(entityTypes2, model));
+            combinedEntityPropertyInfos.AddRangeDistinct(List.GetCombinedEntityPropertyInfos(entityTypes, model));
             combinedEntityPropertyInfos.AddRangeDistinct(ItemExpression.GetCombinedEntityPropertyInfos(entityTypes2, model));
             combinedEntityPropertyInfos.AddRangeDistinct(DefaultExpression.GetCombinedEntityPropertyInfos(entityTypes, model));
             return combinedEntityPropertyInfos;
