@@ -588,11 +588,16 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                         var i = 0;
 
                         localDate = localDate.AddDays(-localDate.Day + DayOfMonth.Value);
+                        if (localDate >= StartDate.Value)
+                        {
+                            intervalValue--;
+                        }
 
                         while (true)
                         {
-                            // The first step always adds a whole month, so no date in StartDate's
-                            // own month is returned.
+                            // The first step adds no month when DayOfMonth is not before
+                            // StartDate, so that date in StartDate's own month is returned;
+                            // otherwise it adds a whole month.
                             localDate = localDate.AddMonths(intervalValue);
                             intervalValue = Interval.Value;
 
@@ -1094,6 +1099,10 @@ namespace Dalritor.Core.DataStruct.StandardEntities
                         var i = 0;
 
                         localDate = localDate.AddDays(-localDate.Day + DayOfMonth.Value);
+                        if (localDate >= StartDate.Value)
+                        {
+                            intervalValue--;
+                        }
                         while (true)
                         {
                             localDate = localDate.AddMonths(intervalValue);
