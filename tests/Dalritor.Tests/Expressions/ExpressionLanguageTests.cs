@@ -142,6 +142,9 @@ namespace Dalritor.Tests.Expressions
 
             Assert.Contains(new CombinedEntityPropertyInfo(_equipment, "Parts"), used);
             Assert.Contains(new CombinedEntityPropertyInfo(part, "Price"), used);
+            // The two-argument list functions read their list on the outer type too.
+            used = new ListMaxFunction(list, new EntityPropertyExpression("Price")).GetUsedCombinedEntityPropertyInfos(new List<EntityType> { _equipment }, _model);
+            Assert.Contains(new CombinedEntityPropertyInfo(_equipment, "Parts"), used);
         }
 
         [Fact]

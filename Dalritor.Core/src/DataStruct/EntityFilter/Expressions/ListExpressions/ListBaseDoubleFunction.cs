@@ -62,7 +62,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions
             {
                 first
             }.Union(entityTypes).ToList();
-            combinedEntityPropertyInfos.AddRangeDistinct(List.GetCombinedEntityPropertyInfos(entityTypes2, model));
+            combinedEntityPropertyInfos.AddRangeDistinct(List.GetCombinedEntityPropertyInfos(entityTypes, model));
             combinedEntityPropertyInfos.AddRangeDistinct(ItemExpression.GetCombinedEntityPropertyInfos(entityTypes2, model));
             return combinedEntityPropertyInfos;
         }

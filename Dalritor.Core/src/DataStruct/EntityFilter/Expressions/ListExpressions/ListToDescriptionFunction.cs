@@ -128,7 +128,7 @@ namespace Dalritor.Core.DataStruct.EntityFilter.Expressions.ListExpressions
 			{
 				GetListItemType(entityTypes.First())
 			}.Union(entityTypes).ToList();
-			combinedEntityPropertyInfos.AddRangeDistinct(List.GetCombinedEntityPropertyInfos(entityTypes2, model));
+			combinedEntityPropertyInfos.AddRangeDistinct(List.GetCombinedEntityPropertyInfos(entityTypes, model));
 			combinedEntityPropertyInfos.AddRangeDistinct(EntitySeparator.GetCombinedEntityPropertyInfos(entityTypes, model));
 			combinedEntityPropertyInfos.AddRangeDistinct(PropertySeparator.GetCombinedEntityPropertyInfos(entityTypes, model));
 			combinedEntityPropertyInfos.AddRangeDistinct(PropertyList.GetCombinedEntityPropertyInfos(entityTypes2, model));
