@@ -441,8 +441,8 @@ namespace Dalritor.Toir.Controls.InitialDischargeEditor
 
         /// <summary>
         /// The actual entity is always written back. The initial and ancestor entities are written
-        /// back only in calculation mode, and ancestor entities only for the selected ancestor that
-        /// has this counter. Edits made for other ancestors are not flushed.
+        /// back only in calculation mode, and ancestor entities only for ancestors that have this
+        /// counter: the selected one, and any other whose readings were edited.
         /// </summary>
         public IEnumerable<DannieRuchnie> FlushChangesAndGetEntitiesToSave()
         {
@@ -462,20 +462,29 @@ namespace Dalritor.Toir.Controls.InitialDischargeEditor
             res.Add(_initialDischarge);
 
 
-            if (!DoesAncestorHaveThatCounter)
+            foreach (var ancestor in _ancestorsWithThatCounter)
             {
-                return res;
-            }
-            
-            // Indexing the entity dictionary assumes a non-null entry for the selected ancestor. A
-            // null entry throws NullReferenceException here.
-            _initialAncestorsDischarges[_owner.SelectedAncestor].TotalSne = _initialAncestorsSneDischargeValues[_owner.SelectedAncestor];
-            _initialAncestorsDischarges[_owner.SelectedAncestor].TotalPpr = _initialAncestorsPprDischargeValues[_owner.SelectedAncestor];
-            res.Add(_initialAncestorsDischarges[_owner.SelectedAncestor]);
+                // Ancestors other than the selected one are written back only when their readings
+                // were edited, so edits made before switching the ancestor are kept.
+                if (!Equals(ancestor, _owner.SelectedAncestor)
+                    && CheckEqualityForBusinessLogic(_initialAncestorsSneDischargeValues[ancestor], _initialAncestorsDischarges[ancestor].TotalSne)
+                    && CheckEqualityForBusinessLogic(_initialAncestorsPprDischargeValues[ancestor], _initialAncestorsDischarges[ancestor].TotalPpr)
+                    && CheckEqualityForBusinessLogic(_actualAncestorsSneDischargeValues[ancestor], _actualAncestorsDischarges[ancestor].TotalSne)
+                    && CheckEqualityForBusinessLogic(_actualAncestorsPprDischargeValues[ancestor], _actualAncestorsDischarges[ancestor].TotalPpr))
+                {
+                    continue;
+                }
 
-            _actualAncestorsDischarges[_owner.SelectedAncestor].TotalSne = _actualAncestorsSneDischargeValues[_owner.SelectedAncestor];
-            _actualAncestorsDischarges[_owner.SelectedAncestor].TotalPpr = _actualAncestorsPprDischargeValues[_owner.SelectedAncestor];
-            res.Add(_actualAncestorsDischarges[_owner.SelectedAncestor]);
+                // Indexing the entity dictionary assumes a non-null entry for the ancestor. A null
+                // entry throws NullReferenceException here.
+                _initialAncestorsDischarges[ancestor].TotalSne = _initialAncestorsSneDischargeValues[ancestor];
+                _initialAncestorsDischarges[ancestor].TotalPpr = _initialAncestorsPprDischargeValues[ancestor];
+                res.Add(_initialAncestorsDischarges[ancestor]);
+
+                _actualAncestorsDischarges[ancestor].TotalSne = _actualAncestorsSneDischargeValues[ancestor];
+                _actualAncestorsDischarges[ancestor].TotalPpr = _actualAncestorsPprDischargeValues[ancestor];
+                res.Add(_actualAncestorsDischarges[ancestor]);
+            }
 
             return res;
         }
