@@ -74,6 +74,10 @@ namespace Dalritor.Wpf.Controls.EditorForm.ViewModels
             AddCommand = new RelayCommand(
                 o =>
                 {
+                    // Without an array on the entity a saved record could not be linked to it, so
+                    // none is created.
+                    if (!(Entity[PropertyName] is IArrayType<IEntity>)) return;
+
                     // A new record gets the element type of the array property.
                     var property = Entity.EntityType.GetProperty(PropertyName);
                     var type = property.GetArrayElementType();
