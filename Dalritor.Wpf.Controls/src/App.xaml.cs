@@ -463,6 +463,12 @@ namespace Dalritor.Wpf.Controls
                     throw;
                 }
                 _logger.Error(e);
+                // The application shuts down only explicitly, so without a main window it is ended
+                // here, as on the other failed starts.
+                if (DevExpress.Xpf.Core.DXSplashScreen.IsActive)
+                    DevExpress.Xpf.Core.DXSplashScreen.Close();
+                MessageBox.Show(e.ToString());
+                Shutdown();
             }
 
             if (_firstRun)
