@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Dalritor.Core.Common.Interfaces;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.ListViews;
+using Dalritor.Core.LongOperation;
+using Dalritor.Wpf.Controls.Controls;
 using Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor;
 using Moq;
 using Xunit;
@@ -37,9 +40,9 @@ namespace Dalritor.Tests.WpfAdministration
                 .Callback((ListViewSettings settings, IEnumerable<string> tags, DateTime now) => _saved.Add(settings));
         }
 
-        private ListViewSettingsListFormVm CreateViewModel()
+        private ListViewSettingsListFormVm CreateViewModel(IUIApplicationService uiService = null, ILongOperationExecutor executor = null)
         {
-            return new ListViewSettingsListFormVm(_document, _service.Object, null, null, null, null);
+            return new ListViewSettingsListFormVm(_document, _service.Object, uiService, executor, null, null);
         }
 
         [Fact]
@@ -76,6 +79,26 @@ namespace Dalritor.Tests.WpfAdministration
 
             viewModel.CurrentItem = viewModel.ItemsSource.Single(it => it.Name == "documents");
             Assert.True(viewModel.DeleteCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public void ADeletionIsSentOnceAndNoChangeIsLeftAfterTheSave()
+        {
+            var ui = new Mock<IUIApplicationService>();
+            ui.Setup(u => u.ShowRemovalConfirmation(It.IsAny<object>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>())).Returns(true);
+            var executor = new Mock<ILongOperationExecutor>();
+            executor.Setup(e => e.ExecuteTaskAsync(It.IsAny<Func<ILongOperationStatusUpdate, string[]>>())).Returns(Task.FromResult(new string[0]));
+            var viewModel = CreateViewModel(ui.Object, executor.Object);
+
+            viewModel.CurrentItem = viewModel.ItemsSource.Single(it => it.Name == "documents");
+            viewModel.DeleteCommand.Execute(null);
+            Assert.True(viewModel.IsChanged);
+
+            viewModel.SaveChanges(new[] { "tag" }, DateTime.Now);
+            Assert.False(viewModel.IsChanged);
+            viewModel.SaveChanges(new[] { "tag" }, DateTime.Now);
+
+            _service.Verify(s => s.DeleteSetting(It.Is<ListViewSettings>(it => it.Name == "documents"), It.IsAny<IEnumerable<string>>(), It.IsAny<DateTime>()), Times.Once());
         }
     }
 }

@@ -230,8 +230,8 @@ namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
 		#region IRibbonControl
 
 		/// <summary>
-		/// Changed items are written before deletions. _deletedSettings is not cleared here, so the
-		/// same deletions are sent again on every later save until Refresh runs.
+		/// Changed items are written before deletions. _deletedSettings is cleared once they are
+		/// sent, so a later save does not send them again.
 		/// </summary>
 		public bool SaveChanges(IEnumerable<string> tags, DateTime now)
 		{
@@ -251,6 +251,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
 			{
 				_listViewSettingsService.DeleteSetting(setting.ListViewSettings, tags, now);
 			}
+			_deletedSettings.Clear();
 			return true;
 		}
 
