@@ -54,6 +54,9 @@ namespace Dalritor.Tests.WpfAdministration
             var added = viewModel.ItemsSource.Last();
             // The new list view would repeat the caption of the stored one, so it is numbered.
             Assert.Equal("Документы (1)", added.Caption);
+            // Showing the inherited list views too keeps the unsaved one in the list.
+            viewModel.ShowAll = true;
+            Assert.Contains(added, viewModel.ItemsSource);
 
             viewModel.CurrentItem = added;
             added.Caption = "Документы на подпись";

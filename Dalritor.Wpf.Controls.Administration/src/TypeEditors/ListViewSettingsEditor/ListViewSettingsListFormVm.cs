@@ -152,6 +152,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
 			}
 
 			ItemsSource.Add(new ListViewSettingsVm(setting, _listViewSettingsService, true, _entityType) { IsNew = true });
+			AllItems = AllItems.Concat(new[] { ItemsSource.Last() }).ToList();
 			FireChanged();
 		}
 
@@ -181,6 +182,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
 				{
 					_deletedSettings.Add(CurrentItem);
 				}
+				AllItems = AllItems.Where(it => it != CurrentItem).ToList();
 				ItemsSource.Remove(CurrentItem);
 				FireChanged();
 			}
@@ -216,6 +218,7 @@ namespace Dalritor.Wpf.Controls.TypeEditors.ListViewSettingsEditor
 			}
 
 			ItemsSource.Add(new ListViewSettingsVm(copy, _listViewSettingsService, true, _entityType) { IsNew = true });
+			AllItems = AllItems.Concat(new[] { ItemsSource.Last() }).ToList();
 			FireChanged();
 		}
 
