@@ -40,5 +40,28 @@ namespace Dalritor.Tests.Core
             context.Verify(c => c.FinishPS());
             Assert.False(model.NeedPS);
         }
+
+        [Fact]
+        public void AnExistingTableGetsTheColumnOfANewPropertyWithoutDrops()
+        {
+            var model = new Model(null, null, null);
+            model.AddEntityType(new ValueEntityType(model, ValueEntityType.STRING_TYPE, typeof(string)));
+            var order = new ReferenceModelEntityType("Order");
+            model.AddEntityType(order);
+            order.AddProperty("Note", model.GetEntityType(ValueEntityType.STRING_TYPE), model.GetMaxMemberIdAndIncrement());
+            var table = new SqlTable { Scheme = "model", Name = "Order", Columns = new SqlColumnList() };
+            foreach (var name in new[] { "UID", "EntityTypeId", "EntityTypeName", "CreatedBy", "CreatedAt", "ModifiedBy", "ModifiedAt" })
+                table.Columns.Add(new SqlColumn { Name = name, Table = table });
+            var adapter = new Mock<ISqlAdapter>();
+            adapter.Setup(a => a.Tables).Returns(new Dictionary<string, SqlTable> { { "model.Order", table } });
+            adapter.SetReturnsDefault(string.Empty);
+            var provider = new SqlStructureProvider(adapter.Object, new ModelOnlyDataStructService(model), null, null,
+                Mock.Of<Dalritor.Core.Logging.ITypedLogger<BaseStructureProvider>>(), Mock.Of<IModelContextFactory>(), null);
+
+            provider.ProvideRegularTableForEntityType(order, false);
+
+            adapter.Verify(a => a.CreateColumn(It.Is<SqlColumn>(c => c.Name == "Note")));
+            adapter.Verify(a => a.RemoveColumn(It.IsAny<SqlColumn>()), Times.Never());
+        }
     }
 }

@@ -233,12 +233,6 @@ namespace Dalritor.Core.DataStruct.StructureProvider
                         regularTable.Columns.Remove(entityTypeNameColumn);
                     }
                 }
-                else
-                {
-                    // Without allowDrop an existing table stops here: no data is moved, no
-                    // properties are provided and the date types are not corrected.
-                    return;
-                }
             }
             else
             {
