@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Dalritor.Core.DataStruct;
 using Dalritor.Core.DataStruct.CustomModel;
@@ -44,11 +45,32 @@ namespace Dalritor.Tests.Core
         [Fact]
         public void AnExistingTableGetsTheColumnOfANewPropertyWithoutDrops()
         {
+            var adapter = ProvideExistingOrderTable(ValueEntityType.STRING_TYPE, typeof(string), false);
+
+            adapter.Verify(a => a.CreateColumn(It.Is<SqlColumn>(c => c.Name == "Amount")));
+            adapter.Verify(a => a.RemoveColumn(It.IsAny<SqlColumn>()), Times.Never());
+        }
+
+        [Theory]
+        [InlineData(ValueEntityType.INT64_TYPE, typeof(int), "BIGINT")]
+        public void APropertyGetsAColumnOfItsSqlServerType(string typeName, Type systemType, string sqlType)
+        {
+            var adapter = ProvideExistingOrderTable(typeName, systemType, true);
+
+            adapter.Verify(a => a.CreateColumn(It.Is<SqlColumn>(c => c.Name == "Amount" && c.SqlDataType == sqlType)));
+        }
+
+        /// <summary>
+        /// The Order table exists with its system columns only, and the model gives Order one
+        /// property, Amount, of the given value type.
+        /// </summary>
+        private static Mock<ISqlAdapter> ProvideExistingOrderTable(string typeName, Type systemType, bool allowDrop)
+        {
             var model = new Model(null, null, null);
-            model.AddEntityType(new ValueEntityType(model, ValueEntityType.STRING_TYPE, typeof(string)));
+            model.AddEntityType(new ValueEntityType(model, typeName, systemType));
             var order = new ReferenceModelEntityType("Order");
             model.AddEntityType(order);
-            order.AddProperty("Note", model.GetEntityType(ValueEntityType.STRING_TYPE), model.GetMaxMemberIdAndIncrement());
+            order.AddProperty("Amount", model.GetEntityType(typeName), model.GetMaxMemberIdAndIncrement());
             var table = new SqlTable { Scheme = "model", Name = "Order", Columns = new SqlColumnList() };
             foreach (var name in new[] { "UID", "EntityTypeId", "EntityTypeName", "CreatedBy", "CreatedAt", "ModifiedBy", "ModifiedAt" })
                 table.Columns.Add(new SqlColumn { Name = name, Table = table });
@@ -58,10 +80,8 @@ namespace Dalritor.Tests.Core
             var provider = new SqlStructureProvider(adapter.Object, new ModelOnlyDataStructService(model), null, null,
                 Mock.Of<Dalritor.Core.Logging.ITypedLogger<BaseStructureProvider>>(), Mock.Of<IModelContextFactory>(), null);
 
-            provider.ProvideRegularTableForEntityType(order, false);
-
-            adapter.Verify(a => a.CreateColumn(It.Is<SqlColumn>(c => c.Name == "Note")));
-            adapter.Verify(a => a.RemoveColumn(It.IsAny<SqlColumn>()), Times.Never());
+            provider.ProvideRegularTableForEntityType(order, allowDrop);
+            return adapter;
         }
     }
 }

@@ -354,7 +354,7 @@ end catch");
 			{"datatype", "nvarchar(150)"},
 			{"int16", "int"},
 			{"int32", "int"},
-			{"int64", "int"},
+			{"int64", "bigint"},
 			{"color", "int"},
 			{"double", "float"},
 			{"single", "float"},
