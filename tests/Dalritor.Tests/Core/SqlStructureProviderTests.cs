@@ -53,6 +53,7 @@ namespace Dalritor.Tests.Core
 
         [Theory]
         [InlineData(ValueEntityType.INT64_TYPE, typeof(int), "BIGINT")]
+        [InlineData(ValueEntityType.TIME_SPAN_TYPE, typeof(double), "FLOAT")]
         public void APropertyGetsAColumnOfItsSqlServerType(string typeName, Type systemType, string sqlType)
         {
             var adapter = ProvideExistingOrderTable(typeName, systemType, true);

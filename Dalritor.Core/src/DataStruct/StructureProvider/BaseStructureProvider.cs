@@ -359,7 +359,7 @@ end catch");
 			{"double", "float"},
 			{"single", "float"},
 			{"duration", "float"},
-			{"timespan", "double"},
+			{"timespan", "float"},
 			{"datetime", "datetime2(7)"},
 			{"boolean", "bit"},
 			{"ientity", "uniqueidentifier"},
